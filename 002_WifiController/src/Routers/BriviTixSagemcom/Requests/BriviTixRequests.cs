@@ -1,0 +1,6 @@
+namespace WifiController.BriviTixSagemcom.Requests
+{
+    public class BriviTixRequests
+    {
+    }
+}

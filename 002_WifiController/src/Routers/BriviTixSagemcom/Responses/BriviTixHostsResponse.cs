@@ -1,0 +1,6 @@
+namespace WifiController.BriviTixSagemcom.Responses
+{
+    class BriviTixHostsResponse
+    {
+    }
+}

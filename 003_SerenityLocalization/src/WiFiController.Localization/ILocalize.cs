@@ -1,0 +1,13 @@
+using System.Globalization;
+
+namespace WiFiController.Localization
+{
+    /// <summary>
+    /// Interface for localization.
+    /// </summary>
+    public interface ILocalize
+    {
+        CultureInfo GetCurrentCultureInfo();
+        void SetLocale();
+    }
+}

@@ -1,0 +1,10 @@
+namespace WiFiController.Models.RouterModels
+{
+    public class KeywordFilter
+    {
+        public KeywordFilter()
+        {
+
+        }
+    }
+}

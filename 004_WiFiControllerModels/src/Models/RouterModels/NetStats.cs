@@ -1,0 +1,9 @@
+namespace WiFiController.Models.RouterModels
+{
+    public class NetStats
+    {
+        public NetStats()
+        {
+        }
+    }
+}

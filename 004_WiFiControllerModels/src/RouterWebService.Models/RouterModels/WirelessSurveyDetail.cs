@@ -1,0 +1,6 @@
+namespace WiFiController.Models.RouterModels
+{
+    public class WirelessSurveyDetail
+    {
+    }
+}

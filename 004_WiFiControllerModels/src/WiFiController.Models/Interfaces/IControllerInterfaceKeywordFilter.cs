@@ -1,0 +1,11 @@
+using WiFiController.Models.RouterModels;
+
+namespace WiFiController.Models.Interfaces
+{
+    public interface IControllerInterfaceKeywordFilter
+    {
+        bool Enabled { get; set; }
+        void Enable(bool enable);
+        void AddKeyword(KeywordFilter keywordFilter);
+    }
+}

@@ -1,0 +1,9 @@
+using WiFiController.Models.RouterModels;
+
+namespace WiFiController.Models.Interfaces
+{
+    public interface IControllerInterfaceScheduler
+    {
+        void GetSchedules();
+    }
+}

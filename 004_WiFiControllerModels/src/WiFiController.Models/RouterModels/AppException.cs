@@ -1,0 +1,8 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum AppExceptions
+    {
+        MaxRulesReached,
+        AnotherUserLoggedIn
+    }
+}

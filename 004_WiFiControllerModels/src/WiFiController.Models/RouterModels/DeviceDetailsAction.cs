@@ -1,0 +1,10 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum DeviceDetailsAction
+    {
+        Idle,
+        Blocking,
+        Unblocking,
+        Scheduling
+    }
+}

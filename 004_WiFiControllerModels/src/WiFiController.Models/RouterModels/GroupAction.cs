@@ -1,0 +1,10 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum GroupAction
+    {
+        Idle,
+        Blocking,
+        Unblocking,
+        Scheduling
+    }
+}

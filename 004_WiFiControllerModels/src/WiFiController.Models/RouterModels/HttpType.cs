@@ -1,0 +1,8 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum HttpType
+    {
+        Http,
+        Https
+    }
+}

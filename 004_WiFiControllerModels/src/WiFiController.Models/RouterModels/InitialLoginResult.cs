@@ -1,0 +1,10 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum InitialLoginResult
+    {
+        RequirePassword,
+        RequireUsernamePassword,
+        RequirePasswordAndWpsKey,
+        Success
+    }
+}

@@ -1,0 +1,10 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum LogType
+    {
+        All,
+        System,
+        Firewall,
+        VoIP
+    }
+}

@@ -1,0 +1,11 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum LoginResultStatus
+    {
+        LoginFailMismatch,
+        Success,
+        SetupRequired,
+        AnotherAdminSessionInUse,
+        ConnectionFailure
+    }
+}

@@ -1,0 +1,7 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum RestrictMode
+    {
+        Unrestrict, Block, Schedule, Mixed
+    }
+}

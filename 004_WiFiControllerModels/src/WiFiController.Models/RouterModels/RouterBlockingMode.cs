@@ -1,0 +1,9 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum RouterBlockingMode
+    {
+        MacFilter,
+        WifiMacFilter,
+        FirewallRules
+    }
+}

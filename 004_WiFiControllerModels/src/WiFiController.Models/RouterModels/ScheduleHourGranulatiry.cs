@@ -1,0 +1,10 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum ScheduleHourGranulatiry
+    {
+        Fifteen ,
+        Thrity,
+        Hour ,
+        Minute 
+    }
+}

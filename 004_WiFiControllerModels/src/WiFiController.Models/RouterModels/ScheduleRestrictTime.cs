@@ -1,0 +1,7 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum ScheduleRestrictTime
+    {
+        TimeRangeIsBlocking, TimeRangeIsAccess
+    }
+}

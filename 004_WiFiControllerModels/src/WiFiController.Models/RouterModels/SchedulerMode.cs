@@ -1,0 +1,10 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum SchedulerMode
+    {
+        None,
+        Daily,
+        Hourly,
+        DifferentTimesPerDay
+    }
+}

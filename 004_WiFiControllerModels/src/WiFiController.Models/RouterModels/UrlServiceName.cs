@@ -1,0 +1,34 @@
+namespace WiFiController.Models.RouterModels
+{
+    public enum UrlServiceName
+    {
+        All,
+        Netflix,
+        YouTube,
+        Facebook,
+        GooglePlus,
+        Messanger,
+        Snapchat,
+        Pinterest,
+        WhatsApp,
+        Instagram,
+        Twitter,
+        SoundsCloud,
+        Tumblr,
+        Vine,
+        Twitch,
+        Kik,
+        WeChat,
+        Spotify,
+        Fortnite,
+        Skype,
+        PlayStation,
+        XBox,
+        Nintendo,
+        AdsTop10,
+        AdsTop25,
+        AdsTop80,
+        AdsAll,
+        Custom
+    }
+}

@@ -1,0 +1,4 @@
+namespace WiFiController.Models.Azure
+{
+    public class AppLaunchStatusRequest { }
+}

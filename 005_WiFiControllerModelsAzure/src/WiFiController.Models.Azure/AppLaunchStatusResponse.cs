@@ -1,0 +1,9 @@
+using System;
+
+namespace WiFiController.Models.Azure
+{
+    public class AppLaunchStatusResponse
+    {
+        public Version MinimumSupportedVersion { get; set; }
+    }
+}

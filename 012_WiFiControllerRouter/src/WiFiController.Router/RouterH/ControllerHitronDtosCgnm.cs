@@ -1,0 +1,6 @@
+namespace WiFiController.Router.RouterH
+{
+    class ControllerHitronDtosCgnm
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace WiFiController.Router.RouterH
+{
+    public class HitronBlockedDevice
+    {
+        public string hostName { get; set; }
+        public string macAddr { get; set; }
+        public string blockedWeekdays { get; set; }
+        public string tacStartHour { get; set; }
+        public string tacStartMin { get; set; }
+        public string tacEndHour { get; set; }
+        public string tacEndMin { get; set; }
+        public string blockAllTime { get; set; }
+    }
+}

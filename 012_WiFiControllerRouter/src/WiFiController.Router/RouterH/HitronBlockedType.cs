@@ -1,0 +1,7 @@
+namespace WiFiController.Router.RouterH
+{
+    public class HitronBlockedType
+    {
+        public string blockType { get; set; }
+    }
+}

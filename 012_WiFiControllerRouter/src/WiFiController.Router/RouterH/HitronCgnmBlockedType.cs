@@ -1,0 +1,7 @@
+namespace WiFiController.Router.RouterH
+{
+    public class HitronCgnmBlockedType
+    {
+        public string blockType { get; set; }
+    }
+}

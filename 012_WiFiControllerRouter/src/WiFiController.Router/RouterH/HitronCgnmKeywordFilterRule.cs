@@ -1,0 +1,13 @@
+namespace WiFiController.Router.RouterH
+{
+    public class HitronCgnmKeywordFilterRule
+    {
+        public string kwdName { get; set; }
+        public string blockedWeekdays { get; set; }
+        public string tacStartHour { get; set; }
+        public string tacStartMin { get; set; }
+        public string tacEndHour { get; set; }
+        public string tacEndMin { get; set; }
+        public string blockAllTime { get; set; }
+    }
+}

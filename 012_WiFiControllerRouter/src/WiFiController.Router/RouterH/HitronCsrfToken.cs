@@ -1,0 +1,7 @@
+namespace WiFiController.Router.RouterH
+{
+    public class HitronCsrfToken
+    {
+        public string Csrf_token { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace WiFiController.Router.RouterH
+{
+    public class HitronDmzInfo
+    {
+        public string rulesOnOff { get; set; }
+        public string dmzHost { get; set; }
+        public string privateLan { get; set; }
+        public string subMask { get; set; }
+    }
+}

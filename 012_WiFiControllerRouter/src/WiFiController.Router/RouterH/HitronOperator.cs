@@ -1,0 +1,7 @@
+namespace WiFiController.Router.RouterH
+{
+    public class HitronOperator
+    {
+        public string CurProduct { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace WiFiControllerXamarinFormsProto.Styles
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class WhiteTheme : ResourceDictionary
+    {
+		public WhiteTheme()
+    	{
+			InitializeComponent();
+        }
+	}
+}

@@ -1,0 +1,7 @@
+namespace WiFiControllerXamarinFormsProto.Interfaces
+{
+    public interface IFontScaleInfo
+    {
+        double GetFontScale();
+    }
+}

@@ -1,0 +1,8 @@
+namespace WiFiControllerXamarinFormsProto.Interfaces
+{
+    public interface IGatewayIpAddress
+    {
+        string GetGatewayIpAddress();
+        string GetDeviceIpAddress();
+    }
+}

@@ -1,0 +1,9 @@
+namespace WiFiControllerXamarinFormsProto.Interfaces
+{
+    public interface IWiFiInformation
+    {
+        string GetCurrentWiFiSSID();
+        bool IsLocationRequired();
+        bool IsBlockingIapAlreadyOwned();
+    }
+}

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using WiFiController.Documentation;
+using WiFiController.Models.Helpers;
+using Xamarin.Forms;
+using Xamarin.Essentials;
+using System.Reflection;
+using System.IO;
+
+namespace WiFiControllerXamarinFormsProto
+{
+	public class SettingsPagePrivacy : ContentPage
+	{
+		readonly List<Section> sections = new List<Section>();
+
+		public SettingsPagePrivacy()
+		{
+			Title = "Privacy Policy";
+			BackgroundColor = (Color)Application.Current.Resources[ "backgroundColor" ];
+
+			var assembly = typeof(WiFiController.Documentation.Documentation).GetTypeInfo().Assembly;
+			Stream privacyStream = null;
+
+			if (DeviceInfo.Platform == DevicePlatform.Android)
+			{
+				privacyStream = assembly.GetManifestResourceStream("WiFiController.Documentation.Documentation.PrivacyPolicy.json");
+			}
+			else if (DeviceInfo.Platform == DevicePlatform.iOS)
+			{
+				privacyStream = assembly.GetManifestResourceStream("WiFiController.Documentation.Documentation.PrivacyPolicyiOS.json");
+			}
+
+			if (privacyStream == null) { return; }
+
+			string resourceContents = "";
+			using (var reader = new System.IO.StreamReader(privacyStream))
+			{
+				resourceContents = reader.ReadToEnd();
+			}
+			Serialize serializer = new Serialize();
+			sections = serializer.DeSerializeObject<List<Section>>(resourceContents);
+			sections.Add(new Section());
+
+			StackLayout stackResult = new StackLayout();
+
+			foreach (Section section in sections)
+			{
+				stackResult.Children.Add(new Label { Text = section.Title, TextColor = (Color)Application.Current.Resources[ "TextPrimaryColor" ], FontAttributes = FontAttributes.Bold, FontSize = App.FontSizeLarge });
+
+				foreach (string paragraph in section.Paragraph)
+				{
+					stackResult.Children.Add(new Label { Text = paragraph, TextColor = (Color)Application.Current.Resources[ "TextSecondaryColor" ], FontSize = App.FontSizeMedium });
+				}
+				stackResult.Children.Add(new Label { Text = " " });
+			}
+
+			stackResult.Padding = new Thickness(10, 5, 10, 5);
+			Content = new ScrollView { Content = stackResult };
+		}
+	}
+}

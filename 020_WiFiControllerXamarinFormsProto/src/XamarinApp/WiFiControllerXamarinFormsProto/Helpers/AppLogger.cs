@@ -1,0 +1,9 @@
+namespace WiFiControllerXamarinFormsProto.Helpers
+{
+    public class AppLogger
+    {
+        public static void LogInfo(string message)
+        {
+        }
+    }
+}

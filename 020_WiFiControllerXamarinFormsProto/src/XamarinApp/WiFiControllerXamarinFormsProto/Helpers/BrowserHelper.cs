@@ -1,0 +1,13 @@
+using System;
+using Xamarin.Essentials;
+
+namespace WiFiControllerXamarinFormsProto.Helpers
+{
+    public class BrowserHelper
+    {
+        public static async void BrowserOpenAsync( string url)
+        {
+            await Browser.OpenAsync(url, BrowserLaunchMode.SystemPreferred);
+        }
+    }
+}
