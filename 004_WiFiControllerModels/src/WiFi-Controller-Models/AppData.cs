@@ -19,7 +19,7 @@ namespace WiFiController.Models
 
         public List<Schedule> Schedules { get; set; }
 
-        public Router RouterDetails { get; set; }
+        public RouterDetails RouterDetails { get; set; }
 
         public List<UrlService> AllKnownBlackListUrls { get; set; }
 
@@ -34,7 +34,7 @@ namespace WiFiController.Models
             AllKnownDevices = new List<DeviceDetails>();
             UsersGroups = new List<DeviceGroups>();
             Schedules = new List<Schedule>();
-            RouterDetails = new Router();
+            RouterDetails = new RouterDetails();
             MacAddressLookup = new MacAddressLookup();
             AllKnownBlackListUrls = WellKnownBlackListSites.GetWellKnownList();
             TimedAccessExtensionTickets = new List<string>();

@@ -1038,7 +1038,7 @@ If you have changed and forgotten the Router username password see Reset Router 
             return new List<HitronFirewallSettings>();
         }
 
-        public bool IsAdminPasswordDefault(Models.RouterModels.Router routerDetails)
+        public bool IsAdminPasswordDefault(Models.RouterModels.RouterDetails routerDetails)
         {
             if (routerDetails.AdminPassword.Length != 8)
                 return false;

@@ -763,7 +763,7 @@ namespace WiFiController.Router.RouterN3
         {
             return false;
         }
-        public bool IsAdminPasswordDefault(Models.RouterModels.Router routerDetails)
+        public bool IsAdminPasswordDefault(Models.RouterModels.RouterDetails routerDetails)
         {
             if (routerDetails.AdminPassword.Length == 8)
             {

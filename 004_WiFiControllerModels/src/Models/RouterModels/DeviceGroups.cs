@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WiFiController.Models.GUI_Validation;
 
 namespace WiFiController.Models.RouterModels
 {

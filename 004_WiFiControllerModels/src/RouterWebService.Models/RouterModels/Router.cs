@@ -3,9 +3,9 @@ using WiFiController.Models.RouterDetection;
 
 namespace WiFiController.Models.RouterModels
 {
-    public class Router
+    public class RouterDetails
     {
-        public Router()
+        public RouterDetails()
         {
             WirelessNetworks = new List<WirelessNetwork>();
         }

@@ -5,7 +5,7 @@ namespace WiFiController.Models.Interfaces
     public interface IControllerInterfaceSecurity
     {
         bool IsWiFiPasswordDefault(WirelessNetwork wirelessNetwork);
-        bool IsAdminPasswordDefault(Router routerDetails);
+        bool IsAdminPasswordDefault(RouterDetails routerDetails);
         bool IsWpsEnabled();
         bool IsWanPingable();
         bool IsPnpEnabled();

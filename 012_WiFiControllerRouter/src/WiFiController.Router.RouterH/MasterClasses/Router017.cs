@@ -921,7 +921,7 @@ namespace WiFiController.Router.RouterH
         /// <summary>
         /// Determine if the Router Administration password is still an 8 digit numeric default
         /// </summary>
-        public bool IsAdminPasswordDefault(Router routerDetails)
+        public bool IsAdminPasswordDefault(RouterDetails routerDetails)
         {
             if (routerDetails.AdminPassword.Length == 8)
             {

@@ -213,7 +213,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
         {
             Serialize s = new Serialize();
             var RouterDetailsSerialized = ReadFile(CommonShared.FILE_ROUTER_SETUP);
-            App.AppData.RouterDetails = s.DeSerializeObject<Router>(RouterDetailsSerialized);
+            App.AppData.RouterDetails = s.DeSerializeObject<RouterDetails>(RouterDetailsSerialized);
         }
         public static AppStats LoadAppStats()
         {
@@ -258,7 +258,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
             try
             {
                 var RouterDetailsSerialized = ReadFile(CommonShared.FILE_ROUTER_SETUP);
-                App.AppData.RouterDetails = s.DeSerializeObject<Router>(RouterDetailsSerialized);
+                App.AppData.RouterDetails = s.DeSerializeObject<RouterDetails>(RouterDetailsSerialized);
                 string.IsNullOrEmpty(App.AppData.RouterDetails.IpAddress);                
             } catch (Exception ex) {
                 throw new Exception(String.Format("Router Not Setup. FILE_ROUTER_SETUP files doesnt exist {0}", ex));
@@ -375,7 +375,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                 RouterDetailsSerialized = ReadFile(mydocuments + CommonShared.FILE_ROUTER_SETUP);
                 AppLogger.LogInfo("RouterSetup contents read");
                 RouterDetailsSerialized = RouterDetailsSerialized.Replace("\"LoginResult\":true,", "").Replace("\"LoginResult\":false,", "");
-                App.AppData.RouterDetails = s.DeSerializeObject<Router>(RouterDetailsSerialized);                
+                App.AppData.RouterDetails = s.DeSerializeObject<RouterDetails>(RouterDetailsSerialized);                
             }
             catch (Exception ex)
             {
