@@ -676,5 +676,68 @@ namespace WifiController
         {
             return false;
         }
+
+        public bool IsBlockAllEnabled()
+        {
+            return false;
+        }
+        public void Restrict(Models.RouterModels.DeviceDetails blockDevice, Models.RouterModels.RestrictMode restrictMode)
+        {
+        }
+        public void RestrictionsRemoveAll()
+        {
+        }
+        public System.Collections.Generic.List<System.Collections.Generic.List<string>> GetEventLog()
+        {
+            return new System.Collections.Generic.List<System.Collections.Generic.List<string>>();
+        }
+        public bool IsGuestWifiEnabled()
+        {
+            return false;
+        }
+        public bool SetGuestWiFi(bool enable)
+        {
+            return false;
+        }
+        public System.Collections.Generic.List<Models.RouterModels.UrlService> GetKnownServiceBlacklist()
+        {
+            return new System.Collections.Generic.List<Models.RouterModels.UrlService>();
+        }
+        public bool SetKnownServiceBlacklist(bool addService, Models.RouterModels.UrlServiceName service)
+        {
+            return false;
+        }
+        public System.Collections.Generic.List<string> GetServiceBlacklist()
+        {
+            return new System.Collections.Generic.List<string>();
+        }
+        public bool SetServiceBlacklist(System.Collections.Generic.List<string> blackList)
+        {
+            return false;
+        }
+        public bool SchedulesApply()
+        {
+            return false;
+        }
+        public bool IsScheduleActive(Models.RouterModels.DeviceDetails device)
+        {
+            return false;
+        }
+        public bool PritoritizationEnable(bool enable)
+        {
+            return false;
+        }
+        public bool IsPrioritization()
+        {
+            return false;
+        }
+        public bool PrioritizationDevice(Models.RouterModels.DeviceDetails device, string prioritization, Models.RouterModels.Prioritization priority)
+        {
+            return false;
+        }
+        public System.Collections.Generic.List<Models.RouterModels.InternetUsDsBpsStats> InternetBitrateSnapshot()
+        {
+            return new System.Collections.Generic.List<Models.RouterModels.InternetUsDsBpsStats>();
+        }
     }
 }

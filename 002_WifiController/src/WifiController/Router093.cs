@@ -1152,5 +1152,50 @@ namespace WifiController
         {
             return false;
         }
+
+        public List<List<string>> GetEventLog()
+        {
+            return new List<List<string>>();
+        }
+        public bool IsGuestWifiEnabled()
+        {
+            return false;
+        }
+        public bool SetGuestWiFi(bool enable)
+        {
+            return false;
+        }
+        public List<UrlService> GetKnownServiceBlacklist()
+        {
+            return new List<UrlService>();
+        }
+        public bool SetKnownServiceBlacklist(bool addService, UrlServiceName service)
+        {
+            return false;
+        }
+        public List<string> GetServiceBlacklist()
+        {
+            return new List<string>();
+        }
+        public bool SetServiceBlacklist(List<string> blackList)
+        {
+            return false;
+        }
+        public bool PritoritizationEnable(bool enable)
+        {
+            return false;
+        }
+        public bool IsPrioritization()
+        {
+            return false;
+        }
+        public bool PrioritizationDevice(DeviceDetails device, string prioritization, Prioritization priority)
+        {
+            return false;
+        }
+        public List<InternetUsDsBpsStats> InternetBitrateSnapshot()
+        {
+            return new List<InternetUsDsBpsStats>();
+        }
     }
 }

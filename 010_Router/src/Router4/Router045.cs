@@ -1798,5 +1798,60 @@ namespace WiFiController.Router.RouterF
         {
             return false;
         }
+
+        public bool IsBlockAllEnabled()
+        {
+            /// This method not supported
+            return false;
+        }
+        public void RestrictionsRemoveAll()
+        {
+            /// This method not supported
+        }
+        public List<List<string>> GetEventLog()
+        {
+            /// This method not supported
+            return new List<List<string>>();
+        }
+        public List<UrlService> GetKnownServiceBlacklist()
+        {
+            /// This method not supported
+            return new List<UrlService>();
+        }
+        public bool SetKnownServiceBlacklist(bool addService, UrlServiceName service)
+        {
+            /// This method not supported
+            return false;
+        }
+        public List<string> GetServiceBlacklist()
+        {
+            /// This method not supported
+            return new List<string>();
+        }
+        public bool SetServiceBlacklist(List<string> blackList)
+        {
+            /// This method not supported
+            return false;
+        }
+        public bool PritoritizationEnable(bool enable)
+        {
+            /// This method not supported
+            return false;
+        }
+        public bool IsPrioritization()
+        {
+            /// This method not supported
+            return false;
+        }
+        public bool PrioritizationDevice(DeviceDetails device, string prioritization, Prioritization priority)
+        {
+            /// This method not supported
+            return false;
+        }
+        public List<InternetUsDsBpsStats> InternetBitrateSnapshot()
+        {
+            /// This method not supported
+            return new List<InternetUsDsBpsStats>();
+        }
     }
 }

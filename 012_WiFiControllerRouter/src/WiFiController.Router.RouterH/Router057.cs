@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using Newtonsoft.Json;
 using RestSharp;
+using WiFiController.Models;
 using WiFiController.Models.Helpers;
 using WiFiController.Models.Interfaces;
 using WiFiController.Models.RouterDetection;
@@ -1299,6 +1300,91 @@ If you have changed and forgotten the Router username password see Reset Router 
         }
 
         public bool DeviceRemove(List<DeviceDetails> devices)
+        {
+            return false;
+        }
+
+        public List<List<string>> GetEventLog()
+        {
+            return new List<List<string>>();
+        }
+        public bool IsGuestWifiEnabled()
+        {
+            return false;
+        }
+        public bool SetGuestWiFi(bool enable)
+        {
+            return false;
+        }
+        public List<UrlService> GetKnownServiceBlacklist()
+        {
+            return new List<UrlService>();
+        }
+        public bool SetKnownServiceBlacklist(bool addService, UrlServiceName service)
+        {
+            return false;
+        }
+        public List<string> GetServiceBlacklist()
+        {
+            return new List<string>();
+        }
+        public bool SetServiceBlacklist(List<string> blackList)
+        {
+            return false;
+        }
+        public bool SchedulesApply()
+        {
+            return false;
+        }
+        public bool IsScheduleActive(DeviceDetails device)
+        {
+            return false;
+        }
+        public bool PritoritizationEnable(bool enable)
+        {
+            return false;
+        }
+        public bool IsPrioritization()
+        {
+            return false;
+        }
+        public bool PrioritizationDevice(DeviceDetails device, string prioritization, Prioritization priority)
+        {
+            return false;
+        }
+        public bool IsWiFiPasswordDefault(WirelessNetwork wirelessNetwork)
+        {
+            return false;
+        }
+        public bool IsRemoteAccessEnabled()
+        {
+            return false;
+        }
+        public void WpsDisable(bool disable)
+        {
+        }
+        public void PnpDisable(bool disable)
+        {
+        }
+        public void Dmz(DmzSettings dmzSettings)
+        {
+        }
+        public void RemoteAccessDisable(bool disable)
+        {
+        }
+        public bool WiFiGuestNetworkEnable(bool enable)
+        {
+            return false;
+        }
+        public bool WiFiChangeSsid(WirelessNetwork wirelessNetwork, string newSsidName)
+        {
+            return false;
+        }
+        public bool WiFiChangePassphrase(WirelessNetwork wirelessNetwork, string passPhrase)
+        {
+            return false;
+        }
+        public bool WiFiHideSsid(WirelessNetwork wirelessNetwork)
         {
             return false;
         }

@@ -1165,5 +1165,70 @@ namespace WiFiController.Router.RouterL
 
             return false;
         }
+
+        public List<DeviceDetails> GetAddressReservation()
+        {
+            return new List<DeviceDetails>();
+        }
+        public bool UseRouterAsDHCPServer(bool enable)
+        {
+            return false;
+        }
+        public bool AddressReservationAddRange(List<DeviceDetails> deviceDetails)
+        {
+            return false;
+        }
+        public bool AddressReservationRemoveAll()
+        {
+            return false;
+        }
+        public bool FirewallRulesBlockAllInRange(string ipStartAddress, string ipAddressEndRange)
+        {
+            return false;
+        }
+        public bool FirewallRulesClearBlockedRange()
+        {
+            return false;
+        }
+        public List<List<string>> GetEventLog()
+        {
+            return new List<List<string>>();
+        }
+        public List<UrlService> GetKnownServiceBlacklist()
+        {
+            return new List<UrlService>();
+        }
+        public bool SetKnownServiceBlacklist(bool addService, UrlServiceName service)
+        {
+            return false;
+        }
+        public List<string> GetServiceBlacklist()
+        {
+            return new List<string>();
+        }
+        public bool SetServiceBlacklist(List<string> blackList)
+        {
+            return false;
+        }
+        public bool IsScheduleActive(DeviceDetails device)
+        {
+            return false;
+        }
+        public bool PritoritizationEnable(bool enable)
+        {
+            return false;
+        }
+        public bool IsPrioritization()
+        {
+            return false;
+        }
+        public bool PrioritizationDevice(DeviceDetails device, string prioritization, Prioritization priority)
+        {
+            return false;
+        }
+        public List<InternetUsDsBpsStats> InternetBitrateSnapshot()
+        {
+            return new List<InternetUsDsBpsStats>();
+        }
     }
 }

@@ -1012,5 +1012,117 @@ namespace WiFiController.Router.RouterN3
     {
       return false;
     }
+
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool IsBlockAllEnabled()
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public void Restrict(DeviceDetails blockDevice, RestrictMode restrictMode)
+    {
+      return;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public void RestrictionsRemoveAll()
+    {
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public List<List<string>> GetEventLog()
+    {
+      return new List<List<string>>();
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool IsGuestWifiEnabled()
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool SetGuestWiFi(bool enable)
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public List<UrlService> GetKnownServiceBlacklist()
+    {
+      return new List<UrlService>();
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool SetKnownServiceBlacklist(bool addService, UrlServiceName service)
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public List<string> GetServiceBlacklist()
+    {
+      return new List<string>();
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool SetServiceBlacklist(List<string> blackList)
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool SchedulesApply()
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool IsScheduleActive(DeviceDetails device)
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool PritoritizationEnable(bool enable)
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool IsPrioritization()
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public bool PrioritizationDevice(DeviceDetails device, string prioritization, Prioritization priority)
+    {
+      return false;
+    }
+    /// <summary>
+    /// Not Supported
+    /// </summary>
+    public List<InternetUsDsBpsStats> InternetBitrateSnapshot()
+    {
+      return new List<InternetUsDsBpsStats>();
+    }
   }
 }

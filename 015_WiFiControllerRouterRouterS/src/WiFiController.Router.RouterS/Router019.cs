@@ -1355,5 +1355,61 @@ namespace WiFiController.Router.RouterS
         {
             return false;
         }
+
+        public void WifiMacFilteringMode(WirelessMacFilteringMode macFilterMode)
+        {
+        }
+        public List<DeviceDetails> WifiMacFilteringFilterList()
+        {
+            return new List<DeviceDetails>();
+        }
+        public void WifiMacFilteringAddDevice(DeviceDetails addDevice)
+        {
+        }
+        public void WifiMacFilteringAddDevice(List<DeviceDetails> addDevices)
+        {
+        }
+        public void WifiMacFilteringRemoveDevice(DeviceDetails addDevice)
+        {
+        }
+        public void WifiMacFilteringRemoveAllDevices()
+        {
+        }
+        public List<List<string>> GetEventLog()
+        {
+            return new List<List<string>>();
+        }
+        public bool IsGuestWifiEnabled()
+        {
+            return false;
+        }
+        public bool SetGuestWiFi(bool enable)
+        {
+            return false;
+        }
+        public List<UrlService> GetKnownServiceBlacklist()
+        {
+            return new List<UrlService>();
+        }
+        public bool SetKnownServiceBlacklist(bool addService, UrlServiceName service)
+        {
+            return false;
+        }
+        public bool PritoritizationEnable(bool enable)
+        {
+            return false;
+        }
+        public bool IsPrioritization()
+        {
+            return false;
+        }
+        public bool PrioritizationDevice(DeviceDetails device, string prioritization, Prioritization priority)
+        {
+            return false;
+        }
+        public List<InternetUsDsBpsStats> InternetBitrateSnapshot()
+        {
+            return new List<InternetUsDsBpsStats>();
+        }
     }
 }

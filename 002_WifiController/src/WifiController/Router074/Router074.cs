@@ -1540,5 +1540,21 @@ namespace WifiController
         {
             return false;
         }
+
+        public bool IsBlockAllEnabled()
+        {
+            return false;
+        }
+        public void RestrictionsRemoveAll()
+        {
+        }
+        public bool SchedulesApply()
+        {
+            return false;
+        }
+        public List<InternetUsDsBpsStats> InternetBitrateSnapshot()
+        {
+            return new List<InternetUsDsBpsStats>();
+        }
     }
 }

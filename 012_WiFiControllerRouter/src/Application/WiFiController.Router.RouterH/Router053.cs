@@ -981,7 +981,7 @@ namespace WiFiController.Router.RouterH
             List<HitronCgnmFirewallSettings>();
         }
 
-        public bool IsAdminPasswordDefault (WiFiController.Models.RouterModels.Router routerDetails)
+        public bool IsAdminPasswordDefault (WiFiController.Models.RouterModels.RouterDetails routerDetails)
         {
             if (routerDetails.AdminPassword.Length == 8)
             {
@@ -1367,5 +1367,74 @@ namespace WiFiController.Router.RouterH
 
 
         #endregion
+
+        public List<UrlService> GetKnownServiceBlacklist ()
+        {
+            return new List<UrlService>();
+        }
+        public bool SetKnownServiceBlacklist (bool addService, UrlServiceName service)
+        {
+            return false;
+        }
+        public List<string> GetServiceBlacklist ()
+        {
+            return new List<string>();
+        }
+        public bool SetServiceBlacklist (List<string> blackList)
+        {
+            return false;
+        }
+        public bool SchedulesApply ()
+        {
+            return false;
+        }
+        public bool PritoritizationEnable (bool enable)
+        {
+            return false;
+        }
+        public bool IsPrioritization ()
+        {
+            return false;
+        }
+        public bool PrioritizationDevice (DeviceDetails device, string prioritization, Prioritization priority)
+        {
+            return false;
+        }
+        public bool IsWiFiPasswordDefault (WirelessNetwork wirelessNetwork)
+        {
+            return false;
+        }
+        public bool IsRemoteAccessEnabled ()
+        {
+            return false;
+        }
+        public void WpsDisable (bool disable)
+        {
+        }
+        public void PnpDisable (bool disable)
+        {
+        }
+        public void Dmz (DmzSettings dmzSettings)
+        {
+        }
+        public void RemoteAccessDisable (bool disable)
+        {
+        }
+        public bool WiFiGuestNetworkEnable (bool enable)
+        {
+            return false;
+        }
+        public bool WiFiChangeSsid (WirelessNetwork wirelessNetwork, string newSsidName)
+        {
+            return false;
+        }
+        public bool WiFiChangePassphrase (WirelessNetwork wirelessNetwork, string passPhrase)
+        {
+            return false;
+        }
+        public bool WiFiHideSsid (WirelessNetwork wirelessNetwork)
+        {
+            return false;
+        }
     }
 }

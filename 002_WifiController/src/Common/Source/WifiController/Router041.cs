@@ -125,7 +125,7 @@ namespace WifiController
         {
             List<DeviceDetails> devices = ConnectedDevices();
 
-            return AppData.AllKnownDevicesAddAnyNewDevices(devices, doNotAddSelfPhone: true);
+            return AppData.AllKnownDevicesAddAnyNewDevices(devices, updateExistingIp: true);
         }
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()

@@ -1059,5 +1059,13 @@ namespace WifiController
         {
             return false;
         }
+
+        public bool IsBlockAllEnabled()
+        {
+            return false;
+        }
+        public void RestrictionsRemoveAll()
+        {
+        }
     }
 }
