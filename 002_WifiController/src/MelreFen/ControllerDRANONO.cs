@@ -2,7 +2,6 @@ using WiFiController.Models.RouterModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Web.Services;
 using RestSharp;
 using HtmlAgilityPack;
 using WiFiController.Cryptography;
@@ -10,7 +9,6 @@ using Newtonsoft.Json;
 using WiFiController.Models;
 using WifiController.BriviTixSagemcom.Responses;
 using WiFiController.Models.Helpers;
-using WiFiController.Models.RouterModels.Access;
 using WiFiController.Models.RouterDetection;
 
 namespace WifiController.BriviTixSagemcom

@@ -8,7 +8,6 @@ using System.Text;
 using System.Web;
 using WiFiController.Cryptography;
 using WiFiController.Models;
-using WiFiController.Models.Exceptions;
 using WiFiController.Models.Helpers;
 using WiFiController.Models.Interfaces;
 using WiFiController.Models.RouterDetection;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Xml.Linq;
-using System.Web.Services;
 using System.Net.NetworkInformation;
 using RestSharp;
 using WiFiController.Models;

@@ -10,7 +10,7 @@ using WiFiController.Models.Helpers;
 using WiFiController.Models.Interfaces;
 using WiFiController.Models.RouterDetection;
 using WiFiController.Models.RouterModels;
-using static WifiController.ControllerArrisTg8xxCommon;
+using ControllerArrisTg8xxCommon = WiFiController.Router.RouterV.ControllerVirginMediaCommon;
 
 namespace WifiController
 {

@@ -11,6 +11,7 @@ using WiFiController.Models.Interfaces;
 using WiFiController.Models.RouterDetection;
 using WiFiController.Models.RouterModels;
 using RestSharp;
+using ControllerArrisTg8xxCommon = WiFiController.Router.RouterV.ControllerVirginMediaCommon;
 
 namespace WifiController
 {

@@ -7,13 +7,8 @@ using RestSharp;
 using WiFiController.Models;
 using WiFiController.Models.Helpers;
 using WiFiController.Models.Interfaces;
-using WiFiController.Models.NetworkSupport;
-using WiFiController.Models.NetworkSupport.Ping;
-using WiFiController.Models.NetworkSupport.ServiceAndPorts;
-using WiFiController.Models.Router;
 using WiFiController.Models.RouterDetection;
 using WiFiController.Models.RouterModels;
-using WiFiController.Router.RouterC;
 
 namespace WifiController
 {

@@ -14,6 +14,8 @@ using System.Text;
 using WiFiController.Cryptography;
 using WifiController;
 using Newtonsoft.Json.Linq;
+using ControllerArrisTg8xxCommon = WiFiController.Router.RouterV.ControllerVirginMediaCommon;
+using ControllerArrisTg8xxParsingResponses = WiFiController.Router.RouterV.ControllerVirginMediaParsingResponses;
 
 
 namespace WifiController

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Web.Services.Description;
 using HtmlAgilityPack;
 using Newtonsoft.Json;
 using RestSharp;
