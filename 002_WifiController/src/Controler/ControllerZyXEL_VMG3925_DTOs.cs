@@ -157,6 +157,14 @@ namespace WifiController
         public ZyXELVMG3925_WirelessSSID_Object Object { get; set; }
     }
 
+    public class ZyXELVMG3925_WirelessSSID_Object
+    {
+        public bool X_ZYXEL_MainSSID { get; set; }
+        public bool Enable { get; set; }
+        public string Name { get; set; }
+        public string SSID { get; set; }
+    }
+
     public class ZyXELVMG3925_WirelessPASS_Response
     {
         public ZyXELVMG3925_WirelessPASS_Response()
@@ -241,6 +249,15 @@ namespace WifiController
         public string Oid { get; set; }
         public List<int> Iid { get; set; }
         public ZyXELVMG3925_ScheduleRules_Object Object { get; set; }
+    }
+
+    public class ZyXELVMG3925_ScheduleRules_Object
+    {
+        public int Days { get; set; }
+        public int TimeStartHour { get; set; }
+        public int TimeStartMin { get; set; }
+        public int TimeStopHour { get; set; }
+        public int TimeStopMin { get; set; }
     }
 
     public class ZyXELVMG3925_ScheduleRules_Object_Set

@@ -77,6 +77,10 @@ namespace WiFiController.Router.RouterN3
     {
     }
 
+    public class NetgearM1Sim
+    {
+    }
+
     public class NetgearM1Sms
     {
         public bool ready { get; set; }
@@ -103,6 +107,16 @@ namespace WiFiController.Router.RouterN3
 
     public class NetgearM1Systemalertlist
     {
+    }
+
+    public class NetgearM1General
+    {
+        public long upTime { get; set; }
+        public long currTime { get; set; }
+        public string deviceName { get; set; }
+        public string HWversion { get; set; }
+        public string FWversion { get; set; }
+        public string buildDate { get; set; }
     }
 
     public class NetgearM1Power
@@ -174,6 +188,15 @@ namespace WiFiController.Router.RouterN3
     {
         public bool cableConnected { get; set; }
         public string end { get; set; }
+    }
+
+    public class NetgearM1Wwan
+    {
+        public string connection { get; set; }
+    }
+
+    public class NetgearM1_Wwanadv
+    {
     }
 
     public class NetgearM1_Profile
@@ -394,6 +417,11 @@ namespace WiFiController.Router.RouterN3
     public class NetgearM1_Datatransferred
     {
         public string end { get; set; }
+    }
+
+    public class NetgearM1_Router
+    {
+        public List<NetgearM1_Clientlist> clientList { get; set; }
     }
 
     public class NetgearM1_Clientlist

@@ -46,6 +46,14 @@ namespace WiFiController.Router.RouterV
     }
 
     [XmlTypeAttribute(AnonymousType = true)]
+    [XmlRootAttribute(Namespace = "", IsNullable = false)]
+    public class WirelessGuestNetwork
+    {
+        public WirelessGuestNetworkInterface Interface { get; set; }
+        public WirelessGuestNetworkInterface5G Interface5G { get; set; }
+    }
+
+    [XmlTypeAttribute(AnonymousType = true)]
     public class WirelessGuestNetworkInterface
     {
         public string Enable2G { get; set; }

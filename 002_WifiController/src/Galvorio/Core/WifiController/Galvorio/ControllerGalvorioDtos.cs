@@ -165,6 +165,10 @@ namespace WifiController
         public int X_Wlan11NTxRxStream { get; set; }
     }
 
+    public class Wepkey
+    {
+    }
+
     public class DslInfoResponse
     {
         public int DownPower { get; set; }
@@ -243,6 +247,32 @@ namespace WifiController
         public MacFilterCreateData data { get; set; }
     }
 
+    public class MacFilterCreateData
+    {
+        public string ID { get; set; }
+        public string RuleName { get; set; }
+        public int Enable { get; set; }
+        public string TimeMode { get; set; }
+        public string DailyFrom { get; set; }
+        public string DailyTo { get; set; }
+        public string MondayFrom { get; set; }
+        public string MondayTo { get; set; }
+        public string TuesdayFrom { get; set; }
+        public string TuesdayTo { get; set; }
+        public string WednesdayFrom { get; set; }
+        public string WednesdayTo { get; set; }
+        public string ThursdayFrom { get; set; }
+        public string ThursdayTo { get; set; }
+        public string FridayFrom { get; set; }
+        public string FridayTo { get; set; }
+        public string SaturdayFrom { get; set; }
+        public string SaturdayTo { get; set; }
+        public string SundayFrom { get; set; }
+        public string SundayTo { get; set; }
+        public System.Collections.Generic.List<Device> Devices { get; set; }
+        public bool isActiveItem { get; set; }
+    }
+
     public class MacFilterDeleteRequest
     {
         public Csrf csrf { get; set; }
@@ -260,5 +290,23 @@ namespace WifiController
         public string csrf_token { get; set; }
         public string csrf_param { get; set; }
         public int errcode { get; set; }
+    }
+
+    public class firewallMode
+    {
+        public string CurrentLevel { get; set; }
+        public int Item1 { get; set; }
+        public int MACMode { get; set; }
+        public int IPMode { get; set; }
+        public int URLMode { get; set; }
+        public int Item5 { get; set; }
+        public int Item6 { get; set; }
+        public int Item7 { get; set; }
+    }
+
+    public class response
+    {
+        public string encpubkeyn { get; set; }
+        public string encpubkeye { get; set; }
     }
 }

@@ -1,0 +1,9 @@
+namespace WiFiController.Router.RouterN3
+{
+    public enum FilteringType
+    {
+        Connected,
+        ConnectedAndNotAllowed,
+        Blocked
+    }
+}
