@@ -43,7 +43,7 @@ namespace WifiController
         private void Init()
         {
             // ports for blocking not available on hg633
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Mac;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress)
             {
@@ -95,7 +95,7 @@ namespace WifiController
             if (Login().LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.InvalidPasswordDeviceLockingEnabled;
+                return InitialLoginResult.Success;
             }
 
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
@@ -383,7 +383,7 @@ namespace WifiController
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.Fail
+                    LoginResultStatus = LoginResultStatus.LoginFailMismatch
                 };
             }
         }
@@ -458,12 +458,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -673,7 +673,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.UpToDate;
+            return RouterStatus.Online;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -695,22 +695,22 @@ namespace WifiController
                 var response = Client.Execute(request);
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
-                    return RouterStatus.Disconnected;
+                    return RouterStatus.Offline;
                 }
 
                 if (response.Content.Contains("error: "))
                 {
-                    return RouterStatus.Disconnected;
+                    return RouterStatus.Offline;
                 }
 
                 var dslInfoResponse = JsonConvert.DeserializeObject<DslInfoResponse>(
                     responseChopper(response.Content).Trim());
                 return dslInfoResponse.Status == "NoSignal"
-                    ? RouterStatus.NoInternetConnection
-                    : RouterStatus.UpToDate;
+                    ? RouterStatus.Offline
+                    : RouterStatus.Online;
             } catch (Exception)
             {
-                return RouterStatus.UpToDate;
+                return RouterStatus.Online;
             }
         }
 
@@ -838,7 +838,7 @@ namespace WifiController
                 {
                     DeviceDetails d = new DeviceDetails();
                     d.Blocked = true;
-                    d.RestrictMode = RestrictMode.BlockWificonnections;
+                    d.RestrictMode = RestrictMode.Block;
                     d.MacAddress = device.MACAddress;
                     d.VmStorageSegment = process.ID;
                     toRet.Add(d);

@@ -71,7 +71,7 @@ namespace WifiController
         /// </summary>
         private void Init()
         {
-            this.AppData.RouterDetails.BlockingMode = RouterBlockingMode.FilterMac;
+            this.AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             this.AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             Client = new RestClient("http://" + this.AppData.RouterDetails.IpAddress);
@@ -103,15 +103,15 @@ namespace WifiController
             AppData.RouterDetails.AdminPassword = "admin";
             var loginStatus = Login();
 
-            if (loginStatus.LoginResultStatus == LoginResultStatus.Ok)
+            if (loginStatus.LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.RouterAdminCredentialsAreDefaults;
+                return InitialLoginResult.Success;
             }
 
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
 
-            return InitialLoginResult.Ok;
+            return InitialLoginResult.Success;
         }
 
         /// <summary>
@@ -127,11 +127,11 @@ namespace WifiController
         {
             if (DoLogin())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.Ok };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
             else
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.WrongPassword };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
         }
 
@@ -256,12 +256,12 @@ namespace WifiController
         /// <returns></returns>
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode) { }
@@ -385,7 +385,7 @@ namespace WifiController
                             filterDetails.MacAddress = arr[1];
                             filterDetails.Vm2Index = countinner;
                             filterDetails.Blocked = true;
-                            filterDetails.RestrictMode = RestrictMode.Restricted;
+                            filterDetails.RestrictMode = RestrictMode.Block;
                             result.Add(filterDetails);
                             countinner = countinner + 1;
                         }
@@ -456,7 +456,7 @@ namespace WifiController
                                 }
                                 else
                                 {
-                                    deviceDetails.WireType = WireType.Wifi;
+                                    deviceDetails.WireType = WireType.Wireless;
                                 }
                                 line = reader.ReadLine();
                                 line = reader.ReadLine();
@@ -579,7 +579,7 @@ namespace WifiController
 
         private WirelessNetwork GetWirelessNetworkPrimary()
         {
-            var network = new WirelessNetwork() { WirelessNetworkType = WirelessNetworkType.WiFiNetworkPrimary, Enabled = true, Name = "Primary 2.4GHz" };
+            var network = new WirelessNetwork() { WirelessNetworkType = WirelessNetworkType.Primary, Enabled = true, Name = "Primary 2.4GHz" };
             for (int retryCount = 0; retryCount < 3; retryCount++)
             {
                 var request = new RestRequest("/cgi-bin/Wizard/Wizard_Wireless.asp", Method.GET);

@@ -34,7 +34,7 @@ namespace WifiController
         private void Init()
         {
             //blocking mode
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WanAccess;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
 
             // allow blocking per device
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
@@ -52,14 +52,14 @@ namespace WifiController
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.Login;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         public LoginResult Login()
         {
             if (DoLogin())
                 return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
-            return new LoginResult { LoginResultStatus = LoginResultStatus.Failed };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool DoLogin()
@@ -169,12 +169,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.DeviceWhitelist;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.DeviceWhitelist;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -289,7 +289,7 @@ namespace WifiController
                             device.MacAddress = macAddress;
 
                             device.Blocked = true;
-                            device.RestrictMode = RestrictMode.FilterAccessControlDevice;
+                            device.RestrictMode = RestrictMode.Block;
                             macFilterDevices.Add(device);
                         }
                     }
@@ -437,7 +437,7 @@ namespace WifiController
                             if (w.Ssid.ToUpper().Contains("GUEST"))
                                 w.WirelessNetworkType = WirelessNetworkType.Guest;
                             else
-                                w.WirelessNetworkType = WirelessNetworkType.Standard;
+                                w.WirelessNetworkType = WirelessNetworkType.Primary;
                             wirelesses.Add(w);
                         }
                     }

@@ -43,7 +43,7 @@ namespace WifiController
         {
             AppData.RouterDetails.Operator = "";
 
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.AutoMaticSchedule;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.Model = "";
 
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
@@ -55,10 +55,10 @@ namespace WifiController
 
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
 
-            AppData.RouterDetails.SchedulerType = ScheduleType.DayOfWeek;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Half;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Between;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.UiMode;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Thrity;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 20;
 
             Client = new RestClient(AppData.RouterDetails.HttpType + "://" + AppData.RouterDetails.IpAddress);
@@ -79,7 +79,7 @@ namespace WifiController
 
         public LoginResult Login()
         {
-            return DoLogin() ? new LoginResult {LoginResultStatus = LoginResultStatus.Success} : new LoginResult {LoginResultStatus = LoginResultStatus.Forbidden};
+            return DoLogin() ? new LoginResult {LoginResultStatus = LoginResultStatus.Success} : new LoginResult {LoginResultStatus = LoginResultStatus.LoginFailMismatch};
         }
 
         private bool DoLogin()
@@ -468,7 +468,7 @@ namespace WifiController
                             DeviceName = device.Object.HostName,
                             DeviceNameDisplayNameFromRouter = device.Object.Alias,
                             DeviceIpAddress = device.Object.IPAddress,
-                            WireType = device.Object.Layer1Interface.ToUpper().Contains("WIFI") ? WireType.Wifi : WireType.Wired
+                            WireType = device.Object.Layer1Interface.ToUpper().Contains("WIFI") ? WireType.Wireless : WireType.Wired
                         };
 
                         connectedDevices.Add(newDevice);
@@ -637,7 +637,7 @@ namespace WifiController
                         Enabled = parentalControl.Object.Enable,
                         NameInternal = parentalControl.Object.Name,
                         Name = parentalControl.Object.Name,
-                        ScheduleType = ScheduleType.DayOfWeek
+                        ScheduleType = ScheduleType.Router
                     };
 
                     var scheduleRuleReference = parentalControl.Object.ScheduleRuleList.Split(',')[0].Split('.');
@@ -664,12 +664,12 @@ namespace WifiController
                         }
                         else
                         {
-                            restrictMode = RestrictMode.ScheduleAssigned;
+                            restrictMode = RestrictMode.Schedule;
                         }
                     }
                     else
                     {
-                        restrictMode = RestrictMode.ScheduleAssigned;
+                        restrictMode = RestrictMode.Schedule;
                     }
 
                     var macAddress = parentalControl.Object.MACAddressList.Split(',');
@@ -982,7 +982,7 @@ namespace WifiController
                     DoBlockDevice(devices);
                     break;
 
-                case RestrictMode.ScheduleAssigned:
+                case RestrictMode.Schedule:
 
                     DoUnrestrictkDevice(devices);
                     DoScheduleDevice(devices);
@@ -1594,7 +1594,7 @@ namespace WifiController
 
         private List<DeviceDetails> DoSchedulePerDeviceGet()
         {
-            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.ScheduleAssigned);
+            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
 
         public bool SchedulesPerDeviceSet(List<DeviceDetails> devices, Schedule schedule)

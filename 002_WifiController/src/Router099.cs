@@ -37,7 +37,7 @@ namespace WifiController
         private void Init()
         {
             AppData.RouterDetails.Operator = "";
-            AppData.RouterDetails.BlockingMode = RouterModels.RouterBlockingMode.FullBlocking;
+            AppData.RouterDetails.BlockingMode = RouterModels.RouterBlockingMode.MacFilter;
             AppData.RouterDetails.Model = "";
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
@@ -45,10 +45,10 @@ namespace WifiController
             AppData.RouterDetails.IsBlockAppsAvailable = false;
             AppData.RouterDetails.IsBlockAppsTiedToSchedule = false;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
-            AppData.RouterDetails.SchedulerType = RouterModels.ScheduleType.Weekly;
+            AppData.RouterDetails.SchedulerType = RouterModels.ScheduleType.Router;
             AppData.RouterDetails.ScheduleHourGranulatiry = RouterModels.ScheduleHourGranulatiry.Hour;
-            AppData.RouterDetails.ScheduleRestrictTime = RouterModels.ScheduleRestrictTime.FromTill;
-            AppData.RouterDetails.SchedulerMode = RouterModels.SchedulerMode.TimeOffline;
+            AppData.RouterDetails.ScheduleRestrictTime = RouterModels.ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = RouterModels.SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 16;
 
             Client = new RestClient($@"{AppData.RouterDetails.HttpType}://{AppData.RouterDetails.IpAddress}");
@@ -75,7 +75,7 @@ namespace WifiController
         /// <returns>InitialLoginResult.AccessGranted or InitialLoginResult.AccessDenied</returns>
         public RouterModels.InitialLoginResult InitialLogin()
         {
-            return RouterModels.InitialLoginResult.AccessGranted;
+            return RouterModels.InitialLoginResult.Success;
         }
         #endregion InitialLogin
 
@@ -88,8 +88,8 @@ namespace WifiController
         /// <returns>LoginResult</returns>
         public RouterModels.LoginResult Login()
         {
-            if (loginRouter()) { return new RouterModels.LoginResult() { LoginResultStatus = RouterModels.LoginResultStatus.LoginSuccessful }; } else
-            { return new RouterModels.LoginResult() { LoginResultStatus = RouterModels.LoginResultStatus.LoginFailed }; }
+            if (loginRouter()) { return new RouterModels.LoginResult() { LoginResultStatus = RouterModels.LoginResultStatus.Success }; } else
+            { return new RouterModels.LoginResult() { LoginResultStatus = RouterModels.LoginResultStatus.LoginFailMismatch }; }
         }
 
         private bool loginRouter()
@@ -498,7 +498,7 @@ namespace WifiController
                 {
                     var device = new RouterModels.DeviceDetails();
                     var schedule = new RouterModels.Schedule();
-                    schedule.ScheduleType = RouterModels.ScheduleType.Weekly;
+                    schedule.ScheduleType = RouterModels.ScheduleType.Router;
                     schedule.Enabled = true;
 
                     var dd = rr.InnerText.Split('\n');
@@ -528,7 +528,7 @@ namespace WifiController
                     }
 
                     device.Blocked = false;
-                    device.RestrictMode = RouterModels.RestrictMode.Restrict;
+                    device.RestrictMode = RouterModels.RestrictMode.Schedule;
                     var start = time.Split('-')[0];
                     var end = time.Split('-')[1];
 
@@ -601,11 +601,11 @@ namespace WifiController
                     DoUnrestrictkDevice(devices);
                     DoRestrictTheseDevices(devices, true);
                     break;
-                case RouterModels.RestrictMode.Restrict:
+                case RouterModels.RestrictMode.Schedule:
                     DoUnrestrictkDevice(devices);
                     DoRestrictTheseDevices(devices, false);
                     break;
-                case RouterModels.RestrictMode.None:
+                case RouterModels.RestrictMode.Unrestrict:
                     DoUnrestrictkDevice(devices);
                     break;
                 default:
@@ -818,7 +818,7 @@ namespace WifiController
         /// <returns>void</returns>
         public void BlockDevice(RouterModels.DeviceDetails device, bool block)
         {
-            Restrict(device, block ? RouterModels.RestrictMode.Block : RouterModels.RestrictMode.None);
+            Restrict(device, block ? RouterModels.RestrictMode.Block : RouterModels.RestrictMode.Unrestrict);
         }
 
         #endregion BlockDevice
@@ -1092,7 +1092,7 @@ namespace WifiController
         private List<RouterModels.DeviceDetails> DoSchedulePerDeviceGet()
         {
             //report only time block items
-            return getRestrictions().FindAll(m => m.RestrictMode == RouterModels.RestrictMode.Restrict);
+            return getRestrictions().FindAll(m => m.RestrictMode == RouterModels.RestrictMode.Schedule);
 
         }
         #endregion SchedulesPerDeviceGet
@@ -1324,7 +1324,7 @@ namespace WifiController
         /// <returns>RouterDetection.RouterStatus.online</returns>
         public RouterDetection.RouterStatus RouterStatusUpdate()
         {
-            return RouterDetection.RouterStatus.online;
+            return RouterDetection.RouterStatus.Online;
         }
 
         /// <summary>
@@ -1351,7 +1351,7 @@ namespace WifiController
             //wrap so that fw version is available when app is restarted
             getModemStatus();
 
-            return WiFiController.Models.RouterDetection.RouterStatus.online;
+            return WiFiController.Models.RouterDetection.RouterStatus.Online;
         }
 
         #endregion RouterOnlineStatus
@@ -1385,7 +1385,7 @@ namespace WifiController
         /// <returns></returns>
         public RouterModels.WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return RouterModels.WirelessMacFilteringMode.AllowAll;
+            return RouterModels.WirelessMacFilteringMode.Disabled;
         }
         #endregion WifiMacFilterPreferedMode
 
@@ -1595,7 +1595,7 @@ namespace WifiController
         /// <returns>WirelessMacFilteringMode - Disabled, AllowAll, AllowList, BlockList</returns>
         public RouterModels.WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return RouterModels.WirelessMacFilteringMode.AllowAll;
+            return RouterModels.WirelessMacFilteringMode.Disabled;
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace WifiController
         private void Init()
         {
             AppData.RouterDetails.Operator = "Unknown";
-            AppData.RouterDetails.BlockingMode = Models.RouterModels.RouterBlockingMode.Unknown;
+            AppData.RouterDetails.BlockingMode = Models.RouterModels.RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             Client = new RestSharp.RestClient($"http://{AppData.RouterDetails.IpAddress}");
@@ -47,7 +47,7 @@ namespace WifiController
             if (Login().LoginResultStatus == Models.RouterModels.LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return Models.RouterModels.InitialLoginResult.UnableToConnect;
+                return Models.RouterModels.InitialLoginResult.Success;
             }
 
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
@@ -59,7 +59,7 @@ namespace WifiController
             if (loginRouter())
                 return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.Success };
 
-            return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.TimedOut };
+            return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.ConnectionFailure };
         }
 
         private bool loginRouter()
@@ -195,7 +195,7 @@ namespace WifiController
                     device.Vm2Index = Int32.Parse(columns[0].InnerText.Replace("&nbsp;", "").Trim());
                     device.MacAddress = columns[1].InnerText.Trim();
                     device.Blocked = true;
-                    device.RestrictMode = Models.RouterModels.RestrictMode.BlackList;
+                    device.RestrictMode = Models.RouterModels.RestrictMode.Block;
 
                     var tmpDoc = new HtmlAgilityPack.HtmlDocument();
                     tmpDoc.LoadHtml(columns[2].InnerHtml);
@@ -218,12 +218,12 @@ namespace WifiController
 
         public Models.RouterModels.WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return Models.RouterModels.WirelessMacFilteringMode.None;
+            return Models.RouterModels.WirelessMacFilteringMode.Disabled;
         }
 
         public Models.RouterModels.WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return Models.RouterModels.WirelessMacFilteringMode.None;
+            return Models.RouterModels.WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(Models.RouterModels.WirelessMacFilteringMode mode)
@@ -287,7 +287,7 @@ namespace WifiController
 
         public Models.RouterDetection.RouterStatus RouterStatusUpdate()
         {
-            return Models.RouterDetection.RouterStatus.RouterModeOnline;
+            return Models.RouterDetection.RouterStatus.Online;
         }
 
         public Models.RouterDetection.RouterStatus RouterOnlineStatus()
@@ -306,9 +306,9 @@ namespace WifiController
             var response = Client.Execute(request);
 
             if (response.Content.Contains("Denied"))
-                return Models.RouterDetection.RouterStatus.RouterLoginPage;
+                return Models.RouterDetection.RouterStatus.Unavailable;
 
-            return Models.RouterDetection.RouterStatus.RouterModeOnline;
+            return Models.RouterDetection.RouterStatus.Online;
         }
 
         public void RouterVersionInfo()

@@ -54,15 +54,15 @@ namespace WiFiController.Router.RouterB7
              * */
 
             AppData.RouterDetails.AdminUsername = "admin";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MultiMACFiltering;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             AppData.RouterDetails.IsEventLogAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
-            AppData.RouterDetails.SchedulerType = ScheduleType.BlockingOnly;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Devices;
+            AppData.RouterDetails.SchedulerType = ScheduleType.App;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.None;
             AppData.RouterDetails.MaxSchedules = 16;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.QuarterHours;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Fifteen;
             
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress)
             {
@@ -89,7 +89,7 @@ namespace WiFiController.Router.RouterB7
         /// <returns></returns>
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.Ok;
+            return InitialLoginResult.Success;
         }
 
         private bool LoginPost()
@@ -142,11 +142,11 @@ namespace WiFiController.Router.RouterB7
 
             if (LoginPost())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.Ok };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
             else
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.Fail };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
         }
 
@@ -276,12 +276,12 @@ namespace WiFiController.Router.RouterB7
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.AllowAllDevicesToConnect;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.AllowAllDevicesToConnect;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -374,7 +374,7 @@ namespace WiFiController.Router.RouterB7
                     DeviceIpAddress = WebUtility.UrlDecode(device.ip),
                     Connected = device.activity == "1" || device.activity_ip == "1" || device.activity_ipv6 == "1" || device.activity_ipv6_ll == "1",
 
-                    WireType = device.port.Contains("eth") ? WireType.Ethernet : WireType.Wifi,
+                    WireType = device.port.Contains("eth") ? WireType.Wired : WireType.Wireless,
                     Os = WebUtility.UrlDecode(device.os),
                     DeviceKind = WebUtility.UrlDecode(device.device)
                 };
@@ -525,11 +525,11 @@ namespace WiFiController.Router.RouterB7
 
             var thisWirelessNetwork = new WirelessNetwork
             {
-                Name = "Primary 2.4Ghz", WirelessNetworkType = WirelessNetworkType.WiFiPrimary, SsidBroadcast = true
+                Name = "Primary 2.4Ghz", WirelessNetworkType = WirelessNetworkType.Primary, SsidBroadcast = true
             };
             var thisWirelessNetwork5ghz = new WirelessNetwork
             {
-                Name = "Primary 5Ghz", WirelessNetworkType = WirelessNetworkType.WiFiPrimary, SsidBroadcast = true
+                Name = "Primary 5Ghz", WirelessNetworkType = WirelessNetworkType.Primary, SsidBroadcast = true
             };
 
             using (StringReader reader = new StringReader(wifiScreen.Content))
@@ -1038,13 +1038,13 @@ namespace WiFiController.Router.RouterB7
             {
                 default:
                     return;
-                case RestrictMode.Blocked:
+                case RestrictMode.Block:
                     BlockDevice(blockDevice);
                     break;
                 case RestrictMode.Schedule:
                     DoScheduleDevice(blockDevice);
                     break;
-                case RestrictMode.Unrestricted:
+                case RestrictMode.Unrestrict:
                     UnBlockDevice(blockDevice);
                     break;
             }
@@ -1389,7 +1389,7 @@ namespace WiFiController.Router.RouterB7
                     WebUtility.UrlDecode(weeklyDays[i].value) == ruleBlockWeekdays.Replace("=", ""))
                 {
                     thisDevice.Blocked = true;
-                    thisDevice.RestrictMode = RestrictMode.Blocked;
+                    thisDevice.RestrictMode = RestrictMode.Block;
                 }
                 else
                 {
@@ -1689,7 +1689,7 @@ namespace WiFiController.Router.RouterB7
                 {
                     MacAddress = WebUtility.UrlDecode(mac.value),
                     Blocked = true,
-                    RestrictMode = RestrictMode.Blocked
+                    RestrictMode = RestrictMode.Block
                 });
             }
             
@@ -1856,11 +1856,11 @@ namespace WiFiController.Router.RouterB7
             {
                 if (device.Blocked)
                 {
-                    Restrict(device, RestrictMode.Blocked);
+                    Restrict(device, RestrictMode.Block);
                 }
                 else
                 {
-                    Restrict(device, RestrictMode.Unrestricted);
+                    Restrict(device, RestrictMode.Unrestrict);
                 }
             }
 
@@ -1937,7 +1937,7 @@ namespace WiFiController.Router.RouterB7
             { // disable
                 if (!device.Blocked)
                 {
-                    Restrict(device, RestrictMode.Unrestricted);
+                    Restrict(device, RestrictMode.Unrestrict);
                 }
             }
 

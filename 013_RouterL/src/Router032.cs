@@ -47,15 +47,15 @@ namespace WiFiController.Router.RouterL
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.ControllerDecidesAccess;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.AdminUsername = "admin";
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
-            AppData.RouterDetails.SchedulerType = ScheduleType.Individuals;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.ThirtyMinute; // 30 mintutes :-)
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Allow;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Linksys;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Thrity; // 30 mintutes :-)
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsAccess;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 32;
 
             // change http to https for https support
@@ -94,7 +94,7 @@ namespace WiFiController.Router.RouterL
         public InitialLoginResult InitialLogin()
         {
             // unknown, only returned on interfaces with standard login pages   
-            return InitialLoginResult.GetHtml;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         /// <summary>
@@ -207,9 +207,9 @@ namespace WiFiController.Router.RouterL
         {
             if (LoginLinksys())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.Pass };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             } 
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.Fail };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
 
@@ -281,7 +281,7 @@ namespace WiFiController.Router.RouterL
         /// <returns>WirelessMacFilteringMode</returns>
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.BlockAll;
+            return WirelessMacFilteringMode.Allow;
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace WiFiController.Router.RouterL
         /// <returns>WifiMacFilteringMode</returns>
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.BlockAll;
+            return WirelessMacFilteringMode.Allow;
         }
 
 
@@ -493,7 +493,7 @@ namespace WiFiController.Router.RouterL
                     connectedDevice.MacAddress = connection.macAddress;
                     if (connection.negotiatedMbps == 1000 || connection.negotiatedMbps == 100)
                     {
-                        connectedDevice.WireType = WireType.Ethernet;
+                        connectedDevice.WireType = WireType.Wired;
                     }
                     else
                     {
@@ -585,7 +585,7 @@ namespace WiFiController.Router.RouterL
         private RouterStatus GetSummaryInfo()
         {
 
-            return RouterStatus.Supported;
+            return RouterStatus.Available;
 
         }
 
@@ -755,7 +755,7 @@ namespace WiFiController.Router.RouterL
                     }
                     else
                     {
-                        schedule.ScheduleType = ScheduleType.Individuals;
+                        schedule.ScheduleType = ScheduleType.Router;
                         schedule.Enabled = item.isEnabled;
                         schedule.Id = 1; // only one schedule to a device
                         schedule.Name = "";
@@ -768,7 +768,7 @@ namespace WiFiController.Router.RouterL
                     {
                         var deviceDetails = new DeviceDetails();
                         deviceDetails.Blocked = manuallyBlocked;
-                        deviceDetails.RestrictMode = manuallyBlocked ? RestrictMode.Blocked : RestrictMode.Restricted;
+                        deviceDetails.RestrictMode = manuallyBlocked ? RestrictMode.Block : RestrictMode.Schedule;
                         deviceDetails.MacAddress = macAddress.ToUpper();
                         deviceDetails.ScheduleAssigned = schedule;
                         RestrictionsDeviceList.Add(deviceDetails);
@@ -982,14 +982,14 @@ namespace WiFiController.Router.RouterL
             foreach (DeviceDetails currentRestrictedDevice in currentRestrictedDeviceList)
             {
                 if (!newRestrictionDevicesList.Any(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper())
-                    || restrictMode != RestrictMode.Allow) // no longer in device list or change to block/schedule
+                    || restrictMode != RestrictMode.Unrestrict) // no longer in device list or change to block/schedule
                 {
                     LinkSysParentalRule rule = new LinkSysParentalRule();
 
                     rule.blockedURLs = new List<string>();
                     rule.description = currentRestrictedDevice.MacAddress.ToString().ToUpper() + " rule";
                     rule.macAddresses = new List<string>() { currentRestrictedDevice.MacAddress.ToUpper() };
-                    if (restrictMode == RestrictMode.Blocked)
+                    if (restrictMode == RestrictMode.Block)
                     {
                         rule.isEnabled = true;
                         rule.wanSchedule = LinkSysBlockedSchedule();
@@ -1012,7 +1012,7 @@ namespace WiFiController.Router.RouterL
                 }
             }
 
-            if (restrictMode != RestrictMode.Allow)
+            if (restrictMode != RestrictMode.Unrestrict)
             {
                 // restricted or blocked removed
                 var currentllyRestrictedMacs = new HashSet<string>(currentRestrictedDeviceList.Select(s => s.MacAddress));
@@ -1022,7 +1022,7 @@ namespace WiFiController.Router.RouterL
                     rule.blockedURLs = new List<string>();
                     rule.description = newDevice.MacAddress.ToString().ToUpper() + " schedule";
                     rule.macAddresses = new List<string>() { newDevice.MacAddress.ToUpper() };
-                    if (restrictMode == RestrictMode.Blocked)
+                    if (restrictMode == RestrictMode.Block)
                     {
                         rule.wanSchedule = LinkSysBlockedSchedule();
                         rule.isEnabled = true;
@@ -1076,7 +1076,7 @@ namespace WiFiController.Router.RouterL
             foreach (DeviceDetails currentRestrictedDevice in currentRestrictedDeviceList)
             {
                 if (currentRestrictedDevice.MacAddress.ToUpper() != changeDevice.MacAddress.ToUpper()
-                    || restrictMode != RestrictMode.Allow) // not for change or change to block/schedule
+                    || restrictMode != RestrictMode.Unrestrict) // not for change or change to block/schedule
                 {
                     LinkSysParentalRule rule = new LinkSysParentalRule();
 
@@ -1086,7 +1086,7 @@ namespace WiFiController.Router.RouterL
 
                     if (currentRestrictedDevice.MacAddress.ToUpper() == changeDevice.MacAddress.ToUpper() )
                     {
-                        if (restrictMode == RestrictMode.Blocked)
+                        if (restrictMode == RestrictMode.Block)
                             {
                                 rule.isEnabled = true;
                                 rule.wanSchedule = LinkSysBlockedSchedule();
@@ -1108,13 +1108,13 @@ namespace WiFiController.Router.RouterL
             }
             
             // device were added
-            if (restrictMode != RestrictMode.Allow && !currentRestrictedDeviceList.Any(m => m.MacAddress.ToUpper() == changeDevice.MacAddress.ToUpper()))
+            if (restrictMode != RestrictMode.Unrestrict && !currentRestrictedDeviceList.Any(m => m.MacAddress.ToUpper() == changeDevice.MacAddress.ToUpper()))
                 {
                     LinkSysParentalRule rule = new LinkSysParentalRule();
                     rule.blockedURLs = new List<string>();
                     rule.description = changeDevice.MacAddress.ToString().ToUpper() + " schedule";
                     rule.macAddresses = new List<string>() { changeDevice.MacAddress.ToUpper() };
-                    if (restrictMode == RestrictMode.Blocked)
+                    if (restrictMode == RestrictMode.Block)
                     {
                         rule.wanSchedule = LinkSysBlockedSchedule();
                         rule.isEnabled = true;
@@ -1492,7 +1492,7 @@ If you have changed and forgotten the Router username password see Reset Router 
             {
                 outDevices[i].ScheduleAssigned = schedule;
             }
-            MacFilterUpdateDevice(devices, RestrictMode.Restricted);
+            MacFilterUpdateDevice(devices, RestrictMode.Schedule);
 
             return true;
         }
@@ -1515,7 +1515,7 @@ If you have changed and forgotten the Router username password see Reset Router 
         /// <returns></returns>
         private List<DeviceDetails> GetDeviceSchedules()
         {
-            return GetParentalControlSettings().FindAll(m => m.RestrictMode == RestrictMode.Restricted);
+            return GetParentalControlSettings().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
 
 
@@ -1529,7 +1529,7 @@ If you have changed and forgotten the Router username password see Reset Router 
         {
             // find all devices with this schedule and allow them.
             List<DeviceDetails> resetDevices = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
-            MacFilterUpdateDevice(resetDevices, RestrictMode.Allow);
+            MacFilterUpdateDevice(resetDevices, RestrictMode.Unrestrict);
             return true;
         }
 
@@ -1543,7 +1543,7 @@ If you have changed and forgotten the Router username password see Reset Router 
         {
             // find all devices with this schedule and reapply the new schedule
             List<DeviceDetails> resetDevices = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
-            MacFilterUpdateDevice(resetDevices, RestrictMode.Restricted);
+            MacFilterUpdateDevice(resetDevices, RestrictMode.Schedule);
             return true;
         }
 
@@ -1562,11 +1562,11 @@ If you have changed and forgotten the Router username password see Reset Router 
             if (enable)
             {
                 device.ScheduleAssigned = schedule;
-                MacFilterUpdateDevice(device, RestrictMode.Restricted);
+                MacFilterUpdateDevice(device, RestrictMode.Schedule);
             }
             else
             {
-                MacFilterUpdateDevice(device, RestrictMode.Allow);
+                MacFilterUpdateDevice(device, RestrictMode.Unrestrict);
             }
             return true;
         }
@@ -1584,11 +1584,11 @@ If you have changed and forgotten the Router username password see Reset Router 
             List<DeviceDetails> resetDevices = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id);
             if (enable)
             {
-                MacFilterUpdateDevice(resetDevices, RestrictMode.Restricted);
+                MacFilterUpdateDevice(resetDevices, RestrictMode.Schedule);
             }
             else
             {
-                MacFilterUpdateDevice(resetDevices, RestrictMode.Allow);
+                MacFilterUpdateDevice(resetDevices, RestrictMode.Unrestrict);
             }
             return true;
         }

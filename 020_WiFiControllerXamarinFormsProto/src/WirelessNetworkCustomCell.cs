@@ -19,7 +19,7 @@ namespace WiFiControllerXamarinFormsProto
 		public string Passphrase { get { return (string)GetValue(PassphraseProperty); } set { SetValue(PassphraseProperty, value); } }
 		public static readonly BindableProperty SecurityProperty = BindableProperty.Create("Security", typeof(string), typeof(DeviceCustomCell), "Security");
 		public string Security { get { return (string)GetValue(SecurityProperty); } set { SetValue(SecurityProperty, value); } }
-		public static readonly BindableProperty WirelessNetworkTypeProperty = BindableProperty.Create("WirelessNetworkType", typeof(WirelessNetworkType), typeof(DeviceCustomCell), WirelessNetworkType.NotDetected);
+		public static readonly BindableProperty WirelessNetworkTypeProperty = BindableProperty.Create("WirelessNetworkType", typeof(WirelessNetworkType), typeof(DeviceCustomCell), WirelessNetworkType.Primary);
 		public WirelessNetworkType WirelessNetworkType { get { return (WirelessNetworkType)GetValue(WirelessNetworkTypeProperty); } set { SetValue(WirelessNetworkTypeProperty, value); } }
 
 		Label networkLabel;

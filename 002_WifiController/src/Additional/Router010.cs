@@ -84,7 +84,7 @@ namespace WifiController
         /// </summary>
         private void Init()
         {
-            this.AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFiltering;
+            this.AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
 
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -118,7 +118,7 @@ namespace WifiController
             if (loginResult.LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.AuthenticationFailureUseDefaultCredentials;
+                return InitialLoginResult.Success;
             }
 
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
@@ -141,7 +141,7 @@ namespace WifiController
 
             return new LoginResult
             {
-                LoginResultStatus = LoginResultStatus.Failure
+                LoginResultStatus = LoginResultStatus.LoginFailMismatch
             };
         }
 
@@ -318,7 +318,7 @@ namespace WifiController
                             MacAddress = tr.ChildNodes[3].InnerText,
                             DeviceIpAddress = tr.ChildNodes[1].InnerText,
                             DeviceName = tr.ChildNodes[2].InnerText,
-                            WireType = tr.ChildNodes[4].InnerText == "Ethernet" ? WireType.Wire : WireType.Wireless
+                            WireType = tr.ChildNodes[4].InnerText == "Ethernet" ? WireType.Wired : WireType.Wireless
                         };
                         foundDevices.Add(device);
                     }
@@ -390,7 +390,7 @@ namespace WifiController
 
                         // Always add the MAC UnBlocking in WL List: https://askubuntu.com/questions/70795/blacklist-vs-whitelist
                         Blocked = true,
-                        RestrictMode = RestrictMode.Unblocking
+                        RestrictMode = RestrictMode.Block
                     };
                     foundDevices.Add(device);
                 }
@@ -408,7 +408,7 @@ namespace WifiController
         /// <returns></returns>
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.BlockedListAllowAllDevicesExceptInTheBlockList;
+            return WirelessMacFilteringMode.Deny;
         }
 
         /// <summary>
@@ -418,7 +418,7 @@ namespace WifiController
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
             // There is only one Mode: https://askubuntu.com/questions/70795/blacklist-vs-whitelist
-            return WirelessMacFilteringMode.BlockedListAllowAllDevicesExceptInTheBlockList;
+            return WirelessMacFilteringMode.Deny;
         }
 
         /// <summary>
@@ -533,7 +533,7 @@ namespace WifiController
         /// <returns></returns>
         public RouterDetection.RouterStatus RouterStatusUpdate()
         {
-            return RouterDetection.RouterStatus.AppVerifiedAsController;
+            return RouterDetection.RouterStatus.Online;
         }
 
         /// <summary>
@@ -565,7 +565,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                return RouterDetection.RouterStatus.ServerPageNotLoaded;
+                return RouterDetection.RouterStatus.NoResponse;
             }
 
             var htmlContent = new HtmlDocument();
@@ -588,9 +588,9 @@ namespace WifiController
 
             if (row.InnerText.Contains("---"))
             {
-                return RouterDetection.RouterStatus.InternetOffline;
+                return RouterDetection.RouterStatus.Offline;
             }
-            return RouterDetection.RouterStatus.AppVerifiedAsController;
+            return RouterDetection.RouterStatus.Online;
         }
 
         /// <summary>

@@ -26,17 +26,17 @@ namespace WifiController.BriviTixSagemcom
         private void Init()
         {
             AppData.RouterDetails.Operator = "Unknown";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Registered;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
 
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
             //Schedules
-            AppData.RouterDetails.SchedulerType = ScheduleType.TimeRules;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Quater;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.WeekBased;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.AllowSetHoursBlockTheRest;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Fifteen;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsAccess;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.ScheduleEndTimeMustBeGreaterThanStartTime = true;
             AppData.RouterDetails.MaxSchedules = 16;
 
@@ -52,7 +52,7 @@ namespace WifiController.BriviTixSagemcom
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.NotRequired;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
@@ -61,14 +61,14 @@ namespace WifiController.BriviTixSagemcom
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.Successful
+                    LoginResultStatus = LoginResultStatus.Success
                 };
             }
             else
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.BadPassword
+                    LoginResultStatus = LoginResultStatus.LoginFailMismatch
                 };
             }
         }
@@ -105,12 +105,12 @@ namespace WifiController.BriviTixSagemcom
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.None;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.None;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -233,7 +233,7 @@ namespace WifiController.BriviTixSagemcom
         public RouterStatus RouterStatusUpdate()
         {
             //Not Required
-            return RouterStatus.SearchForRouter;
+            return RouterStatus.Unknown;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -243,7 +243,7 @@ namespace WifiController.BriviTixSagemcom
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.SearchForRouter;
+            return RouterStatus.Unknown;
         }
 
         public void RouterVersionInfo()
@@ -387,7 +387,7 @@ namespace WifiController.BriviTixSagemcom
                     var wirelessNetwork = new WirelessNetwork()
                     {
                         Name = "2.4 Ghz",
-                        WirelessNetworkType = WirelessNetworkType.Speedport,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -409,7 +409,7 @@ namespace WifiController.BriviTixSagemcom
                     var wirelessNetwork = new WirelessNetwork()
                     {
                         Name = "5 Ghz",
-                        WirelessNetworkType = WirelessNetworkType.Speedport,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -475,7 +475,7 @@ namespace WifiController.BriviTixSagemcom
                 {
                     var schedule = new Schedule()
                     {
-                        ScheduleType = ScheduleType.TimeRules,
+                        ScheduleType = ScheduleType.Router,
                         Id = timeRule.uid,
                         Name = timeRule.Name,
                         NameInternal = timeRule.Name,
@@ -516,12 +516,12 @@ namespace WifiController.BriviTixSagemcom
                             if (isBlockedAllDay)
                             {
                                 blockedDevice.Blocked = true;
-                                blockedDevice.RestrictMode = RestrictMode.Blocked;
+                                blockedDevice.RestrictMode = RestrictMode.Block;
                             }
                             else
                             {
                                 blockedDevice.Blocked = false;
-                                blockedDevice.RestrictMode = RestrictMode.ScheduleMode;
+                                blockedDevice.RestrictMode = RestrictMode.Schedule;
                             }
                             toListReturn.Add(blockedDevice);
                         }
@@ -556,18 +556,18 @@ namespace WifiController.BriviTixSagemcom
         {
             switch (restrictMode)
             {
-                case RestrictMode.None:
+                case RestrictMode.Unrestrict:
                     {
                         DoUnrestrictkDevice(devices);
                     }
                     break;
-                case RestrictMode.Blocked:
+                case RestrictMode.Block:
                     {
                         DoUnrestrictkDevice(devices);
                         DoBlockDevice(devices);
                     }
                     break;
-                case RestrictMode.ScheduleMode:
+                case RestrictMode.Schedule:
                     {
                         DoUnrestrictkDevice(devices);
                         DoScheduleDevice(devices);
@@ -713,7 +713,7 @@ namespace WifiController.BriviTixSagemcom
         private void DoUnrestrictkDevice(List<DeviceDetails> devices)
         {
             var oldResults = DoRestrictions();
-            var schedules = oldResults.FindAll(m => m.RestrictMode != RestrictMode.None);
+            var schedules = oldResults.FindAll(m => m.RestrictMode != RestrictMode.Unrestrict);
             if (schedules.Count() == 0) return;//Nothing to unblock
 
             var knownIDs = new HashSet<string>(devices.Select(s => s.MacAddress));
@@ -961,11 +961,11 @@ namespace WifiController.BriviTixSagemcom
         {
             if (block)
             {
-                DoRestrict(new List<DeviceDetails>() { device }, RestrictMode.Blocked);
+                DoRestrict(new List<DeviceDetails>() { device }, RestrictMode.Block);
             }
             else
             {
-                DoRestrict(new List<DeviceDetails>() { device }, RestrictMode.None);
+                DoRestrict(new List<DeviceDetails>() { device }, RestrictMode.Unrestrict);
             }
         }
 
@@ -1082,7 +1082,7 @@ namespace WifiController.BriviTixSagemcom
         public bool DoScheduleDelete(Schedule schedule)
         {
             foreach (var matchingRestriction in DoRestrictions().FindAll(m =>
-                                                   m.RestrictMode == RestrictMode.ScheduleMode).FindAll(m =>
+                                                   m.RestrictMode == RestrictMode.Schedule).FindAll(m =>
                                                        m.ScheduleAssigned.Name == schedule.Name).Select(m => m.ScheduleAssigned))
             {
                 DeleteTimeRulesById(matchingRestriction.Id);
@@ -1112,7 +1112,7 @@ namespace WifiController.BriviTixSagemcom
 
         private List<DeviceDetails> DoSchedulePerDeviceGet()
         {
-            var restrictions = Restrictions().FindAll(m => m.RestrictMode == RestrictMode.ScheduleMode);
+            var restrictions = Restrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
             return restrictions;
         }
 

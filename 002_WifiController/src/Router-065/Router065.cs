@@ -35,13 +35,13 @@ namespace WifiController.Ixmeria
         private void Init()
         {
             AppData.RouterDetails.AdminUsername = "admin";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockDPlusPlus;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.SchedulerPerDevice;
-            AppData.RouterDetails.SchedulerType = ScheduleType.SchedulePansonalDaysOfTheWeek;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.MustFallWithinTimeFrame;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsAccess;
             AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
             AppData.RouterDetails.MaxDevicesPerSchedule = 32;
             AppData.RouterDetails.MaxSchedules = 32;
@@ -145,7 +145,7 @@ namespace WifiController.Ixmeria
             }
             else
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.FailedUnknown };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
         }
 
@@ -582,12 +582,12 @@ namespace WifiController.Ixmeria
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.WhiteListPausable;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.WhiteListPausable;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -742,7 +742,7 @@ namespace WifiController.Ixmeria
                 }
                 else
                 {
-                    currentDevice.RestrictMode = RestrictMode.NoRestrictions;
+                    currentDevice.RestrictMode = RestrictMode.Unrestrict;
                     currentDevice.Blocked = false;
                     deviceDetails.Add(currentDevice);
                 }
@@ -788,14 +788,14 @@ namespace WifiController.Ixmeria
             {
                 // Blocked
                 device.Blocked = true;
-                device.RestrictMode = RestrictMode.BlockFromInternet;
+                device.RestrictMode = RestrictMode.Block;
             }
             else
             {
                 // has a schedule
 
-                device.RestrictMode = RestrictMode.ScheduleLimits;
-                Schedule schedule = new Schedule { Enabled = true, ScheduleType = ScheduleType.SchedulePansonalDaysOfTheWeek };
+                device.RestrictMode = RestrictMode.Schedule;
+                Schedule schedule = new Schedule { Enabled = true, ScheduleType = ScheduleType.Router };
                 //hour min 03:15
                 schedule.StartTime = Common.GetTimeTimespan(startTime);
                 schedule.EndTime = Common.GetTimeTimespan(endTime);
@@ -935,13 +935,13 @@ namespace WifiController.Ixmeria
                             {
                                 // Blocked
                                 device.Blocked = true;
-                                device.RestrictMode = RestrictMode.BlockFromInternet;
+                                device.RestrictMode = RestrictMode.Block;
                             }
                             else
                             {
                                 // has a schedule
-                                device.RestrictMode = RestrictMode.ScheduleLimits;
-                                Schedule schedule = new Schedule { Enabled = true, ScheduleType = ScheduleType.SchedulePansonalDaysOfTheWeek };
+                                device.RestrictMode = RestrictMode.Schedule;
+                                Schedule schedule = new Schedule { Enabled = true, ScheduleType = ScheduleType.Router };
                                 //hour min 03:15
                                 schedule.StartTime = Common.GetTimeTimespan(startTime);
                                 schedule.EndTime = Common.GetTimeTimespan(endTime);
@@ -1085,13 +1085,13 @@ namespace WifiController.Ixmeria
         {
             switch (restrictMode)
             {
-                case RestrictMode.BlockFromInternet:
+                case RestrictMode.Block:
                     DoBlockDevice(device);
                     break;
-                case RestrictMode.ScheduleLimits:
+                case RestrictMode.Schedule:
                     DoScheduleDevice(device);
                     break;
-                case RestrictMode.NoRestrictions:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictDevice(device);
                     break;
                 default:
@@ -1326,7 +1326,7 @@ namespace WifiController.Ixmeria
 
             if (currentFilteredDevice.Count > 0)
             {
-                if (currentFilteredDevice[0].RestrictMode == RestrictMode.BlockFromInternet)
+                if (currentFilteredDevice[0].RestrictMode == RestrictMode.Block)
                 {
                     return; //Block takes precident ??
                 }
@@ -1660,7 +1660,7 @@ namespace WifiController.Ixmeria
 
             if (currentFilteredDevice.Count > 0)
             {
-                if (currentFilteredDevice[0].RestrictMode == RestrictMode.BlockFromInternet)
+                if (currentFilteredDevice[0].RestrictMode == RestrictMode.Block)
                 {
                     return; //Block takes precident ??
                 }
@@ -1898,7 +1898,7 @@ namespace WifiController.Ixmeria
 
             if (currentFilteredDevice.Count > 0)
             {
-                if (currentFilteredDevice[0].RestrictMode == RestrictMode.BlockFromInternet)
+                if (currentFilteredDevice[0].RestrictMode == RestrictMode.Block)
                 {
                     return; //Block takes precident ??
                 }
@@ -2190,7 +2190,7 @@ namespace WifiController.Ixmeria
         public List<DeviceDetails> SchedulesPerDeviceGet()
         {
             List<DeviceDetails> filterList = DoRestrictions();
-            return filterList.FindAll(m => m.RestrictMode == RestrictMode.ScheduleLimits).ToList();
+            return filterList.FindAll(m => m.RestrictMode == RestrictMode.Schedule).ToList();
         }
 
         public bool SchedulesPerDeviceSet(List<DeviceDetails> devices, Schedule schedule)

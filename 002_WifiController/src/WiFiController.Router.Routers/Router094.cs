@@ -155,7 +155,7 @@ namespace WifiController {
     public bool IsGuestWifiEnabled() {
       var wirelessNetworks = this.GetWirelessNetworks();
 
-      var wirelessGuestNetworks = wirelessNetworks.FindAll(m => { return m.WirelessNetworkType == WirelessNetworkType.WirelessNetworkGuest; });
+      var wirelessGuestNetworks = wirelessNetworks.FindAll(m => { return m.WirelessNetworkType == WirelessNetworkType.Guest; });
 
       if (wirelessGuestNetworks.Count() <= 0) {
         return false;
@@ -165,18 +165,18 @@ namespace WifiController {
     }
 
     public InitialLoginResult InitialLogin() {
-      return InitialLoginResult.InitialLoginFailure;
+      return InitialLoginResult.RequireUsernamePassword;
     }
 
     public LoginResult Login() {
       if (this.loginRouter()) {
         return new LoginResult {
-                                 LoginResultStatus = LoginResultStatus.LoginSuccessful
+                                 LoginResultStatus = LoginResultStatus.Success
                                };
       }
 
       return new LoginResult {
-                               LoginResultStatus = LoginResultStatus.LoginFailureIncorrectDetails
+                               LoginResultStatus = LoginResultStatus.LoginFailMismatch
                              };
     }
 
@@ -359,14 +359,14 @@ namespace WifiController {
     }
 
     public WirelessMacFilteringMode WifiMacFilterPreferedMode() {
-      return WirelessMacFilteringMode.WirelessMacFilteringDisable;
+      return WirelessMacFilteringMode.Disabled;
     }
 
     public void WifiMacFilteringMode(WirelessMacFilteringMode mode) {
     }
 
     public WirelessMacFilteringMode WifiMacFilteringMode() {
-      return WirelessMacFilteringMode.WirelessMacFilteringDisable;
+      return WirelessMacFilteringMode.Disabled;
     }
 
     public void WifiMacFilteringAddDevice(DeviceDetails addDevice) {
@@ -390,7 +390,7 @@ namespace WifiController {
     }
 
     public RouterStatus RouterStatusUpdate() {
-      return RouterStatus.RouterConnectedGood;
+      return RouterStatus.Online;
     }
 
     public RouterStatus RouterOnlineStatus() {
@@ -457,7 +457,7 @@ namespace WifiController {
       wirelessNetwork.Name = "Primary 2.4/5Ghz";
       wirelessNetwork.Security = "";
       wirelessNetwork.SsidBroadcast = true;
-      wirelessNetwork.WirelessNetworkType = WirelessNetworkType.WirelessNetworkPrimary;
+      wirelessNetwork.WirelessNetworkType = WirelessNetworkType.Primary;
 
       ret.Add(wirelessNetwork);
 
@@ -501,7 +501,7 @@ namespace WifiController {
       wirelessNetworkGuest.Name = "Guest 2.4/5Ghz";
       wirelessNetworkGuest.Security = "";
       wirelessNetworkGuest.SsidBroadcast = true;
-      wirelessNetworkGuest.WirelessNetworkType = WirelessNetworkType.WirelessNetworkGuest;
+      wirelessNetworkGuest.WirelessNetworkType = WirelessNetworkType.Guest;
       var guestRequest = new RestRequest("/pages/tabFW/wireless-moreap_edit_load.wl?wlSsidIdx=1", Method.GET);
       guestRequest.AddHeader("Upgrade-Insecure-Requests", "1");
       guestRequest.AddHeader("Accept", "text/html,application/xhtml+xml,application/xml;q=0.9,image/webp,image/apng,*/*;q=0.8");
@@ -546,7 +546,7 @@ namespace WifiController {
       wirelessNetworkGuest.Name = "Guest 2.4/5Ghz";
       wirelessNetworkGuest.Security = "";
       wirelessNetworkGuest.SsidBroadcast = true;
-      wirelessNetworkGuest.WirelessNetworkType = WirelessNetworkType.WirelessNetworkGuest;
+      wirelessNetworkGuest.WirelessNetworkType = WirelessNetworkType.Guest;
 
       var guestRequest = new RestRequest("/pages/tabFW/wireless-moreap_edit_load.wl?wlSsidIdx=2", Method.GET);
       guestRequest.AddHeader("Upgrade-Insecure-Requests", "1");
@@ -593,7 +593,7 @@ namespace WifiController {
       wirelessNetworkGuest.Name = "Guest 2.4/5Ghz";
       wirelessNetworkGuest.Security = "";
       wirelessNetworkGuest.SsidBroadcast = true;
-      wirelessNetworkGuest.WirelessNetworkType = WirelessNetworkType.WirelessNetworkGuest;
+      wirelessNetworkGuest.WirelessNetworkType = WirelessNetworkType.Guest;
 
       var guestRequest = new RestRequest("/pages/tabFW/wireless-moreap_edit_load.wl?wlSsidIdx=3", Method.GET);
       guestRequest.AddHeader("Upgrade-Insecure-Requests", "1");
@@ -634,7 +634,7 @@ namespace WifiController {
 
     private RouterStatus getDeviceInfo() {
       this.getModemStatus();
-      return RouterStatus.RouterConnectedGood;
+      return RouterStatus.Online;
     }
 
     private void getModemStatus() {
@@ -709,7 +709,7 @@ namespace WifiController {
                                                  DeviceName = val[1],
                                                  DeviceIpAddress = val[5],
                                                  MacAddress = val[3],
-                                                 WireType = WireType.WireTypeEthernet
+                                                 WireType = WireType.Wired
                                                };
                   dev.Add(devs);
                 }
@@ -729,7 +729,7 @@ namespace WifiController {
                                                  DeviceName = val[1],
                                                  DeviceIpAddress = val[5],
                                                  MacAddress = val[3],
-                                                 WireType = WireType.WireTypeWireless
+                                                 WireType = WireType.Wireless
                                                };
                   dev.Add(devs);
                 }
@@ -793,20 +793,20 @@ namespace WifiController {
                   if (startTime.Hours == 2 && endTime.Hours == 2 && endTime.Minutes == 30)
                   {
                     rCtl.Blocked = true;
-                    rCtl.RestrictMode = RestrictMode.RestrictModeBlockAlways;
+                    rCtl.RestrictMode = RestrictMode.Block;
                   }
                   else {
-                    rCtl.RestrictMode = RestrictMode.RestrictModeSchedulePerDevice;
+                    rCtl.RestrictMode = RestrictMode.Schedule;
 
                     var schedule = new Schedule {
                                                   Enabled = true,
                                                   NameInternal = rCtl.MacAddress,
                                                   Id = 1, // no id's from router
                                                   Name = rCtl.MacAddress,
-                                                  ScheduleType = ScheduleType.ScheduleTypeSchedule // we do blocks
+                                                  ScheduleType = ScheduleType.Router // we do blocks
                                                 };
 
-                    schedule.Days = DaysOfWeek.NoDaysOfWeek;
+                    schedule.Days = DaysOfWeek.None;
                     if (weekDays.Contains("Sun"))
                       schedule.Days |= DaysOfWeek.Sunday;
                     if (weekDays.Contains("Mon"))
@@ -869,15 +869,15 @@ namespace WifiController {
 
     private void DoRestrict(DeviceDetails device, RestrictMode restrictMode) {
       switch (restrictMode) {
-        case RestrictMode.RestrictModeBlockAlways:
+        case RestrictMode.Block:
           this.DoUnrestrictkDevice(device);
           this.DoBlockDevice(device);
           break;
-        case RestrictMode.RestrictModeSchedulePerDevice:
+        case RestrictMode.Schedule:
           this.DoUnrestrictkDevice(device);
           this.DoScheduleDevice(device);
           break;
-        case RestrictMode.RestrictModeNone:
+        case RestrictMode.Unrestrict:
           this.DoUnrestrictkDevice(device);
           break;
       }
@@ -1194,13 +1194,13 @@ namespace WifiController {
 
     private List<DeviceDetails> DoSchedulePerDeviceGet() {
       var restrictions = this.getRestrictions();
-      var restrictedDevices = restrictions.FindAll(m => m.RestrictMode == RestrictMode.RestrictModeSchedulePerDevice);
+      var restrictedDevices = restrictions.FindAll(m => m.RestrictMode == RestrictMode.Schedule);
       return restrictedDevices;
     }
 
     private void Init() {
       this.AppData.RouterDetails.Operator = "";
-      this.AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockingModeSchedule;
+      this.AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
       this.AppData.RouterDetails.Model = "";
       this.AppData.RouterDetails.AdminUsername = "admin";
       this.AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
@@ -1208,10 +1208,10 @@ namespace WifiController {
       this.AppData.RouterDetails.IsEventLogAvailable = false;
       this.AppData.RouterDetails.IsBlockAppsAvailable = false;
       this.AppData.RouterDetails.IsBlockAppsTiedToSchedule = false;
-      this.AppData.RouterDetails.SchedulerType = ScheduleType.ScheduleTypeSchedule;
+      this.AppData.RouterDetails.SchedulerType = ScheduleType.Router;
       this.AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
-      this.AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.ScheduleRestrictTimeLimit;
-      this.AppData.RouterDetails.SchedulerMode = SchedulerMode.SchedulerSchedulePerDevice;
+      this.AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+      this.AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
       this.AppData.RouterDetails.MaxSchedules = 20;
 
       this.Client = new RestClient("http://" + this.AppData.RouterDetails.IpAddress);

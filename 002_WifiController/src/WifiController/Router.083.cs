@@ -49,17 +49,17 @@ namespace WifiController
         {
             // Set Router Specific Abilities
             AppData.RouterDetails.Operator = "Telus";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockByMac;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.Model = "Telus ActionTec T3200";
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
             AppData.RouterDetails.IsBlockAppsAvailable = false;
             AppData.RouterDetails.IsBlockAppsTiedToSchedule = false;
-            AppData.RouterDetails.SchedulerType = ScheduleType.FixedAllSchedules;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.OnTheHour30Mins;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.OnlyTimeSlotShown;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.AddBlockedMacToList;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Thrity;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 12;
 
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -79,7 +79,7 @@ namespace WifiController
         }
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.NoPasswordRequred;
+            return InitialLoginResult.Success;
         }
         private string getSessionInfo()
         {
@@ -139,9 +139,9 @@ namespace WifiController
         {
             if (loginRouter())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginSucceeded };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailed };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
         private bool loginRouter()
         {
@@ -431,13 +431,13 @@ namespace WifiController
                                 }
                                 else
                                 {
-                                    device.RestrictMode = RestrictMode.TimeRestrict;
+                                    device.RestrictMode = RestrictMode.Schedule;
                                     Schedule schedule = new Schedule();
                                     schedule.Enabled = true;
                                     schedule.NameInternal = device.MacAddress;
                                     schedule.Id = 1;
                                     schedule.Name = device.MacAddress;
-                                    schedule.ScheduleType = ScheduleType.FixedAllSchedules;
+                                    schedule.ScheduleType = ScheduleType.Router;
                                     schedule.Days = DaysOfWeek.None;
                                     if (scheduledDays.Contains("Sun"))
                                     {
@@ -525,11 +525,11 @@ namespace WifiController
         }
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.BlockStations;
+            return WirelessMacFilteringMode.Deny;
         }
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.BlockStations;
+            return WirelessMacFilteringMode.Deny;
         }
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
         {
@@ -594,7 +594,7 @@ namespace WifiController
         }
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.Software_Actual_Version;
+            return RouterStatus.Online;
         }
         public RouterStatus RouterOnlineStatus()
         {
@@ -607,7 +607,7 @@ namespace WifiController
         private RouterStatus getDeviceInfo()
         {
             getModemStatus();
-            return RouterStatus.Software_Actual_Version;
+            return RouterStatus.Online;
         }
         public void RouterVersionInfo()
         {
@@ -739,14 +739,14 @@ namespace WifiController
         {
             switch (restrictMode)
             {
-                case RestrictMode.Unrestricted:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictkDevice(device);
                     return;
                 case RestrictMode.Block:
                     DoUnrestrictkDevice(device);
                     DoBlockDevice(device);
                     return;
-                case RestrictMode.TimeRestrict:
+                case RestrictMode.Schedule:
                     DoUnrestrictkDevice(device);
                     DoScheduleDevice(device);
                     return;
@@ -1167,7 +1167,7 @@ namespace WifiController
         private List<DeviceDetails> DoSchedulePerDeviceGet()
         {
             // Only time restricted devices - blocked devices are left out
-            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.TimeRestrict);
+            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
         /// <summary>
         /// TELUS Does not support linking schedules to devices - they re created only for the device

@@ -38,13 +38,13 @@ namespace WifiController
             //router Details
             AppData.RouterDetails.Operator = "Unknown";
             AppData.RouterDetails.AdminUsername = "admin";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockingModeSingleMac;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
-            AppData.RouterDetails.SchedulerType = ScheduleType.ScheduleTypeAccessControl;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.EveryHour;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.BackToBack;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.ScheduleOnly;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 16;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new CookieContainer();
@@ -58,7 +58,7 @@ namespace WifiController
         
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.InitialLoginResultLoginNotRequired;
+            return InitialLoginResult.Success;
         }
         
         private bool LoginPage()
@@ -107,11 +107,11 @@ namespace WifiController
         {
             if(LoginDo())
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginResultStatusSuccess };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
             else
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginResultStatusFailed };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
         }
 
@@ -210,7 +210,7 @@ namespace WifiController
                                     deviceDetails.Connected = true;
                                     deviceDetails.DeviceIpAddress = info[1];
                                     deviceDetails.MacAddress = info[2];
-                                    deviceDetails.WireType = info.Contains(("Ethernet")) ? WireType.Ethernet : WireType.Wireless;
+                                    deviceDetails.WireType = info.Contains(("Ethernet")) ? WireType.Wired : WireType.Wireless;
 
                                     var deviceName = info[0].Replace(deviceDetails.DeviceIpAddress, "").Replace("(", "").Replace(")", "").Trim();
                                     deviceDetails.DeviceName = deviceName;
@@ -237,12 +237,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.WirelessMacFilteringModeInappliable;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.WirelessMacFilteringModeInappliable;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -272,7 +272,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.RouterStatusInappliable;
+            return RouterStatus.Unsupported;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -282,7 +282,7 @@ namespace WifiController
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.RouterStatusInappliable;
+            return RouterStatus.Unsupported;
         }
         
         public void RouterVersionInfo()
@@ -348,7 +348,7 @@ namespace WifiController
                 Name = "Primary 2.4/5Ghz",
                 Security = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.NetworkTypePrimary
+                WirelessNetworkType = WirelessNetworkType.Primary
             };
             wirelessNetworks.Add(primary);
 
@@ -415,21 +415,21 @@ namespace WifiController
                 Name = "Primary 2.4/5Ghz",
                 Security = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.NetworkTypePrimary
+                WirelessNetworkType = WirelessNetworkType.Primary
             };
             var guestShared = new WirelessNetwork
             {
                 Name = "Guest 2.4/5Ghz",
                 Security = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.NetworkTypeSharedGuest
+                WirelessNetworkType = WirelessNetworkType.Guest
             };
             var guestNshared = new WirelessNetwork
             {
                 Name = "Guest 2.4/5Ghz",
                 Security = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.NetworkTypeSharedGuest
+                WirelessNetworkType = WirelessNetworkType.Guest
             };
             wirelessNetworks.Add(primary);
             wirelessNetworks.Add(guestShared);
@@ -568,19 +568,19 @@ namespace WifiController
                                 if (startTimeSpan.Hours == 02 && endTimeSpan.Hours == 02 && endTimeSpan.Minutes == 15)
                                 {
                                     deviceDetails.Blocked = true;
-                                    deviceDetails.RestrictMode = RestrictMode.RestrictModeBlock;
+                                    deviceDetails.RestrictMode = RestrictMode.Block;
                                 }
                                 else
                                 {
-                                    deviceDetails.RestrictMode = RestrictMode.RestrictModeScheduler;
+                                    deviceDetails.RestrictMode = RestrictMode.Schedule;
 
                                     var newSchedule = new Schedule()
                                     {
                                         Enabled = true,
                                         NameInternal = deviceDetails.MacAddress,
                                         Name = deviceDetails.MacAddress,
-                                        ScheduleType = ScheduleType.ScheduleTypeAccessControl,
-                                        Days = DaysOfWeek.Never
+                                        ScheduleType = ScheduleType.Router,
+                                        Days = DaysOfWeek.None
                                     };
 
 
@@ -677,11 +677,11 @@ namespace WifiController
         {
             if (block)
             {
-                Restrict(blockDevice, RestrictMode.RestrictModeBlock);
+                Restrict(blockDevice, RestrictMode.Block);
             }
             else
             {
-                Restrict(blockDevice, RestrictMode.RestrictModeUnrestricted);
+                Restrict(blockDevice, RestrictMode.Unrestrict);
             }
         }
 
@@ -716,7 +716,7 @@ namespace WifiController
         {
             foreach (var device in AppData.AllKnownDevices)
             {
-                Restrict(device, RestrictMode.RestrictModeUnrestricted);
+                Restrict(device, RestrictMode.Unrestrict);
             }
         }
 
@@ -724,14 +724,14 @@ namespace WifiController
         {
             switch (restrictMode)
             {
-                case RestrictMode.RestrictModeUnrestricted:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictkDevice(device);
                     break;
-                case RestrictMode.RestrictModeBlock:
+                case RestrictMode.Block:
                     DoUnrestrictkDevice(device);
                     DoBlockDevice(device);
                     break;
-                case RestrictMode.RestrictModeScheduler:
+                case RestrictMode.Schedule:
                     DoUnrestrictkDevice(device);
                     DoScheduleDevice(device);
                     break;
@@ -1052,7 +1052,7 @@ namespace WifiController
             var devicesToRemove = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
             foreach(var device in devicesToRemove)
             {
-                DoRestrict(device, RestrictMode.RestrictModeUnrestricted);
+                DoRestrict(device, RestrictMode.Unrestrict);
             }
             return true;
         }
@@ -1067,7 +1067,7 @@ namespace WifiController
             var devicesToUpdate = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
             foreach (var device in devicesToUpdate)
             {
-                DoRestrict(device, RestrictMode.RestrictModeScheduler);
+                DoRestrict(device, RestrictMode.Schedule);
             }
             return true;
         }
@@ -1079,7 +1079,7 @@ namespace WifiController
 
         private List<DeviceDetails> DoSchedulePerDeviceGet()
         {
-            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.RestrictModeScheduler);
+            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
 
         public bool SchedulesPerDeviceSet(List<DeviceDetails> devices, Schedule schedule)
@@ -1087,7 +1087,7 @@ namespace WifiController
             foreach (var device in devices)
             {
                 device.ScheduleAssigned = schedule;
-                DoRestrict(device, RestrictMode.RestrictModeScheduler);
+                DoRestrict(device, RestrictMode.Schedule);
             }
             return true;
         }
@@ -1097,11 +1097,11 @@ namespace WifiController
             if (enable)
             {
                 device.ScheduleAssigned = schedule;
-                DoRestrict(device, RestrictMode.RestrictModeScheduler);
+                DoRestrict(device, RestrictMode.Schedule);
             }
             else
             {
-                DoRestrict(device, RestrictMode.RestrictModeUnrestricted);
+                DoRestrict(device, RestrictMode.Unrestrict);
             }
             return true;
         }
@@ -1113,14 +1113,14 @@ namespace WifiController
             {
                 foreach (var device in devices)
                 {
-                    DoRestrict(device, RestrictMode.RestrictModeScheduler);
+                    DoRestrict(device, RestrictMode.Schedule);
                 }
             }
             else
             {
                 foreach (var device in devices)
                 {
-                    DoRestrict(device, RestrictMode.RestrictModeUnrestricted);
+                    DoRestrict(device, RestrictMode.Unrestrict);
                 }
             }
             return true;

@@ -47,14 +47,14 @@ namespace WiFiController.Router.RouterB7
 
         void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.RouterBlockViaPriorities;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
-            AppData.RouterDetails.SchedulerType = ScheduleType.ScheduleWeekly;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour24;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.BlockInternetAccess;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.ScheduleDevicesIndividually;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 32;
             AppData.RouterDetails.IsBlockAllAvailable = true;
 
@@ -81,7 +81,7 @@ namespace WiFiController.Router.RouterB7
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.NoCredentialsRequired;
+            return InitialLoginResult.RequirePassword;
         }
 
 
@@ -424,10 +424,10 @@ namespace WiFiController.Router.RouterB7
         {
             if (DoLogin())
             {
-                return new LoginResult() {LoginResultStatus = LoginResultStatus.LoginSuccessful};
+                return new LoginResult() {LoginResultStatus = LoginResultStatus.Success};
             }
 
-            return new LoginResult() {LoginResultStatus = LoginResultStatus.LoginFailed};
+            return new LoginResult() {LoginResultStatus = LoginResultStatus.LoginFailMismatch};
         }
 
         public void Logout()
@@ -458,12 +458,12 @@ namespace WiFiController.Router.RouterB7
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.RouterAllow;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.RouterAllow;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -536,7 +536,7 @@ namespace WiFiController.Router.RouterB7
                     DeviceDetails Device = new DeviceDetails()
                     {
                         DeviceName = name, DeviceIpAddress = hostInfo.IPAddress, Connected = hostInfo.Active, DeviceKind = hostInfo.DetectedDeviceType,
-                        MacAddress = hostInfo.PhysAddress, WireType = hostInfo.InterfaceType == "Ethernet" ? WireType.WireTypeCable : WireType.WireTypeWireless,
+                        MacAddress = hostInfo.PhysAddress, WireType = hostInfo.InterfaceType == "Ethernet" ? WireType.Wired : WireType.Wireless,
                         Blocked = hostInfo.Blacklisted,
                         Vm2Index = hostInfo.uid
                     };
@@ -566,7 +566,7 @@ namespace WiFiController.Router.RouterB7
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.Ok;
+            return RouterStatus.Online;
         }
 
 
@@ -577,7 +577,7 @@ namespace WiFiController.Router.RouterB7
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.Ok;
+            return RouterStatus.Online;
         }    
 
         public void RouterVersionInfo()
@@ -662,7 +662,7 @@ namespace WiFiController.Router.RouterB7
                     WirelessNetwork network2_4 = new WirelessNetwork()
                     {
                         Name = "2.4 Ghz",
-                        WirelessNetworkType = WirelessNetworkType.Ssid2g,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -683,7 +683,7 @@ namespace WiFiController.Router.RouterB7
                     WirelessNetwork network5 = new WirelessNetwork()
                     {
                         Name = "5 Ghz",
-                        WirelessNetworkType = WirelessNetworkType.Ssid2g,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -707,17 +707,17 @@ namespace WiFiController.Router.RouterB7
         {
             switch (restrictMode)
             {
-                case RestrictMode.RestrictInternetAccess:
+                case RestrictMode.Block:
                     DoUnrestrictkDevice(device);
                     DoBlockDevice(device);
                     break;
 
-                case RestrictMode.RestrictTimeSchedule:
+                case RestrictMode.Schedule:
                     DoUnrestrictkDevice(device);
                     DoScheduleDevice(device);
                     break;
 
-                case RestrictMode.RestrictNone:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictkDevice(device);
                     break;
 
@@ -848,9 +848,9 @@ namespace WiFiController.Router.RouterB7
                         bool blocked = false;
                         Schedule schedule = RestrictionsGetScheduleInfo(timeSlotLists[i], out blocked);
                         schedule.Id = rules[i].uid;
-                        schedule.ScheduleType = ScheduleType.ScheduleWeekly;
+                        schedule.ScheduleType = ScheduleType.Router;
 
-                        Device.RestrictMode = (blocked == true ? RestrictMode.RestrictInternetAccess : RestrictMode.RestrictTimeSchedule);
+                        Device.RestrictMode = (blocked == true ? RestrictMode.Block : RestrictMode.Schedule);
                         Device.Blocked = blocked;
 
                         schedule.Enabled = rules[i].Enable;
@@ -1536,7 +1536,7 @@ namespace WiFiController.Router.RouterB7
         private List<DeviceDetails> DoSchedulePerDeviceGet()
         {
             //only per device as the opening determine main resitrict status and set accordingly - one schedule could apply to multiple devices
-            return Restrictions().FindAll(m => m.RestrictMode == RestrictMode.RestrictTimeSchedule);
+            return Restrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
 
         public bool SchedulesPerDeviceSet(List<DeviceDetails> devices, Schedule schedule)

@@ -46,7 +46,7 @@ namespace WiFiController.Router.RouterB7
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WindowsFireWall;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.FirewallRules;
             AppData.RouterDetails.AdminUsername = "admin";
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
@@ -62,7 +62,7 @@ namespace WiFiController.Router.RouterB7
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.NotRequired;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
@@ -73,7 +73,7 @@ namespace WiFiController.Router.RouterB7
             }
             else
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.BadCredentials };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
         }
 
@@ -469,7 +469,7 @@ namespace WiFiController.Router.RouterB7
                 if (metchingDevice != null)
                 {
                     metchingDevice.Blocked = true;
-                    metchingDevice.RestrictMode = RestrictMode.BlockAll;
+                    metchingDevice.RestrictMode = RestrictMode.Block;
                     var idValue = ip4Rule.id.Replace("ip4", "");
                     var linkedSchedule = scheduleItems.Any(m => m.id == "schedule" + idValue);
                     if (linkedSchedule)
@@ -657,12 +657,12 @@ namespace WiFiController.Router.RouterB7
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Reject;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Reject;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -915,7 +915,7 @@ namespace WiFiController.Router.RouterB7
                         var nameArray = line.Split('\'');
                         var index = int.Parse(nameArray[0].Split('"')[1].Replace("ssid_wpaPassword", ""));
                         wifiList[index - 1].Passphrase = WebUtility.UrlDecode(nameArray[1]);
-                        wifiList[index - 1].WirelessNetworkType = WirelessNetworkType.WiFi;
+                        wifiList[index - 1].WirelessNetworkType = WirelessNetworkType.Primary;
                         if (index <= 4)
                         {
                             wifiList[index - 1].Name = "2.4Ghz";

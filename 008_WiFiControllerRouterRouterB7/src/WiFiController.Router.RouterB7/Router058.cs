@@ -45,14 +45,14 @@ namespace WiFiController.Router.RouterB7
         private void Init()
         {
             AppData.RouterDetails.AdminUsername = "admin";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.GlobalBlockingManualApply;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.SchedulerType = ScheduleType.Router;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Advanced;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 16;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.HalfHour;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Thrity;
 
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new System.Net.CookieContainer();
@@ -70,7 +70,7 @@ namespace WiFiController.Router.RouterB7
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.LoginSuccessAndPasswordIsDefault;
+            return InitialLoginResult.Success;
         }
 
         private bool LoginPost()
@@ -126,11 +126,11 @@ namespace WiFiController.Router.RouterB7
 
             if (LoginPost())
             {
-                retVal.LoginResultStatus = LoginResultStatus.LoginSuccessful;
+                retVal.LoginResultStatus = LoginResultStatus.Success;
                 return retVal;
             }
 
-            retVal.LoginResultStatus = LoginResultStatus.LoginFailed;
+            retVal.LoginResultStatus = LoginResultStatus.LoginFailMismatch;
             return retVal;
         }
 
@@ -255,12 +255,12 @@ namespace WiFiController.Router.RouterB7
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.ClientRestrict;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.ClientRestrict;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -342,7 +342,7 @@ namespace WiFiController.Router.RouterB7
                                 device.activity_ip == "1" ||
                                 device.activity_ipv6 == "1" ||
                                 device.activity_ipv6_ll == "1",
-                    WireType = device.port.Contains("eth") ? WireType.WireType_Ethernet : WireType.ConnectionType_WirelessNetwork,
+                    WireType = device.port.Contains("eth") ? WireType.Wired : WireType.Wireless,
                     Os = WebUtility.UrlDecode(device.os),
                     DeviceKind = WebUtility.UrlDecode(device.device)
                 };
@@ -437,7 +437,7 @@ namespace WiFiController.Router.RouterB7
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.RouterStatusLoginSuccessful;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -479,14 +479,14 @@ namespace WiFiController.Router.RouterB7
             var primaryNetwork24Ghz = new WirelessNetwork
             {
                 Name = "Primary 2.4Ghz",
-                WirelessNetworkType = WirelessNetworkType.NormalWifi24Ghz,
+                WirelessNetworkType = WirelessNetworkType.Primary,
                 SsidBroadcast = true
             };
 
             var primaryNetwork5Ghz = new WirelessNetwork
             {
                 Name = "Primary 5Ghz",
-                WirelessNetworkType = WirelessNetworkType.NormalWifi24Ghz,
+                WirelessNetworkType = WirelessNetworkType.Primary,
                 SsidBroadcast = true
             };
 
@@ -977,7 +977,7 @@ namespace WiFiController.Router.RouterB7
                 case RestrictMode.Schedule:    
                     DoScheduleDevice(blockDevice);
                     break;
-                case RestrictMode.Unrestricted:
+                case RestrictMode.Unrestrict:
                     UnBlockDevice(blockDevice);
                     break;
             }
@@ -1505,7 +1505,7 @@ namespace WiFiController.Router.RouterB7
         {
             foreach(var device in AppData.AllKnownDevices)
             {
-                Restrict(device, RestrictMode.Unrestricted);
+                Restrict(device, RestrictMode.Unrestrict);
             }
             
         }
@@ -1656,7 +1656,7 @@ namespace WiFiController.Router.RouterB7
                 }
                 else
                 {
-                    Restrict(device, RestrictMode.Unrestricted);
+                    Restrict(device, RestrictMode.Unrestrict);
                 }
             }
 
@@ -1721,7 +1721,7 @@ namespace WiFiController.Router.RouterB7
             {
                 if (!device.Blocked)
                 {
-                    Restrict(device, RestrictMode.Unrestricted);
+                    Restrict(device, RestrictMode.Unrestrict);
                 }
             }
 

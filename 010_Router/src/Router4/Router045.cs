@@ -56,15 +56,15 @@ namespace WiFiController.Router.RouterF
         private void Init()
         {
             /// Initialise everything that is not contained in Active Data.
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Fallback;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
 
             /// Set up the scheduler options
-            AppData.RouterDetails.SchedulerType = ScheduleType.DayInterval;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Simple;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 254;
 
             // Initialise the REST HTTP API client.
@@ -93,7 +93,7 @@ namespace WiFiController.Router.RouterF
         /// </returns>
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.RequiresUserPasswordCredentials;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         // Create a string out of an array of bytes.
@@ -219,7 +219,7 @@ namespace WiFiController.Router.RouterF
                 return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
 
-            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginError };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         /// <summary>
@@ -293,7 +293,7 @@ namespace WiFiController.Router.RouterF
         /// <returns></returns>
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.MacAddressControlEnabledAllow;
+            return WirelessMacFilteringMode.Allow;
         }
 
         /// <summary>
@@ -302,7 +302,7 @@ namespace WiFiController.Router.RouterF
         /// <returns></returns>
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.MacAddressControlEnabledAllow;
+            return WirelessMacFilteringMode.Allow;
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace WiFiController.Router.RouterF
                 deviceDetails.Vm2Index = device.id;
                 deviceDetails.Connected = device.status;
                 deviceDetails.Blocked = device.blocked;
-                deviceDetails.WireType = device.connectionType == 0 ? WireType.Ethernet : WireType.Wifi;
+                deviceDetails.WireType = device.connectionType == 0 ? WireType.Wired : WireType.Wireless;
                 deviceList.Add(deviceDetails);
             }
 
@@ -471,7 +471,7 @@ namespace WiFiController.Router.RouterF
         /// </summary>
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.Updated;
+            return RouterStatus.Online;
         }
 
         /// <summary>
@@ -488,7 +488,7 @@ namespace WiFiController.Router.RouterF
         /// <returns></returns>
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.Updated;
+            return RouterStatus.Online;
         }
 
         /// <summary>
@@ -780,7 +780,7 @@ namespace WiFiController.Router.RouterF
 
             switch (restrictMode)
             {
-                case RestrictMode.Blocked:
+                case RestrictMode.Block:
                     {
                         /// Ensure the device is blocked - firt check if it is already blocked then we toggle between these 2 states
                         if (!device.Blocked)
@@ -790,7 +790,7 @@ namespace WiFiController.Router.RouterF
 
                         break;
                     }
-                case RestrictMode.Scheduled:
+                case RestrictMode.Schedule:
                     {
                         /// Ensure the device is not blocked.
                         if (device.Blocked)
@@ -807,7 +807,7 @@ namespace WiFiController.Router.RouterF
                         }
                         break;
                     }
-                case RestrictMode.UnRestricted:
+                case RestrictMode.Unrestrict:
                     {
                         // Ensure the device is not blocked.
                         if (device.Blocked)
@@ -860,20 +860,20 @@ namespace WiFiController.Router.RouterF
                 {
                     restrictedDevice.Blocked = true;
                     // Deliberately set to Blocked state because the DeviceRestrict.Add will overwrite this list of device restrict objects.
-                    restrictedDevice.RestrictMode = RestrictMode.Blocked;
+                    restrictedDevice.RestrictMode = RestrictMode.Block;
                 }
                 else
                 {
                     if (devicesScheduledList.Any(m => m.MacAddress.ToUpper() == device.MacAddress.ToUpper()))
                     {
                         restrictedDevice.Blocked = false;
-                        restrictedDevice.RestrictMode = RestrictMode.Scheduled;
+                        restrictedDevice.RestrictMode = RestrictMode.Schedule;
                     }
                     else
                     {
                         restrictedDevice.Blocked = false;
 
-                        restrictedDevice.RestrictMode = RestrictMode.UnRestricted;
+                        restrictedDevice.RestrictMode = RestrictMode.Unrestrict;
                     }
                 }
                 allRestrictionsList.Add(restrictedDevice);
@@ -1232,7 +1232,7 @@ namespace WiFiController.Router.RouterF
                     schedule.Name = verizonParentalControlsResponse.name;                    
                     schedule.Description = verizonParentalControlsResponse.description;
                     schedule.Enabled = verizonParentalControlsResponse.enabled;
-                    schedule.ScheduleType = ScheduleType.DayInterval;
+                    schedule.ScheduleType = ScheduleType.Router;
 
                     foreach (var host in verizonParentalControlsResponse.hosts)
                     {

@@ -32,15 +32,15 @@ namespace WiFiController.Router.RouterH
         private void Init()
         {
             AppData.RouterDetails.Operator = "Unknown";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.LimitTime;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = false;
-            AppData.RouterDetails.SchedulerType = ScheduleType.AssignPerDevice;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry._15Min;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.LimitTime;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Managed;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Fifteen;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 16;
             Client = new RestClient(AppData.RouterDetails.HttpType + "://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new CookieContainer();
@@ -57,7 +57,7 @@ namespace WiFiController.Router.RouterH
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.LoggedInOk;
+            return InitialLoginResult.Success;
         }
 
         private long currentTimestamp()
@@ -162,8 +162,8 @@ namespace WiFiController.Router.RouterH
 
         public LoginResult Login()
         {
-            return DoLogin() ?  new LoginResult { LoginResultStatus = LoginResultStatus.LoggedInOk } : 
-                            new LoginResult {LoginResultStatus = LoginResultStatus.LoggedInFailed };
+            return DoLogin() ?  new LoginResult { LoginResultStatus = LoginResultStatus.Success } : 
+                            new LoginResult {LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         public void Logout()
@@ -219,12 +219,12 @@ namespace WiFiController.Router.RouterH
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.White_Listed;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.White_Listed;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -352,7 +352,7 @@ namespace WiFiController.Router.RouterH
                     DeviceName = d.hostName,
                     Vm2Index = d.id,
                     Connected = d.online == "active",
-                    WireType = d._interface == "Ethernet" ? WireType.Wireless_Wired : WireType.Wireless_WiFi
+                    WireType = d._interface == "Ethernet" ? WireType.Wired : WireType.Wireless
                 };
                 m.Add(newD);
             }
@@ -412,7 +412,7 @@ namespace WiFiController.Router.RouterH
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.NoInternetConnection;
+            return RouterStatus.Offline;
         }
 
         public void RouterVersionInfo()
@@ -528,7 +528,7 @@ namespace WiFiController.Router.RouterH
                         SsidBroadcast = network.visible.ToUpper() == "ON" ? true : false,
                         Passphrase = network.passPhrase,
                         Name = network.band,
-                        WirelessNetworkType = WirelessNetworkType.Private
+                        WirelessNetworkType = WirelessNetworkType.Primary
                     };
 
                     wp.Add(wp1);
@@ -578,8 +578,8 @@ namespace WiFiController.Router.RouterH
             //  Check Mode
             //  If not mode 3, set to 3 (BlackList)
 
-            if (MacFilterMode() != WirelessMacFilteringMode.Black_Listed)
-                MacFilterMode(WirelessMacFilteringMode.Black_Listed);            
+            if (MacFilterMode() != WirelessMacFilteringMode.Deny)
+                MacFilterMode(WirelessMacFilteringMode.Deny);            
 
             var request = new RestRequest("/data/security_macfilter_devices.asp?_=" + currentTimestamp().ToString(), Method.GET, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);
@@ -608,7 +608,7 @@ namespace WiFiController.Router.RouterH
                       deviceDetails.Blocked = false;
                       deviceDetails.RestrictMode = RestrictMode.Schedule;
                       deviceDetails.ScheduleAssigned = new Schedule();
-                      deviceDetails.ScheduleAssigned.ScheduleType = ScheduleType.AssignPerDevice;
+                      deviceDetails.ScheduleAssigned.ScheduleType = ScheduleType.Router;
                       deviceDetails.ScheduleAssigned.Enabled = true;
                       deviceDetails.ScheduleAssigned.Description = device.hostName;
                       deviceDetails.ScheduleAssigned.Days = Common.GetDaysOfTheWeek(device.blockedWeekdays);
@@ -644,7 +644,7 @@ namespace WiFiController.Router.RouterH
 
             request = AddCookies(request);
             var response = Client.Execute(request);
-            if (response.StatusCode != HttpStatusCode.OK) return WirelessMacFilteringMode.CommunicationError;
+            if (response.StatusCode != HttpStatusCode.OK) return WirelessMacFilteringMode.Unknown;
 
             var mode = new List<HitronBlockedType>();
 
@@ -654,20 +654,20 @@ namespace WiFiController.Router.RouterH
                 var t =  mode.FirstOrDefault().blockType;
                 
                 if (t == "Block Listed")
-                    return WirelessMacFilteringMode.Black_Listed;
+                    return WirelessMacFilteringMode.Deny;
 
                 if (t == "Allow All")
-                    return WirelessMacFilteringMode.All_Devices_Allowed;
+                    return WirelessMacFilteringMode.Disabled;
 
                 if (t == "Allow Listed")
-                    return WirelessMacFilteringMode.Listed_Allows_Only;
-                return WirelessMacFilteringMode.CommunicationError;
+                    return WirelessMacFilteringMode.Allow;
+                return WirelessMacFilteringMode.Unknown;
             }
             catch (Exception ex)
             {
 
             }                       
-            return WirelessMacFilteringMode.CommunicationError;
+            return WirelessMacFilteringMode.Unknown;
         }
 
         void MacFilterMode(WirelessMacFilteringMode mode)
@@ -675,13 +675,13 @@ namespace WiFiController.Router.RouterH
             string m = "";
             switch (mode)
             {
-                case WirelessMacFilteringMode.Black_Listed:
+                case WirelessMacFilteringMode.Deny:
                     m = "{\"blockType\":\"Block Listed\"}";
                     break;
-                case WirelessMacFilteringMode.Listed_Allows_Only:
+                case WirelessMacFilteringMode.Allow:
                     m = "{\"blockType\":\"Allow Listed\"}";
                     break;
-                case WirelessMacFilteringMode.All_Devices_Allowed:
+                case WirelessMacFilteringMode.Disabled:
                     m = "{\"blockType\":\"Allow All\"}";
                     break;
             }
@@ -853,7 +853,7 @@ namespace WiFiController.Router.RouterH
             }
             else
             {
-                MacFilterUpdateDevice(new List<DeviceDetails> { blockDevice }, RestrictMode.None);                
+                MacFilterUpdateDevice(new List<DeviceDetails> { blockDevice }, RestrictMode.Unrestrict);                
             }
         }
 
@@ -870,7 +870,7 @@ namespace WiFiController.Router.RouterH
             foreach (var currentRestrictedDevice in currentlyRestrictedDevices)
             {
                 if (newRestrictionDevicesList.Any(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper()) &&
-                    restrictMode == RestrictMode.None)
+                    restrictMode == RestrictMode.Unrestrict)
                 {
                     //Don't add this devices to the block model, this removes the restrict
                     continue;
@@ -896,7 +896,7 @@ namespace WiFiController.Router.RouterH
                     hitronModel.Add(addDeviceToScheduleModel(currentRestrictedDevice));
             }
 
-            if (restrictMode != RestrictMode.None)
+            if (restrictMode != RestrictMode.Unrestrict)
             {
                 var currentllyRestrictedMacs =
                     new HashSet<string>(currentlyRestrictedDevices.Select(s => s.MacAddress));
@@ -940,7 +940,7 @@ namespace WiFiController.Router.RouterH
             if (content!=HttpStatusCode.OK)
                 return;
 
-            MacFilterMode(WirelessMacFilteringMode.Black_Listed);
+            MacFilterMode(WirelessMacFilteringMode.Deny);
         }
 
         public void Restrict(DeviceDetails blockDevice, RestrictMode restrictMode)
@@ -1217,7 +1217,7 @@ If you have changed and forgotten the Router username password see Reset Router 
         public bool ScheduleDelete(Schedule schedule)
         {
             var ds = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
-            MacFilterUpdateDevice(ds,RestrictMode.None);
+            MacFilterUpdateDevice(ds,RestrictMode.Unrestrict);
             return true;            
         }
 
@@ -1261,7 +1261,7 @@ If you have changed and forgotten the Router username password see Reset Router 
             }
             else
             {
-                MacFilterUpdateDevice(device, RestrictMode.None);
+                MacFilterUpdateDevice(device, RestrictMode.Unrestrict);
             }
             return true;
 
@@ -1276,7 +1276,7 @@ If you have changed and forgotten the Router username password see Reset Router 
             }
             else
             {
-                MacFilterUpdateDevice(ds, RestrictMode.None);
+                MacFilterUpdateDevice(ds, RestrictMode.Unrestrict);
             }
 
             return true;

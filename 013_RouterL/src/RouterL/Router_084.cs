@@ -49,14 +49,14 @@ namespace WiFiController.Router.RouterL
         private void Init()
         {
             // Configure router special behaviours
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Rules;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.AdminUsername = "admin";
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
-            AppData.RouterDetails.SchedulerType = ScheduleType.Device;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
             AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Whole;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Restrict;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 8;
 
             // Create a new client
@@ -78,7 +78,7 @@ namespace WiFiController.Router.RouterL
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.NoAuthRequired;
+            return InitialLoginResult.Success;
         }
 
         // Convert a Byte Array to a string
@@ -153,11 +153,11 @@ namespace WiFiController.Router.RouterL
         {
             if (LoginLinksys())
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.Ready };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
             else
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.Failed };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
 
 
@@ -200,12 +200,12 @@ namespace WiFiController.Router.RouterL
         // Prefered mode for WiFi MAC Filtering
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Blacklist;
+            return WirelessMacFilteringMode.Deny;
         }
         // Get the current mode
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Blacklist;
+            return WirelessMacFilteringMode.Deny;
         }
         // Set the current Mode
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -288,7 +288,7 @@ namespace WiFiController.Router.RouterL
                                             // Set MAC Address
                                             thisDevice.MacAddress = parts[2];
                                             // Set wire type
-                                            thisDevice.WireType = parts[3] == "Ethernet" ? WireType.wired : WireType.wireless;
+                                            thisDevice.WireType = parts[3] == "Ethernet" ? WireType.Wired : WireType.Wireless;
                                             // Set as connected
                                             thisDevice.Connected = true;
                                             // Add to device list
@@ -375,7 +375,7 @@ namespace WiFiController.Router.RouterL
             IRestResponse sumamryResponse = Client.Execute(summaryRequest);
             if (sumamryResponse.StatusCode != HttpStatusCode.OK)
             {
-                return RouterStatus.RouterCommunicationError;
+                return RouterStatus.NoResponse;
             }
 
             using (StringReader reader = new StringReader(sumamryResponse.Content))
@@ -410,7 +410,7 @@ namespace WiFiController.Router.RouterL
             }
 
 
-            return RouterStatus.RouterOk;
+            return RouterStatus.Online;
 
         }
 
@@ -450,7 +450,7 @@ namespace WiFiController.Router.RouterL
                 Security = "",
                 Ssid = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.Main,
+                WirelessNetworkType = WirelessNetworkType.Primary,
             };
             WirelessNetwork fiveGig = new WirelessNetwork
             {
@@ -460,7 +460,7 @@ namespace WiFiController.Router.RouterL
                 Security = "",
                 Ssid = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.Main,
+                WirelessNetworkType = WirelessNetworkType.Primary,
             };
             using (StringReader reader = new StringReader(manualResponse.Content))
             {
@@ -672,19 +672,19 @@ namespace WiFiController.Router.RouterL
                                     if (parts[7] == "Always")
                                     {
                                         thisDevice.Blocked = true;
-                                        thisDevice.RestrictMode = RestrictMode.blocked;
+                                        thisDevice.RestrictMode = RestrictMode.Block;
                                     }
                                     else if (parts[7] == "Never")
                                     {
                                         // Off - Never restricted
                                         thisDevice.Blocked = false;
-                                        thisDevice.RestrictMode = RestrictMode.no_restriction;
+                                        thisDevice.RestrictMode = RestrictMode.Unrestrict;
                                     }
                                     else if (parts[7] == "Specific")
                                     {
                                         // Scheduled - specific
                                         thisDevice.Blocked = false;
-                                        thisDevice.RestrictMode = RestrictMode.scheduled;
+                                        thisDevice.RestrictMode = RestrictMode.Schedule;
                                         // Create a new schedule for this device
                                         // Get Start Times
                                         string[] start = parts[4].Split(':');
@@ -693,12 +693,12 @@ namespace WiFiController.Router.RouterL
                                         thisSchedule.Enabled = true;
                                         thisSchedule.StartTime = new System.TimeSpan(int.Parse(start[0]), int.Parse(start[1]), 0); // hours, minutes, seconds
                                         thisSchedule.EndTime = new System.TimeSpan(int.Parse(end[0]), int.Parse(end[1]), 0); // hours, minutes, seconds
-                                        thisSchedule.Days = DaysOfWeek.allDays;
+                                        thisSchedule.Days = DaysOfWeek.EveryDay;
                                         thisSchedule.Name = thisDevice.MacAddress; // Schedule doesn't have a name, so we will tag it as the mac address
                                         thisSchedule.NameInternal = thisDevice.MacAddress; // The internal name of the schedule
                                         thisSchedule.Id = scheduleIndex; // The schedule is assigned a number on its creation in the router
                                         ++scheduleIndex;
-                                        thisSchedule.ScheduleType = ScheduleType.Device; // This is a device assisgned schedule, not a general schedule
+                                        thisSchedule.ScheduleType = ScheduleType.Router; // This is a device assisgned schedule, not a general schedule
                                         thisDevice.ScheduleAssigned = thisSchedule;
                                     }
 
@@ -766,7 +766,7 @@ namespace WiFiController.Router.RouterL
             parentalControlAddDeviceRequest.AddParameter("ap_device", device.MacAddress);
             
             // Schedule specific device
-            if (restrictMode == RestrictMode.scheduled)
+            if (restrictMode == RestrictMode.Schedule)
             {
 
                 parentalControlAddDeviceRequest.AddParameter("ap_sch_type", "Specific");
@@ -781,7 +781,7 @@ namespace WiFiController.Router.RouterL
             }
 
             // Always block specific device
-            if (restrictMode == RestrictMode.blocked)
+            if (restrictMode == RestrictMode.Block)
             {
            
                 parentalControlAddDeviceRequest.AddParameter("ap_sch_type", "Always");
@@ -842,7 +842,7 @@ namespace WiFiController.Router.RouterL
             }
 
             // Now handle the blocked device
-            setRule(device, RestrictMode.blocked, macFilteringList.Count, true);
+            setRule(device, RestrictMode.Block, macFilteringList.Count, true);
 
             // Get the latest top rules
             macFilteringList = MacFilteringList();
@@ -863,7 +863,7 @@ namespace WiFiController.Router.RouterL
             }
 
             // Now handle the scheduled device
-            setRule(device, RestrictMode.scheduled, macFilteringList.Count, true);
+            setRule(device, RestrictMode.Schedule, macFilteringList.Count, true);
 
             // Get the latest top rules
             macFilteringList = MacFilteringList();
@@ -912,17 +912,17 @@ namespace WiFiController.Router.RouterL
             switch (restrictMode)
             {
                 // Block It
-                case RestrictMode.blocked:
+                case RestrictMode.Block:
                     DoUnrestrictkDevice(device);
                     DoBlockDevice(device);
                     break;
                 // Schedule It
-                case RestrictMode.scheduled:
+                case RestrictMode.Schedule:
                     DoUnrestrictkDevice(device);
                     DoScheduleDevice(device);
                     break;
                 // Don't Restrict it just unrestict it and leave it that way
-                case RestrictMode.no_restriction:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictkDevice(device);
                     break;
                 // None of the above
@@ -1057,7 +1057,7 @@ namespace WiFiController.Router.RouterL
 
         private List<DeviceDetails> DoSchedulePerDeviceGet()
         {
-            return Restrictions().FindAll(m => m.RestrictMode == RestrictMode.scheduled);
+            return Restrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
        
 

@@ -30,7 +30,7 @@ namespace WiFiController.Router.RouterN3
 
     void Init()
     {
-      AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFiltering; // Use Mac Filtering not firewall rules
+      AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter; // Use Mac Filtering not firewall rules
       AppData.RouterDetails.AdminUsername = "admin"; // Default is admin but can be different so overide here if different.
       AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
       Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -59,7 +59,7 @@ namespace WiFiController.Router.RouterN3
       {
         // These original details worked so they are still in use
         AppData.RouterDetails.IsUsingDefaultCredentials = true;
-        return InitialLoginResult.IsStillUsingDefaultCredentials;
+        return InitialLoginResult.Success;
       }
 
       AppData.RouterDetails.IsUsingDefaultCredentials = false;
@@ -75,7 +75,7 @@ namespace WiFiController.Router.RouterN3
       {
         return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
       }
-      return new LoginResult { LoginResultStatus = LoginResultStatus.FailedUnknown };
+      return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
     }
 
     /// <summary>
@@ -214,7 +214,7 @@ namespace WiFiController.Router.RouterN3
                 DeviceName = td_array[1].InnerText == null ? "" : td_array[1].InnerText,
                 WireType = WireType.Wireless,
                 Blocked = true,
-                RestrictMode = RestrictMode.Blocked
+                RestrictMode = RestrictMode.Block
               };
               retDevices.Add(newDevice);
             }
@@ -293,7 +293,7 @@ namespace WiFiController.Router.RouterN3
     /// <returns>WirelessMacFilteringMode preferable</returns>
     public WirelessMacFilteringMode WifiMacFilterPreferedMode()
     {
-      return WirelessMacFilteringMode.Isolate;
+      return WirelessMacFilteringMode.Deny;
     }
 
 
@@ -302,7 +302,7 @@ namespace WiFiController.Router.RouterN3
     /// </summary>
     public WirelessMacFilteringMode WifiMacFilteringMode()
     {
-      return WirelessMacFilteringMode.Isolate;
+      return WirelessMacFilteringMode.Deny;
     }
 
     /// <summary>
@@ -561,19 +561,19 @@ namespace WiFiController.Router.RouterN3
           // Router Not Connected To Wan
           if (response.Content.Contains("var wan_status=\"00:00:00\""))
           {
-            return RouterStatus.ModemInternetConnected;
+            return RouterStatus.Offline;
           }
 
           // Router Connected To Wan
-          return RouterStatus.InternetAvailable;
+          return RouterStatus.Online;
         }
 
-        return RouterStatus.InternetAvailable;
+        return RouterStatus.Online;
       }
       catch (Exception ex)
       {
       }
-      return RouterStatus.InternetAvailable;
+      return RouterStatus.Online;
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ namespace WiFiController.Router.RouterN3
         private void Init()
         {
             AppData.RouterDetails.AdminUsername = "admin";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockDevicesIndividually;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress) {
@@ -54,25 +54,25 @@ namespace WiFiController.Router.RouterN3
             AppData.RouterDetails.AdminPassword = "password";
 
 
-            if (Login().LoginResultStatus == LoginResultStatus.LoginGood) {
+            if (Login().LoginResultStatus == LoginResultStatus.Success) {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.DefaultPasswordConnected;
+                return InitialLoginResult.Success;
             }
 
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
-            return InitialLoginResult.UserPasswordConnected;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
         {
             if (loginRouter()) {
                 return new LoginResult() {
-                    LoginResultStatus = LoginResultStatus.LoginGood,
+                    LoginResultStatus = LoginResultStatus.Success,
                 };
             }
 
             return new LoginResult() {
-                LoginResultStatus = LoginResultStatus.LoginBad,
+                LoginResultStatus = LoginResultStatus.LoginFailMismatch,
             };
         }
 
@@ -152,7 +152,7 @@ namespace WiFiController.Router.RouterN3
             }
 
             if (response.StatusCode != HttpStatusCode.OK)
-                return RouterStatus.error;
+                return RouterStatus.Unknown;
 
             var doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
@@ -164,10 +164,10 @@ namespace WiFiController.Router.RouterN3
                     .Descendants("td").LastOrDefault().InnerText;
 
             if (response.Content.Contains("Denied"))
-                return RouterStatus.error;
+                return RouterStatus.Unknown;
 
             // otherwise assume online
-            return RouterStatus.online;
+            return RouterStatus.Online;
         }
 
         public string GetRouterFormattedDeviceName(string deviceName)
@@ -275,7 +275,7 @@ namespace WiFiController.Router.RouterN3
                     var device = splitText[i].Split(' ');
                     if (device.Count() < 2) continue;
                     var curDeviceRecord = new DeviceDetails() {
-                        MacAddress = device[2].Substring(0, 17), Blocked = true, RestrictMode = RestrictMode.BlackList,
+                        MacAddress = device[2].Substring(0, 17), Blocked = true, RestrictMode = RestrictMode.Block,
                         Vm2Index = i
                     };
                     devices.Add(curDeviceRecord);
@@ -289,12 +289,12 @@ namespace WiFiController.Router.RouterN3
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.MacFilterDisable;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.MacFilterDisable;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)

@@ -33,7 +33,7 @@ namespace WiFiController.Router.RouterN3
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Unavailable;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -66,7 +66,7 @@ namespace WiFiController.Router.RouterN3
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.Failed
+                    LoginResultStatus = LoginResultStatus.LoginFailMismatch
                 };
             }
         }
@@ -404,7 +404,7 @@ namespace WiFiController.Router.RouterN3
                                         Vm2Index = int.Parse(item),
                                         VmStorageSegment = "online",
                                         Blocked = blocked,
-                                        RestrictMode = blocked ? RestrictMode.Blocked : RestrictMode.None
+                                        RestrictMode = blocked ? RestrictMode.Block : RestrictMode.Unrestrict
                                     };
 
                                     retList.Add(device);
@@ -429,7 +429,7 @@ namespace WiFiController.Router.RouterN3
                                         VmStorageSegment = "offline",
                                         Vm2Index = int.Parse(item),
                                         Blocked = true,
-                                        RestrictMode = RestrictMode.Blocked
+                                        RestrictMode = RestrictMode.Block
                                     };
 
                                     retList.Add(device);
@@ -660,7 +660,7 @@ namespace WiFiController.Router.RouterN3
         }
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.ReachableStatusOk;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()

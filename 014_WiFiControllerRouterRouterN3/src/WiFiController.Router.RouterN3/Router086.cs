@@ -34,7 +34,7 @@ namespace WiFiController.Router.RouterN3
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockList;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = false;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
@@ -65,7 +65,7 @@ namespace WiFiController.Router.RouterN3
             {
                 return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
-            return new LoginResult { LoginResultStatus = LoginResultStatus.Incorrect_password };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
         private int randomNumber()
         {
@@ -207,14 +207,14 @@ namespace WiFiController.Router.RouterN3
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.RevertToAllow;
+            return WirelessMacFilteringMode.Disabled;
         }
 
 
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.RevertToAllow;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -276,7 +276,7 @@ namespace WiFiController.Router.RouterN3
                     d.MacAddress = client.MAC;
                     d.DeviceIpAddress = client.IP;
                     d.DeviceName = client.name;
-                    d.WireType = client.source.ToUpper().Contains("ETHER") ? WireType.Ethernet : WireType.Wireless;
+                    d.WireType = client.source.ToUpper().Contains("ETHER") ? WireType.Wired : WireType.Wireless;
                     ret.Add(d);
                 }
                 catch (Exception)
@@ -436,7 +436,7 @@ namespace WiFiController.Router.RouterN3
                     d.VmStorageSegment = entry.id;
                     d.DeviceName = entry.name;
                     d.Blocked = true;
-                    d.RestrictMode = RestrictMode.Restricted;
+                    d.RestrictMode = RestrictMode.Block;
                     ret.Add(d);
                 }
                 catch (Exception)
@@ -637,17 +637,17 @@ namespace WiFiController.Router.RouterN3
         {
             switch (restrictMode)
             {
-                case RestrictMode.Restricted:
+                case RestrictMode.Block:
                     {
                         BlockDevice(device, true);
                         break;
                     }
-                case RestrictMode.Unrestricted:
+                case RestrictMode.Unrestrict:
                     {
                         BlockDevice(device, false);
                         break;
                     }
-                case RestrictMode.Trusted:
+                case RestrictMode.Schedule:
                     {
                         break;
                     }
@@ -658,7 +658,7 @@ namespace WiFiController.Router.RouterN3
         {
             foreach (var device in AppData.AllKnownDevices)
             {
-                Restrict(device, RestrictMode.Unrestricted);
+                Restrict(device, RestrictMode.Unrestrict);
             }
         }
 

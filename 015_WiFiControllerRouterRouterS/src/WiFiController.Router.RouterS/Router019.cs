@@ -47,14 +47,14 @@ namespace WiFiController.Router.RouterS
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WebRestrictions;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.FirewallRules;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = false;
             AppData.RouterDetails.IsRouterRestrictionAvailable = true;
             AppData.RouterDetails.IsBlockAppsAvailable = true;
             AppData.RouterDetails.IsBlockAppsTiedToSchedule = false;
             AppData.RouterDetails.IsRebootAvailable = true;
-            AppData.RouterDetails.SchedulerType = ScheduleType.ExcludeBlockListThenDisable;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.AllowAll;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
             AppData.RouterDetails.MaxSchedules = 1;
             AppData.RouterDetails.MaxBlacklistUrls = 1024;
@@ -76,14 +76,14 @@ namespace WiFiController.Router.RouterS
         public InitialLoginResult InitialLogin()
         {
             AppData.RouterDetails.AdminUsername = "admin";
-            return InitialLoginResult.RouterPasswordFound;
+            return InitialLoginResult.RequirePassword;
         }
 
         public LoginResult Login()
         {
             if (DoLogin())
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginOK };
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginTimedOut };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.ConnectionFailure };
         }
 
         private bool DoLogin()
@@ -252,7 +252,7 @@ namespace WiFiController.Router.RouterS
 
         private WiFiController.Models.RouterDetection.RouterStatus GetOnlineStatus()
         {
-            return WiFiController.Models.RouterDetection.RouterStatus.AllOK;
+            return WiFiController.Models.RouterDetection.RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -303,9 +303,9 @@ namespace WiFiController.Router.RouterS
                             foreach (var attach_device in attach_devices.Split(new string[]{"<lf>"}, StringSplitOptions.None))
                             {
                                 var wireddevice = attach_device.Split(new string[]{","}, StringSplitOptions.None);
-                                var wireType = WireType.WIFI;
+                                var wireType = WireType.Wireless;
                                 if (wireddevice[2] == "Cabled")
-                                    wireType = WireType.CABLED;
+                                    wireType = WireType.Wired;
 
                                 var deviceDetails = new DeviceDetails
                                 {
@@ -329,7 +329,7 @@ namespace WiFiController.Router.RouterS
 
         private WirelessNetwork GetWirelessNetworkPrimary()
         {
-            var wirelessNetwork = new WirelessNetwork {WirelessNetworkType = WirelessNetworkType.Primary24, Enabled = true, Name = "Primary 2.4GHz"};
+            var wirelessNetwork = new WirelessNetwork {WirelessNetworkType = WirelessNetworkType.Primary, Enabled = true, Name = "Primary 2.4GHz"};
 
             for(int retry=0; retry<3; retry++){
             var request = new RestRequest("/"+productCode+"_wireless_settings.html", Method.GET);
@@ -609,23 +609,23 @@ namespace WiFiController.Router.RouterS
             if (response.StatusCode == HttpStatusCode.Unauthorized)
                 response = Login("/"+productCode+"_firewall_rules.html");
             if (response.Content.Contains("Another administrator is logged in to the Sky Hub."))
-                return RestrictMode.Off;
+                return RestrictMode.Unrestrict;
             if (response.StatusCode != HttpStatusCode.OK)
-                return RestrictMode.Off;
+                return RestrictMode.Unrestrict;
             
             if(response.Content.Contains("192.168.0.150 -192.168.0.199 (1:65535)") == false)
-                return RestrictMode.Off;
+                return RestrictMode.Unrestrict;
            
 
             if (response.Content.Contains("192.168.0.150 -192.168.0.199 (1:65535)"))
             {
                 if (response.Content.Contains(@"BLOCK by schedule"))
-                    return RestrictMode.ScheduleModes;
+                    return RestrictMode.Schedule;
                 
                 return RestrictMode.Block;
             }
             
-            return RestrictMode.Off; //Don't know what state this would be
+            return RestrictMode.Unrestrict; //Don't know what state this would be
         }
         
         /// <summary>
@@ -929,37 +929,37 @@ namespace WiFiController.Router.RouterS
             var request = new RestRequest("/"+productCode+"_schedule.cmd", Method.POST);
             request.AddHeader("Content-Type", "application/x-www-form-urlencoded");
             request.AddHeader("Authorization", this.Token);
-            if (schedule.Days.HasFlag(DaysOfWeek.Sun))
+            if (schedule.Days.HasFlag(DaysOfWeek.Sunday))
             {
                 request.AddParameter("checkboxNameSun", "checkboxNameSun");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Mon))
+            if (schedule.Days.HasFlag(DaysOfWeek.Monday))
             {
                 request.AddParameter("checkboxNameMon", "checkboxNameMon");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Tue))
+            if (schedule.Days.HasFlag(DaysOfWeek.Tuesday))
             {
                 request.AddParameter("checkboxNameTue", "checkboxNameTue");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Wed))
+            if (schedule.Days.HasFlag(DaysOfWeek.Wednesday))
             {
                 request.AddParameter("checkboxNameWed", "checkboxNameWed");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Thu))
+            if (schedule.Days.HasFlag(DaysOfWeek.Thursday))
             {
                 request.AddParameter("checkboxNameThu", "checkboxNameThu");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Fri))
+            if (schedule.Days.HasFlag(DaysOfWeek.Friday))
             {
                 request.AddParameter("checkboxNameFri", "checkboxNameFri");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Sat))
+            if (schedule.Days.HasFlag(DaysOfWeek.Saturday))
             {
                 request.AddParameter("checkboxNameSat", "checkboxNameSat");
             }
@@ -972,7 +972,7 @@ namespace WiFiController.Router.RouterS
             
             
             request.AddParameter("h_checkboxNameAll", "disable");
-            if (schedule.Days.HasFlag(DaysOfWeek.Sun))
+            if (schedule.Days.HasFlag(DaysOfWeek.Sunday))
             {
                 request.AddParameter("h_checkboxNameSun", "enable");
             }
@@ -981,7 +981,7 @@ namespace WiFiController.Router.RouterS
                 request.AddParameter("h_checkboxNameSun", "disable");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Mon))
+            if (schedule.Days.HasFlag(DaysOfWeek.Monday))
             {
                 request.AddParameter("h_checkboxNameMon", "enable");
             }
@@ -990,7 +990,7 @@ namespace WiFiController.Router.RouterS
                 request.AddParameter("h_checkboxNameMon", "disable");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Tue))
+            if (schedule.Days.HasFlag(DaysOfWeek.Tuesday))
             {
                 request.AddParameter("h_checkboxNameTue", "enable");
             }
@@ -999,7 +999,7 @@ namespace WiFiController.Router.RouterS
                 request.AddParameter("h_checkboxNameTue", "disable");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Wed))
+            if (schedule.Days.HasFlag(DaysOfWeek.Wednesday))
             {
                 request.AddParameter("h_checkboxNameWed", "enable");
             }
@@ -1008,7 +1008,7 @@ namespace WiFiController.Router.RouterS
                 request.AddParameter("h_checkboxNameWed", "disable");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Thu))
+            if (schedule.Days.HasFlag(DaysOfWeek.Thursday))
             {
                 request.AddParameter("h_checkboxNameThu", "enable");
             }
@@ -1017,7 +1017,7 @@ namespace WiFiController.Router.RouterS
                 request.AddParameter("h_checkboxNameThu", "disable");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Fri))
+            if (schedule.Days.HasFlag(DaysOfWeek.Friday))
             {
                 request.AddParameter("h_checkboxNameFri", "enable");
             }
@@ -1026,7 +1026,7 @@ namespace WiFiController.Router.RouterS
                 request.AddParameter("h_checkboxNameFri", "disable");
             }
 
-            if (schedule.Days.HasFlag(DaysOfWeek.Sat))
+            if (schedule.Days.HasFlag(DaysOfWeek.Saturday))
             {
                 request.AddParameter("h_checkboxNameSat", "enable");
             }
@@ -1092,43 +1092,43 @@ namespace WiFiController.Router.RouterS
                 .Where(input => input.Attributes["name"].Value == "h_checkboxNameSun")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
-                    enabledDays |= DaysOfWeek.Sun;
+                    enabledDays |= DaysOfWeek.Sunday;
                 }
                 if (doc.DocumentNode.Descendants("input")
                 .Where(input => input.Attributes["name"].Value == "h_checkboxNameMon")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
-                    enabledDays |= DaysOfWeek.Mon;
+                    enabledDays |= DaysOfWeek.Monday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
                 .Where(input => input.Attributes["name"].Value == "h_checkboxNameTue")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
-                    enabledDays |= DaysOfWeek.Tue;
+                    enabledDays |= DaysOfWeek.Tuesday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
                 .Where(input => input.Attributes["name"].Value == "h_checkboxNameWed")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
-                    enabledDays |= DaysOfWeek.Wed;
+                    enabledDays |= DaysOfWeek.Wednesday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
                 .Where(input => input.Attributes["name"].Value == "h_checkboxNameThu")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
-                    enabledDays |= DaysOfWeek.Thu;
+                    enabledDays |= DaysOfWeek.Thursday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
                 .Where(input => input.Attributes["name"].Value == "h_checkboxNameFri")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
-                    enabledDays |= DaysOfWeek.Fri;
+                    enabledDays |= DaysOfWeek.Friday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
                 .Where(input => input.Attributes["name"].Value == "h_checkboxNameSat")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
-                     enabledDays |= DaysOfWeek.Sat;
+                     enabledDays |= DaysOfWeek.Saturday;
                 }
                        
                     var schedule = new Schedule
@@ -1136,7 +1136,7 @@ namespace WiFiController.Router.RouterS
                         Id = 0,
                         Name = "Weekly Schedule",
                         Enabled = true,
-                        ScheduleType = ScheduleType.ExcludeBlockListThenDisable,
+                        ScheduleType = ScheduleType.Router,
                         StartTime = new TimeSpan(int.Parse(startHour),int.Parse( startMinute), 0),
                         EndTime = new TimeSpan(int.Parse(endHour), int.Parse(endMinute), 0),
                         Days = enabledDays
@@ -1312,13 +1312,13 @@ namespace WiFiController.Router.RouterS
         public void Restrict(DeviceDetails blockDevice, RestrictMode restrictMode)
         {
             switch (restrictMode) {
-                case RestrictMode.ScheduleModes:
+                case RestrictMode.Schedule:
                     break;
                 case RestrictMode.Block:
                     BlockDevice(blockDevice, false);
                     BlockDevice(blockDevice, true);
                     break;
-                case RestrictMode.Off:
+                case RestrictMode.Unrestrict:
                     BlockDevice(blockDevice, false);
                     break;
             }
@@ -1342,7 +1342,7 @@ namespace WiFiController.Router.RouterS
             var allDevices = AppData.AllKnownDevices;
             foreach (var device in allDevices)
             {
-                Restrict(device, RestrictMode.Off);
+                Restrict(device, RestrictMode.Unrestrict);
             }
         }
 

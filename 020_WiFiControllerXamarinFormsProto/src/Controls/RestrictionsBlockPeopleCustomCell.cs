@@ -220,7 +220,7 @@ namespace WiFiControllerXamarinFormsProto
 			pauseImage.Effects.Clear();
 			playImage.Effects.Clear();
 
-			if (GroupAction == GroupAction.None)
+			if (GroupAction == GroupAction.Idle)
 			{
 				restrictionActivity.IsVisible = false;
 				if (!scheduleImage.GestureRecognizers.Contains(scheduleImageTapped))
@@ -239,7 +239,7 @@ namespace WiFiControllerXamarinFormsProto
 
 				switch (restrictMode)
 				{
-					case RestrictMode.Blocked:
+					case RestrictMode.Block:
 						scheduleImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
 						pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppRed"] });
 						playImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
@@ -253,13 +253,13 @@ namespace WiFiControllerXamarinFormsProto
 						pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
 						playImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
 						break;
-					case RestrictMode.None:
+					case RestrictMode.Unrestrict:
 						scheduleImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
 						pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
 						playImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGreen"] });
 
 						break;
-					case RestrictMode.WanAccess:
+					case RestrictMode.Mixed:
 						scheduleImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
 						pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
 						playImage.Effects.Add(new TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
@@ -297,7 +297,7 @@ namespace WiFiControllerXamarinFormsProto
 						StartAnimationScheduleAsync();
 						break;
 
-					case GroupAction.Unrestricting:
+					case GroupAction.Unblocking:
 						StartAnimationUnrestrictAsync();
 						restrictionActivity.Color = Color.Green;
 
@@ -329,17 +329,17 @@ namespace WiFiControllerXamarinFormsProto
 					int pos = App.AppData.UsersGroups.FindIndex((m) => m.Name == Name);
 					if (pos >= 0)
 					{
-						App.AppData.UsersGroups[pos].GroupAction = GroupAction.Unrestricting;
-						GroupAction = GroupAction.Unrestricting;
+						App.AppData.UsersGroups[pos].GroupAction = GroupAction.Unblocking;
+						GroupAction = GroupAction.Unblocking;
 					}
 
 					MainThread.BeginInvokeOnMainThread(() =>
 					{
-						UpdateUi(RestrictMode.None);
+						UpdateUi(RestrictMode.Unrestrict);
 						StartAnimationUnrestrictAsync();
 					});
 
-					WiFiControl.RestrictGroup(App.AppData.UsersGroups[pos], RestrictMode.None);
+					WiFiControl.RestrictGroup(App.AppData.UsersGroups[pos], RestrictMode.Unrestrict);
 				}
 				catch (SystemException)
 				{
@@ -355,7 +355,7 @@ namespace WiFiControllerXamarinFormsProto
 			if (!isAnimating)
 			{
 				isAnimating = true;
-				while (GroupAction == GroupAction.Unrestricting)
+				while (GroupAction == GroupAction.Unblocking)
 				{
 					await Task.Delay(200);
 					await playImage.FadeTo(0);
@@ -421,10 +421,10 @@ namespace WiFiControllerXamarinFormsProto
 
 					MainThread.BeginInvokeOnMainThread(() =>
 					{
-						UpdateUi(RestrictMode.Blocked);
+						UpdateUi(RestrictMode.Block);
 						StartAnimationBlockAsync();
 					});
-					WiFiControl.RestrictGroup(App.AppData.UsersGroups[pos], RestrictMode.Blocked);
+					WiFiControl.RestrictGroup(App.AppData.UsersGroups[pos], RestrictMode.Block);
 				}
 				catch (SystemException)
 				{
@@ -541,7 +541,7 @@ namespace WiFiControllerXamarinFormsProto
 			BindableProperty.Create("GroupAction",
 									typeof(GroupAction),
 									typeof(RestrictionsBlockPeopleCustomCell),
-									defaultValue: GroupAction.None,
+									defaultValue: GroupAction.Idle,
 									defaultBindingMode: BindingMode.OneWay);
 
         public static readonly BindableProperty ParentalControlProperty =

@@ -31,7 +31,7 @@ namespace WiFiControllerXamarinFormsProto
                 }
            };
 
-            if (App.AppData.RouterDetails.BlockingMode == WiFiController.Models.RouterModels.RouterBlockingMode.SkyNowTv)
+            if (App.AppData.RouterDetails.BlockingMode == WiFiController.Models.RouterModels.RouterBlockingMode.FirewallRules)
             {
                 stackLayout.Children.Add(customCellMySkyNowTvImportantInfo(imageSize));
             }

@@ -164,7 +164,7 @@ namespace WiFiControllerXamarinFormsProto
         public static readonly BindableProperty NameInternalProperty = BindableProperty.Create("NameInternal", typeof(string), typeof(ScheduleCustomCell), "NameInternal", BindingMode.TwoWay);
         public static readonly BindableProperty DescriptionProperty = BindableProperty.Create("Description", typeof(string), typeof(ScheduleCustomCell), "Description", BindingMode.TwoWay);
         public static readonly BindableProperty EnabledProperty = BindableProperty.Create("Enabled", typeof(bool), typeof(ScheduleCustomCell), false, BindingMode.TwoWay);
-        public static readonly BindableProperty ScheduleTypeProperty = BindableProperty.Create("ScheduleType", typeof(ScheduleType), typeof(ScheduleCustomCell), ScheduleType.Weekdays, BindingMode.TwoWay);
+        public static readonly BindableProperty ScheduleTypeProperty = BindableProperty.Create("ScheduleType", typeof(ScheduleType), typeof(ScheduleCustomCell), ScheduleType.App, BindingMode.TwoWay);
         public static readonly BindableProperty StartTimeProperty = BindableProperty.Create("StartTime", typeof(TimeSpan), typeof(ScheduleCustomCell), TimeSpan.MinValue, BindingMode.TwoWay);
         public static readonly BindableProperty EndTimeProperty = BindableProperty.Create("EndTime", typeof(TimeSpan), typeof(ScheduleCustomCell), TimeSpan.MinValue, BindingMode.TwoWay);
         public static readonly BindableProperty DaysProperty = BindableProperty.Create("Days", typeof(DaysOfWeek), typeof(ScheduleCustomCell), DaysOfWeek.Friday, BindingMode.TwoWay);
@@ -241,7 +241,7 @@ namespace WiFiControllerXamarinFormsProto
 
             grid.Children.Add(scheduleNameValue, 0, row);
             Grid.SetColumnSpan(scheduleNameValue, 6);
-            if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.MyDevicesDistractionsNow)
+            if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
             {
                 scheduleEnableSwitch = new Switch
                 {
@@ -261,7 +261,7 @@ namespace WiFiControllerXamarinFormsProto
                 HorizontalTextAlignment = TextAlignment.End
             };
 
-            if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.DaysAndDuration)
+            if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Hourly)
             {
                 grid.RowDefinitions.Add(new RowDefinition
                 {
@@ -276,7 +276,7 @@ namespace WiFiControllerXamarinFormsProto
 
                 grid.Children.Add(scheduleTimeSummaryLabel, 0, row);
                 Grid.SetColumnSpan(scheduleTimeSummaryLabel, 6);
-                if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.MyDevicesDistractionsNow)
+                if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
                 {
                     grid.Children.Add(enabledLabel, 6, row);
                     Grid.SetColumnSpan(enabledLabel, 2);
@@ -284,7 +284,7 @@ namespace WiFiControllerXamarinFormsProto
                 row++;
             }
 
-            else if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.ToAndFrom)
+            else if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Daily)
             {
                 grid.RowDefinitions.Add(new RowDefinition
                 {
@@ -299,7 +299,7 @@ namespace WiFiControllerXamarinFormsProto
 
                 grid.Children.Add(scheduleRestrictTimeLabel, 0, row);
                 Grid.SetColumnSpan(scheduleRestrictTimeLabel, 6);
-                if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.MyDevicesDistractionsNow)
+                if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
                 {
                     grid.Children.Add(enabledLabel, 6, row);
                     Grid.SetColumnSpan(enabledLabel, 2);
@@ -369,7 +369,7 @@ namespace WiFiControllerXamarinFormsProto
                 grid.Children.Add(fridayLabel, 6, row);
                 grid.Children.Add(satLabel, 7, row);
             }
-            else if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Different)
+            else if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.DifferentTimesPerDay)
             {
                 grid.RowDefinitions.Add(new RowDefinition
                 {
@@ -384,7 +384,7 @@ namespace WiFiControllerXamarinFormsProto
 
                 grid.Children.Add(scheduleRestrictTimeLabel, 0, row);
                 Grid.SetColumnSpan(scheduleRestrictTimeLabel, 6);
-                if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.MyDevicesDistractionsNow)
+                if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
                 {
                     grid.Children.Add(enabledLabel, 6, row);
                     Grid.SetColumnSpan(enabledLabel, 2);
@@ -591,12 +591,12 @@ namespace WiFiControllerXamarinFormsProto
             {
                 scheduleNameValue.Text = Name;
 
-                if (App.AppData.RouterDetails.SchedulerMode != SchedulerMode.DaysAndDuration)
+                if (App.AppData.RouterDetails.SchedulerMode != SchedulerMode.Hourly)
                 {
                     string startTime = "From  " + StartTime.Hours.ToString("00") + ":" + StartTime.Minutes.ToString("00");
                     string endTime = "To  " + EndTime.Hours.ToString("00") + ":" + EndTime.Minutes.ToString("00");
 
-                    if (App.AppData.RouterDetails.ScheduleRestrictTime == ScheduleRestrictTime.Deny)
+                    if (App.AppData.RouterDetails.ScheduleRestrictTime == ScheduleRestrictTime.TimeRangeIsBlocking)
                     {
                         scheduleRestrictTimeLabel.Text = "Denied Access";
                     }
@@ -605,7 +605,7 @@ namespace WiFiControllerXamarinFormsProto
                         scheduleRestrictTimeLabel.Text = "Allow Access";
                     }
 
-                    if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.ToAndFrom)
+                    if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Daily)
                     {
                         scheduleFromToLabel.Text = startTime + "  " + endTime;
                         if (Days.HasFlag(DaysOfWeek.Sunday))
@@ -693,7 +693,7 @@ namespace WiFiControllerXamarinFormsProto
                             satLabel.TextColor = colorPrimaryTextOff;
                         }
                     }
-                    else if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Different)
+                    else if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.DifferentTimesPerDay)
                     {
                         sundayButton.Effects.Add(new TintImageEffect { TintColor = colorPrimaryOff });
                         sundayButton.BorderColor = colorSecondaryOff;
@@ -749,7 +749,7 @@ namespace WiFiControllerXamarinFormsProto
                     }
                 }
 
-                if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.MyDevicesDistractionsNow)
+                if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
                 {
                     enabledLabel.Text = Enabled ? "Enabled" : "Disabled";
                     scheduleEnableSwitch.IsToggled = Enabled;

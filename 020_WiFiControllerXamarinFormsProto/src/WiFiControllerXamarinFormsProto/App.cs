@@ -781,7 +781,7 @@ namespace WiFiControllerXamarinFormsProto
             {
                 if(RouterResponse == null || RouterResponse.RouterDetectionResponse == null ||
                    RouterResponse.RouterDetectionResponse.RouterTypeCode ==
-                   WiFiController.Models.RouterDetection.RouterTypeCode.NotSet)
+                   WiFiController.Models.RouterDetection.RouterTypeCode.Unknown)
                 {
                     WiFiController.Models.RouterDetection.RouterDetection routerDetection =
                         new WiFiController.Models.RouterDetection.RouterDetection();
@@ -790,7 +790,7 @@ namespace WiFiControllerXamarinFormsProto
 
                     if (RouterResponse == null || RouterResponse.RouterDetectionResponse == null ||
                         RouterResponse.RouterDetectionResponse.RouterTypeCode ==
-                        WiFiController.Models.RouterDetection.RouterTypeCode.NotSet)
+                        WiFiController.Models.RouterDetection.RouterTypeCode.Unknown)
                     {
                         throw new Exception("Router Not Detected");
                     }
@@ -873,7 +873,7 @@ namespace WiFiControllerXamarinFormsProto
                     IsConnectedLoose = true;
                     return true;
                 } 
-                else if (lr.LoginResultStatus == WiFiController.Models.RouterModels.LoginResultStatus.AnotherSessionDetected)
+                else if (lr.LoginResultStatus == WiFiController.Models.RouterModels.LoginResultStatus.AnotherAdminSessionInUse)
                 {
                     MainThread.BeginInvokeOnMainThread(() =>
                     {

@@ -16,7 +16,7 @@ namespace WiFiControllerXamarinFormsProto
         public static readonly BindableProperty WireTypeProperty = BindableProperty.Create(nameof(WireType), typeof(WireType), typeof(DeviceCustomCell), WireType.Wireless);
         public static readonly BindableProperty ConnectedProperty = BindableProperty.Create(nameof(Connected), typeof(bool), typeof(DeviceCustomCell), false);
         public static readonly BindableProperty HideProperty = BindableProperty.Create(nameof(Hide), typeof(bool), typeof(DeviceCustomCell), false);
-        public static readonly BindableProperty RestrictModeProperty = BindableProperty.Create(nameof(RestrictMode), typeof(RestrictMode), typeof(DeviceCustomCell), RestrictMode.Ignore);
+        public static readonly BindableProperty RestrictModeProperty = BindableProperty.Create(nameof(RestrictMode), typeof(RestrictMode), typeof(DeviceCustomCell), RestrictMode.Unrestrict);
 
         public static readonly BindableProperty DeviceManufacturerProperty = BindableProperty.Create(nameof(DeviceManufacturer), typeof(String), typeof(DeviceCustomCell), "Unknown");
 

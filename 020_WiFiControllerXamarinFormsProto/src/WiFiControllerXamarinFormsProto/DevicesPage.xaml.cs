@@ -143,8 +143,8 @@ namespace WiFiControllerXamarinFormsProto
 					listView.ItemsSource = App.AppData.AllKnownDevices.FindAll(m => m.Connected).OrderBy(n => n.DeviceOrder).ToList();
 					break;
 				case "Blocked":
-					blockedDevices = App.AppData.AllKnownDevices.FindAll(m => m.RestrictMode == RestrictMode.Blocked).ToList();
-					if (App.AppData.RouterDetails.SchedulerType == ScheduleType.Internal)
+					blockedDevices = App.AppData.AllKnownDevices.FindAll(m => m.RestrictMode == RestrictMode.Block).ToList();
+					if (App.AppData.RouterDetails.SchedulerType == ScheduleType.App)
 					{
 						// Look for device schedules that are still on
 						foreach (DeviceDetails device in App.AppData.AllKnownDevices)

@@ -36,7 +36,7 @@ namespace WifiController.Ixmeria
         private void Init()
         {
             AppData.RouterDetails.AdminUsername = "vodafone";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Blacklist;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
@@ -54,7 +54,7 @@ namespace WifiController.Ixmeria
         }
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.RequiresLogin;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         private bool IsAuthenticated()
@@ -136,7 +136,7 @@ namespace WifiController.Ixmeria
                 return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
 
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.Error };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
         private bool DoLogin()
         {
@@ -263,10 +263,10 @@ namespace WifiController.Ixmeria
             IRestResponse response = Client.Execute(request);
             if (response.StatusCode == HttpStatusCode.NotFound)
             {
-                AppData.RouterDetails.SchedulerMode = SchedulerMode.MacFiltering;
-                AppData.RouterDetails.SchedulerType = ScheduleType.OneSchedulePerDevice;
-                AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.SchedulerSupportsEndless;
-                AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.hh;
+                AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
+                AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+                AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+                AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
                 AppData.RouterDetails.MaxDevicesPerSchedule = 32;
                 AppData.RouterDetails.MaxSchedules = 32;
                 isMacFilter = true;
@@ -275,10 +275,10 @@ namespace WifiController.Ixmeria
 
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
-                AppData.RouterDetails.SchedulerMode = SchedulerMode.MacFiltering;
-                AppData.RouterDetails.SchedulerType = ScheduleType.SameSchedulesForMoreThenOneDevice;
-                AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.SchedulerSupportsEndless;
-                AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.hh;
+                AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
+                AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+                AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+                AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
                 AppData.RouterDetails.MaxDevicesPerSchedule = 32;
                 AppData.RouterDetails.MaxSchedules = 32;
                 isMacFilter = false;
@@ -442,11 +442,11 @@ namespace WifiController.Ixmeria
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.DisableMacFiltering;
+            return WirelessMacFilteringMode.Disabled;
         }
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.DisableMacFiltering;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -575,7 +575,7 @@ namespace WifiController.Ixmeria
                     wirelessNetwork24.Passphrase = anchors2.FirstOrDefault();
 
                     wirelessNetwork24.Name = "Primary 2.4Ghz";
-                    wirelessNetwork24.WirelessNetworkType = WirelessNetworkType.Home;
+                    wirelessNetwork24.WirelessNetworkType = WirelessNetworkType.Primary;
                     wirelessNetwork24.Enabled = true;
                     wirelessNetworks.Add(wirelessNetwork24);
 
@@ -593,7 +593,7 @@ namespace WifiController.Ixmeria
                     wirelessNetwork5over.Passphrase = anchors2.FirstOrDefault();
 
                     wirelessNetwork5over.Name = "Primary 2.4 5Ghz";
-                    wirelessNetwork5over.WirelessNetworkType = WirelessNetworkType.Home;
+                    wirelessNetwork5over.WirelessNetworkType = WirelessNetworkType.Primary;
                     wirelessNetwork5over.Enabled = true;
                     wirelessNetworks.Add(wirelessNetwork5over);
 
@@ -777,10 +777,10 @@ namespace WifiController.Ixmeria
                 case RestrictMode.Block:
                     DoBlockDeviceMacFilter(device);
                     break;
-                case RestrictMode.Scheduled:
+                case RestrictMode.Schedule:
                     DoScheduleDevice(device);
                     break;
-                case RestrictMode.Allow:
+                case RestrictMode.Unrestrict:
                     DoUnblockDeviceMacFilter(device);
                     break;
             }
@@ -1180,7 +1180,7 @@ namespace WifiController.Ixmeria
         }
         public List<DeviceDetails> SchedulesPerDeviceGet()
         {
-            return DoRestrictions().FindAll(m => m.RestrictMode == RestrictMode.Scheduled).ToList();
+            return DoRestrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule).ToList();
         }
 
         public bool SchedulesPerDeviceSet(List<DeviceDetails> devices, Schedule schedule)

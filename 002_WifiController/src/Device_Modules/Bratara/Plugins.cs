@@ -41,7 +41,7 @@ namespace WifiController
 		private void Init()
 		{
 			AppData.RouterDetails.Operator = "HyperOptic";
-			AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFiltering;
+			AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
 			AppData.RouterDetails.Model = "ZTE H298N";
 			AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 			Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -56,12 +56,12 @@ namespace WifiController
 
 		public InitialLoginResult InitialLogin()
 		{
-			return InitialLoginResult.NoSession;
+			return InitialLoginResult.Success;
 		}
 
 		public LoginResult Login()
 		{
-			return loginRouter() ? new LoginResult {LoginResultStatus = LoginResultStatus.Logged} : new LoginResult {LoginResultStatus = LoginResultStatus.WrongPassword};
+			return loginRouter() ? new LoginResult {LoginResultStatus = LoginResultStatus.Success} : new LoginResult {LoginResultStatus = LoginResultStatus.LoginFailMismatch};
 		}
 
 		private string getLoginToken()
@@ -295,7 +295,7 @@ namespace WifiController
 							var macAddress = WebUtility.UrlDecode(line.Split('\'')[3].Replace("\\x", "%"));
 							blockedDeviceResult[count].MacAddress = macAddress;
 							blockedDeviceResult[count].Blocked = true;
-							blockedDeviceResult[count].RestrictMode = RestrictMode.Blocked;
+							blockedDeviceResult[count].RestrictMode = RestrictMode.Block;
 							count++;
 						}
 					}
@@ -310,12 +310,12 @@ namespace WifiController
 
 		public WirelessMacFilteringMode WifiMacFilterPreferedMode()
 		{
-			return WirelessMacFilteringMode.BlockListing;
+			return WirelessMacFilteringMode.Deny;
 		}
 
 		public WirelessMacFilteringMode WifiMacFilteringMode()
 		{
-			return WirelessMacFilteringMode.BlockListing;
+			return WirelessMacFilteringMode.Deny;
 		}
 
 		public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -481,7 +481,7 @@ namespace WifiController
 
 		public RouterStatus RouterStatusUpdate()
 		{
-			return RouterStatus.notConnected;
+			return RouterStatus.Offline;
 		}
 
 		public RouterStatus RouterOnlineStatus()
@@ -496,7 +496,7 @@ namespace WifiController
 
 		private RouterStatus getDeviceInfo()
 		{
-			return RouterStatus.notConnected;
+			return RouterStatus.Offline;
 		}
 
 		public void RouterVersionInfo()

@@ -27,7 +27,7 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WirelessMacFiltering;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WifiMacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new CookieContainer();
@@ -44,14 +44,14 @@ namespace WifiController
             AppData.RouterDetails.AdminUsername = "admin";
             AppData.RouterDetails.AdminPassword = "admin";
             var setupLoginResult = Login();
-            if (setupLoginResult.LoginResultStatus == LoginResultStatus.Ok)
+            if (setupLoginResult.LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.Initial_loginsuccessful_pw_yet_tochange;
+                return InitialLoginResult.Success;
             }
             
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
-            return InitialLoginResult.Initial_loginfailed;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         public LoginResult Login()
@@ -60,14 +60,14 @@ namespace WifiController
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.Ok
+                    LoginResultStatus = LoginResultStatus.Success
                 };
             }
             else
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.PasswordWrong
+                    LoginResultStatus = LoginResultStatus.LoginFailMismatch
                 };
             }
         }
@@ -134,14 +134,14 @@ namespace WifiController
         
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Disabled;
         }
         
         private WirelessMacFilteringMode WifiMacFilterMode { get; set; }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -240,7 +240,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.Router_UnknownError;
+            return RouterStatus.Unknown;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -251,7 +251,7 @@ namespace WifiController
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.Router_UnknownError;
+            return RouterStatus.Unknown;
         }
 
         public void RouterVersionInfo()
@@ -320,7 +320,7 @@ namespace WifiController
                                     Name = "Primary 2.4Ghz",
                                     Ssid = wifiInfo[2].Replace("\"", ""),
                                     Enabled = wifiInfo[1].Replace("\"", "") == "1",
-                                    WirelessNetworkType = WirelessNetworkType.Wireless2_4Ghz,
+                                    WirelessNetworkType = WirelessNetworkType.Primary,
                                     SsidBroadcast = true,
                                     Passphrase = passwordList[i].pasword
 
@@ -485,7 +485,7 @@ namespace WifiController
                                     Vm2Index = int.Parse(listInfos[0].Replace("\"", "").Split('.')[3]),
                                     VmStorageSegment = listInfos[0].Replace("\"", ""),
                                     Blocked = true,
-                                    RestrictMode = RestrictMode.AllAccess
+                                    RestrictMode = RestrictMode.Block
                                 };
                                 deviceDetailsList.Add(deviceDetails);
                             }

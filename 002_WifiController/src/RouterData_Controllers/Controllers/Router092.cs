@@ -36,8 +36,8 @@ namespace WifiController
         }
         private void Init()
         {
-            this.AppData.RouterDetails.BlockingMode = RouterBlockingMode.MACAddress;                // Order of preference for restriction options
-            this.AppData.RouterDetails.HttpDefaultType = HttpType.http;                             // Default Protocol type
+            this.AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;                // Order of preference for restriction options
+            this.AppData.RouterDetails.HttpDefaultType = HttpType.Http;                             // Default Protocol type
 
             this.AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;                  // Restrict individual devices available
             this.AppData.RouterDetails.IsRebootAvailable = true;                                    // Router can be rebooted
@@ -51,11 +51,11 @@ namespace WifiController
             this.AppData.RouterDetails.IsTimeExtendTokenAvailable = false;                          // Time Extend option
             this.AppData.RouterDetails.IsWebFilterAvailable = false;                                // Block internet by specified webpage
             this.AppData.RouterDetails.IsScheduleDayTimeBudgetAvailable = false;                    // Set Daily time budget per device
-            this.AppData.RouterDetails.SchedulerType = ScheduleType.DayAndTime;                     // The type of scheduler available
-            this.AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.ThirdOfAnHhour;          // Type of scheduler can be set to, 1/4 hour, 1/2 hour or full hour
-            this.AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.BlockTime;       // Restrict or Block
+            this.AppData.RouterDetails.SchedulerType = ScheduleType.Router;                     // The type of scheduler available
+            this.AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Fifteen;          // Type of scheduler can be set to, 1/4 hour, 1/2 hour or full hour
+            this.AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;       // Restrict or Block
 
-            this.AppData.RouterDetails.SchedulerMode = SchedulerMode.Webui;
+            this.AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             this.AppData.RouterDetails.MaxSchedules = 16;                    //The maximum number of Schedules
             this.AppData.RouterDetails.MaxBlockDevices = 16;              // The Total number of devices that can be blocked
 
@@ -76,7 +76,7 @@ namespace WifiController
         {
             this.AppData.RouterDetails.AdminUsername = "admin";
             this.AppData.RouterDetails.AdminPassword = "admin";
-            return InitialLoginResult.NotRequired;
+            return InitialLoginResult.Success;
         }
         private string GetVersion()
         {
@@ -156,7 +156,7 @@ namespace WifiController
                     AppData.RouterDetails.Date = nvInfo.Date;
                     AppData.RouterDetails.FwVersion = nvInfo.Fwver;
                     AppData.RouterDetails.HwVersion = nvInfo.Hwver;
-                    AppData.RouterDetails.RouterStatus = nvInfo.ConnUP == "false" ? RouterStatus.RouterWanDown : RouterStatus.RouterOnlineWanUp;
+                    AppData.RouterDetails.RouterStatus = nvInfo.ConnUP == "false" ? RouterStatus.Offline : RouterStatus.Online;
                 }
                 catch (Exception exceptionInJson)
                 {
@@ -285,11 +285,11 @@ namespace WifiController
         {
             if (DoLogin())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoggedIn };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
             else
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailed };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
 
             }
         }
@@ -394,10 +394,10 @@ namespace WifiController
         }
         #endregion
         #region Wireless_MAC_Filtering
-        public WirelessMacFilteringMode WifiMacFilterPreferedMode() { return WirelessMacFilteringMode.MACAddress; }
+        public WirelessMacFilteringMode WifiMacFilterPreferedMode() { return WirelessMacFilteringMode.Deny; }
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.MACAddress;
+            return WirelessMacFilteringMode.Deny;
         }
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
         {
@@ -463,7 +463,7 @@ namespace WifiController
                             DeviceIpAddress = clientDevice.Ip,
                             DeviceName = clientDevice.Name,
                             DeviceManufacturer = clientDevice.Make,
-                            WireType = clientDevice.Interface == "1" ? WireType.Wireless2G : WireType.Wireless5G,
+                            WireType = clientDevice.Interface == "1" ? WireType.Wireless : WireType.Wireless,
                             Connected = true
                         };
                         devicesList.Add(newDevice);
@@ -567,7 +567,7 @@ namespace WifiController
                     WirelessNetwork wn24Ghz = new WirelessNetwork();
                     wn24Ghz.Enabled = quickSettingInfo._2_4G_disabled != "1";
                     wn24Ghz.Ssid = quickSettingInfo._2_4G_ssid;
-                    wn24Ghz.WirelessNetworkType = WirelessNetworkType.PrimaryPrivate;
+                    wn24Ghz.WirelessNetworkType = WirelessNetworkType.Primary;
                     wn24Ghz.Name = "2.4 Ghz Primary";
                     wn24Ghz.Passphrase = quickSettingInfo._2_4G_key;
                     wn24Ghz.WpsEnabled = quickSettingInfo._2_4G_wps_enable == "1";
@@ -576,7 +576,7 @@ namespace WifiController
                     WirelessNetwork wn5Ghz = new WirelessNetwork();
                     wn5Ghz.Enabled = quickSettingInfo._5G_disabled != "1";
                     wn5Ghz.Ssid = quickSettingInfo._5G_ssid;
-                    wn5Ghz.WirelessNetworkType = WirelessNetworkType.PrimaryPrivate;
+                    wn5Ghz.WirelessNetworkType = WirelessNetworkType.Primary;
                     wn5Ghz.Name = "5 Ghz Primary";
                     wn5Ghz.Passphrase = quickSettingInfo._5G_key;
                     wn5Ghz.WpsEnabled = quickSettingInfo._5G_wps_enable == "1";
@@ -629,7 +629,7 @@ namespace WifiController
                             restrictedDevice.ScheduleAssigned.Name = clilist.CliMac;
                             restrictedDevice.ScheduleAssigned.NameInternal = clilist.CliMac;
                             restrictedDevice.ScheduleAssigned.Id = 1;
-                            restrictedDevice.ScheduleAssigned.ScheduleType = ScheduleType.DayAndTime;
+                            restrictedDevice.ScheduleAssigned.ScheduleType = ScheduleType.Router;
                             restrictedDevice.ScheduleAssigned.DayInfo = new List<string>() { "", "", "", "", "", "", "" };
                             for (int idx = 0; idx < clilist.Schedule.Count; idx++)
                             {
@@ -638,19 +638,19 @@ namespace WifiController
                             if (clilist.Schedule.Count == 0)
                             {
                                 restrictedDevice.Blocked = true;
-                                restrictedDevice.RestrictMode = RestrictMode.BlockInternet;
+                                restrictedDevice.RestrictMode = RestrictMode.Block;
                             }
                             else
                             {
                                 if (IsScheduleDaysBlocked(restrictedDevice.ScheduleAssigned))
                                 {
                                     restrictedDevice.Blocked = true;
-                                    restrictedDevice.RestrictMode = RestrictMode.BlockInternet;
+                                    restrictedDevice.RestrictMode = RestrictMode.Block;
                                 }
                                 else
                                 {
                                     restrictedDevice.Blocked = false;
-                                    restrictedDevice.RestrictMode = RestrictMode.Scheduled;
+                                    restrictedDevice.RestrictMode = RestrictMode.Schedule;
                                 }
                             }
                             devices.Add(restrictedDevice);
@@ -681,11 +681,11 @@ namespace WifiController
         {
             if(block)
             {
-                DoRestrict(new List<DeviceDetails>() { device }, RestrictMode.BlockInternet);
+                DoRestrict(new List<DeviceDetails>() { device }, RestrictMode.Block);
             }
             else
             {
-                DoRestrict(new List<DeviceDetails>() { device }, RestrictMode.NoRestriction);
+                DoRestrict(new List<DeviceDetails>() { device }, RestrictMode.Unrestrict);
             }
         }
 
@@ -708,17 +708,17 @@ namespace WifiController
         {
             switch (restrictMode)
             {
-                case RestrictMode.BlockInternet:
+                case RestrictMode.Block:
                     //MAC and IP
                     DoUnrestrictDevice(devices);
                     DoBlockDevice(devices);
                     break;
-                case RestrictMode.Scheduled:
+                case RestrictMode.Schedule:
                     //Scheduled
                     DoUnrestrictDevice(devices);
                     DoSchedulesDevice(devices);
                     break;
-                case RestrictMode.NoRestriction:
+                case RestrictMode.Unrestrict:
                     //Not Restricted
                     DoUnrestrictDevice(devices);
                     break;
@@ -729,7 +729,7 @@ namespace WifiController
         {
             //get restrictions for devices - CliMac
             List<DeviceDetails> restrictedDevices = DoRestrictions();
-            var restrictedMacs = restrictedDevices.FindAll(m => m.RestrictMode == RestrictMode.BlockInternet).Select(m => m.MacAddress);
+            var restrictedMacs = restrictedDevices.FindAll(m => m.RestrictMode == RestrictMode.Block).Select(m => m.MacAddress);
             GetToken();
             string token = EncryptOurData(Token);
             GetLoginStatus();
@@ -910,7 +910,7 @@ namespace WifiController
             //get restrictions for devices - CliMac
             List<DeviceDetails> restrictedDevices = DoRestrictions();
             //Are any of them restricted
-            var myRDevs = restrictedDevices.FindAll(m => m.RestrictMode != RestrictMode.NoRestriction);
+            var myRDevs = restrictedDevices.FindAll(m => m.RestrictMode != RestrictMode.Unrestrict);
             if (myRDevs.Count() == 0)
                 return;
 
@@ -1154,7 +1154,7 @@ namespace WifiController
         public List<DeviceDetails> DoSchedulesPerDeviceGet()
         {
             var restrictions = DoRestrictions();
-            return restrictions.FindAll(m => m.RestrictMode == RestrictMode.Scheduled);
+            return restrictions.FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
 
         /// <summary>
@@ -1165,7 +1165,7 @@ namespace WifiController
         public bool ScheduleDelete(Schedule schedule)
         {
             var restrictions = DoRestrictions();
-            var blocks = restrictions.FindAll(m => m.RestrictMode == RestrictMode.Scheduled).FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
+            var blocks = restrictions.FindAll(m => m.RestrictMode == RestrictMode.Schedule).FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
             DoUnrestrictDevice(blocks);
             return true;
         }
@@ -1185,7 +1185,7 @@ namespace WifiController
         private List<Schedule> DoScheduleGet()
         {
             List<DeviceDetails> restrictedDevices = DoRestrictions();
-            var blocks = restrictedDevices.FindAll(m => m.RestrictMode == RestrictMode.Scheduled).Select(m => m.ScheduleAssigned).ToList();
+            var blocks = restrictedDevices.FindAll(m => m.RestrictMode == RestrictMode.Schedule).Select(m => m.ScheduleAssigned).ToList();
             return blocks;
         }
 
@@ -1216,7 +1216,7 @@ namespace WifiController
         public bool ScheduleEnable(Schedule schedule, bool enable)
         {
             var restrictedDevices = DoRestrictions();
-            var blocks = restrictedDevices.FindAll(m => m.RestrictMode == RestrictMode.Scheduled).FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
+            var blocks = restrictedDevices.FindAll(m => m.RestrictMode == RestrictMode.Schedule).FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
             if (enable)
             { 
                 DoSchedulesDevice(blocks);

@@ -26,7 +26,7 @@ namespace WifiController.BriviTixSagemcom
         private void Init()
         {
             AppData.RouterDetails.Operator = "Unknown";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Standard;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
@@ -44,15 +44,15 @@ namespace WifiController.BriviTixSagemcom
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.NoLoginNeeded;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
         {
             if (DoLoginNow())
-                return new LoginResult { LoginResultStatus = LoginResultStatus.Successful };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
 
-            return new LoginResult { LoginResultStatus = LoginResultStatus.Failed };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
 
@@ -88,10 +88,10 @@ namespace WifiController.BriviTixSagemcom
             }
 
             DetermineScheduleType();
-            AppData.RouterDetails.SchedulerType = ScheduleType.HourGranular;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry._1Hr;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Always;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.UniqueScheduleEveryDay;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.DifferentTimesPerDay;
             AppData.RouterDetails.MaxSchedules = 32;
             RemoveFirewallBlockedForOtherFastModelsPrecaution();
         }
@@ -112,10 +112,10 @@ namespace WifiController.BriviTixSagemcom
             DeleteParentalControls();
 
             DetermineScheduleType();
-            AppData.RouterDetails.SchedulerType = ScheduleType.HourGranular;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry._1Hr;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Always;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.UniqueScheduleEveryDay;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.DifferentTimesPerDay;
             AppData.RouterDetails.MaxSchedules = 32;
             RemoveFirewallBlockedForOtherFastModelsPrecaution();
         }
@@ -134,12 +134,12 @@ namespace WifiController.BriviTixSagemcom
         /// <returns></returns>
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.FirewallRule;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.FirewallRule;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -205,10 +205,10 @@ namespace WifiController.BriviTixSagemcom
             else
             {
                 DetermineScheduleType();
-                AppData.RouterDetails.SchedulerType = ScheduleType.HourGranular;
-                AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry._1Hr;
-                AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Always;
-                AppData.RouterDetails.SchedulerMode = SchedulerMode.UniqueScheduleEveryDay;
+                AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+                AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+                AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+                AppData.RouterDetails.SchedulerMode = SchedulerMode.DifferentTimesPerDay;
                 AppData.RouterDetails.MaxSchedules = 32;
             }
         }
@@ -239,7 +239,7 @@ namespace WifiController.BriviTixSagemcom
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.OnLine;
+            return RouterStatus.Online;
         }
         public RouterStatus RouterOnlineStatus()
         {
@@ -248,7 +248,7 @@ namespace WifiController.BriviTixSagemcom
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.OnLine;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -336,7 +336,7 @@ namespace WifiController.BriviTixSagemcom
                     var wl24 = new WirelessNetwork
                     {
                         Name = "2.4 Ghz",
-                        WirelessNetworkType = WirelessNetworkType._5ghz,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = SSIDStatus_2_4.ToLower() == "true",
@@ -356,7 +356,7 @@ namespace WifiController.BriviTixSagemcom
                     var wl5 = new WirelessNetwork
                     {
                         Name = "5 Ghz",
-                        WirelessNetworkType = WirelessNetworkType._2_4ghz,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = SSIDStatus_5.ToLower() == "true",
@@ -405,7 +405,7 @@ namespace WifiController.BriviTixSagemcom
                     var wl24 = new WirelessNetwork
                     {
                         Name = "2.4 Ghz",
-                        WirelessNetworkType = WirelessNetworkType._2_4ghz,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -424,7 +424,7 @@ namespace WifiController.BriviTixSagemcom
                     var wl5 = new WirelessNetwork
                     {
                         Name = "5 Ghz",
-                        WirelessNetworkType = WirelessNetworkType._2_4ghz,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -472,7 +472,7 @@ namespace WifiController.BriviTixSagemcom
                     var wl24 = new WirelessNetwork
                     {
                         Name = "2.4 Ghz",
-                        WirelessNetworkType = WirelessNetworkType._2_4ghz,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -491,7 +491,7 @@ namespace WifiController.BriviTixSagemcom
                     var wl5 = new WirelessNetwork
                     {
                         Name = "5 Ghz",
-                        WirelessNetworkType = WirelessNetworkType._2_4ghz,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -538,7 +538,7 @@ namespace WifiController.BriviTixSagemcom
                     var wl24 = new WirelessNetwork
                     {
                         Name = "2.4 Ghz",
-                        WirelessNetworkType = WirelessNetworkType._2_4ghz,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -557,7 +557,7 @@ namespace WifiController.BriviTixSagemcom
                     var wl5 = new WirelessNetwork
                     {
                         Name = "5 Ghz",
-                        WirelessNetworkType = WirelessNetworkType._2_4ghz,
+                        WirelessNetworkType = WirelessNetworkType.Primary,
                         Security = "enabled",
                         SsidBroadcast = true,
                         Enabled = true,
@@ -597,7 +597,7 @@ namespace WifiController.BriviTixSagemcom
             {
                 switch (restrictMode)
                 {
-                    case RestrictMode.Unrestricted:
+                    case RestrictMode.Unrestrict:
                         DoUnrestrictkDevice_Firewall(device);
                         break;
                     case RestrictMode.Block:
@@ -615,7 +615,7 @@ namespace WifiController.BriviTixSagemcom
 
             switch (restrictMode)
             {
-                case RestrictMode.Unrestricted:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictkDevice(device);
                     break;
                 case RestrictMode.Block:
@@ -776,7 +776,7 @@ namespace WifiController.BriviTixSagemcom
                         break;
                     else
                     {
-                        result.RestrictMode = RestrictMode.Unrestricted;
+                        result.RestrictMode = RestrictMode.Unrestrict;
                         result.Blocked = false;
                         return result;
                     }
@@ -785,7 +785,7 @@ namespace WifiController.BriviTixSagemcom
 
             if (result.TimeslotId == -1)
             {
-                result.RestrictMode = RestrictMode.Unrestricted;
+                result.RestrictMode = RestrictMode.Unrestrict;
                 result.Blocked = false;
                 return result;
             }
@@ -793,7 +793,7 @@ namespace WifiController.BriviTixSagemcom
             var timeslotDetails = timeslotInfo.Find(m => m.uid == result.TimeslotId);
             if (timeslotDetails == null)
             {
-                result.RestrictMode = RestrictMode.Unrestricted;
+                result.RestrictMode = RestrictMode.Unrestrict;
                 result.Blocked = false;
                 return result;
             }
@@ -819,7 +819,7 @@ namespace WifiController.BriviTixSagemcom
                 }
                 else
                 {
-                    if (AppData.RouterDetails.SchedulerMode == SchedulerMode.UniqueScheduleEveryDay)
+                    if (AppData.RouterDetails.SchedulerMode == SchedulerMode.DifferentTimesPerDay)
                     {
                         result.ScheduleAssigned.DayInfo.Add("0000000000000000000000000000001");
                         result.ScheduleAssigned.DayInfo.Add("0000000000000000000000000000010");
@@ -1016,7 +1016,7 @@ namespace WifiController.BriviTixSagemcom
         {
             try
             {
-                if (AppData.RouterDetails.SchedulerMode == SchedulerMode.UniqueScheduleEveryDay)
+                if (AppData.RouterDetails.SchedulerMode == SchedulerMode.DifferentTimesPerDay)
                 {
                     var timeSlots = getTimeSlots(device.ScheduleAssigned);
                     UpdateCNonceAuthKeyAndRequestId();

@@ -54,7 +54,7 @@ namespace WifiController
 
 
 
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.StickyAffectsRouter;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient($"http://{AppData.RouterDetails.IpAddress}");
             Client.CookieContainer = new CookieContainer();
@@ -73,7 +73,7 @@ namespace WifiController
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.None;
+            return InitialLoginResult.Success;
         }
 
         private bool LoginPage()
@@ -279,10 +279,10 @@ namespace WifiController
         {
             if (LoginDo() == true)
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.LoggedInOk };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
 
-            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailed };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
 
@@ -440,7 +440,7 @@ namespace WifiController
                         newConnectedDevice.DeviceName = rowsHosts.ElementAt(x).InnerText.Replace("Host:", "").Replace(":", "").Replace("&nbsp;", "").Replace("PC Name", "").Replace("Device Name:", "").Trim();
                         newConnectedDevice.Connected = active;
                         newConnectedDevice.DeviceIpAddress = OurIpAddresses.ElementAt(x).InnerText.Replace("IP Address:", "").Replace("&nbsp;", "").Trim();
-                        newConnectedDevice.WireType = connectionTypes.ElementAt(x).InnerText.Contains("Wireless") ? WireType.Wifi : WireType.Wired;
+                        newConnectedDevice.WireType = connectionTypes.ElementAt(x).InnerText.Contains("Wireless") ? WireType.Wireless : WireType.Wired;
 
                         var foundDevice = allConnectedDevices.FindLast(m => m.DeviceName.ToUpper() == newConnectedDevice.DeviceName.ToUpper());
                         var mac = foundDevice?.MacAddress;
@@ -520,7 +520,7 @@ namespace WifiController
                     newConnectedDevice.DeviceName = rowsHosts.ElementAt(x).InnerText.Replace("Host:", "").Replace(":", "").Trim();
                     newConnectedDevice.MacAddress = macAddresses.ElementAt(x).InnerText.Replace("MAC Address:", "").Trim();
                     newConnectedDevice.DeviceIpAddress = OurIpAddresses.ElementAt(x).InnerText.Replace("IP Address:", "").Trim();
-                    newConnectedDevice.WireType = connectionTypes.ElementAt(x).InnerText.Contains("Wireless") ? WireType.Wifi : WireType.Wired;
+                    newConnectedDevice.WireType = connectionTypes.ElementAt(x).InnerText.Contains("Wireless") ? WireType.Wireless : WireType.Wired;
 
                     CurrentGetDevices.Add(newConnectedDevice);
                 }
@@ -536,12 +536,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Black_List;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Black_List;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -571,7 +571,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.Connected;
+            return RouterStatus.Online;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -594,10 +594,10 @@ namespace WifiController
             if (OnlineStatusResponse.StatusCode == HttpStatusCode.OK)
             {
                 if(OnlineStatusResponse.Content.Contains("Disconnected"))
-                   return RouterStatus.NoInternet;
+                   return RouterStatus.Offline;
             }
 
-            return RouterStatus.Connected;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -677,7 +677,7 @@ namespace WifiController
                 {
                     Name = "Primary 2.4Ghz",
                     Enabled = true,
-                    WirelessNetworkType = WirelessNetworkType.WirelessNetworkType_2p4Ghz
+                    WirelessNetworkType = WirelessNetworkType.Primary
                 };
                 var ssid = doc.DocumentNode
                     .Descendants("TR")
@@ -952,16 +952,16 @@ namespace WifiController
         {
             switch (restrictMode)
             {
-                case RestrictMode.Restrict:
+                case RestrictMode.Block:
                     BlockDevice(blockDevice, false);
                     BlockDevice(blockDevice, true);
                     break;
 
-                case RestrictMode.RemoveRestriction:
+                case RestrictMode.Unrestrict:
                     BlockDevice(blockDevice, false);
                     break;
 
-                case RestrictMode.None:
+                case RestrictMode.Schedule:
                     return;
             }
         }
@@ -984,7 +984,7 @@ namespace WifiController
         {
             foreach (var device in AppData.AllKnownDevices)
             {
-                Restrict(device, RestrictMode.RemoveRestriction);
+                Restrict(device, RestrictMode.Unrestrict);
             }
         }
 

@@ -37,7 +37,7 @@ namespace WifiController
 		
 		private void Init()
 		{
-			AppData.RouterDetails.BlockingMode = RouterBlockingMode.Individual;
+			AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
 			RgMacFiltering = false;
 			AppData.RouterDetails.MaxBlockDevices = 20;
 			AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;			
@@ -55,7 +55,7 @@ namespace WifiController
 		public InitialLoginResult InitialLogin()
 		{
 			//The router does not require initial information to check it is powered up
-			return InitialLoginResult.LoginRequired;
+			return InitialLoginResult.RequireUsernamePassword;
 		}
 		#endregion
 
@@ -65,7 +65,7 @@ namespace WifiController
 		{
 			if (DoLogin())
 				return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
-			return new LoginResult { LoginResultStatus = LoginResultStatus.InvalidUsernameOrPassword };
+			return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
 		}
 
 		private bool DoLogin()
@@ -330,7 +330,7 @@ namespace WifiController
 							DeviceName = innerNode[0].InnerText,
 							MacAddress = innerNode[1].InnerText,
 							Blocked = enabled,
-							RestrictMode = enabled ? RestrictMode.Blocked : RestrictMode.NotBlocked,
+							RestrictMode = enabled ? RestrictMode.Block : RestrictMode.Unrestrict,
 							Vm2Index = id,
 						};
 						blockedDevices.Add(d);
@@ -386,7 +386,7 @@ namespace WifiController
 					MacAddress = addressOption,
 					Vm2Index = i,
 					Blocked = true,
-					RestrictMode = RestrictMode.Blocked,
+					RestrictMode = RestrictMode.Block,
 				};
 				blockedDevices.Add(d);
 			}
@@ -402,7 +402,7 @@ namespace WifiController
 						MacAddress = addressText,
 						Vm2Index = id,
 						Blocked = true,
-						RestrictMode = RestrictMode.Blocked,
+						RestrictMode = RestrictMode.Block,
 					};
 					blockedDevices.Add(d);
 				}
@@ -421,12 +421,12 @@ namespace WifiController
 
 		public WirelessMacFilteringMode WifiMacFilterPreferedMode()
 		{
-			return WirelessMacFilteringMode.BlockedListOnly;
+			return WirelessMacFilteringMode.Deny;
 		}
 
 		public WirelessMacFilteringMode WifiMacFilteringMode()
 		{
-			return WirelessMacFilteringMode.BlockedListOnly;
+			return WirelessMacFilteringMode.Deny;
 		}
 
 		public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -604,7 +604,7 @@ namespace WifiController
 			var response = Client.Execute(request);
 
 			if (response.StatusCode != HttpStatusCode.OK)
-				return RouterStatus.OfflineUnknown;
+				return RouterStatus.NoResponse;
 			HtmlDocument document = new HtmlDocument();
 			document.LoadHtml(response.Content);
 
@@ -616,7 +616,7 @@ namespace WifiController
 			string wanIpAddress = document.DocumentNode.Descendants("table").Where(table => table.InnerText.Contains("Status")).FirstOrDefault().Descendants("tr")
 				.Where(m => m.InnerText.Contains("IP Address")).FirstOrDefault().InnerText;
 			if (wanIpAddress.Contains("-.-"))
-				return RouterStatus.MultipleRoutersDMZIssue;
+				return RouterStatus.Offline;
 			return RouterStatus.Online;
 		}
 

@@ -44,7 +44,7 @@ namespace WifiController.Ixmeria
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MAC_BASED;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -66,14 +66,14 @@ namespace WifiController.Ixmeria
             AppData.RouterDetails.AdminPassword = "admin";
             var loginResult = Login();
 
-            if (loginResult.LoginResultStatus == LoginResultStatus.OK)
+            if (loginResult.LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.NEW_ROUTER;
+                return InitialLoginResult.Success;
             }
 
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
-            return InitialLoginResult.LOGIN_OK;
+            return InitialLoginResult.Success;
 
         }
 
@@ -82,10 +82,10 @@ namespace WifiController.Ixmeria
         {
             if (loginRouter())
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.OK };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
 
-            return new LoginResult { LoginResultStatus = LoginResultStatus.FAIL };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool loginRouter()
@@ -251,7 +251,7 @@ namespace WifiController.Ixmeria
                     MacAddress = mac,
                     Vm2Index = i,
                     Blocked = true,
-                    RestrictMode = RestrictMode.BLOCK
+                    RestrictMode = RestrictMode.Block
                 };
                 MacFilterList.Add(device);
             }
@@ -261,12 +261,12 @@ namespace WifiController.Ixmeria
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.AllowedList;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.AllowedList;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -406,7 +406,7 @@ namespace WifiController.Ixmeria
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.ONLINE;
+            return RouterStatus.Online;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -427,7 +427,7 @@ namespace WifiController.Ixmeria
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                return RouterStatus.OFFLINE;
+                return RouterStatus.Offline;
             }
 
             var doc = new HtmlDocument();
@@ -440,9 +440,9 @@ namespace WifiController.Ixmeria
 
             if (response.Content.Contains("---.---.---.---"))
             {
-                return RouterStatus.NO_INTERNET;
+                return RouterStatus.Offline;
             }
-            return RouterStatus.ONLINE;
+            return RouterStatus.Online;
 
         }
 

@@ -51,7 +51,7 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFiltering;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -66,7 +66,7 @@ namespace WifiController
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.AlreadyLoggedIn;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
@@ -76,14 +76,14 @@ namespace WifiController
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.LoggedIn
+                    LoginResultStatus = LoginResultStatus.Success
                 };
 
             }
 
             return new LoginResult()
             {
-                LoginResultStatus = LoginResultStatus.NotLoggedIn
+                LoginResultStatus = LoginResultStatus.LoginFailMismatch
             };
 
         }
@@ -298,7 +298,7 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Block;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -458,7 +458,7 @@ namespace WifiController
                         var ipAddress = ipAddresses.ToList()[i].Split('/')[0].Trim();
                         var deviceName = ipAddresses.ToList()[i].Split('/')[1].Trim();
                         var isConnected = statuses.ToList()[i].Contains("on");
-                        var wireType = connectionTypes.ToList()[i].Contains("Ethernet") ? WireType.Wire : WireType.Wireless;
+                        var wireType = connectionTypes.ToList()[i].Contains("Ethernet") ? WireType.Wired : WireType.Wireless;
                         var lastActivity = lastActivities.ToList()[i];
 
                         try
@@ -560,7 +560,7 @@ namespace WifiController
                         var macAddress = cells.ToList()[1].InnerText.Trim();
                         var isConnected = cells.ToList()[2].InnerText.Trim();
                         var wireType = cells.ToList()[3].InnerText.Trim() == "Ethernet"
-                                           ? WireType.Wire
+                                           ? WireType.Wired
                                            : WireType.Wireless;
 
                         var deviceDetails = new DeviceDetails()
@@ -598,7 +598,7 @@ namespace WifiController
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.OfflineCheck;
+            return RouterStatus.Unknown;
         }
 
         public void RouterVersionInfo()
@@ -844,7 +844,7 @@ namespace WifiController
                 {
                     deviceDetail.Blocked = d.Blocked;
                     deviceDetail.IndexFirewallRule = d.IndexFirewallRule;
-                    deviceDetail.RestrictMode = deviceDetail.Blocked ? RestrictMode.OfflineBlocked : RestrictMode.UnrestrictedOnline;
+                    deviceDetail.RestrictMode = deviceDetail.Blocked ? RestrictMode.Block : RestrictMode.Unrestrict;
                 }
 
                 deviceDetailsList.Add(deviceDetail);
@@ -1285,13 +1285,13 @@ namespace WifiController
         {
             switch (restrictMode)
             {
-                case RestrictMode.OfflineBlocked:
+                case RestrictMode.Block:
                     BlockDevice(device, true);
                     break;
-                case RestrictMode.OfflineRestricted:
+                case RestrictMode.Schedule:
                     BlockDevice(device, false);
                     break;
-                case RestrictMode.UnrestrictedOnline:
+                case RestrictMode.Unrestrict:
                     BlockDevice(device, false);
                     break;
                 default:

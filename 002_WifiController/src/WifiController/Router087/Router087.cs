@@ -37,12 +37,12 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacAddress;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
-            AppData.RouterDetails.SchedulerType = ScheduleType.PerDevice;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.EveryHour;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Relative;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Active;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 32;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new System.Net.CookieContainer();
@@ -56,7 +56,7 @@ namespace WifiController
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.AlreadyLoggedIn;
+            return InitialLoginResult.Success;
         }
 
         private string GetAuthKey()
@@ -145,12 +145,12 @@ namespace WifiController
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.LoginOk
+                    LoginResultStatus = LoginResultStatus.Success
                 };
             }
             return new LoginResult()
             {
-                LoginResultStatus = LoginResultStatus.FailedToLogin
+                LoginResultStatus = LoginResultStatus.LoginFailMismatch
             };
         }
 
@@ -334,7 +334,7 @@ namespace WifiController
                             knownDevice.Connected = devices[0].InnerText.ToUpper().Contains("ACTIVE");
                             try
                             {
-                                knownDevice.WireType = devices[5].InnerText.ToUpper().Contains("ETH") ? WireType.Lan : WireType.Wireless;
+                                knownDevice.WireType = devices[5].InnerText.ToUpper().Contains("ETH") ? WireType.Wired : WireType.Wireless;
                             }
                             catch (Exception ex)
                             {
@@ -401,12 +401,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.BlackListFromNetworkAccess;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.BlackListFromNetworkAccess;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -559,20 +559,20 @@ namespace WifiController
                                         }
                                     }
                                     {
-                                        newStandardSchedule.ScheduleType = ScheduleType.PerDevice;
+                                        newStandardSchedule.ScheduleType = ScheduleType.Router;
                                         newStandardSchedule.Id = 1;
                                         newStandardSchedule.Name = ruleName;
                                         newStandardSchedule.NameInternal = ruleNameInternal;
                                         newStandardSchedule.StartTime = new TimeSpan(int.Parse(scheduleStartHour), int.Parse(scheduleStartMinutes), 0);
                                         newStandardSchedule.EndTime = new TimeSpan(int.Parse(scheduleEndHour), int.Parse(scheduleEndMinutes), 0);
                                         newStandardSchedule.Enabled = enabled;
-                                        if (day1) { newStandardSchedule.Days |= DaysOfWeek.Mon; }
-                                        if (day2) { newStandardSchedule.Days |= DaysOfWeek.Tue; }
-                                        if (day3) { newStandardSchedule.Days |= DaysOfWeek.Wed; }
-                                        if (day4) { newStandardSchedule.Days |= DaysOfWeek.Thu; }
-                                        if (day5) { newStandardSchedule.Days |= DaysOfWeek.Fri; }
-                                        if (day6) { newStandardSchedule.Days |= DaysOfWeek.Sat; }
-                                        if (day7) { newStandardSchedule.Days |= DaysOfWeek.Sun; }
+                                        if (day1) { newStandardSchedule.Days |= DaysOfWeek.Monday; }
+                                        if (day2) { newStandardSchedule.Days |= DaysOfWeek.Tuesday; }
+                                        if (day3) { newStandardSchedule.Days |= DaysOfWeek.Wednesday; }
+                                        if (day4) { newStandardSchedule.Days |= DaysOfWeek.Thursday; }
+                                        if (day5) { newStandardSchedule.Days |= DaysOfWeek.Friday; }
+                                        if (day6) { newStandardSchedule.Days |= DaysOfWeek.Saturday; }
+                                        if (day7) { newStandardSchedule.Days |= DaysOfWeek.Sunday; }
 
                                         string[] scheduleNames = ruleNameInternal.Split(':');
                                         string scheduleNameLookup = "sched.enable." + scheduleNames[0] + "." + scheduleNames[1];
@@ -703,13 +703,13 @@ namespace WifiController
                         request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
                         request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
                         request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Mon)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tue)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wed)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thu)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Fri)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sat)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sun)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                         request.AddParameter(existingDevice.IndexFirewallRule + ".enable", "1");
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 ?? "", existingDevice.ScheduleAssigned.Custom2);
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_start", "");
@@ -717,7 +717,7 @@ namespace WifiController
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_end", "");
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".min_end", "00");
                     }
-                    else if (existingDevice.RestrictMode == RestrictMode.Unchanged)
+                    else if (existingDevice.RestrictMode == RestrictMode.Unrestrict)
                     {
                         request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                         request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
@@ -775,13 +775,13 @@ namespace WifiController
                     request.AddParameter(resultDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
                     request.AddParameter(resultDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
                     request.AddParameter(resultDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Mon)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.1", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tue)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.2", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wed)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.3", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thu)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.4", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Fri)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.5", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sat)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.6", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sun)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.7", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.1", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.2", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.3", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.4", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.5", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.6", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(resultDevice.IndexFirewallRule + ".day.7", "1"); }
                     request.AddParameter(resultDevice.IndexFirewallRule + ".enable", "1");
                     request.AddParameter(resultDevice.ScheduleAssigned.Custom1 ?? "", resultDevice.ScheduleAssigned.Custom2);
                     request.AddParameter(resultDevice.ScheduleAssigned.Custom1 + ".hour_start", "");
@@ -821,13 +821,13 @@ namespace WifiController
                         request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
                         request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
                         request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Mon)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tue)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wed)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thu)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Fri)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sat)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sun)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                         request.AddParameter(existingDevice.IndexFirewallRule + ".enable", "1");
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 ?? "", existingDevice.ScheduleAssigned.Custom2);
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_start", "");
@@ -835,7 +835,7 @@ namespace WifiController
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_end", "");
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".min_end", "00");
                     }
-                    else if (existingDevice.RestrictMode == RestrictMode.Unchanged)
+                    else if (existingDevice.RestrictMode == RestrictMode.Unrestrict)
                     {
                         request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                         request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
@@ -863,7 +863,7 @@ namespace WifiController
             try
             {
                 resultDevice = filterList.FindAll(m => m.MacAddress.ToUpper() == device.MacAddress.ToUpper()).FirstOrDefault();
-                if (resultDevice.RestrictMode == RestrictMode.Unchanged)
+                if (resultDevice.RestrictMode == RestrictMode.Unrestrict)
                 {
                     return;
                 }
@@ -919,13 +919,13 @@ namespace WifiController
                     request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
                     request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
                     request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Mon)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tue)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wed)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thu)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Fri)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sat)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sun)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                     if (existingDevice.MacAddress.ToUpper() == device.MacAddress.ToUpper())
                     {
                         request.AddParameter(existingDevice.IndexFirewallRule + ".delete", "1");
@@ -937,7 +937,7 @@ namespace WifiController
                     request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_end", "");
                     request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".min_end", "00");
                 }
-                else if (existingDevice.RestrictMode == RestrictMode.Unchanged)
+                else if (existingDevice.RestrictMode == RestrictMode.Unrestrict)
                 {
                     request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                     request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
@@ -1195,7 +1195,7 @@ namespace WifiController
                     MacFilteringRemoveDevice(blockDevice);
                     DoScheduleDevice(blockDevice);
                     break;
-                case RestrictMode.Unchanged:
+                case RestrictMode.Unrestrict:
                     MacFilteringRemoveDevice(blockDevice);
                     break;
             }
@@ -1218,7 +1218,7 @@ namespace WifiController
         {
             foreach (var device in AppData.AllKnownDevices)
             {
-                Restrict(device, RestrictMode.Unchanged);
+                Restrict(device, RestrictMode.Unrestrict);
             }
         }
 
@@ -1297,7 +1297,7 @@ namespace WifiController
             List<DeviceDetails> devices = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
             foreach (DeviceDetails device in devices)
             {
-                Restrict(device, RestrictMode.Unchanged);
+                Restrict(device, RestrictMode.Unrestrict);
             }
 
             return true;
@@ -1314,7 +1314,7 @@ namespace WifiController
             foreach (DeviceDetails device in devices)
             {
                 device.ScheduleAssigned = schedule;
-                Restrict(device, RestrictMode.Unchanged);
+                Restrict(device, RestrictMode.Unrestrict);
                 Restrict(device, RestrictMode.Schedule);
             }
             return true;
@@ -1334,7 +1334,7 @@ namespace WifiController
         {
             foreach (var device in devices)
             {
-                Restrict(device, RestrictMode.Unchanged);
+                Restrict(device, RestrictMode.Unrestrict);
                 device.ScheduleAssigned = schedule;
                 Restrict(device, RestrictMode.Schedule);
             }
@@ -1343,7 +1343,7 @@ namespace WifiController
 
         public bool ScheduleDeviceEnable(Schedule schedule, DeviceDetails device, bool enable)
         {
-            Restrict(device, RestrictMode.Unchanged);
+            Restrict(device, RestrictMode.Unrestrict);
             if (enable)
             {
                 device.ScheduleAssigned = schedule;
@@ -1359,7 +1359,7 @@ namespace WifiController
             {
                 foreach (var device in devices)
                 {
-                    Restrict(device, RestrictMode.Unchanged);
+                    Restrict(device, RestrictMode.Unrestrict);
                     Restrict(device, RestrictMode.Schedule);
                 }
             }
@@ -1367,7 +1367,7 @@ namespace WifiController
             {
                 foreach (var device in devices)
                 {
-                    Restrict(device, RestrictMode.Unchanged);
+                    Restrict(device, RestrictMode.Unrestrict);
                 }
             }
             return true;

@@ -32,7 +32,7 @@ namespace WifiController
         void Init()
         {
             AppData.RouterDetails.Operator = "";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockSpecifiedDevices;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.Model = "";
             AppData.RouterDetails.AdminUsername = "root";
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
@@ -53,14 +53,14 @@ namespace WifiController
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.NotApplicable;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
         {
             if (loginRouter() == true)
                 return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.InvalidPassword };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
 
         }
 
@@ -305,7 +305,7 @@ namespace WifiController
                                     var devc = new DeviceDetails();
                                     devc.MacAddress = mac;
                                     devc.Blocked = true;
-                                    devc.RestrictMode = RestrictMode.All;
+                                    devc.RestrictMode = RestrictMode.Block;
                                     devc.VmStorageSegment = twop4 ? "2.4Ghz Blocked" : "5Ghz Blocked";
                                     restrictedDevices.Add(devc);
                                 }
@@ -321,11 +321,11 @@ namespace WifiController
         
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.DisabledAllDevicesAreAbleToConnect;
+            return WirelessMacFilteringMode.Disabled;
         }
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.DisabledAllDevicesAreAbleToConnect;
+            return WirelessMacFilteringMode.Disabled;
 
         }
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -365,7 +365,7 @@ namespace WifiController
         }
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.RouterReady;
+            return RouterStatus.Online;
         }
         public RouterStatus RouterOnlineStatus()
         {
@@ -378,7 +378,7 @@ namespace WifiController
         RouterStatus getDeviceInfo()
         {
             getModemStatus();
-            return RouterStatus.RouterReady;
+            return RouterStatus.Online;
         }
         public void RouterVersionInfo()
         {
@@ -585,13 +585,13 @@ namespace WifiController
         {
             switch(restrictMode)
             {
-                case RestrictMode.All:
+                case RestrictMode.Block:
                     DoUpdateRestrictedDevices(devices, true);
                     break;
-                case RestrictMode.None:
+                case RestrictMode.Unrestrict:
                     DoUpdateRestrictedDevices(devices, false);
                     break;
-                case RestrictMode.WiFi:
+                case RestrictMode.Schedule:
                 default:
                     break;
             }
@@ -820,7 +820,7 @@ namespace WifiController
         }
         List<DeviceDetails> DoSchedulePerDeviceGet()
         {
-            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.WiFi);
+            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
 
         public bool SchedulesPerDeviceSet(List<DeviceDetails> devices, Schedule schedule)

@@ -44,7 +44,7 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.IndividualDevice;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress)
             {
@@ -62,15 +62,15 @@ namespace WifiController
         {
             AppData.RouterDetails.AdminUsername = "admin";
             AppData.RouterDetails.AdminPassword = "admin1234";
-            if (Login().LoginResultStatus == LoginResultStatus.LoginSuccess)
+            if (Login().LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.ChangeDefaultPassword;
+                return InitialLoginResult.Success;
             }
             else
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = false;
-                return InitialLoginResult.LoginOk;
+                return InitialLoginResult.Success;
             }
         }
 
@@ -80,14 +80,14 @@ namespace WifiController
             {
                 return new LoginResult
                 {
-                    LoginResultStatus = LoginResultStatus.LoginSuccess
+                    LoginResultStatus = LoginResultStatus.Success
                 };
             }
             else
             {
                 return new LoginResult
                 {
-                    LoginResultStatus = LoginResultStatus.GeneralError
+                    LoginResultStatus = LoginResultStatus.LoginFailMismatch
                 };
             }
 
@@ -161,12 +161,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.AllowAll;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.AllowAll;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -257,7 +257,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.Connected;
+            return RouterStatus.Online;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -267,7 +267,7 @@ namespace WifiController
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.Connected;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -338,7 +338,7 @@ namespace WifiController
                                 Security = "Enabled",
                                 SsidBroadcast = true,
                                 Ssid = arWlanInfo[2].Replace("\"", ""),
-                                WirelessNetworkType = WirelessNetworkType.Wireless24
+                                WirelessNetworkType = WirelessNetworkType.Primary
                             };
 
                             return new List<WirelessNetwork>() { wn };
@@ -414,7 +414,7 @@ namespace WifiController
                                         DeviceName = arMacFilterInfo[1].Replace("\"", ""),
                                         MacAddress = arMacFilterInfo[3].Replace("\"", ""),
                                         Blocked = true,
-                                        RestrictMode = RestrictMode.RestrictBlocked,
+                                        RestrictMode = RestrictMode.Block,
                                         Vm2Index = int.Parse(arMacFilterInfo[9].Replace("\"", "")),
                                         VmStorageSegment = arMacFilterInfo[0].Replace("\"", "")
                                     };

@@ -44,13 +44,13 @@ namespace WifiController
 
 		private void Init()
 		{
-			AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacAddress;
+			AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
 			AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
-			AppData.RouterDetails.SchedulerType = ScheduleType.MacFiltering;
-			AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.EightHours;
-			AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.RestrictDailyAll;
-			AppData.RouterDetails.SchedulerMode = SchedulerMode.AllowApplied;
+			AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+			AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+			AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+			AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
 			AppData.RouterDetails.ScheduleAppliesEveryDay = true;
 			AppData.RouterDetails.MaxSchedules = 32;
 
@@ -95,7 +95,7 @@ namespace WifiController
 		{
 			AppData.RouterDetails.IsUsingDefaultCredentials = false;
 
-			return InitialLoginResult.FirstCredentialUsed;
+			return InitialLoginResult.Success;
 		}
 
 
@@ -271,7 +271,7 @@ namespace WifiController
 				return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
 			}
 
-			return new LoginResult { LoginResultStatus = LoginResultStatus.Failure };
+			return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
 		}
 		private bool DoLogin()
 		{
@@ -361,12 +361,12 @@ namespace WifiController
 		public WirelessMacFilteringMode WifiMacFilterPreferedMode()
 		{
 			// whitelist
-			return WirelessMacFilteringMode.WhitelistMode;
+			return WirelessMacFilteringMode.Allow;
 		}
 		public WirelessMacFilteringMode WifiMacFilteringMode()
 		{
 			// whitelist
-			return WirelessMacFilteringMode.WhitelistMode;
+			return WirelessMacFilteringMode.Allow;
 		}
 		public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
 		{
@@ -553,7 +553,7 @@ namespace WifiController
 
 		public RouterStatus RouterStatusUpdate()
 		{
-			return RouterStatus.OnlineValidated;
+			return RouterStatus.Online;
 		}
 
 		public RouterStatus RouterOnlineStatus()
@@ -590,16 +590,16 @@ namespace WifiController
 
 				if (response2.Status == "NoSignal")
 				{
-					return RouterStatus.OnlineNotSynced;
+					return RouterStatus.Offline;
 				}
 				else
 				{
-					return RouterStatus.OnlineValidated;
+					return RouterStatus.Online;
 				}
 			}
 			catch(System.Exception)
 			{
-				return RouterStatus.OnlineValidated;
+				return RouterStatus.Online;
 			}
 		}
 
@@ -685,7 +685,7 @@ namespace WifiController
 
 				var entry = new WirelessNetwork
 				{
-					WirelessNetworkType = WirelessNetworkType.PrimaryNetwork,
+					WirelessNetworkType = WirelessNetworkType.Primary,
 					Enabled = wlanBasic.WifiEnable,
 					Name = "Primary " + band,
 					Passphrase = wlanBasic.WpaPreSharedKey,
@@ -748,7 +748,7 @@ namespace WifiController
 					Schedule schedule = new Schedule();
 
 					bool blocked = true;
-					RestrictMode restrictMode = RestrictMode.BlockAccess;
+					RestrictMode restrictMode = RestrictMode.Block;
 
 					// TimeMode == 0:
 					// "DailyFrom":"08:13","DailyTo":"20:11"
@@ -756,10 +756,10 @@ namespace WifiController
 					if (device.DailyFrom != "00:01" | device.DailyTo != "00:02")
 					{
 						blocked = false;
-						restrictMode = RestrictMode.Timed;
+						restrictMode = RestrictMode.Schedule;
 
 						// found a device with a new schedule...
-						schedule.ScheduleType = ScheduleType.MacFiltering;
+						schedule.ScheduleType = ScheduleType.Router;
 						schedule.Enabled = true;
 						schedule.Description = device.ID == null ? "" : device.ID;
 						schedule.Id = -1;
@@ -785,7 +785,7 @@ namespace WifiController
 					Schedule schedule = new Schedule();
 
 					bool blocked = true;
-					RestrictMode restrictMode = RestrictMode.BlockAccess;
+					RestrictMode restrictMode = RestrictMode.Block;
 
 					// TimeMode == 0:
 					// "DailyFrom":"08:13","DailyTo":"20:11"
@@ -793,10 +793,10 @@ namespace WifiController
 					if (device.DailyFrom != "00:01" | device.DailyTo != "00:02")
 					{
 						blocked = false;
-						restrictMode = RestrictMode.Timed;
+						restrictMode = RestrictMode.Schedule;
 
 						// found a device with a new schedule...
-						schedule.ScheduleType = ScheduleType.MacFiltering;
+						schedule.ScheduleType = ScheduleType.Router;
 						schedule.Enabled = true;
 						schedule.Description = device.ID == null ? "" : device.ID;
 						schedule.Id = -1;
@@ -1069,17 +1069,17 @@ namespace WifiController
 		{
 			switch (restrictMode)
 			{
-				case RestrictMode.BlockAccess:
+				case RestrictMode.Block:
 					// {"csrf":{"csrf_param":"dVOng3v3h9BlMhwlKTuoAZHvnXMjtYp","csrf_token":"cqqZfX6v2HSqgcKQjrSXRqV3jjP0QRD"},"data":{"ID":"41"},"action":"delete"}
 					BlockDevice(device, false);
 					// {"csrf":{"csrf_param":"dVOng3v3h9BlMhwlKTuoAZHvnXMjtYp","csrf_token":"cqqZfX6v2HSqgcKQjrSXRqV3jjP0QRD"},"data":{"ID":"","RuleName":"asdasdasds","Enable":1,"TimeMode":"0","DailyFrom":"00:01","DailyTo":"00:02","MondayFrom":"08:00","MondayTo":"23:00","TuesdayFrom":"08:00","TuesdayTo":"23:00","WednesdayFrom":"08:00","WednesdayTo":"23:00","ThursdayFrom":"08:00","ThursdayTo":"23:00","FridayFrom":"08:00","FridayTo":"23:00","SaturdayFrom":"08:00","SaturdayTo":"23:00","SundayFrom":"08:00","SundayTo":"23:00","Devices":[{"MACAddress":"98:0A:K5:A4:B0:0A"}],"isActiveItem":true},"action":"create"}
 					BlockDevice(device, true);
 					break;
-				case RestrictMode.Timed:
+				case RestrictMode.Schedule:
 					BlockDevice(device, false);
 					DoScheduleDevice(device);
 					break;
-				case RestrictMode.Allow:
+				case RestrictMode.Unrestrict:
 					BlockDevice(device, false);
 					break;
 				default:
@@ -1107,7 +1107,7 @@ namespace WifiController
 			// remove all devices in the known devices list
 			foreach (var device in AppData.AllKnownDevices)
 			{
-				Restrict(device, RestrictMode.Allow);
+				Restrict(device, RestrictMode.Unrestrict);
 			}
 		}
 
@@ -1237,7 +1237,7 @@ namespace WifiController
 		private List<DeviceDetails> DoSchedulePerDeviceGet()
 		{
 			return MacFilteringList()
-				.FindAll(m => m.RestrictMode == RestrictMode.Timed);
+				.FindAll(m => m.RestrictMode == RestrictMode.Schedule);
 		}
 
 

@@ -33,7 +33,7 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.SingleDeviceMac;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
 
@@ -49,7 +49,7 @@ namespace WifiController
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.Undefined;
+            return InitialLoginResult.Success;
         }
 
         private string GetAuthKey()
@@ -167,12 +167,12 @@ namespace WifiController
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.OkAuthenticationCookieAcquired,
+                    LoginResultStatus = LoginResultStatus.Success,
                 };
             }
             return new LoginResult()
             {
-                LoginResultStatus = LoginResultStatus.ErrorUnableToConnectToRouter,
+                LoginResultStatus = LoginResultStatus.ConnectionFailure,
             };
         }
 
@@ -375,7 +375,7 @@ namespace WifiController
                                 }
                                 if (filteredNode.Value.Contains(".InterfaceType"))
                                 {
-                                    device.WireType = filteredNode.Value.Split(new string[] { ".InterfaceType" }, StringSplitOptions.None)[1].ToUpper().Contains("ETHER") ? WireType.Ethernet : WireType.Wireless;
+                                    device.WireType = filteredNode.Value.Split(new string[] { ".InterfaceType" }, StringSplitOptions.None)[1].ToUpper().Contains("ETHER") ? WireType.Wired : WireType.Wireless;
                                 }
                                 if (filteredNode.Value.Contains(".IPAddress"))
                                 {
@@ -458,12 +458,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Restricted;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Restricted;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -704,7 +704,7 @@ namespace WifiController
                                 }
                             }
                             device.Blocked = true;
-                            device.RestrictMode = RestrictMode.Restricted;
+                            device.RestrictMode = RestrictMode.Block;
                             string vm2Index = itemToSearch.Replace("InternetGatewayDevice.X_JUNGO_COM_Security.Firewall.MACFilter.List.", "").Replace(".", "");
                             device.Vm2Index = int.Parse(vm2Index);
                             deviceList.Add(device);
@@ -862,7 +862,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.OnlineNoAccess;
+            return RouterStatus.Unavailable;
         }
 
 
@@ -873,7 +873,7 @@ namespace WifiController
         }
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.OnlineNoAccess;
+            return RouterStatus.Unavailable;
         }
 
 
@@ -1208,13 +1208,13 @@ namespace WifiController
         {
             switch (restrictMode)
             {
-                case RestrictMode.Restricted:
+                case RestrictMode.Block:
                     BlockDevice(blockDevice, true);
                     break;
-                case RestrictMode.Cleared:
+                case RestrictMode.Unrestrict:
                     BlockDevice(blockDevice, false);
                     break;
-                case RestrictMode.Blocked:
+                case RestrictMode.Schedule:
                     break;
                 default:
                     break;
@@ -1243,7 +1243,7 @@ namespace WifiController
         {
             foreach (DeviceDetails device in AppData.AllKnownDevices)
             {
-                Restrict(device, RestrictMode.Cleared);
+                Restrict(device, RestrictMode.Unrestrict);
             }
         }
 

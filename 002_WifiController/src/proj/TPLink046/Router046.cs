@@ -31,7 +31,7 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.UnknownBlockingMode;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.UserAgent = Common.ClientHeader;
@@ -50,16 +50,16 @@ namespace WifiController
             if (loginRouter())
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.InitialLoginSuccessDefaultPassword;
+                return InitialLoginResult.Success;
             }
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
-            return InitialLoginResult.InitialLoginFailed;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         public LoginResult Login()
         {
-            if (loginRouter()) return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginSuccess };
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailed };
+            if (loginRouter()) return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool loginRouter()
@@ -160,7 +160,7 @@ namespace WifiController
                     {
                         MacAddress = mac,
                         Blocked = true,
-                        RestrictMode = RestrictMode.BlockWifi,
+                        RestrictMode = RestrictMode.Block,
                         Vm2Index = index
                     };
                     blockedDevices.Add(device);
@@ -251,7 +251,7 @@ namespace WifiController
         /// <returns></returns>
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.Ok;
+            return RouterStatus.Online;
         }
 
         /// <inheritdoc />
@@ -271,7 +271,7 @@ namespace WifiController
 
         private RouterStatus getDeviceInfo()
         {
-            return RouterStatus.Ok;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()

@@ -12,7 +12,11 @@ namespace WiFiController.Models.RouterModels
         Wednesday = 8,
         Thursday = 16,
         Friday = 32,
-        Saturday = 64
+        Saturday = 64,
+        None = 0,
+        WeekDays = Monday | Tuesday | Wednesday | Thursday | Friday,
+        WeekEnds = Saturday | Sunday,
+        EveryDay = Sunday | Monday | Tuesday | Wednesday | Thursday | Friday | Saturday
     }
 
 }

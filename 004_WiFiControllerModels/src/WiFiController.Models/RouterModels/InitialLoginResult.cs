@@ -5,6 +5,10 @@ namespace WiFiController.Models.RouterModels
         RequirePassword,
         RequireUsernamePassword,
         RequirePasswordAndWpsKey,
-        Success
+        Success,
+        SkyLogin,
+        HughesLogin,
+        PlusnetLogin,
+        VodafoneLogin
     }
 }

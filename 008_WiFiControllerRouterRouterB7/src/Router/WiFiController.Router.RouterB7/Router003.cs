@@ -39,7 +39,7 @@ namespace WiFiController.Router.RouterB7
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFiltering;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new System.Net.CookieContainer();
@@ -56,7 +56,7 @@ namespace WiFiController.Router.RouterB7
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.Successful;
+            return InitialLoginResult.Success;
         }
 
         private bool LoginPost()
@@ -90,9 +90,9 @@ namespace WiFiController.Router.RouterB7
         {
             if (LoginPost())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginSuccessful };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.InvalidUser };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         public void Logout()
@@ -154,12 +154,12 @@ namespace WiFiController.Router.RouterB7
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.WhiteList;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.WhiteList;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -387,13 +387,13 @@ namespace WiFiController.Router.RouterB7
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                return RouterStatus.InternetDisconnected;
+                return RouterStatus.Offline;
             }
             if (response.Content.Contains("var wan_link_status_list=[['disconnected"))
             {
-                return RouterStatus.InternetDisconnected;
+                return RouterStatus.Offline;
             }
-            return RouterStatus.InternetConnected;
+            return RouterStatus.Online;
         }
 
         /// <summary>
@@ -429,7 +429,7 @@ namespace WiFiController.Router.RouterB7
             }
             var holder = new WirelessNetwork();
             holder.Name = "Primary 2.4Ghz";
-            holder.WirelessNetworkType = WirelessNetworkType.Standard;
+            holder.WirelessNetworkType = WirelessNetworkType.Primary;
             holder.SsidBroadcast = true;
             using (StringReader reader = new StringReader(response.Content))
             {
@@ -489,7 +489,7 @@ namespace WiFiController.Router.RouterB7
             }
             var holder = new WirelessNetwork();
             holder.Name = "Primary 5Ghz";
-            holder.WirelessNetworkType = WirelessNetworkType.Standard;
+            holder.WirelessNetworkType = WirelessNetworkType.Primary;
             holder.SsidBroadcast = true;
             using (StringReader reader = new StringReader(response.Content))
             {
@@ -718,7 +718,7 @@ namespace WiFiController.Router.RouterB7
                 var idValue = device.id.Replace("mac", "");
                 if (permanentFilterHolder.Any(m => m.id == ("permanent" + idValue)))
                 {
-                    devices.Add(new DeviceDetails() { MacAddress = WebUtility.UrlDecode(device.value), Blocked = true, RestrictMode = RestrictMode.Permanent });
+                    devices.Add(new DeviceDetails() { MacAddress = WebUtility.UrlDecode(device.value), Blocked = true, RestrictMode = RestrictMode.Block });
                 }
             }
             return devices;

@@ -68,14 +68,14 @@ namespace WiFiController.Router.RouterB7
         private void Init()
         {
 
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Individually;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
-            AppData.RouterDetails.SchedulerType = ScheduleType.AdHoc;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.NONSTANDARD_SEEM_CUSTOM;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Minute;
 
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Granular;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.AccessControlPause;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
 
             AppData.RouterDetails.MaxSchedules = 16;
             AppData.RouterDetails.ScheduleAppliesEveryDay = true;
@@ -258,7 +258,7 @@ namespace WiFiController.Router.RouterB7
             }
             return new LoginResult
             {
-                LoginResultStatus = LoginResultStatus.Failure
+                LoginResultStatus = LoginResultStatus.LoginFailMismatch
             };
         }
 
@@ -496,12 +496,12 @@ namespace WiFiController.Router.RouterB7
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.BlackList;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.BlackList;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -558,7 +558,7 @@ namespace WiFiController.Router.RouterB7
             {
                 if (response.Content.Contains("Disconnected"))
                 {
-                    return RouterStatus.OfflineNoConnection;
+                    return RouterStatus.Offline;
                 }
                 else
                 {
@@ -658,7 +658,7 @@ namespace WiFiController.Router.RouterB7
                 return new WirelessNetwork
                 {
                     Name = "Primary 5Ghz",
-                    WirelessNetworkType = WirelessNetworkType.BeaconStandard, // not quite sure what this does
+                    WirelessNetworkType = WirelessNetworkType.Primary, // not quite sure what this does
                     SsidBroadcast = true,
                     Passphrase = password,
                     Ssid = ssid,
@@ -713,7 +713,7 @@ namespace WiFiController.Router.RouterB7
                 return new WirelessNetwork
                 {
                     Name = "Primary 2.4Ghz",
-                    WirelessNetworkType = WirelessNetworkType.BeaconStandard, // not quite sure what this does
+                    WirelessNetworkType = WirelessNetworkType.Primary, // not quite sure what this does
                     SsidBroadcast = true,
                     Passphrase = password,
                     Ssid = ssid,
@@ -869,7 +869,7 @@ namespace WiFiController.Router.RouterB7
                         if (rule.perminent)
                         {
                             device.Blocked = true;
-                            device.RestrictMode = RestrictMode.Blocked;
+                            device.RestrictMode = RestrictMode.Block;
                             devices.Add(device);
                         }
                         else
@@ -891,19 +891,19 @@ namespace WiFiController.Router.RouterB7
                             var timeEnd = rule._hours_end.Split(':');
                             schedule.StartTime = new TimeSpan(int.Parse(timeStart[0]), int.Parse(timeStart[1]), 0);
                             schedule.EndTime = new TimeSpan(int.Parse(timeEnd[0]), int.Parse(timeEnd[1]), 0);
-                            schedule.ScheduleType = ScheduleType.AdHoc;
+                            schedule.ScheduleType = ScheduleType.Router;
                             device.ScheduleAssigned = schedule;
 
                             if (schedule.StartTime.Hours == 0 && schedule.StartTime.Minutes == 0 && schedule.EndTime.Hours == 23 && schedule.EndTime.Minutes == 30)
                             {
                                 device.Blocked = true;
-                                device.RestrictMode = RestrictMode.Blocked;
+                                device.RestrictMode = RestrictMode.Block;
                                 device.ScheduleAssigned = new Schedule();
                             }
                             else
                             {
                                 device.Blocked = false;
-                                device.RestrictMode = RestrictMode.Scheduled;
+                                device.RestrictMode = RestrictMode.Schedule;
                             }
                         }
                         
@@ -1935,15 +1935,15 @@ namespace WiFiController.Router.RouterB7
         {
             switch (restrictMode)
             {
-                case RestrictMode.Blocked:
+                case RestrictMode.Block:
                     DoUnrestrictkDevice(device);
                     BlockDevice(device, true);
                     break;
-                case RestrictMode.Scheduled:
+                case RestrictMode.Schedule:
                     DoUnrestrictkDevice(device);
                     DoScheduleDevice(device);
                     break;
-                case RestrictMode.Down:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictkDevice(device);
                     break;
                 default:
@@ -2200,7 +2200,7 @@ namespace WiFiController.Router.RouterB7
 
         private List<DeviceDetails> DoSchedulePerDeviceGet()
         {
-            return Restrictions().FindAll(m => m.RestrictMode == RestrictMode.Scheduled);
+            return Restrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         } 
         public bool SchedulesPerDeviceSet(
             System.Collections.Generic.List<DeviceDetails> devices, 

@@ -44,7 +44,7 @@ namespace WiFiController.Router.RouterD3
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFiltering;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.AdminUsername = "admin";
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -65,7 +65,7 @@ namespace WiFiController.Router.RouterD3
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.VerifyLogin;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         public LoginResult Login()
@@ -81,7 +81,7 @@ namespace WiFiController.Router.RouterD3
             {
                 return new LoginResult
                 {
-                    LoginResultStatus = LoginResultStatus.AccessDenied
+                    LoginResultStatus = LoginResultStatus.LoginFailMismatch
                 };
             }
         }
@@ -805,7 +805,7 @@ namespace WiFiController.Router.RouterD3
             var statusCode = response.StatusCode;
 
             if (statusCode != HttpStatusCode.OK)
-                return RouterStatus.Unreachable;
+                return RouterStatus.Offline;
 
             var results = response.Content.Split(';');
             foreach (var result in results)
@@ -816,13 +816,13 @@ namespace WiFiController.Router.RouterD3
                     // Maybe it is part of the newer version of the firmware
                     bool hasRedColor = result.Replace("var aryBwColor=[","").Replace("]","").Split(',')[1].Contains("red");
                     if (hasRedColor)
-                        return RouterStatus.Unreachable;
+                        return RouterStatus.Offline;
                     else
-                        return RouterStatus.Reachable;
+                        return RouterStatus.Online;
                 }
             }
 
-            return RouterStatus.Unreachable;
+            return RouterStatus.Offline;
         }
 
         #endregion Status
@@ -905,7 +905,7 @@ namespace WiFiController.Router.RouterD3
                             wirelessNetworks[i].Enabled = true;
                         }
                     }
-                    wirelessNetworks[0].WirelessNetworkType = WirelessNetworkType.Wifi5Ghz;
+                    wirelessNetworks[0].WirelessNetworkType = WirelessNetworkType.Primary;
                 }
                 if (result.Contains("iSSIDOff="))
                 {
@@ -980,7 +980,7 @@ namespace WiFiController.Router.RouterD3
                             wirelessNetworks[i+4].Enabled = true;
                         }
                     }
-                    wirelessNetworks[4].WirelessNetworkType = WirelessNetworkType.Wifi5Ghz;
+                    wirelessNetworks[4].WirelessNetworkType = WirelessNetworkType.Primary;
                 }
             }
 

@@ -52,7 +52,7 @@ namespace WiFiController.Router.RouterF8
             AppData.RouterDetails.Operator = "Fritz!Box";
 
             #region RouterDetails init
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.IgnoreUnknownDevices;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
@@ -65,10 +65,10 @@ namespace WiFiController.Router.RouterF8
             AppData.RouterDetails.IsTimeExtendTokenAvailable = false;
             AppData.RouterDetails.IsWebFilterAvailable = true;
             AppData.RouterDetails.IsScheduleDayTimeBudgetAvailable = false;
-            AppData.RouterDetails.SchedulerType = ScheduleType.BlockAndRegularSchedule;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.FifteenMins;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.NotAvailable;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Turn_On_Off;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Fifteen;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 32;
             #endregion //RouterDetails init
 
@@ -89,20 +89,20 @@ namespace WiFiController.Router.RouterF8
         {
             if (IsNoPasswordSet())
             {
-                return InitialLoginResult.NoPasswordSet;
+                return InitialLoginResult.Success;
             }
             FritzLoginInfo loginResult = LoginGet();
             if (loginResult.showUser)
             {
                 AppData.RouterDetails.AdminUsername = loginResult.username;
                 AppData.RouterDetails.AdminPassword = "";
-                return InitialLoginResult.APIv2;
+                return InitialLoginResult.RequireUsernamePassword;
             }
 
             AppData.RouterDetails.AdminUsername = "admin";
             AppData.RouterDetails.AdminPassword = "";
 
-            return InitialLoginResult.APIv1;
+            return InitialLoginResult.RequirePassword;
         }
 
         private static string ByteArrayToString(byte[] ba)
@@ -288,7 +288,7 @@ namespace WiFiController.Router.RouterF8
             {
                 return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.Failed };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         /// <summary>
@@ -339,12 +339,12 @@ namespace WiFiController.Router.RouterF8
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.AllowExceptFilter;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.AllowExceptFilter;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -536,7 +536,7 @@ namespace WiFiController.Router.RouterF8
 
         private RouterStatus GetSummaryInfo()
         {
-            return RouterStatus.RouterGood;
+            return RouterStatus.Online;
         }
 
         public List<WirelessNetwork> GetWirelessNetworks() //complete
@@ -739,12 +739,12 @@ namespace WiFiController.Router.RouterF8
                         if (restrictedDevice.DefaultFilterProfile == _InternalNameBlockedProfile)
                         {
                             restrictedDevice.Blocked = true;
-                            restrictedDevice.RestrictMode = RestrictMode.Blocked;
+                            restrictedDevice.RestrictMode = RestrictMode.Block;
                         }
                         else if (restrictedDevice.DefaultFilterProfile == _InternalNameStandardProfile || restrictedDevice.DefaultFilterProfile == _InternalNameGuestProfile || restrictedDevice.DefaultFilterProfile == _InternalNameUnrestrictedProfile)
                         {
                             restrictedDevice.Blocked = false;
-                            restrictedDevice.RestrictMode = RestrictMode.Regular;
+                            restrictedDevice.RestrictMode = RestrictMode.Unrestrict;
                         }
                         else //Time restricted schedule
                         {
@@ -791,7 +791,7 @@ namespace WiFiController.Router.RouterF8
                 {
                     switch (restrictMode)
                     {
-                        case RestrictMode.Blocked:
+                        case RestrictMode.Block:
                             request.AddParameter("profile:" + ent.VmStorageSegment, _InternalNameBlockedProfile);
                             break;
 
@@ -799,7 +799,7 @@ namespace WiFiController.Router.RouterF8
                             request.AddParameter("profile:" + ent.VmStorageSegment, changeDevice.ScheduleAssigned.NameInternal);
                             break;
 
-                        case RestrictMode.Regular:
+                        case RestrictMode.Unrestrict:
                             request.AddParameter("profile:" + ent.VmStorageSegment, _InternalNameStandardProfile);
                             break;
                     }
@@ -827,7 +827,7 @@ namespace WiFiController.Router.RouterF8
         {
             if (block)
             {
-                MacFilterUpdateDevice(device, RestrictMode.Blocked);
+                MacFilterUpdateDevice(device, RestrictMode.Block);
             }
             else//unblock
             {
@@ -837,7 +837,7 @@ namespace WiFiController.Router.RouterF8
                 }
                 else
                 {
-                    MacFilterUpdateDevice(device, RestrictMode.Regular);
+                    MacFilterUpdateDevice(device, RestrictMode.Unrestrict);
                 }
             }
         }
@@ -1175,7 +1175,7 @@ namespace WiFiController.Router.RouterF8
         {
             foreach (var device in devices)
             {
-                MacFilterUpdateDevice(device, RestrictMode.Regular);
+                MacFilterUpdateDevice(device, RestrictMode.Unrestrict);
                 if (schedule.Enabled)
                 {
                     device.ScheduleAssigned = schedule;
@@ -1333,7 +1333,7 @@ namespace WiFiController.Router.RouterF8
                     }
 
                     var schedule = new Schedule();
-                    schedule.ScheduleType = ScheduleType.BlockAndRegularSchedule;
+                    schedule.ScheduleType = ScheduleType.Router;
                     schedule.Enabled = true;
                     schedule.Name = line[0].InnerText.Replace("\n", "");
                     schedule.Custom1 = line[1].InnerText;

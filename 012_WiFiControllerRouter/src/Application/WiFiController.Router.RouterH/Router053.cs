@@ -32,15 +32,15 @@ namespace WiFiController.Router.RouterH
         void Init ()
         {
             AppData.RouterDetails.Operator = "Unknown";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Schedule;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = false;
-            AppData.RouterDetails.SchedulerType = ScheduleType.Custom;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
             AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.UnTickedIsAllowed;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.WeeklyHours;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Hourly;
             AppData.RouterDetails.MaxSchedules = 16;
             Client = new RestClient(AppData.RouterDetails.HttpType.ToString() + "://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new CookieContainer();
@@ -54,7 +54,7 @@ namespace WiFiController.Router.RouterH
 
         public InitialLoginResult InitialLogin ()
         {
-            return InitialLoginResult.LoginOk;
+            return InitialLoginResult.Success;
         }
 
         private long currentTimestamp ()
@@ -172,10 +172,10 @@ namespace WiFiController.Router.RouterH
         {
             if (DoLogin())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.Ok };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
 
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.WrongUserNamePassword };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         public void Logout ()
@@ -217,13 +217,13 @@ namespace WiFiController.Router.RouterH
         #region IControlInterfaceWiFiCard Methods
         public WirelessMacFilteringMode WifiMacFilterPreferedMode ()
         {
-            return WirelessMacFilteringMode.BlockAll;                        // Currently not exposed to users
+            return WirelessMacFilteringMode.Allow;                        // Currently not exposed to users
 
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode ()
         {
-            return WirelessMacFilteringMode.BlockAll;                        // Currently not exposed to users
+            return WirelessMacFilteringMode.Allow;                        // Currently not exposed to users
         }
 
         public void WifiMacFilteringMode (WirelessMacFilteringMode mode)
@@ -446,7 +446,7 @@ namespace WiFiController.Router.RouterH
                     w.Passphrase = wirelessBasic.passPhrase;
                     w.Name = wirelessBasic.band;
 
-                    w.WirelessNetworkType = WirelessNetworkType.Regular;
+                    w.WirelessNetworkType = WirelessNetworkType.Primary;
                     wirelessSsids.Add(w);
                 }
             }
@@ -539,9 +539,9 @@ namespace WiFiController.Router.RouterH
 
         private List<DeviceDetails> MacFilteringList ()
         {
-            if (MacFilterMode() != WirelessMacFilteringMode.BlockListed)
+            if (MacFilterMode() != WirelessMacFilteringMode.Deny)
             {
-                MacFilterMode(WirelessMacFilteringMode.BlockListed);
+                MacFilterMode(WirelessMacFilteringMode.Deny);
                 getCsrf();
             }
             var request = new RestRequest("/data/security_macfilter_devices.asp?_=" + currentTimestamp().ToString(), Method.GET);
@@ -574,9 +574,9 @@ namespace WiFiController.Router.RouterH
                     if (device.blockAllTime == "NO")
                     {
                         d.Blocked = false;
-                        d.RestrictMode = RestrictMode.FeatureTime;
+                        d.RestrictMode = RestrictMode.Schedule;
                         d.ScheduleAssigned = new Schedule();
-                        d.ScheduleAssigned.ScheduleType = ScheduleType.Custom;
+                        d.ScheduleAssigned.ScheduleType = ScheduleType.Router;
                         d.ScheduleAssigned.Enabled = true;
                         d.ScheduleAssigned.Description = device.hostName;
                         d.ScheduleAssigned.Days = WiFiController.Models.Helpers.Common.GetDaysOfTheWeek(device.blockedWeekdays);
@@ -615,7 +615,7 @@ namespace WiFiController.Router.RouterH
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                return WirelessMacFilteringMode.BlockUnlisted;
+                return WirelessMacFilteringMode.Unknown;
             }
             var filters = new List<HitronCgnmBlockedType>();
 
@@ -624,23 +624,23 @@ namespace WiFiController.Router.RouterH
                 string blockType = JsonConvert.DeserializeObject<List<HitronCgnmBlockedType>>(response.Content).FirstOrDefault().blockType;
                 if (blockType == "Block Listed")
                 {
-                    return WirelessMacFilteringMode.BlockListed;
+                    return WirelessMacFilteringMode.Deny;
                 }
                 else if (blockType == "Allow All")
                 {
-                    return WirelessMacFilteringMode.AllowAll;
+                    return WirelessMacFilteringMode.Disabled;
                 }
                 else if (blockType == "Allow Listed")
                 {
-                    return WirelessMacFilteringMode.AllowListed;
+                    return WirelessMacFilteringMode.Allow;
                 }
-                return WirelessMacFilteringMode.BlockUnlisted;
+                return WirelessMacFilteringMode.Unknown;
             }
             catch (Exception)
             {
             }
 
-            return WirelessMacFilteringMode.BlockUnlisted;
+            return WirelessMacFilteringMode.Unknown;
         }
 
         private void MacFilterMode (WirelessMacFilteringMode mode)
@@ -649,13 +649,13 @@ namespace WiFiController.Router.RouterH
             string model = "";
             switch (mode)
             {
-                case WirelessMacFilteringMode.BlockListed:
+                case WirelessMacFilteringMode.Deny:
                     model = "{\"blockType\":\"Block Listed\"}";
                     break;
-                case WirelessMacFilteringMode.AllowListed:
+                case WirelessMacFilteringMode.Allow:
                     model = "{\"blockType\":\"Allow Listed\"}";
                     break;
-                case WirelessMacFilteringMode.AllowAll:
+                case WirelessMacFilteringMode.Disabled:
                     model = "{\"blockType\":\"Allow All\"}";
                     break;
             }
@@ -763,7 +763,7 @@ namespace WiFiController.Router.RouterH
                 MacFilterUpdateDevice(new List<DeviceDetails>() { blockDevice }, RestrictMode.Block);
                 return;
             }
-            MacFilterUpdateDevice(new List<DeviceDetails>() { blockDevice }, RestrictMode.None);
+            MacFilterUpdateDevice(new List<DeviceDetails>() { blockDevice }, RestrictMode.Unrestrict);
         }
 
         private void MacFilterUpdateDevice (DeviceDetails device, RestrictMode restrictMode)
@@ -780,7 +780,7 @@ namespace WiFiController.Router.RouterH
             var hitronDevices = new List<HitronCgnmDeviceBlockModel>();
             foreach (var currentRestrictedDevice in currentDevicesRestrictions)
             {
-                if (!newRestrictionDevicesList.Any(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper()) || restrictMode != RestrictMode.None)
+                if (!newRestrictionDevicesList.Any(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper()) || restrictMode != RestrictMode.Unrestrict)
                 {
                     if (restrictMode == RestrictMode.Block)
                     {
@@ -803,7 +803,7 @@ namespace WiFiController.Router.RouterH
             }
 
             var currentllyRestrictedMacs = new HashSet<string>(currentDevicesRestrictions.Select(s => s.MacAddress));
-            if (restrictMode != RestrictMode.None)
+            if (restrictMode != RestrictMode.Unrestrict)
             {
                 foreach (var device in newRestrictionDevicesList.Where(m => !currentllyRestrictedMacs.Contains(m.MacAddress)).ToList())
                 {
@@ -840,7 +840,7 @@ namespace WiFiController.Router.RouterH
             {
                 return;
             }
-            MacFilterMode(WirelessMacFilteringMode.BlockListed);
+            MacFilterMode(WirelessMacFilteringMode.Deny);
         }
 
         public void BlockGroup (DeviceGroups blockDevice, bool block)
@@ -1205,14 +1205,14 @@ namespace WiFiController.Router.RouterH
         {
             var devices = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList<DeviceDetails>();
 
-            MacFilterUpdateDevice(devices, RestrictMode.None);
+            MacFilterUpdateDevice(devices, RestrictMode.Unrestrict);
             return true;
         }
 
         public bool ScheduleUpdate (Schedule schedule)
         {
             var devices = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList<DeviceDetails>();
-            MacFilterUpdateDevice(devices, RestrictMode.FeatureTime);
+            MacFilterUpdateDevice(devices, RestrictMode.Schedule);
             return true;
         }
 
@@ -1223,7 +1223,7 @@ namespace WiFiController.Router.RouterH
 
         private List<DeviceDetails> GetDeviceSchedules ()
         {
-            return MacFilteringList().FindAll(m => m.RestrictMode == RestrictMode.FeatureTime);
+            return MacFilteringList().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
 
         public bool SchedulesPerDeviceSet (List<DeviceDetails> devices, Schedule schedule)
@@ -1233,7 +1233,7 @@ namespace WiFiController.Router.RouterH
             {
                 deviceAssociatedToSchedule[i].ScheduleAssigned = schedule;
             }
-            MacFilterUpdateDevice(devices, RestrictMode.FeatureTime);
+            MacFilterUpdateDevice(devices, RestrictMode.Schedule);
             return true;
         }
 
@@ -1243,11 +1243,11 @@ namespace WiFiController.Router.RouterH
             if (enable)
             {
                 device.ScheduleAssigned = schedule;
-                MacFilterUpdateDevice(device, RestrictMode.FeatureTime);
+                MacFilterUpdateDevice(device, RestrictMode.Schedule);
             }
             else // Disable the device schedule
             {
-                MacFilterUpdateDevice(device, RestrictMode.None);
+                MacFilterUpdateDevice(device, RestrictMode.Unrestrict);
             }
             return true;
         }
@@ -1259,11 +1259,11 @@ namespace WiFiController.Router.RouterH
 
             if (enable)
             {
-                MacFilterUpdateDevice(devices, RestrictMode.FeatureTime);
+                MacFilterUpdateDevice(devices, RestrictMode.Schedule);
             }
             else
             {
-                MacFilterUpdateDevice(devices, RestrictMode.None);
+                MacFilterUpdateDevice(devices, RestrictMode.Unrestrict);
             }
             return true;
         }

@@ -50,7 +50,7 @@ namespace WiFiController.Router.RouterH
         private void Init()
         {
             AppData.RouterDetails.Operator = "Unknown";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.perMac;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -72,7 +72,7 @@ namespace WiFiController.Router.RouterH
         /// <returns></returns>
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.Failed;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         private long currentTimestamp()
@@ -178,10 +178,10 @@ namespace WiFiController.Router.RouterH
         {
             if (DoLogin())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.success };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
 
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.Failed };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         /// <summary>
@@ -226,12 +226,12 @@ namespace WiFiController.Router.RouterH
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.BlockListed;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.BlockListed;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -492,7 +492,7 @@ namespace WiFiController.Router.RouterH
                     wirelessNetwork.SsidBroadcast = item.visible.ToUpper() == "ON";
                     wirelessNetwork.Passphrase = item.passPhrase;
                     wirelessNetwork.Name = item.band;
-                    wirelessNetwork.WirelessNetworkType = WirelessNetworkType.Main;
+                    wirelessNetwork.WirelessNetworkType = WirelessNetworkType.Primary;
                     wirelessNetworks.Add(wirelessNetwork);
                 }
             }
@@ -570,9 +570,9 @@ namespace WiFiController.Router.RouterH
         private List<DeviceDetails> MacFilteringList()
         {
 
-            if (MacFilterMode() != WirelessMacFilteringMode.BlockListed)
+            if (MacFilterMode() != WirelessMacFilteringMode.Deny)
             {
-                MacFilterMode(WirelessMacFilteringMode.BlockListed);
+                MacFilterMode(WirelessMacFilteringMode.Deny);
             }
 
             var GetIndexRequest = new RestRequest("/data/security_macfilter_devices.asp?_=" + currentTimestamp(), Method.GET, DataFormat.Xml);
@@ -592,7 +592,7 @@ namespace WiFiController.Router.RouterH
                 {
                     DeviceDetails item = new DeviceDetails();
                     item.Blocked = true;
-                    item.RestrictMode = RestrictMode.NetworkSharing;
+                    item.RestrictMode = RestrictMode.Block;
                     item.MacAddress = device.macAddr;
                     deviceDetails.Add(item);
                 }
@@ -616,7 +616,7 @@ namespace WiFiController.Router.RouterH
             var GetIndexResponse = Client.Execute(GetIndexRequest);
             if (GetIndexResponse.StatusCode != HttpStatusCode.OK)
             {
-                return WirelessMacFilteringMode.Off;
+                return WirelessMacFilteringMode.Unknown;
             }
 
             try
@@ -626,19 +626,19 @@ namespace WiFiController.Router.RouterH
                 switch (h)
                 {
                     case "Block Listed":
-                        return WirelessMacFilteringMode.BlockListed;
+                        return WirelessMacFilteringMode.Deny;
                     case "Allow All":
-                        return WirelessMacFilteringMode.BlockDisable;
+                        return WirelessMacFilteringMode.Disabled;
                     case "Allow Listed":
-                        return WirelessMacFilteringMode.AllowListed;
+                        return WirelessMacFilteringMode.Allow;
                     default:
-                        return WirelessMacFilteringMode.Off;
+                        return WirelessMacFilteringMode.Unknown;
                 }
             }
             catch (Exception e1)
             {
             }
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Unknown;
         }
 
         /// <summary>
@@ -652,9 +652,9 @@ namespace WiFiController.Router.RouterH
             
             switch (mode)
             {
-                case WirelessMacFilteringMode.BlockListed: blockType = "{\"blockType\":\"Block Listed\"}"; break;
-                case WirelessMacFilteringMode.AllowListed: blockType = "{\"blockType\":\"Allow Listed\"}"; break;
-                case WirelessMacFilteringMode.BlockDisable: blockType = "{\"blockType\":\"Allow All\"}"; break;
+                case WirelessMacFilteringMode.Deny: blockType = "{\"blockType\":\"Block Listed\"}"; break;
+                case WirelessMacFilteringMode.Allow: blockType = "{\"blockType\":\"Allow Listed\"}"; break;
+                case WirelessMacFilteringMode.Disabled: blockType = "{\"blockType\":\"Allow All\"}"; break;
             }
 
             var request = new RestRequest("/goform/Firewall", Method.POST, DataFormat.Xml);

@@ -29,7 +29,7 @@ namespace WiFiController.Router.RouterN3
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.ScheduleAndIndividually;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
 
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
@@ -53,15 +53,15 @@ namespace WiFiController.Router.RouterN3
 
             LoginResult loginStatus = Login();
 
-            if (loginStatus.LoginResultStatus == LoginResultStatus.LoginOk)
+            if (loginStatus.LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.RouterDefaultLogin;
+                return InitialLoginResult.Success;
             }
             else
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = false;
-                return InitialLoginResult.EnterCredentials;
+                return InitialLoginResult.RequireUsernamePassword;
             }
         }
 
@@ -70,9 +70,9 @@ namespace WiFiController.Router.RouterN3
         {
             if (DoLogin())
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginOk };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
-            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFail };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
         private bool DoLogin()
         {
@@ -560,11 +560,11 @@ namespace WiFiController.Router.RouterN3
         }
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.AllowNewDevices;
+            return WirelessMacFilteringMode.Deny;
         }
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.AllowNewDevices;
+            return WirelessMacFilteringMode.Deny;
         }
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
         {
@@ -747,7 +747,7 @@ namespace WiFiController.Router.RouterN3
 
                             deviceDetails.Blocked = !cells[1].InnerText.Contains("Allowed");
 
-                            deviceDetails.RestrictMode = (deviceDetails.Blocked) ? RestrictMode.BlockDevice : RestrictMode.NoRestrictions;
+                            deviceDetails.RestrictMode = (deviceDetails.Blocked) ? RestrictMode.Block : RestrictMode.Unrestrict;
 
                             deviceDetailsList.Add(deviceDetails);
                         }
@@ -791,7 +791,7 @@ namespace WiFiController.Router.RouterN3
                                 MacAddress = cells[2].InnerText,
                                 DeviceName = cells[1].InnerText,
                                 Blocked = true,
-                                RestrictMode = RestrictMode.BlockDevice,
+                                RestrictMode = RestrictMode.Block,
                                 Vm2Index = (int)FilteringType.Blocked
                             };
 

@@ -45,15 +45,15 @@ namespace WiFiController.Router.RouterS
         }
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.RestrictAll;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.FirewallRules;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = false;
             AppData.RouterDetails.IsRouterRestrictionAvailable = true;
             AppData.RouterDetails.IsBlockAppsAvailable = true;
             AppData.RouterDetails.IsBlockAppsTiedToSchedule = false;
             AppData.RouterDetails.IsRebootAvailable = true;
 
-            AppData.RouterDetails.SchedulerType = ScheduleType.Weekly;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Firewall;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
 
             AppData.RouterDetails.MaxSchedules = 1;
@@ -84,7 +84,7 @@ namespace WiFiController.Router.RouterS
             {
                 return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
-            return new LoginResult { LoginResultStatus = LoginResultStatus.Failure };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool DoLogin()
@@ -166,12 +166,12 @@ namespace WiFiController.Router.RouterS
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Auto;
+            return WirelessMacFilteringMode.Unknown;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Auto;
+            return WirelessMacFilteringMode.Unknown;
         }
 
         private string DeviceNameFormat(string deviceName)
@@ -255,7 +255,7 @@ namespace WiFiController.Router.RouterS
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.IsOnline;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -307,7 +307,7 @@ namespace WiFiController.Router.RouterS
                                     var wiretype = WireType.Wireless;
                                     if (deviceBits[2] == "Cabled")
                                     {
-                                        wiretype = WireType.Cabled;
+                                        wiretype = WireType.Wired;
                                     }
                                     else
                                     {
@@ -399,7 +399,7 @@ namespace WiFiController.Router.RouterS
             var addressReservationDevices = GetAddressReservation();
             for (int i = 0; i < addressReservationDevices.Count; i++)
             {
-                addressReservationDevices[i].Blocked = AppData.RouterDetails.RouterRestriction == RestrictMode.Restrict;
+                addressReservationDevices[i].Blocked = AppData.RouterDetails.RouterRestriction == RestrictMode.Block;
                 addressReservationDevices[i].RestrictMode = AppData.RouterDetails.RouterRestriction;
             }
 
@@ -625,30 +625,30 @@ namespace WiFiController.Router.RouterS
             }
             if (response.Content.Contains("Another administrator is logged in to the Sky Hub."))
             {
-                return RestrictMode.Unrestricted;
+                return RestrictMode.Unrestrict;
             }
             if (response.StatusCode != System.Net.HttpStatusCode.OK)
             {
-                return RestrictMode.Unrestricted;
+                return RestrictMode.Unrestrict;
             }
             if (response.Content.Contains("192.168.0.150 -192.168.0.199 (1:65535)") == false)
             {
-                return RestrictMode.Unrestricted;
+                return RestrictMode.Unrestrict;
             }
 
             if (response.Content.Contains("192.168.0.150 -192.168.0.199 (1:65535)"))
             {
                 if (response.Content.Contains("BLOCK by schedule"))
                 {
-                    return RestrictMode.ScheduleBlock;
+                    return RestrictMode.Schedule;
                 }
                 else
                 {
-                    return RestrictMode.Restrict;
+                    return RestrictMode.Block;
                 }
             }
 
-            return RestrictMode.Unrestricted;
+            return RestrictMode.Unrestrict;
         }
 
 
@@ -1210,7 +1210,7 @@ namespace WiFiController.Router.RouterS
                         Id = 0,
                         Name = "Weekly Schedule",
                         Enabled = true,
-                        ScheduleType = ScheduleType.Weekly,
+                        ScheduleType = ScheduleType.Router,
                         StartTime = new TimeSpan(int.Parse(startHour), int.Parse(startMinute), 0),
                         EndTime = new TimeSpan(int.Parse(endHour), int.Parse(endMinute), 0),
                         Days = days,

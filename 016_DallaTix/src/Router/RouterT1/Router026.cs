@@ -37,7 +37,7 @@ namespace WiFiController.Router.RouterT1
         public Router026(AppData appData)
         {
             AppData = appData;
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.IndividualMac;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             BlockedDeviceList = new List<DeviceDetails>();
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
@@ -65,7 +65,7 @@ namespace WiFiController.Router.RouterT1
             if (Login().LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.DefaultCredentials;
+                return InitialLoginResult.Success;
             }
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
             return InitialLoginResult.Success;
@@ -76,7 +76,7 @@ namespace WiFiController.Router.RouterT1
             var result = DoLogin();
             if(result == false)
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.Failure };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
             return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
         }
@@ -237,11 +237,11 @@ namespace WiFiController.Router.RouterT1
         
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.WhiteList;
+            return WirelessMacFilteringMode.Allow;
         }
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.WhiteList;
+            return WirelessMacFilteringMode.Allow;
         }
 
         // Called to set white list or black list
@@ -372,7 +372,7 @@ namespace WiFiController.Router.RouterT1
                 Name = "2.4Ghz Primary",         // Hardcoded
                 Passphrase = passphrase,         // Password
                 Security = security,
-                WirelessNetworkType = WirelessNetworkType.Mixed
+                WirelessNetworkType = WirelessNetworkType.Primary
             };
             return primaryNetwork;
         }
@@ -466,7 +466,7 @@ namespace WiFiController.Router.RouterT1
                         blockedDevice.VmStorageSegment = tdArray[0].InnerText.Replace("\n", "");
                         blockedDevice.MacAddress = (tdArray[2].InnerText.Replace("\n", ""));
                         blockedDevice.Blocked = true;
-                        blockedDevice.RestrictMode = RestrictMode.Blocked;
+                        blockedDevice.RestrictMode = RestrictMode.Block;
                         BlockedDeviceList.Add(blockedDevice);
                     }
                 }

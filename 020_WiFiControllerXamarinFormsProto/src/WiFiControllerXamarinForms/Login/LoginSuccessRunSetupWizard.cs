@@ -373,7 +373,7 @@ namespace WiFiControllerXamarinFormsProto.Login
 			{
 				errorLog += string.Format("Getting Router Status failed with {0}\n\n", ex);
 				routerStatusInfoLabelResult = false;
-				App.AppData.RouterDetails.RouterStatus = RouterStatus.Error;
+				App.AppData.RouterDetails.RouterStatus = RouterStatus.Unknown;
 				overallResult = false;
 			}
 
@@ -490,7 +490,7 @@ namespace WiFiControllerXamarinFormsProto.Login
 
 			//At this point if we're in blocklist mode - we want to find out which devices are ok to block.
 			//First Get AddressReservation devices:
-			if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.Blocklist)
+			if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules)
 			{
 				var lanDevices = App.Controller.GetAddressReservation();
 
@@ -562,7 +562,7 @@ namespace WiFiControllerXamarinFormsProto.Login
 			// step 6 - set user device always allowed - do not care about result
 			try
 			{
-				if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.Blocklist)
+				if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
 				{
 					App.SetUsersDeviceAlwaysAllowed();
 				}

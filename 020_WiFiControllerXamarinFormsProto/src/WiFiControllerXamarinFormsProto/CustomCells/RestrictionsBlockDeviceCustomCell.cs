@@ -52,7 +52,7 @@ namespace WiFiControllerXamarinFormsProto
             set { SetValue(ConnectedProperty, value); }
         }
 
-        public static readonly BindableProperty RestrictModeProperty = BindableProperty.Create("RestrictMode", typeof(RestrictMode), typeof(RestrictionsBlockDeviceCustomCell), RestrictMode.None, BindingMode.OneWay, propertyChanged: null);
+        public static readonly BindableProperty RestrictModeProperty = BindableProperty.Create("RestrictMode", typeof(RestrictMode), typeof(RestrictionsBlockDeviceCustomCell), RestrictMode.Unrestrict, BindingMode.OneWay, propertyChanged: null);
         public RestrictMode RestrictMode
         {
             get { return (RestrictMode)GetValue(RestrictModeProperty); }
@@ -80,7 +80,7 @@ namespace WiFiControllerXamarinFormsProto
             set { SetValue(ScheduleAssignedProperty, value); }
         }
 
-        public static readonly BindableProperty DeviceDetailsActionProperty = BindableProperty.Create("DeviceDetailsAction", typeof(DeviceDetailsAction), typeof(RestrictionsBlockDeviceCustomCell), DeviceDetailsAction.None, BindingMode.OneWay, propertyChanged: null);
+        public static readonly BindableProperty DeviceDetailsActionProperty = BindableProperty.Create("DeviceDetailsAction", typeof(DeviceDetailsAction), typeof(RestrictionsBlockDeviceCustomCell), DeviceDetailsAction.Idle, BindingMode.OneWay, propertyChanged: null);
         public DeviceDetailsAction DeviceDetailsAction
         {
             get { return (DeviceDetailsAction)GetValue(DeviceDetailsActionProperty); }
@@ -255,14 +255,14 @@ namespace WiFiControllerXamarinFormsProto
 
             MainThread.BeginInvokeOnMainThread(() =>
             {
-                DeviceDetailsAction = DeviceDetailsAction.Unrestrict;
-                UpdateButtons(WiFiController.Models.RouterModels.RestrictMode.None);
+                DeviceDetailsAction = DeviceDetailsAction.Unblocking;
+                UpdateButtons(WiFiController.Models.RouterModels.RestrictMode.Unrestrict);
 
                 StartAnimationUnrestrictAsync();
             });
 
             int appDataIndex = App.AppData.AllKnownDevices.FindIndex(m => m.MacAddress.ToUpper() == this.MacAddress.ToUpper());
-            App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.Unrestrict;
+            App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.Unblocking;
 
             Task task = new Task(() =>
             {
@@ -273,7 +273,7 @@ namespace WiFiControllerXamarinFormsProto
                         MessagingCenter.Subscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress, (senderMessage, arg) =>
                         {
                             MessagingCenter.Unsubscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress);
-                            DeviceDetailsAction = DeviceDetailsAction.None;
+                            DeviceDetailsAction = DeviceDetailsAction.Idle;
                             UpdateButtons(arg.RestrictMode);
 
                             isAnimating = false;
@@ -281,7 +281,7 @@ namespace WiFiControllerXamarinFormsProto
                         });
                     });
 
-                    WiFiControl.Restrict(App.AppData.AllKnownDevices.Find(m => m.MacAddress.ToUpper() == this.MacAddress.ToUpper()), WiFiController.Models.RouterModels.RestrictMode.None);
+                    WiFiControl.Restrict(App.AppData.AllKnownDevices.Find(m => m.MacAddress.ToUpper() == this.MacAddress.ToUpper()), WiFiController.Models.RouterModels.RestrictMode.Unrestrict);
                 }
                 catch (SystemException)
                 {
@@ -310,13 +310,13 @@ namespace WiFiControllerXamarinFormsProto
             MainThread.BeginInvokeOnMainThread(() =>
             {
 
-                DeviceDetailsAction = DeviceDetailsAction.Block;
+                DeviceDetailsAction = DeviceDetailsAction.Blocking;
                 UpdateButtons(WiFiController.Models.RouterModels.RestrictMode.Block);
                 StartAnimationBlockAsync();
             });
 
             int appDataIndex = App.AppData.AllKnownDevices.FindIndex(m => m.MacAddress.ToUpper() == this.MacAddress.ToUpper());
-            App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.Block;
+            App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.Blocking;
 
             Task task = new Task(() =>
             {
@@ -327,7 +327,7 @@ namespace WiFiControllerXamarinFormsProto
                         MessagingCenter.Subscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress, (senderMessage, arg) =>
                         {
                             MessagingCenter.Unsubscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress);
-                            DeviceDetailsAction = DeviceDetailsAction.None;
+                            DeviceDetailsAction = DeviceDetailsAction.Idle;
                             UpdateButtons(arg.RestrictMode);
 
                             isAnimating = false;
@@ -362,14 +362,14 @@ namespace WiFiControllerXamarinFormsProto
 
             MainThread.BeginInvokeOnMainThread(() =>
             {
-                DeviceDetailsAction = DeviceDetailsAction.AssignSchedule;
+                DeviceDetailsAction = DeviceDetailsAction.Scheduling;
                 UpdateButtons(WiFiController.Models.RouterModels.RestrictMode.Schedule);
 
                 StartAnimationScheduleAsync();
             });
 
             int appDataIndex = App.AppData.AllKnownDevices.FindIndex(m => m.MacAddress.ToUpper() == this.MacAddress.ToUpper());
-            App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.AssignSchedule;
+            App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.Scheduling;
 
             Task task = new Task(() =>
             {
@@ -380,7 +380,7 @@ namespace WiFiControllerXamarinFormsProto
                         MessagingCenter.Subscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress, (senderMessage, arg) =>
                         {
                             MessagingCenter.Unsubscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress);
-                            DeviceDetailsAction = DeviceDetailsAction.None;
+                            DeviceDetailsAction = DeviceDetailsAction.Idle;
                             UpdateButtons(arg.RestrictMode);
 
                             isAnimating = false;
@@ -405,7 +405,7 @@ namespace WiFiControllerXamarinFormsProto
             pauseImage.Effects.Clear();
             playImage.Effects.Clear();
 
-            if (DeviceDetailsAction == DeviceDetailsAction.None)
+            if (DeviceDetailsAction == DeviceDetailsAction.Idle)
             {
                 if(!scheduleImage.GestureRecognizers.Contains(scheduleImageTapped))
                     scheduleImage.GestureRecognizers.Add(scheduleImageTapped);
@@ -429,13 +429,13 @@ namespace WiFiControllerXamarinFormsProto
                         playImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         break;
 
-                    case WiFiController.Models.RouterModels.RestrictMode.None:
+                    case WiFiController.Models.RouterModels.RestrictMode.Unrestrict:
                         scheduleImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         playImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGreen"] });
                         break;
 
-                    case WiFiController.Models.RouterModels.RestrictMode.Down:
+                    case WiFiController.Models.RouterModels.RestrictMode.Mixed:
                         scheduleImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         playImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
@@ -451,13 +451,13 @@ namespace WiFiControllerXamarinFormsProto
                 switch (DeviceDetailsAction)
                 {
                     
-                    case DeviceDetailsAction.Block:
+                    case DeviceDetailsAction.Blocking:
                         scheduleImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppRed"] });
                         playImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         StartAnimationBlockAsync();
                         break;
-                    case DeviceDetailsAction.AssignSchedule:
+                    case DeviceDetailsAction.Scheduling:
                         Color scheduleColor = App.Controller.IsScheduleActive(ScheduleAssigned) ? (Color)App.Current.Resources["AppRed"] : (Color)App.Current.Resources["LinkColor"];
                         scheduleImage.Effects.Add(new TintImageEffect { TintColor = scheduleColor });
                         pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
@@ -465,7 +465,7 @@ namespace WiFiControllerXamarinFormsProto
                         StartAnimationScheduleAsync();
                         break;
 
-                    case DeviceDetailsAction.Unrestrict:
+                    case DeviceDetailsAction.Unblocking:
                         scheduleImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         pauseImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGray"] });
                         playImage.Effects.Add(new TintImageEffect { TintColor = (Color)App.Current.Resources["AppGreen"] });
@@ -500,11 +500,11 @@ namespace WiFiControllerXamarinFormsProto
                     scheduleImage.IsVisible = false;
                 }
 
-                if (DeviceDetailsAction != DeviceDetailsAction.None)
+                if (DeviceDetailsAction != DeviceDetailsAction.Idle)
                     MessagingCenter.Subscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress, (senderMessage, arg) =>
                     {
                         MessagingCenter.Unsubscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress);
-                        DeviceDetailsAction = DeviceDetailsAction.None;
+                        DeviceDetailsAction = DeviceDetailsAction.Idle;
                         UpdateButtons(arg.RestrictMode);
 
                         this.isAnimating = false;
@@ -517,7 +517,7 @@ namespace WiFiControllerXamarinFormsProto
             if (this.isAnimating == false)
             {
                 this.isAnimating = true;
-                while (DeviceDetailsAction == DeviceDetailsAction.Unrestrict)
+                while (DeviceDetailsAction == DeviceDetailsAction.Unblocking)
                 {
                     await Task.Delay(200);
                     await playImage.FadeTo(0);
@@ -532,7 +532,7 @@ namespace WiFiControllerXamarinFormsProto
             if (this.isAnimating == false)
             {
                 this.isAnimating = true;
-                while (DeviceDetailsAction == DeviceDetailsAction.Block)
+                while (DeviceDetailsAction == DeviceDetailsAction.Blocking)
                 {
                     await Task.Delay(200);
                     await pauseImage.FadeTo(0);
@@ -547,7 +547,7 @@ namespace WiFiControllerXamarinFormsProto
             if (this.isAnimating == false)
             {
                 this.isAnimating = true;
-                while (DeviceDetailsAction == DeviceDetailsAction.AssignSchedule)
+                while (DeviceDetailsAction == DeviceDetailsAction.Scheduling)
                 {
                     await Task.Delay(200);
                     await scheduleImage.FadeTo(0);

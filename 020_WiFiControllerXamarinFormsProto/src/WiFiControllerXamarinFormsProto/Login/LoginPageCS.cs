@@ -95,13 +95,13 @@ namespace WiFiControllerXamarinFormsProto
             InitialLoginResult = App.Controller.InitialLogin();
             switch (InitialLoginResult)
             {
-                case InitialLoginResult.NO_CREDENTIALS_REQUIRED:
+                case InitialLoginResult.RequirePassword:
                     {
                         usernameLabel.IsVisible = false;
                         usernameEntry.IsVisible = false;
                         break;
                     }
-                case InitialLoginResult.WPS_KEY_REQUIRED:
+                case InitialLoginResult.RequirePasswordAndWpsKey:
                     {
                         usernameEntry.IsEnabled = true;
                         usernameLabel.Text = "WPS Key";
@@ -189,7 +189,7 @@ namespace WiFiControllerXamarinFormsProto
                 loginButton.IsEnabled = false;
             });
 
-            if (InitialLoginResult == InitialLoginResult.WPS_KEY_REQUIRED)
+            if (InitialLoginResult == InitialLoginResult.RequirePasswordAndWpsKey)
             {
                 App.AppData.RouterDetails.AdminWpsPin = usernameEntry.Text;
                 App.AppData.RouterDetails.AdminPassword = passwordEntry.Text;
@@ -205,7 +205,7 @@ namespace WiFiControllerXamarinFormsProto
 
             var result = App.Controller.Login();
 
-            if (result.LoginResultStatus == LoginResultStatus.LOGIN_RESULT_PASS)
+            if (result.LoginResultStatus == LoginResultStatus.Success)
             {
                 LoginResultLabel.TextColor = (Color)Application.Current.Resources["TextPrimaryColor"];
                 LoginResultLabel.Text = "Login Successful" + App.AppData.RouterDetails.RouterStatus.ToString();
@@ -227,7 +227,7 @@ namespace WiFiControllerXamarinFormsProto
                     });
                 }
 			}
-			else if (result.LoginResultStatus == LoginResultStatus.INCORRECT_SETUP_REQUIRED)
+			else if (result.LoginResultStatus == LoginResultStatus.SetupRequired)
             {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
@@ -237,7 +237,7 @@ namespace WiFiControllerXamarinFormsProto
                     };
                 });
             }
-            else if (result.LoginResultStatus == LoginResultStatus.LOGIN_RESULT_ANOTHER_SESSION)
+            else if (result.LoginResultStatus == LoginResultStatus.AnotherAdminSessionInUse)
             {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {

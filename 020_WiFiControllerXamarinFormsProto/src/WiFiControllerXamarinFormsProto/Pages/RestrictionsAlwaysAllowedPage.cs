@@ -38,7 +38,7 @@ namespace WiFiControllerXamarinFormsProto
 
             String FooterText = "";
 
-            if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.BlockSiteUsingFirewallOutbound) {
+            if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules) {
                 FooterText = this.GetSkyHelpInfo ();
             } else {
                 FooterText = App.AppData.RouterDetails.IsBlockAllAvailable ? "\n" + BlockAllFooter : AppResource.TextAlwaysAllowedTitleForFooter;
@@ -52,7 +52,7 @@ namespace WiFiControllerXamarinFormsProto
                 TextColor = (Color)Application.Current.Resources ["TextSecondaryColor"]
             };
 
-            if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.BlockSiteUsingFirewallOutbound) {
+            if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules) {
                 TapGestureRecognizer OpenLimitations = new TapGestureRecognizer ();
                 OpenLimitations.Tapped += (s, e) => {
                     var limitationMessage ="Your router has limited Restriction capability (and no in built parental controls), and only supports two groups - Always allowed, and Devices that Restrictions Apply. \n" +
@@ -139,7 +139,7 @@ namespace WiFiControllerXamarinFormsProto
 
             if (this.isDirty && !this.isToolbarActive) {
                 this.isToolbarActive = true;
-                string buttonString =  App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.BlockSiteUsingFirewallOutbound ? "Apply and Reboot" : "Apply";
+                string buttonString =  App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules ? "Apply and Reboot" : "Apply";
                 this.applyToolbar = new ToolbarItem (
                      buttonString, "",
                      () => {

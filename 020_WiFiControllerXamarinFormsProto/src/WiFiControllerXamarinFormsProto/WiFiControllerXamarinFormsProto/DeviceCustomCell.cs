@@ -59,7 +59,7 @@ namespace WiFiControllerXamarinFormsProto
             propertyName: "RestrictMode",
             returnType: typeof(RestrictMode),
             declaringType: typeof(DeviceCustomCell),
-            defaultValue: RestrictMode.NoRestrict,
+            defaultValue: RestrictMode.Unrestrict,
             defaultBindingMode: BindingMode.OneWay);
 
         public static readonly BindableProperty DeviceManufacturerProperty = BindableProperty.Create(
@@ -190,7 +190,7 @@ namespace WiFiControllerXamarinFormsProto
                 if (String.IsNullOrEmpty(ScheduleAssigned.Name))
                     return Color.Transparent;
 
-                if (RestrictMode == RestrictMode.SelectSchedule)
+                if (RestrictMode == RestrictMode.Schedule)
                 {
                     try
                     {
@@ -215,13 +215,13 @@ namespace WiFiControllerXamarinFormsProto
             {
                 if (this.WireType == WireType.Wired)
                 {
-                    if (this.RestrictMode == RestrictMode.NoInternet)
+                    if (this.RestrictMode == RestrictMode.Block)
                         return "iconWiredNetworkLocked.png";
 
                     return "iconWiredNetwork.png";
                 }
 
-                if (this.RestrictMode == RestrictMode.NoInternet)
+                if (this.RestrictMode == RestrictMode.Block)
                     return "iconWiFiFilledLock.png";
 
                 return "iconWiFiFilled.png";
@@ -234,7 +234,7 @@ namespace WiFiControllerXamarinFormsProto
             {
                 if (!Connected)
                     return (Color)Application.Current.Resources["AppGray"]; // unknown state, return gray
-                else if (this.RestrictMode == RestrictMode.NoInternet)
+                else if (this.RestrictMode == RestrictMode.Block)
                     return (Color)Application.Current.Resources["AppRed"]; // locked, already paused.  Return red.
                 else
                     return (Color)Application.Current.Resources["LinkColor"]; // unlocked, not paused.  Return blue link color.

@@ -105,7 +105,7 @@ namespace WiFiControllerXamarinFormsProto
             grid.Children.Add(OrderEntry, 3, iRow);
             iRow += 1;
 
-            if (App.AppData.RouterDetails.SchedulerType == ScheduleType.schedule)
+            if (App.AppData.RouterDetails.SchedulerType == ScheduleType.Router)
             {
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(rowheight, GridUnitType.Absolute) });
                 #region Tap Gesture to Navigate to Assign Schedules
@@ -233,7 +233,7 @@ namespace WiFiControllerXamarinFormsProto
             Grid.SetColumnSpan(statusLabel, 3);
             iRow += 1;
 
-            if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.blockEnabledResetAll)
+            if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
             {
                 #region Always Allowed / Clear Restrictions Switch
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(rowheight, GridUnitType.Absolute) });

@@ -79,7 +79,7 @@ namespace WiFiControllerXamarinFormsProto
 				Populate_InAppPurchases_Buy();
 			}
 
-			if(App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.SkyNowTVBoxes)
+			if(App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules)
 			{
 				Populate_SkyNowTv();
 			}
@@ -97,7 +97,7 @@ namespace WiFiControllerXamarinFormsProto
 
 			grid.RowSpacing = 15;
 
-			if(App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.SkyNowTVBoxes)
+			if(App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules)
 			{
 				var blockingMessage = new Label { Text = "" };
 				var beeterssp = new StackLayout
@@ -398,7 +398,7 @@ namespace WiFiControllerXamarinFormsProto
 
 		private void Populate_Schedules()
 		{
-			if (App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.protoBuf)
+			if (App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Router)
 			{
 				int rowToAddAt = grid.RowDefinitions.Count;
 				grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(widthOfCell, GridUnitType.Absolute) });
@@ -673,15 +673,15 @@ namespace WiFiControllerXamarinFormsProto
 				imageOfProductIcon.GestureRecognizers.Add(screenBuyTapped);
 
 				string restrictionsDetailTest = "";
-				if (App.AppData.RouterDetails.SchedulerType == ScheduleType.protoBuf && App.AppData.RouterDetails.IsGuestNetworkAvailable)
+				if (App.AppData.RouterDetails.SchedulerType == ScheduleType.Router && App.AppData.RouterDetails.IsGuestNetworkAvailable)
 				{
 					restrictionsDetailTest = "Pause, Play and Schedule any devices, toggle Guest WiFi";
 				}
-				else if (App.AppData.RouterDetails.SchedulerType == ScheduleType.protoBuf && !App.AppData.RouterDetails.IsGuestNetworkAvailable)
+				else if (App.AppData.RouterDetails.SchedulerType == ScheduleType.Router && !App.AppData.RouterDetails.IsGuestNetworkAvailable)
 				{
 					restrictionsDetailTest = "Pause, Play and Schedule devices";
 				}
-				else if (App.AppData.RouterDetails.SchedulerType == ScheduleType.sundaStyle && App.AppData.RouterDetails.IsGuestNetworkAvailable)
+				else if (App.AppData.RouterDetails.SchedulerType == ScheduleType.App && App.AppData.RouterDetails.IsGuestNetworkAvailable)
 				{
 					restrictionsDetailTest = "Pause, Play and toggle Guest WiFi";
 				}
@@ -1022,7 +1022,7 @@ namespace WiFiControllerXamarinFormsProto
 		#region Anim
 		private void UpdateUi()
 		{
-			if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.SkyNowTVBoxes)
+			if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules)
 			{
 				if (!isAnimating)
 				{
@@ -1063,7 +1063,7 @@ namespace WiFiControllerXamarinFormsProto
 							pauseImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.LightGray });
 							playImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.Green });
 							break;
-						case RestrictMode.Unknown:
+						case RestrictMode.Mixed:
 							scheduleImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.LightGray });
 							pauseImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.LightGray });
 							playImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.LightGray });
@@ -1077,7 +1077,7 @@ namespace WiFiControllerXamarinFormsProto
 
 		private void UpdateUiAction(RestrictMode restrictMode)
 		{
-			if(App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.SkyNowTVBoxes)
+			if(App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules)
 			{
 				try
 				{
@@ -1141,7 +1141,7 @@ namespace WiFiControllerXamarinFormsProto
 						pauseImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.LightGray });
 						playImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.Green });
 						break;
-					case RestrictMode.Unknown:
+					case RestrictMode.Mixed:
 						scheduleImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.LightGray });
 						pauseImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.LightGray });
 						playImageBtn.Effects.Add(new TintImageEffect { TintColor = Color.LightGray });

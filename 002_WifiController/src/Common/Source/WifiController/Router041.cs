@@ -36,7 +36,7 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WifiMacFilteringInstant;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WifiMacFilter;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
@@ -46,17 +46,17 @@ namespace WifiController
         }
 
         public string DeviceSpecificInfo() { return ""; }
-        public InitialLoginResult InitialLogin() { return InitialLoginResult.NotPossible; }
+        public InitialLoginResult InitialLogin() { return InitialLoginResult.RequireUsernamePassword; }
 
         public LoginResult Login()
         {
             if (DoLogin())
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.Ok };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
             else
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.BadUserPassword };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
         }
 
@@ -130,12 +130,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.WifiMacFilterInstant;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.WifiMacFilterInstant;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode) { }
@@ -314,7 +314,7 @@ namespace WifiController
                                     device.MacAddress = names[1];
                                     device.Vm2Index = i;
                                     device.Blocked = true;
-                                    device.RestrictMode = RestrictMode.BlockIndividually;
+                                    device.RestrictMode = RestrictMode.Block;
 
                                     createDevices.Add(device);
                                     i++;
@@ -402,11 +402,11 @@ namespace WifiController
                                         names = line.Split('\'');
                                         if (names[1].ToUpper() == "ETHERNET")
                                         {
-                                            device.WireType = WireType.Wire;
+                                            device.WireType = WireType.Wired;
                                         }
                                         else
                                         {
-                                            device.WireType = WireType.Wifi;
+                                            device.WireType = WireType.Wireless;
                                         }
 
                                         // line 4 and 5
@@ -446,7 +446,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.RouterReady; // currently no action is needed
+            return RouterStatus.Online; // currently no action is needed
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -456,7 +456,7 @@ namespace WifiController
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.RouterReady;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()

@@ -31,7 +31,7 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Individually;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             Client = new RestClient("http://" + this.AppData.RouterDetails.IpAddress);
@@ -51,15 +51,15 @@ namespace WifiController
 
             var loginResult = this.Login();
 
-            if (loginResult.LoginResultStatus == LoginResultStatus.LoginSuccess)
+            if (loginResult.LoginResultStatus == LoginResultStatus.Success)
             {
                 this.AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.DefaultLoginInitialLogin;
+                return InitialLoginResult.Success;
 
             }
 
             this.AppData.RouterDetails.IsUsingDefaultCredentials = false;
-            return InitialLoginResult.Succeeded;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
@@ -67,9 +67,9 @@ namespace WifiController
             bool logginResult = DoLogin();
 
             if (logginResult)
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginSuccess };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             else
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.InvalidLogin };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool DoLogin()
@@ -132,12 +132,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.AlwaysAllow;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.AlwaysAllow;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -323,7 +323,7 @@ namespace WifiController
                                 Security = "Enabled",
                                 SsidBroadcast = true,
                                 Ssid = split[2].Replace("\"", ""),
-                                WirelessNetworkType = WirelessNetworkType.Type_2_4,
+                                WirelessNetworkType = WirelessNetworkType.Primary,
                             };
 
                             return new List<WirelessNetwork>() { newWirelessNetwork };

@@ -48,7 +48,7 @@ namespace WifiController
         private void Init()
         {
             AppData.RouterDetails.Operator = "Comcast XFinity";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Hybrid;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             RgMacFiltering = false;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true; // import won't work without usernames
 
@@ -63,11 +63,11 @@ namespace WifiController
             if (loginRouter())
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.LoggedInUsingDefaultSettings;
+                return InitialLoginResult.Success;
             }
 
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
-            return InitialLoginResult.NotLoggedIn;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         public LoginResult Login()
@@ -77,7 +77,7 @@ namespace WifiController
                 return new LoginResult {LoginResultStatus = LoginResultStatus.Success};
             }
 
-            return new LoginResult {LoginResultStatus = LoginResultStatus.Failed};
+            return new LoginResult {LoginResultStatus = LoginResultStatus.LoginFailMismatch};
         }
 
         private bool loginRouter()
@@ -319,12 +319,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.PlatformMusnUserScheduler;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.PlatformMusnUserScheduler;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -431,7 +431,7 @@ namespace WifiController
         
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.OnlineRouterAccessOk;
+            return RouterStatus.Online;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -510,13 +510,13 @@ namespace WifiController
 
                 if (response.Content.Contains("Status: Disconnected"))
                 {
-                    return RouterStatus.OfflineRouterAccessOk;
+                    return RouterStatus.Offline;
                 }
                 
-                return RouterStatus.OnlineRouterAccessOk;
+                return RouterStatus.Online;
             }
 
-            return RouterStatus.Failed;
+            return RouterStatus.NoResponse;
         }
 
 

@@ -29,7 +29,7 @@ namespace WifiController
 
         void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WIFI_MAC_FILTERING;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.WifiMacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -48,23 +48,23 @@ namespace WifiController
             AppData.RouterDetails.AdminUsername = "root";
             AppData.RouterDetails.AdminPassword = "admin";
 
-            if (Login().LoginResultStatus == LoginResultStatus.OK)
+            if (Login().LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.INITIAL_LOGIN_ALREADY_CONFIGURED;
+                return InitialLoginResult.Success;
             }
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
-            return InitialLoginResult.INITIAL_LOGIN_NEW;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         public LoginResult Login()
         {
             if (DoLogin())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.OK };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
 
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.ERROR };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool DoLogin()
@@ -144,12 +144,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.NOT_SUPPORTED;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.NOT_SUPPORTED;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -323,7 +323,7 @@ namespace WifiController
                         Security = "Enabled",
                         SsidBroadcast = true,
                         Ssid = ssid,
-                        WirelessNetworkType = WirelessNetworkType.WIFI_24
+                        WirelessNetworkType = WirelessNetworkType.Primary
                     };
 
                     return new List<WirelessNetwork>() { wlan };
@@ -405,7 +405,7 @@ namespace WifiController
                                         MacAddress = d[1].Replace("\"", ""),
                                         VmStorageSegment = d[0].Replace("\"", ""),
                                         Blocked = true,
-                                        RestrictMode = RestrictMode.GlobalWanOff,
+                                        RestrictMode = RestrictMode.Block,
                                         Vm2Index = int.Parse(d[0].Split('.')[3].Replace("\"", ""))
                                     };
                                     blockedDevices.Add(macFltr);

@@ -46,7 +46,7 @@ namespace WiFiController.Router.RouterA
         public void Init()
         {
             // Set base router features
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.RouterUsingMacAddressFilter;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
             _cookie_token = new Cookie();
@@ -71,7 +71,7 @@ namespace WiFiController.Router.RouterA
         /// <returns></returns>
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.ReEnterCredentials;
+            return InitialLoginResult.RequireUsernamePassword;
         }
         
         /// <summary>
@@ -85,15 +85,15 @@ namespace WiFiController.Router.RouterA
             if (!DoPreLogin())
             {
                 // Error
-                return new LoginResult {LoginResultStatus = LoginResultStatus.FailedLoginRetry};
+                return new LoginResult {LoginResultStatus = LoginResultStatus.LoginFailMismatch};
             }
 
             // Main Login
             var loginResult = DoLogin();
 
             return loginResult
-                ? new LoginResult {LoginResultStatus = LoginResultStatus.Ok}
-                : new LoginResult {LoginResultStatus = LoginResultStatus.FailedLoginRetry};
+                ? new LoginResult {LoginResultStatus = LoginResultStatus.Success}
+                : new LoginResult {LoginResultStatus = LoginResultStatus.LoginFailMismatch};
         }
 
         /// <summary>
@@ -279,7 +279,7 @@ namespace WiFiController.Router.RouterA
         /// <returns></returns>
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.MacListGlobally;
+            return WirelessMacFilteringMode.Deny;
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace WiFiController.Router.RouterA
         /// </summary>
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.MacListGlobally;
+            return WirelessMacFilteringMode.Deny;
         }
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode) { }
         public void WifiMacFilteringAddDevice(DeviceDetails addDevice) { }
@@ -310,7 +310,7 @@ namespace WiFiController.Router.RouterA
 
         public RouterStatus RouterOnlineStatus()
         {
-            return RouterStatus.Normal;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -702,7 +702,7 @@ namespace WiFiController.Router.RouterA
                                                     DeviceIpAddress = monkey.ip,
                                                     DeviceName = monkey.name,
                                                     Connected = monkey.isOnline == "1",
-                                                    WireType = monkey.isWL != "0" ? WireType.Wireless24G : WireType.Wired
+                                                    WireType = monkey.isWL != "0" ? WireType.Wireless : WireType.Wired
                                                 };
 
                                                 connectedDevices.Add(connectedDevice);
@@ -794,7 +794,7 @@ namespace WiFiController.Router.RouterA
                                                     MacAddress = monkey.mac,
                                                     DeviceIpAddress = monkey.ip,
                                                     DeviceName = monkey.name,
-                                                    WireType = monkey.type == "0" ? WireType.Wired : WireType.Wireless24G,
+                                                    WireType = monkey.type == "0" ? WireType.Wired : WireType.Wireless,
                                                 };
 
                                                 allDevices.Add(connectedDevice);
@@ -889,7 +889,7 @@ namespace WiFiController.Router.RouterA
                                 var m = new DeviceDetails();
                                 m.MacAddress = blockedDevice.Replace("#62", "");
                                 m.Blocked = true;
-                                m.RestrictMode = RestrictMode.Blocked;
+                                m.RestrictMode = RestrictMode.Block;
                                 MyBlockedDevices.Add(m);
                             }
                         }

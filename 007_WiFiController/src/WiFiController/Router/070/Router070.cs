@@ -77,7 +77,7 @@ namespace WiFiController.Router.RouterA
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilterList;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient($"http://{AppData.RouterDetails.IpAddress}");
             Client.CookieContainer = new CookieContainer();
@@ -91,7 +91,7 @@ namespace WiFiController.Router.RouterA
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.NoCredentialsRequired;
+            return InitialLoginResult.RequirePassword;
         }
 
         public LoginResult Login()
@@ -100,12 +100,12 @@ namespace WiFiController.Router.RouterA
             {
                 return new LoginResult()
                 {
-                    LoginResultStatus = LoginResultStatus.LoginSuccessful
+                    LoginResultStatus = LoginResultStatus.Success
                 };
             }
             return new LoginResult()
             {
-                LoginResultStatus = LoginResultStatus.CredentialsFailed
+                LoginResultStatus = LoginResultStatus.LoginFailMismatch
             };
         }
 
@@ -232,7 +232,7 @@ namespace WiFiController.Router.RouterA
 
                                         var temp = new DeviceDetails()
                                         {
-                                            WireType = details[3] == "6" ? WireType.Wireless24Ghz : WireType.Wired,
+                                            WireType = details[3] == "6" ? WireType.Wireless : WireType.Wired,
                                             DeviceIpAddress = details[0],
                                             DeviceIpV6Address = "",
                                             MacAddress = details[1],
@@ -306,12 +306,12 @@ namespace WiFiController.Router.RouterA
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.MacFilteringDisabled;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.MacFilteringDisabled;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -419,7 +419,7 @@ namespace WiFiController.Router.RouterA
                                 {
                                     MacAddress = device,
                                     Blocked = blocked,
-                                    RestrictMode = blocked ? RestrictMode.TimeBlocked : RestrictMode.Unrestricted
+                                    RestrictMode = blocked ? RestrictMode.Block : RestrictMode.Unrestrict
                                 };
 
                                 devDetailsList.Add(details);
@@ -581,7 +581,7 @@ namespace WiFiController.Router.RouterA
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.Accessiblecheckwifi;
+            return RouterStatus.Available;
         }
 
         public void RouterVersionInfo()
@@ -645,7 +645,7 @@ namespace WiFiController.Router.RouterA
                     Name = "2.4Ghz Primary",
                     Passphrase = "unknown",
                     Security = "",
-                    WirelessNetworkType = WirelessNetworkType.Primary24Ghz,
+                    WirelessNetworkType = WirelessNetworkType.Primary,
                     Ssid = "Unknown"
                 },
 
@@ -656,7 +656,7 @@ namespace WiFiController.Router.RouterA
                     Name = "5 Ghz Primary",
                     Passphrase = "unknown",
                     Security = "",
-                    WirelessNetworkType = WirelessNetworkType.Primary24Ghz,
+                    WirelessNetworkType = WirelessNetworkType.Primary,
                     Ssid = "Unknown"
                 }
             };

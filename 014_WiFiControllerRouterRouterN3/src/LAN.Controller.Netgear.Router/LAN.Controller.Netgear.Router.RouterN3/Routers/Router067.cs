@@ -45,7 +45,7 @@ namespace WiFiController.Router.RouterN3
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockIndividualDevices;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
@@ -64,17 +64,17 @@ namespace WiFiController.Router.RouterN3
         public InitialLoginResult InitialLogin()
         {
             AppData.RouterDetails.AdminUsername = "admin";
-            return InitialLoginResult.SuccessAdminPasswordRequired;
+            return InitialLoginResult.RequirePassword;
         }
 
         public LoginResult Login()
         {
             if (DoLogin() == true)
             {
-                return new LoginResult {LoginResultStatus = LoginResultStatus.Successful};
+                return new LoginResult {LoginResultStatus = LoginResultStatus.Success};
             }
 
-            return new LoginResult { LoginResultStatus = LoginResultStatus.UnSuccessful };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool DoLogin()
@@ -299,11 +299,11 @@ namespace WiFiController.Router.RouterN3
         }
         public  WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.BlockDevices;
+            return WirelessMacFilteringMode.Deny;
         }
         public  WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.BlockDevices;
+            return WirelessMacFilteringMode.Deny;
         }
         public  void WifiMacFilteringMode(WirelessMacFilteringMode mode)
         {

@@ -31,15 +31,15 @@ namespace WiFiController.Router.RouterS
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = Models.RouterModels.RouterBlockingMode.TimeSchedule;
+            AppData.RouterDetails.BlockingMode = Models.RouterModels.RouterBlockingMode.FirewallRules;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = false;
             AppData.RouterDetails.IsRouterRestrictionAvailable = true;
             AppData.RouterDetails.IsBlockAppsAvailable = true;
             AppData.RouterDetails.IsBlockAppsTiedToSchedule = false;
             AppData.RouterDetails.IsRebootAvailable = true;
-            AppData.RouterDetails.SchedulerType = Models.RouterModels.ScheduleType.DeviceAccess;
-            AppData.RouterDetails.SchedulerMode = Models.RouterModels.SchedulerMode.Add;
-            AppData.RouterDetails.ScheduleHourGranulatiry = Models.RouterModels.ScheduleHourGranulatiry.Single;
+            AppData.RouterDetails.SchedulerType = Models.RouterModels.ScheduleType.Router;
+            AppData.RouterDetails.SchedulerMode = Models.RouterModels.SchedulerMode.Daily;
+            AppData.RouterDetails.ScheduleHourGranulatiry = Models.RouterModels.ScheduleHourGranulatiry.Hour;
             AppData.RouterDetails.MaxSchedules = 1;
             AppData.RouterDetails.MaxBlacklistUrls = 1024;
             Client = new RestSharp.RestClient($"http://{AppData.RouterDetails.IpAddress}");
@@ -57,7 +57,7 @@ namespace WiFiController.Router.RouterS
         {
             AppData.RouterDetails.AdminUsername = "admin";
 
-            return Models.RouterModels.InitialLoginResult.UndefinedUsername;
+            return Models.RouterModels.InitialLoginResult.RequirePassword;
         }
 
         public Models.RouterModels.LoginResult Login()
@@ -81,16 +81,16 @@ namespace WiFiController.Router.RouterS
             if (response.StatusCode != System.Net.HttpStatusCode.OK)
             {
                 if ( response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
-                    return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.UnknownUsername };
+                    return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.LoginFailMismatch };
                 
-                return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.WrongIpAddress };
+                return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.ConnectionFailure };
             }
             if (response.Content.Contains("Another administrator is logged in "))
             {
-                return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.UserLogedIn };
+                return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.AnotherAdminSessionInUse };
             }
             else
-                return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.Pass };
+                return new Models.RouterModels.LoginResult { LoginResultStatus = Models.RouterModels.LoginResultStatus.Success };
         
         }
         public RestSharp.IRestResponse Login(string route)
@@ -146,12 +146,12 @@ namespace WiFiController.Router.RouterS
 
         public Models.RouterModels.WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return Models.RouterModels.WirelessMacFilteringMode.Unablke;
+            return Models.RouterModels.WirelessMacFilteringMode.NotSupported;
         }
 
         public Models.RouterModels.WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return Models.RouterModels.WirelessMacFilteringMode.Unablke;
+            return Models.RouterModels.WirelessMacFilteringMode.NotSupported;
         }
 
         public void WifiMacFilteringMode(Models.RouterModels.WirelessMacFilteringMode mode)
@@ -251,7 +251,7 @@ namespace WiFiController.Router.RouterS
 
         public Models.RouterDetection.RouterStatus RouterOnlineStatus()
         {
-            return Models.RouterDetection.RouterStatus.RouterOnline;
+            return Models.RouterDetection.RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -297,7 +297,7 @@ namespace WiFiController.Router.RouterS
         {
             Models.RouterModels.WirelessNetwork network = new Models.RouterModels.WirelessNetwork
             {
-                WirelessNetworkType = Models.RouterModels.WirelessNetworkType.Master,
+                WirelessNetworkType = Models.RouterModels.WirelessNetworkType.Primary,
                 Enabled = true,
                 Name = "Primary 2.4GHz"
             };
@@ -353,7 +353,7 @@ namespace WiFiController.Router.RouterS
         {
             Models.RouterModels.WirelessNetwork network = new Models.RouterModels.WirelessNetwork
             {
-                WirelessNetworkType = Models.RouterModels.WirelessNetworkType.Master,
+                WirelessNetworkType = Models.RouterModels.WirelessNetworkType.Primary,
                 Enabled = true,
                 Name = "Primary 5GHz"
             };
@@ -436,7 +436,7 @@ namespace WiFiController.Router.RouterS
                
                 for(int i =0; i < reservations.Count; i++)
                 {
-                    reservations[i].Blocked = AppData.RouterDetails.RouterRestriction == Models.RouterModels.RestrictMode.Blocked ? true : false;
+                    reservations[i].Blocked = AppData.RouterDetails.RouterRestriction == Models.RouterModels.RestrictMode.Block ? true : false;
                     reservations[i].RestrictMode = AppData.RouterDetails.RouterRestriction;
                 }
                 return reservations;
@@ -614,14 +614,14 @@ namespace WiFiController.Router.RouterS
             }
             if (response.Content.Contains($"Another administrator is logged in "))
             {
-                return Models.RouterModels.RestrictMode.Single;
+                return Models.RouterModels.RestrictMode.Unrestrict;
             }
             if (response.StatusCode != System.Net.HttpStatusCode.OK)
             {
-                return Models.RouterModels.RestrictMode.Single;
+                return Models.RouterModels.RestrictMode.Unrestrict;
             }
             if (!response.Content.Contains("192.168.0.150 -192.168.0.199 (1:65535)"))
-                return Models.RouterModels.RestrictMode.Single;
+                return Models.RouterModels.RestrictMode.Unrestrict;
             else
             {
                 if (response.Content.Contains("192.168.0.150 -192.168.0.199 (1:65535)"))
@@ -629,10 +629,10 @@ namespace WiFiController.Router.RouterS
                     if (response.Content.Contains("BLOCK by schedule"))
                         return Models.RouterModels.RestrictMode.Schedule;
                     else
-                        return Models.RouterModels.RestrictMode.Blocked;
+                        return Models.RouterModels.RestrictMode.Block;
                 }
                 else
-                    return Models.RouterModels.RestrictMode.Single;
+                    return Models.RouterModels.RestrictMode.Unrestrict;
             }
         }
         private bool IsOutboundRulesBlockAllApplied()
@@ -1073,7 +1073,7 @@ namespace WiFiController.Router.RouterS
                     schedule.Id = 0;
                     schedule.Name = "Weekly Schedule";
                     schedule.Enabled = true;
-                    schedule.ScheduleType = Models.RouterModels.ScheduleType.DeviceAccess;
+                    schedule.ScheduleType = Models.RouterModels.ScheduleType.Router;
                     schedule.StartTime = new TimeSpan(int.Parse(hourStart), int.Parse(minuteStart), 0);
                     schedule.EndTime = new TimeSpan(int.Parse(hourEnd), int.Parse(minuteEnd), 0);
 

@@ -29,7 +29,7 @@ namespace WiFiController.Router.RouterT1
         public Router024(AppData appData)
         {
             AppData = appData;
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Macfilter;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new CookieContainer();
@@ -48,7 +48,7 @@ namespace WiFiController.Router.RouterT1
             if (Login().LoginResultStatus == LoginResultStatus.Success)
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.UsingRouterDefaultCredentials;
+                return InitialLoginResult.Success;
             }
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
             return InitialLoginResult.Success;
@@ -59,7 +59,7 @@ namespace WiFiController.Router.RouterT1
             if (DoLogin())
                 return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             else
-                return new LoginResult { LoginResultStatus = LoginResultStatus.Failed };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
         bool DoLogin()
         {
@@ -182,12 +182,12 @@ namespace WiFiController.Router.RouterT1
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Off;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -224,7 +224,7 @@ namespace WiFiController.Router.RouterT1
 
         public RouterStatus RouterOnlineStatus()
         {
-            return RouterStatus.Connected;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()

@@ -34,15 +34,15 @@ namespace WiFiController.Router.RouterT1
         public Router054(AppData appData)
         {
             AppData = appData;
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Scheduling;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsGuestNetworkAvailable = true;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Individual;
-            AppData.RouterDetails.SchedulerType = ScheduleType.WeeklyRecurring;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
             AppData.RouterDetails.MaxSchedules = 32;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hourly;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Internet;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
 
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new CookieContainer();
@@ -186,7 +186,7 @@ namespace WiFiController.Router.RouterT1
         {
             GetLoginPage();
             GetLoginKeys();
-            return DoLogin() ? new LoginResult() { LoginResultStatus = LoginResultStatus.Success } : new LoginResult() { LoginResultStatus = LoginResultStatus.Failed };
+            return DoLogin() ? new LoginResult() { LoginResultStatus = LoginResultStatus.Success } : new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         public void Logout()
@@ -468,13 +468,13 @@ namespace WiFiController.Router.RouterT1
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.MacAddress;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
             // all wifi is by mac address.
-            return WirelessMacFilteringMode.MacAddress;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -519,7 +519,7 @@ namespace WiFiController.Router.RouterT1
 
         public RouterStatus RouterOnlineStatus()
         {
-            return RouterStatus.RouterOnline;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -689,7 +689,7 @@ namespace WiFiController.Router.RouterT1
                     Ssid = r.wireless_2g_ssid,
                     Passphrase = r.wireless_2g_psk_key,
                     Name = "2.4 GHz Primary",
-                    WirelessNetworkType = WirelessNetworkType.Mixed,
+                    WirelessNetworkType = WirelessNetworkType.Primary,
                     Enabled = true,
                 };
                 wirelessNetworks.Add(wirelessNetwork);
@@ -698,7 +698,7 @@ namespace WiFiController.Router.RouterT1
                     Ssid = r.wireless_5g_ssid,
                     Passphrase = r.wireless_5g_psk_key,
                     Name = "5 GHz Primary",
-                    WirelessNetworkType = WirelessNetworkType.Mixed,
+                    WirelessNetworkType = WirelessNetworkType.Primary,
                     Enabled = true,
                 };
                 wirelessNetworks.Add(wirelessNetwork);
@@ -822,14 +822,14 @@ namespace WiFiController.Router.RouterT1
                     if (r.data[i].note == "BlockRule")
                     {
                         device.Blocked = true;
-                        device.RestrictMode = RestrictMode.Blocked;
+                        device.RestrictMode = RestrictMode.Block;
                     }
                     else
                     {
                         var schedule = new Schedule();
                         schedule.Name = r.data[i].note;
                         schedule.NameInternal = r.data[i].note;
-                        schedule.ScheduleType = ScheduleType.WeeklyRecurring;
+                        schedule.ScheduleType = ScheduleType.Router;
                         schedule.DayInfo = GetScheduleDaysInfo(r.data[i].calendar);
                         device.RestrictMode = RestrictMode.Schedule;
                         device.Blocked = false;
@@ -953,7 +953,7 @@ namespace WiFiController.Router.RouterT1
             EnsureParentalControlsEnabled();
             switch (restrictMode)
             {
-                case RestrictMode.Blocked:
+                case RestrictMode.Block:
                     DoUnrestrictDevice(blockDevice);
                     DoBlockDevice(blockDevice);
                     break;
@@ -961,7 +961,7 @@ namespace WiFiController.Router.RouterT1
                     DoUnrestrictDevice(blockDevice);
                     DoSchedulekDevice(blockDevice);
                     break;
-                case RestrictMode.None:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictDevice(blockDevice);
                     break;
             }
@@ -1197,7 +1197,7 @@ namespace WiFiController.Router.RouterT1
 
         public void RestrictionsRemoveAll()
         {
-            var blockedDevices = getBlockedDevices().FindAll(m => m.RestrictMode != RestrictMode.None);
+            var blockedDevices = getBlockedDevices().FindAll(m => m.RestrictMode != RestrictMode.Unrestrict);
             // First we need to unblock all devices
             foreach (var device in blockedDevices)
             {
@@ -1368,7 +1368,7 @@ namespace WiFiController.Router.RouterT1
             }
             else
             {
-                Restrict(device, RestrictMode.None);
+                Restrict(device, RestrictMode.Unrestrict);
             }
             return true;
         }
@@ -1382,7 +1382,7 @@ namespace WiFiController.Router.RouterT1
             }
             else
             {
-                Restrict(devices, RestrictMode.None);
+                Restrict(devices, RestrictMode.Unrestrict);
             }
             return true;
         }

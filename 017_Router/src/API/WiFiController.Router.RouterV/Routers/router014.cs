@@ -124,7 +124,7 @@ namespace WiFiController.Router.RouterV
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.ContinueWithLogin;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         //Get the sessionToken from the Cookies collection.
@@ -177,7 +177,7 @@ namespace WiFiController.Router.RouterV
         {
             //Login
             if (DoLogin()) return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
-            return new LoginResult { LoginResultStatus = LoginResultStatus.Fail };
+            return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         //Do the actual login request on login.html with SETTER_RESOURCE fun 15 and data of username and password
@@ -332,12 +332,12 @@ namespace WiFiController.Router.RouterV
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
             //Can't get unrestricted devices without mac filtering in MAC_ALLOW, only way to see it's mac filtering.
-            return WirelessMacFilteringMode.StopMacFiltering;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.StopMacFiltering;
+            return WirelessMacFilteringMode.Disabled;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode) { }
@@ -395,7 +395,7 @@ namespace WiFiController.Router.RouterV
                             var deviceDetails = new DeviceDetails
                             {
                                 Blocked = device.Element("enable").Value == "1",
-                                RestrictMode = device.Element("enable").Value == "1" ? RestrictMode.Device : RestrictMode.NotRestricted,
+                                RestrictMode = device.Element("enable").Value == "1" ? RestrictMode.Block : RestrictMode.Unrestrict,
                                 MacAddress = device.Element("mac_addr").Value.ToUpper(),
                                 DeviceName = device.Element("hostname").Value
                             };
@@ -503,8 +503,8 @@ namespace WiFiController.Router.RouterV
                         {
                             var serializer = new XmlSerializer(typeof(WirelessBasic));
                             var concrete = (WirelessBasic)serializer.Deserialize(textReader);
-                            if (concrete.cm_status == "DS scanning") return RouterStatus.WirelessOnlineWithInternetDown;//Potential true status
-                            return RouterStatus.WirelessOnline;//True State
+                            if (concrete.cm_status == "DS scanning") return RouterStatus.Offline;//Potential true status
+                            return RouterStatus.Online;//True State
                         }
                     };
                     return RouterStatus.Offline;
@@ -798,12 +798,12 @@ namespace WiFiController.Router.RouterV
         {
             switch (restrictMode)
             {
-                case RestrictMode.NotRestricted:
+                case RestrictMode.Unrestrict:
                     BlockDevice(blockDevice, false);
                     break;
-                case RestrictMode.RestrictWhenNeeded:
+                case RestrictMode.Schedule:
                     break;
-                case RestrictMode.Device:
+                case RestrictMode.Block:
                     BlockDevice(blockDevice, false); //remove first
                     BlockDevice(blockDevice, true);
                     break;
@@ -828,7 +828,7 @@ namespace WiFiController.Router.RouterV
 
         public void RestrictionsRemoveAll()
         {
-            foreach (var device in AppData.AllKnownDevices) Restrict(device, RestrictMode.NotRestricted);
+            foreach (var device in AppData.AllKnownDevices) Restrict(device, RestrictMode.Unrestrict);
         }
 
         public bool IsScheduleActive(DeviceDetails device)

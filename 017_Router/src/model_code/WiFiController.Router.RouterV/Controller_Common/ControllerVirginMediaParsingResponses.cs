@@ -55,11 +55,11 @@ namespace WiFiController.Router.RouterV
                         if (item.Value == "0") { continue; }
                         if (item.Value == "5" || item.Value == "13")
                         {
-                            deviceDetails.WireType = WireType.WIFI;
+                            deviceDetails.WireType = WireType.Wireless;
                         }
                         else
                         {
-                            deviceDetails.WireType = WireType.WIRED;
+                            deviceDetails.WireType = WireType.Wired;
                         }
                         continue;
                     }
@@ -163,11 +163,11 @@ namespace WiFiController.Router.RouterV
                         {
                             if (item.Value == "5" || item.Value == "13")
                             {
-                                appData.AllKnownDevices[idx].WireType = WireType.WIFI;
+                                appData.AllKnownDevices[idx].WireType = WireType.Wireless;
                             }
                             else
                             {
-                                appData.AllKnownDevices[idx].WireType = WireType.WIRED;
+                                appData.AllKnownDevices[idx].WireType = WireType.Wired;
                             }
                         }
                     }

@@ -207,7 +207,7 @@ namespace WiFiControllerXamarinFormsProto
                     Enabled = true,
                     Passphrase = "Unknown - BUG",
                     Name = "WiFi SSID Added from NotYourWiFi page",
-                    WirelessNetworkType = WirelessNetworkType.MAIN
+                    WirelessNetworkType = WirelessNetworkType.Primary
                 });
 
                 Helpers.FileHelper.SaveRouterDataVoidAsync();

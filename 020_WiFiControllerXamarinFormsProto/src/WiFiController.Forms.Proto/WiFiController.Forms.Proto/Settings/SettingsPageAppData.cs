@@ -195,18 +195,18 @@ namespace WiFiControllerXamarinFormsProto
 
             List<LanguageItem> languageItems = new List<LanguageItem>
             {
-            new LanguageItem{Language = LanguageOption.auto, Local="Auto", IsSelected = false, CountryCode="AUTO"},
-            new LanguageItem{Language = LanguageOption.english, Local="English", IsSelected = false, CountryCode="en"},
-            new LanguageItem{Language = LanguageOption.french, Local="Français", IsSelected = false, CountryCode="fr-FR"},
-            new LanguageItem{Language = LanguageOption.german, Local="Deutsche", IsSelected = false, CountryCode="de-DE"},
-            new LanguageItem{Language = LanguageOption.spanish, Local="Español", IsSelected = false, CountryCode="es-ES"},
-            new LanguageItem{Language = LanguageOption.hungarian, Local="Magyar", IsSelected = false, CountryCode="hu-HU"},
-            new LanguageItem{Language = LanguageOption.italian, Local="Italiano", IsSelected = false, CountryCode="it-IT"},
-            new LanguageItem{Language = LanguageOption.japanese, Local="日本人", IsSelected = false, CountryCode="ja-JP"},
-            new LanguageItem{Language = LanguageOption.dutch, Local="Nederlands", IsSelected = false, CountryCode="nl-NL"},
-            new LanguageItem{Language = LanguageOption.polish, Local="Polskie", IsSelected = false, CountryCode="pl-PL"},
-            new LanguageItem{Language = LanguageOption.danish, Local="Duński", IsSelected = false, CountryCode="da-DK"},
-            new LanguageItem{Language = LanguageOption.arabic, Local="عربى", IsSelected = false, CountryCode="ar"},
+            new LanguageItem{Language = LanguageOption.Auto, Local="Auto", IsSelected = false, CountryCode="AUTO"},
+            new LanguageItem{Language = LanguageOption.English, Local="English", IsSelected = false, CountryCode="en"},
+            new LanguageItem{Language = LanguageOption.French, Local="Français", IsSelected = false, CountryCode="fr-FR"},
+            new LanguageItem{Language = LanguageOption.German, Local="Deutsche", IsSelected = false, CountryCode="de-DE"},
+            new LanguageItem{Language = LanguageOption.Spanish, Local="Español", IsSelected = false, CountryCode="es-ES"},
+            new LanguageItem{Language = LanguageOption.Hungarian, Local="Magyar", IsSelected = false, CountryCode="hu-HU"},
+            new LanguageItem{Language = LanguageOption.Italian, Local="Italiano", IsSelected = false, CountryCode="it-IT"},
+            new LanguageItem{Language = LanguageOption.Japanese, Local="日本人", IsSelected = false, CountryCode="ja-JP"},
+            new LanguageItem{Language = LanguageOption.Dutch, Local="Nederlands", IsSelected = false, CountryCode="nl-NL"},
+            new LanguageItem{Language = LanguageOption.Polish, Local="Polskie", IsSelected = false, CountryCode="pl-PL"},
+            new LanguageItem{Language = LanguageOption.Danish, Local="Duński", IsSelected = false, CountryCode="da-DK"},
+            new LanguageItem{Language = LanguageOption.Arabic, Local="عربى", IsSelected = false, CountryCode="ar"},
 };
             LanguageOption lo = Helpers.Localize.GetCurrentCultureInfoFromDevice();
             int index = languageItems.FindIndex(m => m.Language == lo);
@@ -290,32 +290,32 @@ namespace WiFiControllerXamarinFormsProto
         {
             switch (languageOption)
             {
-                case LanguageOption.arabic:
+                case LanguageOption.Arabic:
                     { return "ar"; }
-                case LanguageOption.hungarian:
+                case LanguageOption.Hungarian:
                     { return "hu-HU"; }
-                case LanguageOption.japanese:
+                case LanguageOption.Japanese:
                     { return "ja-JP"; }
-                case LanguageOption.italian:
+                case LanguageOption.Italian:
                     { return "it-IT"; }
-                case LanguageOption.danish:
+                case LanguageOption.Danish:
                     { return "da-DK"; }
-                case LanguageOption.spanish:
+                case LanguageOption.Spanish:
                     { return "es-ES"; }
-                case LanguageOption.dutch:
+                case LanguageOption.Dutch:
                     { return "nl-NL"; }
 
-                case LanguageOption.auto:
+                case LanguageOption.Auto:
                     { return "AUTO"; }
-                case LanguageOption.english:
+                case LanguageOption.English:
                     { return "en-GB"; }
 
 
-                case LanguageOption.french:
+                case LanguageOption.French:
                     { return "fr-FR"; }
-                case LanguageOption.german:
+                case LanguageOption.German:
                     { return "de-DE"; }
-                case LanguageOption.polish:
+                case LanguageOption.Polish:
                     { return "pl-PL"; }
                 default:
                     return "AUTO";

@@ -415,15 +415,15 @@ namespace WiFiControllerXamarinFormsProto
 
                 string labelShortStr = "";
 
-                if ((App.AppData.RouterDetails.SchedulerType == ScheduleType.time) && (App.AppData.RouterDetails.IsGuestNetworkAvailable))
+                if ((App.AppData.RouterDetails.SchedulerType == ScheduleType.Router) && (App.AppData.RouterDetails.IsGuestNetworkAvailable))
                 {
                     labelShortStr = "Pause, Play and Schedule any devices, toggle Guest WiFi";
                 }
-                else if ((App.AppData.RouterDetails.SchedulerType == ScheduleType.time) && (!App.AppData.RouterDetails.IsGuestNetworkAvailable))
+                else if ((App.AppData.RouterDetails.SchedulerType == ScheduleType.Router) && (!App.AppData.RouterDetails.IsGuestNetworkAvailable))
                 {
                     labelShortStr = "Pause, Play and Schedule devices";
                 }
-                else if ((App.AppData.RouterDetails.SchedulerType == ScheduleType.none) && (App.AppData.RouterDetails.IsGuestNetworkAvailable))
+                else if ((App.AppData.RouterDetails.SchedulerType == ScheduleType.App) && (App.AppData.RouterDetails.IsGuestNetworkAvailable))
                 {
                     labelShortStr = "Pause, Play and toggle Guest WiFi";
                 }

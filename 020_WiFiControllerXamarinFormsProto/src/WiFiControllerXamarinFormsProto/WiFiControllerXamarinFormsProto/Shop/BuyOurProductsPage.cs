@@ -210,17 +210,17 @@ namespace WiFiControllerXamarinFormsProto.Shop
 
                     var explainText = "";
 
-                    if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Pro) &&
+                    if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Router) &&
                         (App.AppData.RouterDetails.IsGuestNetworkAvailable == true))
                     {
                         explainText = "Pause, Play and Schedule any devices, toggle Guest WiFi";
                     }
-                    else if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Pro) &&
+                    else if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Router) &&
                         (App.AppData.RouterDetails.IsGuestNetworkAvailable == false))
                     {
                         explainText = "Pause, Play and Schedule devices";
                     }
-                    else if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Basic) &&
+                    else if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.App) &&
                         (App.AppData.RouterDetails.IsGuestNetworkAvailable == true))
                     {
                         explainText = "Pause, Play and toggle Guest WiFi";
@@ -304,17 +304,17 @@ namespace WiFiControllerXamarinFormsProto.Shop
 
                     var explainText = "";
 
-                    if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Pro) &&
+                    if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Router) &&
                         (App.AppData.RouterDetails.IsGuestNetworkAvailable == true))
                     {
                         explainText = "Pause, Play and Schedule any devices, toggle Guest WiFi";
                     }
-                    else if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Pro) &&
+                    else if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Router) &&
                         (App.AppData.RouterDetails.IsGuestNetworkAvailable == false))
                     {
                         explainText = "Pause, Play and Schedule devices";
                     }
-                    else if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.Basic) &&
+                    else if ((App.AppData.RouterDetails.SchedulerType == WiFiController.Models.RouterModels.ScheduleType.App) &&
                         (App.AppData.RouterDetails.IsGuestNetworkAvailable == true))
                     {
                         explainText = "Pause, Play and toggle Guest WiFi";

@@ -66,7 +66,7 @@ namespace WiFiControllerXamarinFormsProto
         public static readonly BindableProperty GroupOrderProperty = BindableProperty.Create("GroupOrder", typeof(int), typeof(PeopleCustomCellGrid), 1000, BindingMode.TwoWay);
         public static readonly BindableProperty HappyPictureLocationProperty = BindableProperty.Create("HappyPictureLocation", typeof(string), typeof(PeopleCustomCellGrid), "", BindingMode.TwoWay);
         public static readonly BindableProperty SadPictureLocationProperty = BindableProperty.Create("SadPictureLocation", typeof(string), typeof(PeopleCustomCellGrid), "", BindingMode.TwoWay);
-        public static readonly BindableProperty GroupActionProperty = BindableProperty.Create("GroupAction", typeof(GroupAction), typeof(PeopleCustomCellGrid), GroupAction.Start, BindingMode.TwoWay);
+        public static readonly BindableProperty GroupActionProperty = BindableProperty.Create("GroupAction", typeof(GroupAction), typeof(PeopleCustomCellGrid), GroupAction.Idle, BindingMode.TwoWay);
         public static readonly BindableProperty IsStockImageProperty = BindableProperty.Create("IsStockImage", typeof(bool), typeof(PeopleCustomCellGrid), false, BindingMode.TwoWay);
 
         public bool IsStockImage
@@ -150,7 +150,7 @@ namespace WiFiControllerXamarinFormsProto
         /// </summary>
         public bool IsUserScheduled
         {
-            get { return (App.AppData.RouterDetails.SchedulerType == ScheduleType.User && !String.IsNullOrEmpty(this.ScheduleAssigned.Name));}
+            get { return (App.AppData.RouterDetails.SchedulerType == ScheduleType.Router && !String.IsNullOrEmpty(this.ScheduleAssigned.Name));}
         }
 
         Color colorPrimaryOn = (Color)Application.Current.Resources["AppRed"];
@@ -287,7 +287,7 @@ namespace WiFiControllerXamarinFormsProto
             pauseImage.Effects.Clear();
             playImage.Effects.Clear();
 
-            if (this.GroupAction == GroupAction.Start)
+            if (this.GroupAction == GroupAction.Idle)
             {
                 restrictionActivity.IsVisible = false;
                 if (!scheduleImage.GestureRecognizers.Contains(scheduleImageTapped))
@@ -304,7 +304,7 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 switch (restrictMode)
                 {
-                    case RestrictMode.Blocked:
+                    case RestrictMode.Block:
 
                         scheduleImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
                         pauseImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppRed"] });
@@ -312,7 +312,7 @@ namespace WiFiControllerXamarinFormsProto
 
                         break;
 
-                    case RestrictMode.Scheduled:
+                    case RestrictMode.Schedule:
 
                         Color scheduleImageColor = App.Controller.IsScheduleActive(ScheduleAssigned) ? (Color)Application.Current.Resources["AppRed"] : (Color)Application.Current.Resources["LinkColor"];
                         scheduleImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = scheduleImageColor });
@@ -321,14 +321,14 @@ namespace WiFiControllerXamarinFormsProto
 
                         break;
 
-                    case RestrictMode.Allowed:
+                    case RestrictMode.Unrestrict:
                         scheduleImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
                         pauseImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
                         playImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGreen"] });
 
                         break;
 
-                    case RestrictMode.Nodata:
+                    case RestrictMode.Mixed:
                         scheduleImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
                         pauseImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
                         playImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
@@ -344,7 +344,7 @@ namespace WiFiControllerXamarinFormsProto
 
                 switch (this.GroupAction)
                 {
-                    case GroupAction.Block:
+                    case GroupAction.Blocking:
                         this.restrictionActivity.Color = (Color)Application.Current.Resources["AppRed"];
                         scheduleImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
                         pauseImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppRed"] });
@@ -352,7 +352,7 @@ namespace WiFiControllerXamarinFormsProto
                         StartAnimationBlockAsync();
                         break;
 
-                    case GroupAction.Scheduled:
+                    case GroupAction.Scheduling:
                         this.restrictionActivity.Color = (Color)Application.Current.Resources["LinkColor"];
                         Color scheduleImageColor = App.Controller.IsScheduleActive(ScheduleAssigned) ? (Color)Application.Current.Resources["AppRed"] : (Color)Application.Current.Resources["LinkColor"];
                         scheduleImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = scheduleImageColor });
@@ -361,7 +361,7 @@ namespace WiFiControllerXamarinFormsProto
                         StartAnimationScheduleAsync();
                         break;
 
-                    case GroupAction.Allow:
+                    case GroupAction.Unblocking:
                         this.restrictionActivity.Color = (Color)Application.Current.Resources["AppGreen"];
                         StartAnimationUnrestrictAsync();
                         scheduleImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
@@ -393,16 +393,16 @@ namespace WiFiControllerXamarinFormsProto
                     int i = App.AppData.UsersGroups.FindIndex(m => m.Name == this.Name);
                     if (i >= 0)
                     {
-                        App.AppData.UsersGroups[i].GroupAction = GroupAction.Allow;
-                        this.GroupAction = GroupAction.Allow;
+                        App.AppData.UsersGroups[i].GroupAction = GroupAction.Unblocking;
+                        this.GroupAction = GroupAction.Unblocking;
                     }
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
-                        this.UpdateUi(RestrictMode.Allowed);
+                        this.UpdateUi(RestrictMode.Unrestrict);
                         StartAnimationUnrestrictAsync();
                     });
 
-                    Helpers.WiFiControl.RestrictGroup(App.AppData.UsersGroups[i], RestrictMode.Allowed);
+                    Helpers.WiFiControl.RestrictGroup(App.AppData.UsersGroups[i], RestrictMode.Unrestrict);
                 }
                 catch (System.SystemException)
                 {
@@ -419,7 +419,7 @@ namespace WiFiControllerXamarinFormsProto
             if (!isAnimating)
             {
                 isAnimating = true;
-                while (this.GroupAction == GroupAction.Allow)
+                while (this.GroupAction == GroupAction.Unblocking)
                 {
                     await Task.Delay(200);
                     await playImage.FadeTo(0, 250);
@@ -433,7 +433,7 @@ namespace WiFiControllerXamarinFormsProto
             if (!isAnimating)
             {
                 isAnimating = true;
-                while (this.GroupAction == GroupAction.Block)
+                while (this.GroupAction == GroupAction.Blocking)
                 {
                     await Task.Delay(200);
                     await pauseImage.FadeTo(0, 250);
@@ -447,7 +447,7 @@ namespace WiFiControllerXamarinFormsProto
             if (!isAnimating)
             {
                 isAnimating = true;
-                while (this.GroupAction == GroupAction.Scheduled)
+                while (this.GroupAction == GroupAction.Scheduling)
                 {
                     await Task.Delay(200);
                     await scheduleImage.FadeTo(0, 250);
@@ -478,15 +478,15 @@ namespace WiFiControllerXamarinFormsProto
                     int i = App.AppData.UsersGroups.FindIndex(m => m.Name == this.Name);
                     if (i >= 0)
                     {
-                        App.AppData.UsersGroups[i].GroupAction = GroupAction.Block;
-                        this.GroupAction = GroupAction.Block;
+                        App.AppData.UsersGroups[i].GroupAction = GroupAction.Blocking;
+                        this.GroupAction = GroupAction.Blocking;
                     }
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
-                        this.UpdateUi(RestrictMode.Blocked);
+                        this.UpdateUi(RestrictMode.Block);
                         StartAnimationBlockAsync();
                     });
-                    Helpers.WiFiControl.RestrictGroup(App.AppData.UsersGroups[i], RestrictMode.Blocked);
+                    Helpers.WiFiControl.RestrictGroup(App.AppData.UsersGroups[i], RestrictMode.Block);
                 }
                 catch (System.SystemException)
                 {
@@ -517,15 +517,15 @@ namespace WiFiControllerXamarinFormsProto
                     int i = App.AppData.UsersGroups.FindIndex(m => m.Name == this.Name);
                     if (i >= 0)
                     {
-                        App.AppData.UsersGroups[i].GroupAction = GroupAction.Scheduled;
-                        this.GroupAction = GroupAction.Scheduled;
+                        App.AppData.UsersGroups[i].GroupAction = GroupAction.Scheduling;
+                        this.GroupAction = GroupAction.Scheduling;
                     }
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
-                        this.UpdateUi(RestrictMode.Scheduled);
+                        this.UpdateUi(RestrictMode.Schedule);
                         StartAnimationScheduleAsync();
                     });
-                    Helpers.WiFiControl.RestrictGroup(App.AppData.UsersGroups[i], RestrictMode.Scheduled);
+                    Helpers.WiFiControl.RestrictGroup(App.AppData.UsersGroups[i], RestrictMode.Schedule);
                 }
                 catch (System.SystemException)
                 {
@@ -571,7 +571,7 @@ namespace WiFiControllerXamarinFormsProto
 
                 }
 
-                if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.AllAllowed)
+                if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules)
                 {
                     scheduleImage.IsVisible = false;
                     pauseImage.IsVisible = false;
@@ -703,7 +703,7 @@ namespace WiFiControllerXamarinFormsProto
             row++;
 
             // If the scheduler is set to use hours, then we need to display this differently.
-            if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Hours)
+            if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Hourly)
             {
 
                 // Start the row that we are going to insert.
@@ -717,7 +717,7 @@ namespace WiFiControllerXamarinFormsProto
                 row++;
             }
 
-            else if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Standard)
+            else if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Daily)
             {
                 // Start the row that we are going to insert.
                 gridData.RowDefinitions.Add(new RowDefinition { Height = this.widthOfCell });
@@ -805,11 +805,11 @@ namespace WiFiControllerXamarinFormsProto
             {
                 ProfileScheduleImage.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
             }
-            if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Standard)
+            if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Daily)
             {
                 string startTimeString = "  " + schedule.StartTime.Hours.ToString("00") + ":" + schedule.StartTime.Minutes.ToString("00");
                 string endTimeString = " to " + schedule.EndTime.Hours.ToString("00") + ":" + schedule.EndTime.Minutes.ToString("00");
-                if (App.AppData.RouterDetails.ScheduleRestrictTime == ScheduleRestrictTime.RestrictDenied)
+                if (App.AppData.RouterDetails.ScheduleRestrictTime == ScheduleRestrictTime.TimeRangeIsBlocking)
                 {
                     scheduleRestrictTimeLabel.Text = "Denied Access " + startTimeString + endTimeString;
                 }
@@ -912,7 +912,7 @@ namespace WiFiControllerXamarinFormsProto
 
             if (device.WireType == WireType.Wired)
             {
-                if (device.RestrictMode == RestrictMode.Blocked)
+                if (device.RestrictMode == RestrictMode.Block)
                 {
                     deviceCellGridItem.Image2.Source = "iconWiredNetworkLocked.png";
                 }
@@ -925,7 +925,7 @@ namespace WiFiControllerXamarinFormsProto
             else
             {
 
-                if (device.RestrictMode == RestrictMode.Blocked)
+                if (device.RestrictMode == RestrictMode.Block)
                 {
                     deviceCellGridItem.Image2.Source = "iconWiFiFilledLock.png";
                 }
@@ -940,7 +940,7 @@ namespace WiFiControllerXamarinFormsProto
             {
                 deviceCellGridItem.Image2.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppGray"] });
             }
-            else if (device.RestrictMode == RestrictMode.Blocked)
+            else if (device.RestrictMode == RestrictMode.Block)
             {
                 deviceCellGridItem.Image2.Effects.Add(new Core.Effects.TintImageEffect { TintColor = (Color)Application.Current.Resources["AppRed"] });
             }
@@ -956,7 +956,7 @@ namespace WiFiControllerXamarinFormsProto
             }
             else
             {
-                if (device.RestrictMode == RestrictMode.Scheduled)
+                if (device.RestrictMode == RestrictMode.Schedule)
                 {
                     imageToDisplay = "iconScheduled.png";
                 }
@@ -989,7 +989,7 @@ namespace WiFiControllerXamarinFormsProto
                 {
                     deviceTint = Color.Transparent;
                 }
-                else if (device.RestrictMode == RestrictMode.Scheduled)
+                else if (device.RestrictMode == RestrictMode.Schedule)
                 {
                     try
                     {
@@ -1007,7 +1007,7 @@ namespace WiFiControllerXamarinFormsProto
                         deviceTint = (Color)Application.Current.Resources["AppRed"];
                     }
                 }
-                else if (device.RestrictMode != RestrictMode.Scheduled)
+                else if (device.RestrictMode != RestrictMode.Schedule)
                 {
                     deviceTint = (Color)Application.Current.Resources["AppGray"];
                 }

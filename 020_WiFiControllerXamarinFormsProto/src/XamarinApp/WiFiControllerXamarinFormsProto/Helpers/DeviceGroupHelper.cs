@@ -8,7 +8,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
         {
             switch (App.AppData.GroupGetOverallRestrictMode(deviceGroup.Name))
             {
-                case RestrictMode.Blocked:
+                case RestrictMode.Block:
                     {
                         // return the sad url if exists
                         if (!string.IsNullOrEmpty(deviceGroup.SadPictureLocation))
@@ -17,7 +17,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                         }
                         break;
                     }
-                case RestrictMode.BlockedBySchedule:
+                case RestrictMode.Schedule:
                     {
                         // return the sad url while is active
                         if (!string.IsNullOrEmpty(deviceGroup.SadPictureLocation))
@@ -31,11 +31,11 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                         }
                         return deviceGroup.HappyPictureLocation;
                     }
-                case RestrictMode.None:
+                case RestrictMode.Unrestrict:
                     {
                         return deviceGroup.HappyPictureLocation;
                     }
-                case RestrictMode.Unavailable:
+                case RestrictMode.Mixed:
                     {
                         return deviceGroup.HappyPictureLocation;
                     }

@@ -343,7 +343,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                         }
                         App.AppData.UsersGroups[i].Devices = new System.Collections.Generic.List<WiFiController.Models.RouterModels.DeviceDetails>();
                     }
-                    App.AppData.UsersGroups[i].GroupAction = GroupAction.Pending;
+                    App.AppData.UsersGroups[i].GroupAction = GroupAction.Idle;
                     if (App.AppData.UsersGroups[i].ScheduleAssigned == null)
                     {
                         App.AppData.UsersGroups[i].ScheduleAssigned = new WiFiController.Models.RouterModels.Schedule();
@@ -441,7 +441,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
             {
                 var allSchedulesSerialized = ReadFile(mydocuments + CommonShared.FILE_SCHEDULE_LIST);
                 App.AppData.Schedules = s.DeSerializeObject<System.Collections.Generic.List<WiFiController.Models.RouterModels.Schedule>>(allSchedulesSerialized);
-                App.AppData.Schedules = App.AppData.Schedules.FindAll(m => m.ScheduleType == ScheduleType.Scheduled);
+                App.AppData.Schedules = App.AppData.Schedules.FindAll(m => m.ScheduleType == ScheduleType.Router);
                 foreach (var schedule in App.AppData.Schedules)
                 {
                     AppLogger.LogInfo("Converted Schedules: " + schedule.Name + " " + schedule.NameInternal);
@@ -462,7 +462,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                         }
                         App.AppData.UsersGroups[i].Devices = new System.Collections.Generic.List<WiFiController.Models.RouterModels.DeviceDetails>();
                     }
-                    App.AppData.UsersGroups[i].GroupAction = GroupAction.Pending;
+                    App.AppData.UsersGroups[i].GroupAction = GroupAction.Idle;
                     if (App.AppData.UsersGroups[i].ScheduleAssigned == null)
                     {
                         App.AppData.UsersGroups[i].ScheduleAssigned = new WiFiController.Models.RouterModels.Schedule();

@@ -23,7 +23,7 @@ namespace WiFiControllerXamarinFormsProto
             BindableProperty.Create(nameof(Enabled), typeof(bool), typeof(ScheduleSelectCustomCell), default(bool), BindingMode.OneWay);
         
         public static readonly BindableProperty ScheduleTypeProperty =
-            BindableProperty.Create(nameof(ScheduleType), typeof(ScheduleType), typeof(ScheduleSelectCustomCell), ScheduleType.Allow, BindingMode.OneWay);
+            BindableProperty.Create(nameof(ScheduleType), typeof(ScheduleType), typeof(ScheduleSelectCustomCell), ScheduleType.App, BindingMode.OneWay);
  
         public static readonly BindableProperty StartTimeProperty =
             BindableProperty.Create(nameof(StartTime), typeof(TimeSpan), typeof(ScheduleSelectCustomCell), TimeSpan.MinValue, BindingMode.OneWay);
@@ -169,7 +169,7 @@ namespace WiFiControllerXamarinFormsProto
                 Children = { nameLabel, nameValueLabel }
             };
 
-            if(App.AppData.RouterDetails.SchedulerMode == SchedulerMode.DailyTime)
+            if(App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Daily)
             {
                 Label startTimeLabel = new Label
                 {
@@ -326,7 +326,7 @@ namespace WiFiControllerXamarinFormsProto
             {
                 nameValueLabel.Text = Name;
 
-                if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.DailyTime)
+                if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Daily)
                 {
                     startTimeValueLabel.Text = StartTime.Hours.ToString("00") + ":" + StartTime.Minutes.ToString("00");
                     endTimeValueLabel.Text = EndTime.Hours.ToString("00") + ":" + EndTime.Minutes.ToString("00");

@@ -34,7 +34,7 @@ namespace WifiController
         {
             //Assign a default operator
             AppData.RouterDetails.Operator = "Unknown";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Unknown;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             //Enable manual device block
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -58,7 +58,7 @@ namespace WifiController
                 return InitialLoginResult.Success;
             }
             AppData.RouterDetails.IsUsingDefaultCredentials = false;
-            return InitialLoginResult.IncorrectPassword;
+            return InitialLoginResult.RequireUsernamePassword;
         }
 
         public LoginResult Login()
@@ -67,7 +67,7 @@ namespace WifiController
             {
                 return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.Failed };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
 
@@ -125,12 +125,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.Blacklist;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.Blacklist;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -333,7 +333,7 @@ namespace WifiController
                     {
                         MacAddress = mac,
                         Blocked = true,
-                        RestrictMode = RestrictMode.AccessDevice
+                        RestrictMode = RestrictMode.Block
                     };
                     MyBlockedDevices.Add(dd);
                 }
@@ -411,7 +411,7 @@ namespace WifiController
                         {
                             if (line.Split('\'')[1] == "0")
                             {
-                                return RouterStatus.PubliclyInaccessible;
+                                return RouterStatus.Offline;
                             }
                             else
                             {
@@ -435,7 +435,7 @@ namespace WifiController
 
         private RouterStatus getRouterInfo()
         {
-            var routerRetVal = RouterStatus.PubliclyInaccessible;
+            var routerRetVal = RouterStatus.Offline;
             var req = new RestRequest("/st_device.php", Method.GET, DataFormat.Xml);
             var response = Client.Execute(req);
             if (response.StatusCode == HttpStatusCode.OK)
@@ -445,7 +445,7 @@ namespace WifiController
 
                 if (response.Content.Contains("<div id=\"wanipaddr\">&nbsp;0.0.0.0</div>"))
                 {
-                    routerRetVal = RouterStatus.PubliclyInaccessible;
+                    routerRetVal = RouterStatus.Offline;
                 }
                 else
                 {

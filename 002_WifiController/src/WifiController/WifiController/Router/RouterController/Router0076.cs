@@ -37,12 +37,12 @@ namespace WifiController.Ixmeria
 
         void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.Individual;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
-            AppData.RouterDetails.SchedulerType = ScheduleType.FilteringSchedule;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
             AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Any;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.BlockAllExceptDays;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsAccess;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 16;
             AppData.RouterDetails.MaxBlockDevices = 20;
 
@@ -64,7 +64,7 @@ namespace WifiController.Ixmeria
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.Null;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
@@ -82,7 +82,7 @@ namespace WifiController.Ixmeria
             {
                 return new LoginResult
                 {
-                    LoginResultStatus = LoginResultStatus.Failed
+                    LoginResultStatus = LoginResultStatus.LoginFailMismatch
                 };
             }
         }
@@ -272,12 +272,12 @@ namespace WifiController.Ixmeria
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.MacAddrFilter;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.MacAddrFilter;
+            return WirelessMacFilteringMode.Deny;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -501,7 +501,7 @@ namespace WifiController.Ixmeria
         {
             var wifiPrimary5g = new WirelessNetwork
             {
-                WirelessNetworkType = WirelessNetworkType.Primary5g,
+                WirelessNetworkType = WirelessNetworkType.Primary,
 
                 Enabled = true,
                 Name = "Primary 5GHz",
@@ -510,7 +510,7 @@ namespace WifiController.Ixmeria
 
             var wifiPrimary24g = new WirelessNetwork
             {
-                WirelessNetworkType = WirelessNetworkType.Primary5g,
+                WirelessNetworkType = WirelessNetworkType.Primary,
 
                 Enabled = true,
                 Name = "Primary 2.4GHz",
@@ -624,7 +624,7 @@ namespace WifiController.Ixmeria
                             DeviceName = name,
                             MacAddress = mac,
                             Blocked = true,
-                            RestrictMode = RestrictMode.Blocked,
+                            RestrictMode = RestrictMode.Block,
                             VmStorageSegment= vmStorageSegment
                         };
                         devices.Add(rd);
@@ -710,7 +710,7 @@ namespace WifiController.Ixmeria
                 {
                     DoUnrestrictDeviceFreshInex(devaiceInfo);
                 }
-                else if (devaiceInfo.RestrictMode == RestrictMode.Blocked)
+                else if (devaiceInfo.RestrictMode == RestrictMode.Block)
                 {
                     return;
                 }
@@ -812,7 +812,7 @@ namespace WifiController.Ixmeria
         {
             switch (restrictMode)
             {
-                case RestrictMode.Blocked:
+                case RestrictMode.Block:
                     DoBlockDevice(device);
                     break;
 
@@ -820,7 +820,7 @@ namespace WifiController.Ixmeria
                     DoScheduleDevice(device);
                     break;
 
-                case RestrictMode.Unrestricted:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictDevice(device);
                     break;
             }

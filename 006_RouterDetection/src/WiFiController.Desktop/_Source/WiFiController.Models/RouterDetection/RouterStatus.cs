@@ -9,6 +9,7 @@ namespace WiFiController.Models.RouterDetection
         RouterNotFound,
         Unavailable,
         Offline,
-        Online
+        Online,
+        Modified
     }
 }

@@ -106,6 +106,10 @@ namespace WiFiController.Models.RouterDetection
         Router101,
         Router102,
         Router103,
-        Router104
+        Router104,
+        Orbi,
+        BTSmartHub2,
+        MySky4Now2T,
+        Unknown_Subscriber
     }
 }

@@ -31,7 +31,7 @@ namespace WiFiControllerXamarinFormsProto
             var layout = new StackLayout { Children = { settingsStackLayout, emptyRow } };
 
             //Skyhub Information
-            if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.BlockedPerMacAddress)
+            if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules)
                 layout.Children.Add(customCellMySkyNowTvImportantInfo(imageSize));
 
             layout.Children.Add(customDefaultUserManual(imageSize));

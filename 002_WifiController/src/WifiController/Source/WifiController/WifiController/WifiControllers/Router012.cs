@@ -39,7 +39,7 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MAC_FILTER;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
             SessionId = SessionId++;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
@@ -60,12 +60,12 @@ namespace WifiController
             if (DoLogin())
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = true;
-                return InitialLoginResult.LOGIN_COMPLETE;
+                return InitialLoginResult.Success;
             }
             else
             {
                 AppData.RouterDetails.IsUsingDefaultCredentials = false;
-                return InitialLoginResult.LOGIN_FAILED;
+                return InitialLoginResult.RequireUsernamePassword;
             }
         }
 
@@ -73,9 +73,9 @@ namespace WifiController
         {
             if (DoLogin())
             {
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.LOGIN_SUCCESS };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
             }
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.LOGIN_FAILED };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool DoLogin()
@@ -269,7 +269,7 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.MODE_ALLOW_LIST;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
@@ -673,7 +673,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.ROUTER_ONLINE;
+            return RouterStatus.Online;
         }
 
 
@@ -688,9 +688,9 @@ namespace WifiController
             string result = WalkSingleOidGetValue(oid);
             switch (result)
             {
-                case "6": return RouterStatus.ROUTER_ONLINE;
-                case "1": return RouterStatus.NOT_ONLINE;
-                default: return RouterStatus.UNDETERMINED;
+                case "6": return RouterStatus.Online;
+                case "1": return RouterStatus.Offline;
+                default: return RouterStatus.Unknown;
             }
         }
 

@@ -31,15 +31,15 @@ namespace WifiController
 
         private void Init()
         {
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.VmStorage;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsRebootAvailable = true;
             AppData.RouterDetails.IsEventLogAvailable = true;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
-            AppData.RouterDetails.SchedulerType = ScheduleType.Advanced;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
             AppData.RouterDetails.MaxSchedules = 20;
             AppData.RouterDetails.ScheduleHourGranulatiry = Hour;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.Average;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.Restricted;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new CookieContainer();
             Client.UserAgent = Common.ClientHeader;
@@ -55,14 +55,14 @@ namespace WifiController
 
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.Complete;
+            return InitialLoginResult.Success;
         }
 
         public LoginResult Login()
         {
             if (DoLogin())
-                return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginOk };
-            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailed };
+                return new LoginResult() { LoginResultStatus = LoginResultStatus.Success };
+            return new LoginResult() { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
         }
 
         private bool DoLogin()
@@ -171,12 +171,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.BlockAllExceptFilter;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.BlockAllExceptFilter;
+            return WirelessMacFilteringMode.Allow;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -248,8 +248,8 @@ namespace WifiController
                     device.MacAddress = arrisTr4400ConnectedDevicesItem.mac;
                     device.DeviceName = arrisTr4400ConnectedDevicesItem.name;
                     device.WireType = arrisTr4400ConnectedDevicesItem.type == "wireless"
-                        ? WireType.WiFi
-                        : WireType.Ethernet;
+                        ? WireType.Wireless
+                        : WireType.Wired;
                     device.Connected = true;
                     devices.Add(device);
                 }
@@ -274,7 +274,7 @@ namespace WifiController
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.OnLine;
+            return RouterStatus.Online;
         }
 
         public void RouterVersionInfo()
@@ -481,7 +481,7 @@ namespace WifiController
                             if (allowBlock.ToUpper() == "BLOCK")
                             {
                                 device.Blocked = true;
-                                device.RestrictMode = RestrictMode.BlockAll;
+                                device.RestrictMode = RestrictMode.Block;
                             }
                             else
                             {
@@ -497,7 +497,7 @@ namespace WifiController
                                     Id = int.Parse(device.VmStorageSegment),
                                     Name = $"Schedule{int.Parse(device.VmStorageSegment)}",
                                     NameInternal = $"Schedule{int.Parse(device.VmStorageSegment)}",
-                                    ScheduleType = ScheduleType.Advanced
+                                    ScheduleType = ScheduleType.Router
                                 };
                                 device.Blocked = false;
                                 device.RestrictMode = RestrictMode.Schedule;
@@ -551,7 +551,7 @@ namespace WifiController
         {
             switch (restrictMode)
             {
-                case RestrictMode.BlockAll:
+                case RestrictMode.Block:
                     DoUnrestrict(devices);
                     DoRestrictBlock(devices);
                     break;
@@ -559,7 +559,7 @@ namespace WifiController
                     DoUnrestrict(devices);
                     DoRestrictSchedule(devices);
                     break;
-                case RestrictMode.AllowAll:
+                case RestrictMode.Unrestrict:
                     DoUnrestrict(devices);
                     break;
             }
