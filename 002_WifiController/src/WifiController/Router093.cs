@@ -37,13 +37,13 @@ namespace WifiController
             //router Details
             AppData.RouterDetails.Operator = "Unknown";
             AppData.RouterDetails.AdminUsername = "admin";
-            AppData.RouterDetails.BlockingMode = RouterBlockingMode.BlockingModeSingleMac;
+            AppData.RouterDetails.BlockingMode = RouterBlockingMode.MacFilter;
             AppData.RouterDetails.IsBlockDevicesIndividuallyAvailable = true;
 
-            AppData.RouterDetails.SchedulerType = ScheduleType.ScheduleTypeAccessControl;
-            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.EveryHour;
-            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.BackToBack;
-            AppData.RouterDetails.SchedulerMode = SchedulerMode.ScheduleOnly;
+            AppData.RouterDetails.SchedulerType = ScheduleType.Router;
+            AppData.RouterDetails.ScheduleHourGranulatiry = ScheduleHourGranulatiry.Hour;
+            AppData.RouterDetails.ScheduleRestrictTime = ScheduleRestrictTime.TimeRangeIsBlocking;
+            AppData.RouterDetails.SchedulerMode = SchedulerMode.Daily;
             AppData.RouterDetails.MaxSchedules = 16;
             Client = new RestClient("http://" + AppData.RouterDetails.IpAddress);
             Client.CookieContainer = new CookieContainer();
@@ -57,7 +57,7 @@ namespace WifiController
         
         public InitialLoginResult InitialLogin()
         {
-            return InitialLoginResult.InitialLoginResultLoginNotRequired;
+            return InitialLoginResult.Success;
         }
         
         private bool LoginPage()
@@ -106,11 +106,11 @@ namespace WifiController
         {
             if(LoginDo())
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginResultStatusSuccess };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.Success };
             }
             else
             {
-                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginResultStatusFailed };
+                return new LoginResult { LoginResultStatus = LoginResultStatus.LoginFailMismatch };
             }
         }
 
@@ -209,7 +209,7 @@ namespace WifiController
                                     deviceDetails.Connected = true;
                                     deviceDetails.DeviceIpAddress = info[1];
                                     deviceDetails.MacAddress = info[2];
-                                    deviceDetails.WireType = info.Contains(("Ethernet")) ? WireType.Ethernet : WireType.Wireless;
+                                    deviceDetails.WireType = info.Contains(("Ethernet")) ? WireType.Wired : WireType.Wireless;
 
                                     var deviceName = info[0].Replace(deviceDetails.DeviceIpAddress, "").Replace("(", "").Replace(")", "").Trim();
                                     deviceDetails.DeviceName = deviceName;
@@ -236,12 +236,12 @@ namespace WifiController
 
         public WirelessMacFilteringMode WifiMacFilterPreferedMode()
         {
-            return WirelessMacFilteringMode.WirelessMacFilteringModeInappliable;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public WirelessMacFilteringMode WifiMacFilteringMode()
         {
-            return WirelessMacFilteringMode.WirelessMacFilteringModeInappliable;
+            return WirelessMacFilteringMode.NotSupported;
         }
 
         public void WifiMacFilteringMode(WirelessMacFilteringMode mode)
@@ -271,7 +271,7 @@ namespace WifiController
 
         public RouterStatus RouterStatusUpdate()
         {
-            return RouterStatus.RouterStatusInappliable;
+            return RouterStatus.Unsupported;
         }
 
         public RouterStatus RouterOnlineStatus()
@@ -281,7 +281,7 @@ namespace WifiController
 
         private RouterStatus GetOnlineStatus()
         {
-            return RouterStatus.RouterStatusInappliable;
+            return RouterStatus.Unsupported;
         }
         
         public void RouterVersionInfo()
@@ -347,7 +347,7 @@ namespace WifiController
                 Name = "Primary 2.4/5Ghz",
                 Security = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.NetworkTypePrimary
+                WirelessNetworkType = WirelessNetworkType.Primary
             };
             wirelessNetworks.Add(primary);
 
@@ -414,21 +414,21 @@ namespace WifiController
                 Name = "Primary 2.4/5Ghz",
                 Security = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.NetworkTypePrimary
+                WirelessNetworkType = WirelessNetworkType.Primary
             };
             var guestShared = new WirelessNetwork
             {
                 Name = "Guest 2.4/5Ghz",
                 Security = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.NetworkTypeSharedGuest
+                WirelessNetworkType = WirelessNetworkType.Guest
             };
             var guestNshared = new WirelessNetwork
             {
                 Name = "Guest 2.4/5Ghz",
                 Security = "",
                 SsidBroadcast = true,
-                WirelessNetworkType = WirelessNetworkType.NetworkTypeSharedGuest
+                WirelessNetworkType = WirelessNetworkType.Guest
             };
             wirelessNetworks.Add(primary);
             wirelessNetworks.Add(guestShared);
@@ -567,19 +567,19 @@ namespace WifiController
                                 if (startTimeSpan.Hours == 02 && endTimeSpan.Hours == 02 && endTimeSpan.Minutes == 15)
                                 {
                                     deviceDetails.Blocked = true;
-                                    deviceDetails.RestrictMode = RestrictMode.RestrictModeBlock;
+                                    deviceDetails.RestrictMode = RestrictMode.Block;
                                 }
                                 else
                                 {
-                                    deviceDetails.RestrictMode = RestrictMode.RestrictModeScheduler;
+                                    deviceDetails.RestrictMode = RestrictMode.Schedule;
 
                                     var newSchedule = new Schedule()
                                     {
                                         Enabled = true,
                                         NameInternal = deviceDetails.MacAddress,
                                         Name = deviceDetails.MacAddress,
-                                        ScheduleType = ScheduleType.ScheduleTypeAccessControl,
-                                        Days = DaysOfWeek.Never
+                                        ScheduleType = ScheduleType.Router,
+                                        Days = DaysOfWeek.None
                                     };
 
 
@@ -676,11 +676,11 @@ namespace WifiController
         {
             if (block)
             {
-                Restrict(blockDevice, RestrictMode.RestrictModeBlock);
+                Restrict(blockDevice, RestrictMode.Block);
             }
             else
             {
-                Restrict(blockDevice, RestrictMode.RestrictModeUnrestricted);
+                Restrict(blockDevice, RestrictMode.Unrestrict);
             }
         }
 
@@ -715,7 +715,7 @@ namespace WifiController
         {
             foreach (var device in AppData.AllKnownDevices)
             {
-                Restrict(device, RestrictMode.RestrictModeUnrestricted);
+                Restrict(device, RestrictMode.Unrestrict);
             }
         }
 
@@ -723,14 +723,14 @@ namespace WifiController
         {
             switch (restrictMode)
             {
-                case RestrictMode.RestrictModeUnrestricted:
+                case RestrictMode.Unrestrict:
                     DoUnrestrictkDevice(device);
                     break;
-                case RestrictMode.RestrictModeBlock:
+                case RestrictMode.Block:
                     DoUnrestrictkDevice(device);
                     DoBlockDevice(device);
                     break;
-                case RestrictMode.RestrictModeScheduler:
+                case RestrictMode.Schedule:
                     DoUnrestrictkDevice(device);
                     DoScheduleDevice(device);
                     break;
@@ -1051,7 +1051,7 @@ namespace WifiController
             var devicesToRemove = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
             foreach(var device in devicesToRemove)
             {
-                DoRestrict(device, RestrictMode.RestrictModeUnrestricted);
+                DoRestrict(device, RestrictMode.Unrestrict);
             }
             return true;
         }
@@ -1066,7 +1066,7 @@ namespace WifiController
             var devicesToUpdate = AppData.AllKnownDevices.FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
             foreach (var device in devicesToUpdate)
             {
-                DoRestrict(device, RestrictMode.RestrictModeScheduler);
+                DoRestrict(device, RestrictMode.Schedule);
             }
             return true;
         }
@@ -1078,7 +1078,7 @@ namespace WifiController
 
         private List<DeviceDetails> DoSchedulePerDeviceGet()
         {
-            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.RestrictModeScheduler);
+            return getRestrictions().FindAll(m => m.RestrictMode == RestrictMode.Schedule);
         }
 
         public bool SchedulesPerDeviceSet(List<DeviceDetails> devices, Schedule schedule)
@@ -1086,7 +1086,7 @@ namespace WifiController
             foreach (var device in devices)
             {
                 device.ScheduleAssigned = schedule;
-                DoRestrict(device, RestrictMode.RestrictModeScheduler);
+                DoRestrict(device, RestrictMode.Schedule);
             }
             return true;
         }
@@ -1096,11 +1096,11 @@ namespace WifiController
             if (enable)
             {
                 device.ScheduleAssigned = schedule;
-                DoRestrict(device, RestrictMode.RestrictModeScheduler);
+                DoRestrict(device, RestrictMode.Schedule);
             }
             else
             {
-                DoRestrict(device, RestrictMode.RestrictModeUnrestricted);
+                DoRestrict(device, RestrictMode.Unrestrict);
             }
             return true;
         }
@@ -1112,14 +1112,14 @@ namespace WifiController
             {
                 foreach (var device in devices)
                 {
-                    DoRestrict(device, RestrictMode.RestrictModeScheduler);
+                    DoRestrict(device, RestrictMode.Schedule);
                 }
             }
             else
             {
                 foreach (var device in devices)
                 {
-                    DoRestrict(device, RestrictMode.RestrictModeUnrestricted);
+                    DoRestrict(device, RestrictMode.Unrestrict);
                 }
             }
             return true;
