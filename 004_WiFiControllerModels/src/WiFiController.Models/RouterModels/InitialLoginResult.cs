@@ -5,10 +5,6 @@ namespace WiFiController.Models.RouterModels
         RequirePassword,
         RequireUsernamePassword,
         RequirePasswordAndWpsKey,
-        Success,
-        SkyLogin,
-        HughesLogin,
-        PlusnetLogin,
-        VodafoneLogin
+        Success
     }
 }

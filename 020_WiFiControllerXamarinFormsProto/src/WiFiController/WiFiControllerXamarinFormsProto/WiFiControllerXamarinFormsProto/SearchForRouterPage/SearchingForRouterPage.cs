@@ -106,10 +106,10 @@ namespace WiFiControllerXamarinFormsProto
 
             switch (result)
             {
-                case InitialLoginResult.SkyLogin:
-                case InitialLoginResult.HughesLogin:
-                case InitialLoginResult.PlusnetLogin:
-                case InitialLoginResult.VodafoneLogin:
+                case InitialLoginResult.RequirePassword:
+                case InitialLoginResult.RequireUsernamePassword:
+                case InitialLoginResult.RequirePasswordAndWpsKey:
+                case InitialLoginResult.Success:
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
                         App.Current.MainPage = new NavigationPage(new LoginPageCS()) { BackgroundColor = (Color)Application.Current.Resources["backgroundColor"] };
