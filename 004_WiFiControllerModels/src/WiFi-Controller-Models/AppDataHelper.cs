@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using WiFiController.Models.RouterModels;
+using WifiController;
 
 namespace WiFiController.Models
 {
