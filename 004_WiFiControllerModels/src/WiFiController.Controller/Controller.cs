@@ -119,7 +119,7 @@ namespace WifiController
         /// <returns>true when the router could not forget the devices itself and needs a reboot</returns>
         public bool RemoveDevice(List<DeviceDetails> devices)
         {
-            var isRemoved = ControllerInterface.DeviceRemove(devices);
+            var isRebootRequired = ControllerInterface.DeviceRemove(devices);
 
             foreach (var device in devices)
             {
@@ -127,7 +127,7 @@ namespace WifiController
                 AppData.GroupsRemoveDevice(device.MacAddress);
             }
 
-            return !isRemoved && AppData.RouterDetails.IsRebootAvailable;
+            return isRebootRequired;
         }
 
         public List<DeviceDetails> GetAddressReservation()
