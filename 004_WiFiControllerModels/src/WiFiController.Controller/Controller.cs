@@ -116,7 +116,7 @@ namespace WifiController
         /// <summary>
         /// Removes the devices from the router and the app.
         /// </summary>
-        /// <returns>true when the router could not forget the devices itself and needs a reboot</returns>
+        /// <returns>true when the router needs a reboot</returns>
         public bool RemoveDevice(List<DeviceDetails> devices)
         {
             var isRebootRequired = ControllerInterface.DeviceRemove(devices);
