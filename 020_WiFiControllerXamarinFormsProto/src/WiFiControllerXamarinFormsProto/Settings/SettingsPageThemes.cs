@@ -5,6 +5,7 @@ using WiFiControllerXamarinFormsProto.Interfaces;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using WiFiControllerXamarinFormsProto.Helpers;
+using AppTheme = WiFiControllerXamarinFormsProto.Interfaces.AppTheme;
 
 namespace WiFiControllerXamarinFormsProto
 {
