@@ -107,6 +107,7 @@ namespace Xamarin.CommunityToolkit.UI.Views
         public Aspect Aspect { get; set; }
         public double Size { get; set; } = 36;
         public Color BorderColor { get; set; } = Color.Default;
+        public Color Color { get; set; } = Color.Default;
         public string Text { get; set; }
     }
 }

@@ -104,6 +104,7 @@ namespace Plugin.InAppBilling
         Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds);
         Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase = null);
         Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase = null);
+        Task<bool> ConsumePurchaseAsync(string productId, string purchaseToken);
     }
 
     public static class CrossInAppBilling
@@ -133,6 +134,11 @@ namespace Plugin.InAppBilling
         {
             return Task.FromException<InAppBillingPurchase>(
                 new InAppBillingPurchaseException(PurchaseError.PaymentNotAllowed, "This store takes no payments: " + productId + " was not bought."));
+        }
+
+        public Task<bool> ConsumePurchaseAsync(string productId, string purchaseToken)
+        {
+            return Task.FromException<bool>(new InAppBillingPurchaseException(PurchaseError.NotOwned, productId + " is not owned."));
         }
     }
 }

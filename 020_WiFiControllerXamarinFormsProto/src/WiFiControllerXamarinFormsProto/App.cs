@@ -14,6 +14,7 @@ using Xamarin.Essentials;
 using System.Collections.Generic;
 using WiFiController.Models.Helpers;
 using Color = Xamarin.Forms.Color;
+using Device = Xamarin.Forms.Device;
 using AppTheme = WiFiControllerXamarinFormsProto.Interfaces.AppTheme;
 
 namespace WiFiControllerXamarinFormsProto

@@ -249,9 +249,11 @@ namespace Xamarin.Forms
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
         public IList<Behavior> Behaviors { get; } = new List<Behavior>();
 
-        /// <summary>Nothing is laid out here: the size is the requested one, -1 when none was asked.</summary>
+        /// <summary>Nothing is laid out here: the size is the requested one, -1 when none was asked; the position is 0.</summary>
         public double Width => WidthRequest;
         public double Height => HeightRequest;
+        public double X => 0;
+        public double Y => 0;
 
         public bool IsFocused { get; private set; }
 
@@ -436,7 +438,7 @@ namespace Xamarin.Forms
 
         public interface IGridList<T> : IList<T> where T : View
         {
-            void Add(View view, int left, int top);
+            void Add(View view, int column, int row);
             void Add(View view, int left, int right, int top, int bottom);
         }
 
@@ -451,10 +453,10 @@ namespace Xamarin.Forms
 
             IList<View> Inner => ((Layout<View>)grid).Children;
 
-            public void Add(View view, int left, int top)
+            public void Add(View view, int column, int row)
             {
-                SetColumn(view, left);
-                SetRow(view, top);
+                SetColumn(view, column);
+                SetRow(view, row);
                 Inner.Add(view);
             }
 

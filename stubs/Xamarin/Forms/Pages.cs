@@ -63,12 +63,17 @@ namespace Xamarin.Forms
         public ICommand Command { get; set; }
         public object CommandParameter { get; set; }
         public bool IsDestructive { get; set; }
+        public bool IsEnabled { get; set; } = true;
 
         public event EventHandler Clicked;
 
         /// <summary>The user pressed the item.</summary>
         public void SendClicked()
         {
+            if (!IsEnabled)
+            {
+                return;
+            }
             if (Command != null && Command.CanExecute(CommandParameter))
             {
                 Command.Execute(CommandParameter);

@@ -404,10 +404,17 @@ namespace Xamarin.Forms
         public override string ToString() => name;
     }
 
-    public class Span : BindableObject
+    public class Span : Element
     {
         public string Text { get; set; }
         public Color TextColor { get; set; } = Color.Default;
+
+        public Color ForegroundColor
+        {
+            get { return TextColor; }
+            set { TextColor = value; }
+        }
+
         public Color BackgroundColor { get; set; } = Color.Default;
         public double FontSize { get; set; }
         public FontAttributes FontAttributes { get; set; }
