@@ -581,12 +581,17 @@ namespace Xamarin.Essentials
         public static Task<T> InvokeOnMainThreadAsync<T>(Func<Task<T>> funcTask) => InvokeOnMainThreadAsync<Task<T>>(funcTask).Unwrap();
 
         /// <summary>
-        /// For the host: makes the calling thread the main thread, waits up to <paramref name="wait"/> for work,
-        /// then runs everything queued. Returns how many items ran.
+        /// For the host: makes the calling thread the main thread (call Pump(TimeSpan.Zero) once before creating the app),
+        /// waits up to <paramref name="wait"/> for work, then runs everything queued. Returns how many items ran.
+        /// An exception thrown by an item comes out of Pump; the items after it stay queued.
         /// </summary>
         public static int Pump(TimeSpan wait)
         {
-            mainThreadId = Thread.CurrentThread.ManagedThreadId;
+            if (!IsMainThread)
+            {
+                mainThreadId = Thread.CurrentThread.ManagedThreadId;
+                SynchronizationContext.SetSynchronizationContext(new MainThreadSynchronizationContext());
+            }
             var ran = 0;
             if (queue.TryTake(out var first, wait))
             {
@@ -603,5 +608,15 @@ namespace Xamarin.Essentials
 
         /// <summary>For the host: how many items wait to run.</summary>
         public static int PendingCount => queue.Count;
+
+        /// <summary>Brings code after an await on the main thread back to the main thread, as on a device.</summary>
+        sealed class MainThreadSynchronizationContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => MainThread.Post(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object state) => InvokeOnMainThreadAsync(() => d(state)).Wait();
+
+            public override SynchronizationContext CreateCopy() => this;
+        }
     }
 }

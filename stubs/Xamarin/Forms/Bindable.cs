@@ -257,6 +257,15 @@ namespace Xamarin.Forms
             {
                 return;
             }
+            try
+            {
+                value = property.Coerce(value);
+            }
+            catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            {
+                // As in Xamarin: a value that cannot be converted leaves the target as it is.
+                return;
+            }
             applyingBinding = property;
             try
             {

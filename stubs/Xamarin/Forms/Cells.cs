@@ -203,8 +203,8 @@ namespace Xamarin.Forms
                     foreach (var item in Source?.Cast<object>().ToList() ?? new List<object>())
                     {
                         var element = create(item);
-                        element.Parent = owner;
                         element.BindingContext = item;
+                        element.Parent = owner;
                         items.Add(element);
                     }
                 }

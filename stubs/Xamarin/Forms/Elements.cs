@@ -236,8 +236,21 @@ namespace Xamarin.Forms
         }
 
         public double Opacity { get; set; } = 1;
-        public double WidthRequest { get; set; } = -1;
-        public double HeightRequest { get; set; } = -1;
+        public static readonly BindableProperty WidthRequestProperty = BindableProperty.Create(nameof(WidthRequest), typeof(double), typeof(VisualElement), -1d);
+        public static readonly BindableProperty HeightRequestProperty = BindableProperty.Create(nameof(HeightRequest), typeof(double), typeof(VisualElement), -1d);
+
+        public double WidthRequest
+        {
+            get { return (double)GetValue(WidthRequestProperty); }
+            set { SetValue(WidthRequestProperty, value); }
+        }
+
+        public double HeightRequest
+        {
+            get { return (double)GetValue(HeightRequestProperty); }
+            set { SetValue(HeightRequestProperty, value); }
+        }
+
         public double MinimumWidthRequest { get; set; } = -1;
         public double MinimumHeightRequest { get; set; } = -1;
         public double Scale { get; set; } = 1;
@@ -287,9 +300,27 @@ namespace Xamarin.Forms
             GestureRecognizers = new ElementCollection<GestureRecognizer>(this);
         }
 
-        public Thickness Margin { get; set; }
-        public LayoutOptions HorizontalOptions { get; set; } = LayoutOptions.Fill;
-        public LayoutOptions VerticalOptions { get; set; } = LayoutOptions.Fill;
+        public static readonly BindableProperty MarginProperty = BindableProperty.Create(nameof(Margin), typeof(Thickness), typeof(View), default(Thickness));
+        public static readonly BindableProperty HorizontalOptionsProperty = BindableProperty.Create(nameof(HorizontalOptions), typeof(LayoutOptions), typeof(View), LayoutOptions.Fill);
+        public static readonly BindableProperty VerticalOptionsProperty = BindableProperty.Create(nameof(VerticalOptions), typeof(LayoutOptions), typeof(View), LayoutOptions.Fill);
+
+        public Thickness Margin
+        {
+            get { return (Thickness)GetValue(MarginProperty); }
+            set { SetValue(MarginProperty, value); }
+        }
+
+        public LayoutOptions HorizontalOptions
+        {
+            get { return (LayoutOptions)GetValue(HorizontalOptionsProperty); }
+            set { SetValue(HorizontalOptionsProperty, value); }
+        }
+
+        public LayoutOptions VerticalOptions
+        {
+            get { return (LayoutOptions)GetValue(VerticalOptionsProperty); }
+            set { SetValue(VerticalOptionsProperty, value); }
+        }
     }
 
     public static class ViewExtensions
@@ -569,7 +600,14 @@ namespace Xamarin.Forms
             set { SetValue(TextColorProperty, value); }
         }
 
-        public double FontSize { get; set; } = 14;
+        public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(Label), 14d);
+
+        public double FontSize
+        {
+            get { return (double)GetValue(FontSizeProperty); }
+            set { SetValue(FontSizeProperty, value); }
+        }
+
         public FontAttributes FontAttributes { get; set; }
         public string FontFamily { get; set; }
         public TextAlignment HorizontalTextAlignment { get; set; }
