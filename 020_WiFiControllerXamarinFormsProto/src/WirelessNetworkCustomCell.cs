@@ -1,4 +1,4 @@
-using WiFiControllerXamarinFormsProto.Core.Effects;
+using Core.Effects;
 using WiFiControllerXamarinFormsProto.Helpers;
 using WiFiController.Models.RouterModels;
 using Xamarin.Forms;

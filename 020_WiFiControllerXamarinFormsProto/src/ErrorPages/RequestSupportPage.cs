@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using WiFiControllerXamarinFormsProto;
-using WiFiControllerXamarinFormsProto.Core.Effects;
+using Core.Effects;
 using WiFiControllerXamarinFormsProto.Helpers;
 using WiFiControllerXamarinFormsProto.Styles;
 using Xamarin.Essentials;

@@ -3,7 +3,6 @@ using WiFiControllerXamarinFormsProto.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using WiFiController.Localization.Resources;
-using WiFiController.Models.Article;
 using WiFiController.Documentation;
 
 namespace WiFiControllerXamarinFormsProto

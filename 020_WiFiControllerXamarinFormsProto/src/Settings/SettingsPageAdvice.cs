@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using WiFiController.Documentation;
 using WiFiController.Models.Helpers;
-using WiFiController.Models.Users;
 using Xamarin.Forms;
 
 namespace WiFiControllerXamarinFormsProto

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using WiFiController.Models.Helpers;
 using WiFiController.Models.RouterModels;
-using WiFiControllerXamarinFormsProto.Core.Effects;
+using Core.Effects;
 using WiFiControllerXamarinFormsProto.HelperPages;
 using WiFiControllerXamarinFormsProto.Helpers;
 using Xamarin.CommunityToolkit.Extensions;

@@ -7,7 +7,6 @@ using WiFiController.Models.Interfaces;
 using WifiController;
 using System.Threading.Tasks;
 using WiFiControllerXamarinFormsProto.Interfaces;
-using WiFiControllerXamarinFormsProto.CS;
 using WiFiControllerXamarinFormsProto.Helpers;
 using System.Net;
 using Xamarin.Essentials;
@@ -783,8 +782,8 @@ namespace WiFiControllerXamarinFormsProto
                    RouterResponse.RouterDetectionResponse.RouterTypeCode ==
                    WiFiController.Models.RouterDetection.RouterTypeCode.NotSet)
                 {
-                    WiFiController.Models.RouterDetection.RouterDetection routerDetection =
-                        new WiFiController.Models.RouterDetection.RouterDetection();
+                    WiFiControllerXamarinFormsProto.RouterDetection routerDetection =
+                        new WiFiControllerXamarinFormsProto.RouterDetection();
                         
                     routerDetection.DetectRouter();
 

@@ -2,7 +2,6 @@ using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using WiFiController.Localization.Resources;
-using WiFiController.Models.Enums;
 using WiFiController.Models.RouterModels;
 using WiFiControllerXamarinFormsProto.Helpers;
 using WiFiControllerXamarinFormsProto.HelperPages;

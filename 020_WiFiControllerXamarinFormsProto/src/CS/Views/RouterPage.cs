@@ -2,7 +2,7 @@ using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using WiFiController.Localization;
-using WiFiControllerXamarinFormsProto.Core.Effects;
+using Core.Effects;
 using System.Threading.Tasks;
 
 namespace WiFiControllerXamarinFormsProto

@@ -1,10 +1,8 @@
 using System;
 using WiFiController.Models.RouterModels;
-using WiFiControllerXamarinFormsProto.Structs;
 using WiFiControllerXamarinFormsProto.Styles;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static WiFiControllerXamarinFormsProto.GenericCrossPlatform;
 
 namespace WiFiControllerXamarinFormsProto
 {

@@ -2,7 +2,6 @@ using Core.Effects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WiFiControllerXamarinFormsProto.Structs;
 using Xamarin.Forms;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using WiFiController.Controller;
 using WiFiController.Localization.Resources;
 using WiFiController.Models.RouterDetection;
 using WiFiControllerXamarinFormsProto.Helpers;

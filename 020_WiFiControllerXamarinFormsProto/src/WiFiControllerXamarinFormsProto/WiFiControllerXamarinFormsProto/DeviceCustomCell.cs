@@ -2,8 +2,7 @@ using System;
 using WiFiController.Models.Helpers;
 using WiFiController.Models.RouterModels;
 using Xamarin.Forms;
-using WiFiControllerXamarinFormsProto.Core;
-using WiFiControllerXamarinFormsProto.Core.Effects;
+using Core.Effects;
 
 namespace WiFiControllerXamarinFormsProto
 {

@@ -1,10 +1,8 @@
 using System;
-using WiFiController.MVVM.Views;
 using WiFiController.Models;
 using WiFiController.Models.RouterModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using WiFiController.Models.Documentation;
 using WiFiController.Documentation;
 using System.Reflection;
 using System.Collections.Generic;
@@ -12,7 +10,6 @@ using System.IO;
 using WiFiController.Models.RouterDetection;
 using WiFiControllerXamarinFormsProto.Helpers;
 using Syncfusion.SfChart.XForms;
-using WiFiControllerXamarinFormsProto.Chart;
 using WiFiControllerXamarinFormsProto.Settings;
 
 namespace WiFiControllerXamarinFormsProto

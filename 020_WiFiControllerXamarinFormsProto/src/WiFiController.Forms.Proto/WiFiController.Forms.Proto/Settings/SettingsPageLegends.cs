@@ -1,15 +1,12 @@
-using WiFiController.MVVM.Views;
 using WiFiController.Models;
 using WiFiController.Models.RouterModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using WiFiController.Models.Documentation;
 using WiFiController.Documentation;
 using System.Collections.Generic;
 using WiFiController.Models.RouterDetection;
 using WiFiControllerXamarinFormsProto.Helpers;
 using Syncfusion.SfChart.XForms;
-using WiFiControllerXamarinFormsProto.Chart;
 using WiFiControllerXamarinFormsProto.Styles;
 using WiFiController.Localization.Resources;
 

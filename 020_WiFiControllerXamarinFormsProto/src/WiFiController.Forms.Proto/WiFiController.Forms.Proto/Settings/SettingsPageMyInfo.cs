@@ -1,10 +1,8 @@
 using System;
-using WiFiController.MVVM.Views;
 using WiFiController.Models;
 using WiFiController.Models.RouterModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using WiFiController.Models.Documentation;
 using WiFiController.Documentation;
 using WiFiController.Models.RouterDetection;
 using WiFiControllerXamarinFormsProto.Helpers;

@@ -10,11 +10,8 @@ using WiFiControllerXamarinFormsProto.Helpers;
 using System.Threading.Tasks;
 using WiFiControllerXamarinFormsProto.HelperPages;
 using WiFiController.Models;
-using WiFiController.Models.RouterModels.Http;
 using WiFiController.Models.RouterModels;
-using WiFiController.Models.RestConnection;
 using WiFiController.Localization.Resources;
-using WiFiController.Models.Azure.DatabaseConnect;
 
 namespace WiFiControllerXamarinFormsProto
 {

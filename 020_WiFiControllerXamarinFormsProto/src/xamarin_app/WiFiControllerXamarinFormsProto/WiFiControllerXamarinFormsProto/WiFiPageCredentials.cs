@@ -7,14 +7,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
 using WiFiController.Models.RouterModels;
-using WiFiController.Models.RouterModels.Http;
 
 using WiFiControllerXamarinFormsProto.HelperPages;
 using WiFiControllerXamarinFormsProto.Helpers;
 using WiFiControllerXamarinFormsProto.Interfaces;
 using WiFiControllerXamarinFormsProto.Styles;
 using WiFiController.Localization.Resources;
-using WiFiController.Models.RouterModels.Enums;
 using Plugin.StoreReview;
 
 namespace WiFiControllerXamarinFormsProto

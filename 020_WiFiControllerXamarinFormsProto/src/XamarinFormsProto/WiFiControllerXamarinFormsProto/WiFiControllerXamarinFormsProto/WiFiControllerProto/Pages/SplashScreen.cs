@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using WiFiController.Models;
 using WiFiController.Models.RouterModels;
-using WiFiController.Models.ServerModels;
 using WiFiControllerXamarinFormsProto.Helpers;
 using WiFiControllerXamarinFormsProto.HelperPages;
 using Xamarin.Essentials;
