@@ -1,0 +1,10 @@
+using WiFiController.Models.RouterModels;
+
+namespace WiFiControllerXamarinFormsProto
+{
+    public class RouterConfig
+    {
+        public string IpAddressv4 { get; set; }
+        public HttpType HttpType { get; set; }
+    }
+}

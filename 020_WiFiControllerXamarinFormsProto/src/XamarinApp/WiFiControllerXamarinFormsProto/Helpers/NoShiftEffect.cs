@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace WiFiControllerXamarinFormsProto.Helpers
+{
+    public class NoShiftEffect : RoutingEffect
+    {
+        public NoShiftEffect() : base("MyCompany.NoShiftEffect") { }
+    }
+}
