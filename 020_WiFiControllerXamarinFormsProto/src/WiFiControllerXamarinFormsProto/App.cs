@@ -780,7 +780,7 @@ namespace WiFiControllerXamarinFormsProto
             {
                 if(RouterResponse == null || RouterResponse.RouterDetectionResponse == null ||
                    RouterResponse.RouterDetectionResponse.RouterTypeCode ==
-                   WiFiController.Models.RouterDetection.RouterTypeCode.NotSet)
+                   WiFiController.Models.RouterDetection.RouterTypeCode.Unknown)
                 {
                     WiFiControllerXamarinFormsProto.RouterDetection routerDetection =
                         new WiFiControllerXamarinFormsProto.RouterDetection();
@@ -789,7 +789,7 @@ namespace WiFiControllerXamarinFormsProto
 
                     if (RouterResponse == null || RouterResponse.RouterDetectionResponse == null ||
                         RouterResponse.RouterDetectionResponse.RouterTypeCode ==
-                        WiFiController.Models.RouterDetection.RouterTypeCode.NotSet)
+                        WiFiController.Models.RouterDetection.RouterTypeCode.Unknown)
                     {
                         throw new Exception("Router Not Detected");
                     }
@@ -872,7 +872,7 @@ namespace WiFiControllerXamarinFormsProto
                     IsConnectedLoose = true;
                     return true;
                 } 
-                else if (lr.LoginResultStatus == WiFiController.Models.RouterModels.LoginResultStatus.AnotherSessionDetected)
+                else if (lr.LoginResultStatus == WiFiController.Models.RouterModels.LoginResultStatus.AnotherAdminSessionInUse)
                 {
                     MainThread.BeginInvokeOnMainThread(() =>
                     {

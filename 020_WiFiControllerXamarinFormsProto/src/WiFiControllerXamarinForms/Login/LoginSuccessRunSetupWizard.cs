@@ -372,7 +372,7 @@ namespace WiFiControllerXamarinFormsProto.Login
 			{
 				errorLog += string.Format("Getting Router Status failed with {0}\n\n", ex);
 				routerStatusInfoLabelResult = false;
-				App.AppData.RouterDetails.RouterStatus = RouterStatus.Error;
+				App.AppData.RouterDetails.RouterStatus = RouterStatus.Unknown;
 				overallResult = false;
 			}
 
@@ -489,7 +489,7 @@ namespace WiFiControllerXamarinFormsProto.Login
 
 			//At this point if we're in blocklist mode - we want to find out which devices are ok to block.
 			//First Get AddressReservation devices:
-			if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.Blocklist)
+			if (App.AppData.RouterDetails.BlockingMode == RouterBlockingMode.FirewallRules)
 			{
 				var lanDevices = App.Controller.GetAddressReservation();
 
@@ -561,7 +561,7 @@ namespace WiFiControllerXamarinFormsProto.Login
 			// step 6 - set user device always allowed - do not care about result
 			try
 			{
-				if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.Blocklist)
+				if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
 				{
 					App.SetUsersDeviceAlwaysAllowed();
 				}
