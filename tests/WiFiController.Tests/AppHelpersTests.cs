@@ -5,7 +5,6 @@ using System.Reflection;
 using WifiController;
 using WiFiController.Localization.Resources;
 using WiFiController.Models;
-using WiFiController.Models.Helpers;
 using WiFiController.Models.Interfaces;
 using WiFiController.Models.RouterModels;
 using WiFiControllerXamarinFormsProto;
@@ -64,7 +63,7 @@ namespace WiFiController.Tests
         public void DaysTextNamesTheDaysOrEveryDay()
         {
             Assert.Equal("Mon Wed", ScheduleHelper.GetDaysText(DaysOfWeek.Monday | DaysOfWeek.Wednesday));
-            Assert.Equal("Every Day", ScheduleHelper.GetDaysText(Common.DaysAllDays()));
+            Assert.Equal("Every Day", ScheduleHelper.GetDaysText(DaysOfWeek.EveryDay));
         }
     }
 
@@ -77,10 +76,10 @@ namespace WiFiController.Tests
             CultureInfo uiCulture = CultureInfo.CurrentUICulture;
             try
             {
-                Localize.LanguageSet(LanguageOption.french);
+                Localize.LanguageSet(LanguageOption.French);
 
                 Assert.Equal("fr-FR", AppResource.Culture.Name);
-                Assert.Equal(LanguageOption.french, Localize.GetCurrentCultureInfoFromDevice());
+                Assert.Equal(LanguageOption.French, Localize.GetCurrentCultureInfoFromDevice());
             }
             finally
             {

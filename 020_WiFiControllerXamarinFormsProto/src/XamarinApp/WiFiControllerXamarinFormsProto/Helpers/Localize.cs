@@ -27,7 +27,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
             Preferences.Set(AppPreferencies.LANGUAGE, languageOption.ToString());
 
             ILocalize localize = DependencyService.Get<ILocalize>();
-            string cultureName = SettingsPageLanguageSelect.LanguageOptionToCultureInfo(languageOption);
+            string cultureName = LanguageSupport.LanguageOptionToCultureInfo(languageOption);
             CultureInfo ci;
 
             if (cultureName == "AUTO")
@@ -53,7 +53,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
             LanguageOption languageOption;
             if (!Enum.TryParse(Preferences.Get(AppPreferencies.LANGUAGE, ""), out languageOption))
             {
-                languageOption = LanguageOption.auto;
+                languageOption = LanguageOption.Auto;
             }
 
             return languageOption;

@@ -7,7 +7,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
     {
         public static string GetDaysText(DaysOfWeek daysOfWeek)
         {
-            if (daysOfWeek == Common.DaysAllDays())
+            if (daysOfWeek == DaysOfWeek.EveryDay)
             {
                 return "Every Day";
             }

@@ -90,7 +90,7 @@ namespace WiFiControllerXamarinFormsProto
             AddDaySwitch(stackLayout, DaysOfWeek.Friday, "Friday");
             AddDaySwitch(stackLayout, DaysOfWeek.Saturday, "Saturday");
 
-            if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.DaysAndDuration)
+            if (App.AppData.RouterDetails.SchedulerMode == SchedulerMode.Hourly)
             {
                 Button matrixButton = new Button
                 {
@@ -125,7 +125,7 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 times.Sort();
 
-                string restrictTimeText = App.AppData.RouterDetails.ScheduleRestrictTime == ScheduleRestrictTime.Deny ? "Denied Access" : "Allow Access";
+                string restrictTimeText = App.AppData.RouterDetails.ScheduleRestrictTime == ScheduleRestrictTime.TimeRangeIsBlocking ? "Denied Access" : "Allow Access";
                 stackLayout.Children.Add(HeaderLabel(restrictTimeText));
 
                 startTimePicker = new Picker { Title = "From", ItemsSource = times, SelectedIndex = times.IndexOf(Common.GetTimeString(_schedule.StartTime)) };
