@@ -7,7 +7,6 @@ using WiFiController.Models.Interfaces;
 using WifiController;
 using System.Threading.Tasks;
 using WiFiControllerXamarinFormsProto.Interfaces;
-using WiFiControllerXamarinFormsProto.CS;
 using WiFiControllerXamarinFormsProto.Helpers;
 using System.Net;
 using Xamarin.Essentials;
@@ -784,8 +783,8 @@ namespace WiFiControllerXamarinFormsProto
                    RouterResponse.RouterDetectionResponse.RouterTypeCode ==
                    WiFiController.Models.RouterDetection.RouterTypeCode.Unknown)
                 {
-                    WiFiController.Models.RouterDetection.RouterDetection routerDetection =
-                        new WiFiController.Models.RouterDetection.RouterDetection();
+                    WiFiControllerXamarinFormsProto.RouterDetection routerDetection =
+                        new WiFiControllerXamarinFormsProto.RouterDetection();
                         
                     routerDetection.DetectRouter();
 
