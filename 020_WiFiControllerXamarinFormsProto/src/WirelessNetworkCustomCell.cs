@@ -34,7 +34,7 @@ namespace WiFiControllerXamarinFormsProto
 			};
 
 
-			var imageWidth = (App.ScreenWidth / 10);
+			double imageWidth = (App.ScreenWidth / 10);
 			imageWidth *= App.FontScaleInformation;
 
 			grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });

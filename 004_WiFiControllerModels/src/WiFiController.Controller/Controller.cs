@@ -216,6 +216,20 @@ namespace WifiController
 
             return result;
         }
+        /// <summary>
+        /// Puts the router's WiFi MAC filter into the mode the controller prefers, for routers that block by it.
+        /// </summary>
+        public void WifiMacFilteringInitialize()
+        {
+            if (AppData.RouterDetails.BlockingMode != RouterBlockingMode.WifiMacFilter)
+            {
+                return;
+            }
+
+            var macFilterMode = ControllerInterface.WifiMacFilterPreferedMode();
+            ControllerInterface.WifiMacFilteringMode(macFilterMode);
+            AppData.RouterDetails.RouterMacFilterMode = macFilterMode;
+        }
         #endregion
 
         #region Schedules

@@ -16,7 +16,7 @@ namespace WiFiControllerXamarinFormsProto
             //Create Layout Contents
             var emptyRow = new Label { Text = " " };
 
-            var iconWidthheight = App.ScreenWidth / 7;
+            double iconWidthheight = App.ScreenWidth / 7;
             iconWidthheight *= App.FontScaleInformation;
 
             var icon = new Image { Source = "settingsUserManual.png", HeightRequest = iconWidthheight * 2, MinimumHeightRequest = iconWidthheight * 2, WidthRequest = iconWidthheight * 2, MinimumWidthRequest = iconWidthheight * 2, VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.Center, Aspect = Aspect.AspectFit };

@@ -13,7 +13,7 @@ namespace WiFiControllerXamarinFormsProto
 
             //Create Layout Contents
             var grid = new Grid();
-            var iconWidthheight = App.ScreenWidth / 7;
+            double iconWidthheight = App.ScreenWidth / 7;
             iconWidthheight *= App.FontScaleInformation;
 
             grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
