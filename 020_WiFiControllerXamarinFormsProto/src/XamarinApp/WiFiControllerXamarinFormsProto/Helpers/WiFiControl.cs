@@ -20,6 +20,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
             {
                 App.Controller.Restrict(device, restrictMode);
                 device.RestrictMode = restrictMode;
+                device.Blocked = restrictMode == RestrictMode.Block;
             }
             catch (Exception ex)
             {
@@ -56,6 +57,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                 foreach (DeviceDetails device in devices)
                 {
                     device.RestrictMode = restrictMode;
+                    device.Blocked = restrictMode == RestrictMode.Block;
                 }
                 App.AppData.RouterDetails.RouterRestriction = restrictMode;
             }
@@ -89,6 +91,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                 foreach (DeviceDetails device in devices)
                 {
                     device.RestrictMode = restrictMode;
+                    device.Blocked = restrictMode == RestrictMode.Block;
                 }
                 group.Blocked = restrictMode == RestrictMode.Block;
             }
@@ -111,10 +114,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
             {
                 try
                 {
-                    if (App.Controller.SetGuestWiFi(enable))
-                    {
-                        App.AppData.RouterDetails.GuestNetworkEnabledCache = enable;
-                    }
+                    App.Controller.SetGuestWiFi(enable);
                 }
                 catch (Exception ex)
                 {
