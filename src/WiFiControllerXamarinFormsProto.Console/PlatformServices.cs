@@ -56,6 +56,9 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
         /// <summary>Points the app at the settings and registers the services, as a head does before creating App.</summary>
         public static void Register(HeadSettings settings, TextWriter output)
         {
+            // what an Android head's manifest says (the names the app's own MyAppInfoData knows)
+            AppInfo.Name = "WiFi Blocker";
+            AppInfo.PackageName = "com.example.wifiblocker";
             FileSystem.AppDataDirectory = settings.DataFolder;
             AppStatics.IxveVioCloud = settings.Cloud;
             DependencyService.RegisterSingleton<IGatewayIpAddress>(new GatewayIpAddressService(settings.Gateway));

@@ -1,7 +1,7 @@
 // The head's screen: prints the page on top as text, numbering every element that takes input, and carries out typed commands.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
+using Stopwatch = System.Diagnostics.Stopwatch;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -108,10 +108,13 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
         }
 
         /// <summary>Pumps until the page text contains <paramref name="expected"/> or the time is up; true when it does.</summary>
-        public bool WaitFor(string expected, TimeSpan timeout)
+        public bool WaitFor(string expected, TimeSpan timeout) => WaitFor(() => Render().Contains(expected), timeout);
+
+        /// <summary>Pumps until <paramref name="done"/> or the time is up; true when done.</summary>
+        public bool WaitFor(Func<bool> done, TimeSpan timeout)
         {
             var watch = Stopwatch.StartNew();
-            while (!Render().Contains(expected))
+            while (!done())
             {
                 if (watch.Elapsed > timeout)
                 {
