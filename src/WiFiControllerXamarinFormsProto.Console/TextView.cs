@@ -233,6 +233,12 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
 
         static string Image(ImageSource source) => (source as FileImageSource)?.File ?? source?.GetType().Name ?? "image";
 
+        static string ColourName(Color colour, ResourceDictionary resources)
+        {
+            return resources.Where(r => r.Value is Color c && c == colour).Select(r => r.Key).FirstOrDefault()
+                ?? resources.MergedDictionaries.Select(m => ColourName(colour, m)).FirstOrDefault(name => name != null);
+        }
+
         string Number(object element)
         {
             inputs.Add(element);
@@ -296,7 +302,9 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
                 case Image image:
                     if (tappable)
                     {
-                        Line(depth, tap + "image: " + Image(image.Source));
+                        // the app shows a state by tinting the image with one of its theme colours
+                        var tint = image.Effects.OfType<Core.Effects.TintImageEffect>().FirstOrDefault();
+                        Line(depth, tap + "image: " + Image(image.Source) + (tint == null ? "" : $" ({ColourName(tint.TintColor, App.Resources)})"));
                     }
                     return;
                 case TextCell textCell:
