@@ -126,6 +126,7 @@ namespace Xamarin.Forms
     sealed class PageNavigation : INavigation
     {
         readonly Page page;
+        NavigationPage lastHost;
 
         public PageNavigation(Page page)
         {
@@ -140,10 +141,11 @@ namespace Xamarin.Forms
                 {
                     if (element is NavigationPage navigationPage)
                     {
-                        return navigationPage;
+                        return lastHost = navigationPage;
                     }
                 }
-                throw new InvalidOperationException("PushAsync is not supported globally, please use a NavigationPage.");
+                // as in Xamarin, a page taken off its stack keeps navigating the stack it was on
+                return lastHost ?? throw new InvalidOperationException("PushAsync is not supported globally, please use a NavigationPage.");
             }
         }
 

@@ -357,6 +357,7 @@ namespace WiFiControllerXamarinFormsProto
                     MainThread.BeginInvokeOnMainThread(() => { Navigation.ShowPopup(program); });
                     #region Try to Lock Device
                     App.AppData.AllKnownDevices[deviceIndex].Unblockable = !App.AppData.AllKnownDevices[deviceIndex].Unblockable;
+                    _device.Unblockable = App.AppData.AllKnownDevices[deviceIndex].Unblockable;
                     App.Controller.AlwaysAllowedChanged();
                     #endregion
                     #region Save off Device Data
