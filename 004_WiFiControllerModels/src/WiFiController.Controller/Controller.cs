@@ -116,10 +116,10 @@ namespace WifiController
         /// <summary>
         /// Removes the devices from the router and the app.
         /// </summary>
-        /// <returns>true when the router could not forget the devices itself and needs a reboot</returns>
+        /// <returns>true when the router needs a reboot</returns>
         public bool RemoveDevice(List<DeviceDetails> devices)
         {
-            var isRemoved = ControllerInterface.DeviceRemove(devices);
+            var isRebootRequired = ControllerInterface.DeviceRemove(devices);
 
             foreach (var device in devices)
             {
@@ -127,7 +127,7 @@ namespace WifiController
                 AppData.GroupsRemoveDevice(device.MacAddress);
             }
 
-            return !isRemoved && AppData.RouterDetails.IsRebootAvailable;
+            return isRebootRequired;
         }
 
         public List<DeviceDetails> GetAddressReservation()
@@ -215,6 +215,20 @@ namespace WifiController
             }
 
             return result;
+        }
+        /// <summary>
+        /// Puts the router's WiFi MAC filter into the mode the controller prefers, for routers that block by it.
+        /// </summary>
+        public void WifiMacFilteringInitialize()
+        {
+            if (AppData.RouterDetails.BlockingMode != RouterBlockingMode.WifiMacFilter)
+            {
+                return;
+            }
+
+            var macFilterMode = ControllerInterface.WifiMacFilterPreferedMode();
+            ControllerInterface.WifiMacFilteringMode(macFilterMode);
+            AppData.RouterDetails.RouterMacFilterMode = macFilterMode;
         }
         #endregion
 
