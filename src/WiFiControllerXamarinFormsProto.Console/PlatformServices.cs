@@ -21,13 +21,15 @@ using AppTheme = WiFiControllerXamarinFormsProto.Interfaces.AppTheme;
 
 namespace WiFiControllerXamarinFormsProto.ConsoleHead
 {
-    /// <summary>The head's settings: from arguments (--gateway, --ssid, --cloud, --data) or environment variables (WIFICONTROLLER_GATEWAY, ...).</summary>
+    /// <summary>The head's settings: from arguments (--gateway, --ssid, --cloud, --data, --iap) or environment variables (WIFICONTROLLER_GATEWAY, ...).</summary>
     public class HeadSettings
     {
         public string Gateway { get; set; } = "127.0.0.1:8097";
-        public string Ssid { get; set; } = "HomeWiFi";
+        public string Ssid { get; set; } = "HomeNet";
         public string Cloud { get; set; } = "http://127.0.0.1:8090/";
         public string DataFolder { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WiFiController");
+        // the build that sells the restrictions in the app store (App.IsBlockingIAP), "on" or "off"
+        public bool BlockingIap { get; set; }
 
         public static HeadSettings Read(string[] args)
         {
@@ -36,6 +38,7 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
             settings.Ssid = Value(args, "ssid") ?? settings.Ssid;
             settings.Cloud = Value(args, "cloud") ?? settings.Cloud;
             settings.DataFolder = Value(args, "data") ?? settings.DataFolder;
+            settings.BlockingIap = Value(args, "iap") == "on";
             return settings;
         }
 
@@ -60,6 +63,10 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
             AppInfo.Name = "WiFi Blocker";
             AppInfo.PackageName = "com.example.wifiblocker";
             FileSystem.AppDataDirectory = settings.DataFolder;
+            // the screen in device-independent units, as the Android head's MainActivity sets it from its display metrics
+            App.ScreenWidth = 411;
+            App.ScreenHeight = 891;
+            App.IsBlockingIAP = settings.BlockingIap;
             AppStatics.IxveVioCloud = settings.Cloud;
             DependencyService.RegisterSingleton<IGatewayIpAddress>(new GatewayIpAddressService(settings.Gateway));
             DependencyService.RegisterSingleton<IDeviceNameInfo>(new DeviceNameInfoService());

@@ -578,8 +578,11 @@ namespace Xamarin.Forms
 
     public class Label : View
     {
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(Label), null);
-        public static readonly BindableProperty FormattedTextProperty = BindableProperty.Create(nameof(FormattedText), typeof(FormattedString), typeof(Label), null);
+        // as in Xamarin, setting one of Text and FormattedText clears the other
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(Label), null,
+            propertyChanged: (bindable, oldValue, newValue) => { if (newValue != null) ((Label)bindable).FormattedText = null; });
+        public static readonly BindableProperty FormattedTextProperty = BindableProperty.Create(nameof(FormattedText), typeof(FormattedString), typeof(Label), null,
+            propertyChanged: (bindable, oldValue, newValue) => { if (newValue != null) ((Label)bindable).Text = null; });
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(Label), Color.Default);
 
         public string Text
