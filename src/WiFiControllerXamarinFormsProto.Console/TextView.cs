@@ -89,8 +89,8 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
             var watch = Stopwatch.StartNew();
             OnLoop(() =>
             {
-                // a repeating timer keeps posting: give up after a few seconds
-                while (watch.Elapsed < TimeSpan.FromSeconds(3))
+                // a repeating timer or a blinking button keeps posting: give up after a second
+                while (watch.Elapsed < TimeSpan.FromSeconds(1))
                 {
                     try
                     {
