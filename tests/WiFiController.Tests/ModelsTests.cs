@@ -26,19 +26,19 @@ namespace WiFiController.Tests
         public void MergeAddsNewDeviceAndUpdatesIpOfKnownOne()
         {
             var appData = new AppData();
-            var known = new DeviceDetails { MacAddress = "B8:27:EB:00:00:01", DeviceName = "Pi", DeviceIpAddress = "192.168.1.10" };
+            var known = new DeviceDetails { MacAddress = "B8:27:EB:00:00:01", DeviceName = "Pi", DeviceIpAddress = "127.0.0.10" };
             appData.AllKnownDevices.Add(known);
 
             var added = appData.AllKnownDevicesAddAnyNewDevices(new List<DeviceDetails>
             {
-                new DeviceDetails { MacAddress = "B8:27:EB:00:00:01", DeviceName = "Other", DeviceIpAddress = "192.168.1.20" },
-                new DeviceDetails { MacAddress = "3A:00:00:00:00:02", DeviceIpAddress = "192.168.1.30" }
+                new DeviceDetails { MacAddress = "B8:27:EB:00:00:01", DeviceName = "Other", DeviceIpAddress = "127.0.0.20" },
+                new DeviceDetails { MacAddress = "3A:00:00:00:00:02", DeviceIpAddress = "127.0.0.30" }
             });
 
             Assert.Equal(2, appData.AllKnownDevices.Count);
             Assert.Same(known, appData.AllKnownDevices[0]);
             Assert.Equal("Pi", known.DeviceName);
-            Assert.Equal("192.168.1.20", known.DeviceIpAddress);
+            Assert.Equal("127.0.0.20", known.DeviceIpAddress);
             Assert.Equal("Raspberry Pi Foundation", known.DeviceManufacturer);
             var fresh = Assert.Single(added);
             Assert.Equal(Common.UnknownDeviceName, fresh.DeviceName);
