@@ -7,111 +7,31 @@
 // A GET on any of these paths returns the JSON bodies received there so far.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.Json;
-using System.Threading;
 
 namespace CloudStandIn
 {
-    public class StandInCloud : IDisposable
+    public class StandInCloud : StandIns.StandInServer
     {
         static readonly string[] Paths = { "/api/RouterDetection", "/api/SetupCompleteRegister", "/api/UnsupportedRouterReport", "/api/AppLaunchStatus" };
 
-        readonly object sync = new object();
         readonly Dictionary<string, List<string>> received = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
-        HttpListener listener;
-        Thread thread;
-
-        public int Port { get; private set; }
 
         // port 0 picks a free port (read it back from Port)
         public void Start(int port)
         {
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            Port = port;
             foreach (var path in Paths)
                 received[path] = new List<string>();
-            listener = new HttpListener();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
-            thread = new Thread(Serve) { IsBackground = true };
-            thread.Start();
+            Listen(port);
         }
 
-        public void Stop()
-        {
-            if (listener == null)
-                return;
-            listener.Close();
-            thread.Join(2000);
-            listener = null;
-        }
+        protected override string ContentType => "application/json; charset=utf-8";
 
-        public void Dispose()
+        protected override int Route(HttpListenerRequest request, string body, out string answer)
         {
-            Stop();
-        }
-
-        void Serve()
-        {
-            var current = listener;
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = current.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                try
-                {
-                    string body;
-                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                    {
-                        body = reader.ReadToEnd();
-                    }
-                    string answer;
-                    int status;
-                    lock (sync)
-                    {
-                        status = Route(context.Request.HttpMethod, context.Request.Url.AbsolutePath.TrimEnd('/'), body, out answer);
-                    }
-                    var bytes = Encoding.UTF8.GetBytes(answer);
-                    context.Response.StatusCode = status;
-                    context.Response.ContentType = "application/json; charset=utf-8";
-                    context.Response.ContentLength64 = bytes.Length;
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                }
-                catch (Exception)
-                {
-                    try
-                    {
-                        context.Response.StatusCode = 500;
-                    }
-                    catch (Exception) { }
-                }
-                finally
-                {
-                    try
-                    {
-                        context.Response.Close();
-                    }
-                    catch (Exception) { }
-                }
-            }
+            return Route(request.HttpMethod, request.Url.AbsolutePath.TrimEnd('/'), body, out answer);
         }
 
         int Route(string method, string path, string body, out string answer)

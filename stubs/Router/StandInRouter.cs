@@ -5,16 +5,13 @@
 // the admin sessions and the admin password (user "root").
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace RouterStandIn
 {
-    public class StandInRouter : IDisposable
+    public class StandInRouter : StandIns.StandInServer
     {
         const string StokPrefix = "/cgi-bin/luci/;stok=";
         const string LanPrefix = "127.0.0.";
@@ -36,9 +33,6 @@ namespace RouterStandIn
             public bool Enabled;
         }
 
-        readonly object sync = new object();
-        HttpListener listener;
-        Thread thread;
         string password;
         List<Device> devices;
         List<string> blocked24;
@@ -49,21 +43,12 @@ namespace RouterStandIn
         List<string[]> log;
         HashSet<string> sessions;
 
-        public int Port { get; private set; }
         public string ModelNumber { get; } = "R097-AC1200";
         public string FirmwareVersion { get; } = "V1.0.14";
 
         // port 0 picks a free port (read it back from Port)
         public void Start(int port, string password)
         {
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            Port = port;
             this.password = password;
             devices = new List<Device>()
             {
@@ -87,86 +72,22 @@ namespace RouterStandIn
             sessions = new HashSet<string>();
             AddLog("System", "System started, firmware " + FirmwareVersion);
 
-            listener = new HttpListener();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
-            thread = new Thread(Serve) { IsBackground = true };
-            thread.Start();
+            Listen(port);
         }
 
-        public void Stop()
-        {
-            if (listener == null)
-                return;
-            listener.Close();
-            thread.Join(2000);
-            listener = null;
-        }
+        protected override string ContentType => "text/html; charset=utf-8";
 
-        public void Dispose()
+        protected override int Route(HttpListenerRequest request, string body, out string page)
         {
-            Stop();
-        }
-
-        void Serve()
-        {
-            var current = listener;
-            while (true)
+            string path = request.RawUrl;
+            string query = "";
+            int q = path.IndexOf('?');
+            if (q >= 0)
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = current.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                try
-                {
-                    var request = context.Request;
-                    string body;
-                    using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
-                    {
-                        body = reader.ReadToEnd();
-                    }
-                    string path = request.RawUrl;
-                    string query = "";
-                    int q = path.IndexOf('?');
-                    if (q >= 0)
-                    {
-                        query = path.Substring(q + 1);
-                        path = path.Substring(0, q);
-                    }
-                    int status;
-                    string page;
-                    lock (sync)
-                    {
-                        status = Route(request.HttpMethod, path, query, body, request.RemoteEndPoint.Address.ToString(), out page);
-                    }
-                    var bytes = Encoding.UTF8.GetBytes(page);
-                    context.Response.StatusCode = status;
-                    context.Response.ContentType = "text/html; charset=utf-8";
-                    context.Response.ContentLength64 = bytes.Length;
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                }
-                catch (Exception)
-                {
-                    try
-                    {
-                        context.Response.StatusCode = 500;
-                    }
-                    catch (Exception) { }
-                }
-                finally
-                {
-                    try
-                    {
-                        context.Response.Close();
-                    }
-                    catch (Exception) { }
-                }
+                query = path.Substring(q + 1);
+                path = path.Substring(0, q);
             }
+            return Route(request.HttpMethod, path, query, body, request.RemoteEndPoint.Address.ToString(), out page);
         }
 
         int Route(string method, string path, string query, string body, string remote, out string page)
