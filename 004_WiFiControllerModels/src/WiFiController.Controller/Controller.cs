@@ -216,6 +216,7 @@ namespace WifiController
 
             return result;
         }
+
         /// <summary>
         /// Puts the router's WiFi MAC filter into the mode the controller prefers, for routers that block by it.
         /// </summary>
