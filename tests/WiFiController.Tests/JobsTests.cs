@@ -200,6 +200,23 @@ namespace WiFiController.Tests
         }
 
         [Fact]
+        public void BlockAllBlocksEveryDeviceButTheAlwaysAllowedOne()
+        {
+            phone.LogIn();
+            phone.Command("tab 4");
+            phone.Tap("Always allowed");
+            phone.Tap("Family-PC");
+            phone.Tap("toolbar: Apply");
+            phone.See("Block all devices.");
+            phone.Toggle("switch: off");
+            phone.Until(() => new[] { "Raspberry-Pi", "Annas-iPhone", "Kids-Tablet", "Chromecast" }.All(IsBlockedOnRouter));
+            Assert.False(IsBlockedOnRouter("Family-PC"));
+
+            phone.Toggle("switch: on");
+            phone.Until(() => App.AppData.AllKnownDevices.All(m => !IsBlockedOnRouter(m.DeviceName)));
+        }
+
+        [Fact]
         public void PeopleAreCreatedWithDevicesBlockedAndDeleted()
         {
             phone.LogIn();

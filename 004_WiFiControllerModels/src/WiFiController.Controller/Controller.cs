@@ -177,7 +177,15 @@ namespace WifiController
 
         public void BlockAll(bool blockAll)
         {
-            ControllerInterface.BlockAll(blockAll);
+            if (AppData.RouterDetails.IsBlockAllAvailable)
+            {
+                ControllerInterface.BlockAll(blockAll);
+            }
+            else
+            {
+                // The router has no block all of its own: every device that isn't always allowed, one by one
+                Restrict(AppData.AllKnownDevices.FindAll(m => !m.Unblockable), blockAll ? RestrictMode.Block : RestrictMode.Unrestrict);
+            }
             AppData.BlockAllStatus = blockAll;
         }
 
@@ -200,7 +208,7 @@ namespace WifiController
             // Block All leaves the always allowed devices out, so it is set again with the new list
             if (AppData.BlockAllStatus)
             {
-                ControllerInterface.BlockAll(true);
+                BlockAll(true);
             }
         }
 
