@@ -320,9 +320,14 @@ namespace WiFiController.Tests
         }
 
         [Fact]
-        public void StoreBuildOpensTheShopWhichTheUnpaidStoreLeavesLocked()
+        public void StoreBuildOffersTheProductWhoseBuyTheUnpaidStoreRefuses()
         {
             phone.LogIn(storeBuild: true);
+            phone.Command("tab 5");
+            phone.Tap("Shop");
+            phone.Command($"tap {phone.Number("Pause, Play and toggle Guest WiFi") + 1}");
+            phone.See("Purchase Error: PaymentNotAllowed");
+            phone.Tap("(Continue)");
             phone.Command("tab 5");
             phone.Tap("Shop");
             phone.Tap("Restore Purchases");

@@ -32,6 +32,6 @@ namespace WiFiControllerXamarinFormsProto
             return new string(chars);
         }
 
-        public static string[] OurProductIds = { "wifiblocker.restrictions.unlock" };
+        public static string[] OurProductIds = { "ixvevio.restrictions.unlock" };
     }
 }
