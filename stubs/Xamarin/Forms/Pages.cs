@@ -126,7 +126,7 @@ namespace Xamarin.Forms
     sealed class PageNavigation : INavigation
     {
         readonly Page page;
-        NavigationPage lastHost;
+        internal NavigationPage LastHost;
 
         public PageNavigation(Page page)
         {
@@ -141,11 +141,11 @@ namespace Xamarin.Forms
                 {
                     if (element is NavigationPage navigationPage)
                     {
-                        return lastHost = navigationPage;
+                        return LastHost = navigationPage;
                     }
                 }
                 // as in Xamarin, a page taken off its stack keeps navigating the stack it was on
-                return lastHost ?? throw new InvalidOperationException("PushAsync is not supported globally, please use a NavigationPage.");
+                return LastHost ?? throw new InvalidOperationException("PushAsync is not supported globally, please use a NavigationPage.");
             }
         }
 
@@ -368,6 +368,8 @@ namespace Xamarin.Forms
             }
             stack.Add(page);
             page.Parent = this;
+            // a page pushed here keeps navigating this stack once it is popped, as in Xamarin
+            ((PageNavigation)page.Navigation).LastHost = this;
         }
 
         public Task PushAsync(Page page) => PushAsync(page, true);
