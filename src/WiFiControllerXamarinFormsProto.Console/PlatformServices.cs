@@ -206,9 +206,12 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
         }
     }
 
+    /// <summary>As the Android head's: the phone's own locale (the one the head started with); SetLocale sets the app's threads.</summary>
     public class LocalizeService : ILocalize
     {
-        public CultureInfo GetCurrentCultureInfo() => CultureInfo.CurrentUICulture;
+        readonly CultureInfo phoneCulture = CultureInfo.CurrentUICulture;
+
+        public CultureInfo GetCurrentCultureInfo() => phoneCulture;
 
         public void SetLocale(CultureInfo ci)
         {
