@@ -277,13 +277,20 @@ namespace Xamarin.Essentials
 
         static List<string> versions = new List<string>();
         static List<string> builds = new List<string>();
+        static bool tracked;
 
         public static bool IsFirstLaunchEver { get; private set; }
         public static bool IsFirstLaunchForCurrentVersion { get; private set; }
         public static bool IsFirstLaunchForCurrentBuild { get; private set; }
 
+        /// <summary>Works out the launch once per process, as Xamarin does; later calls change nothing.</summary>
         public static void Track()
         {
+            if (tracked)
+            {
+                return;
+            }
+            tracked = true;
             versions = Read(versionsKey);
             builds = Read(buildsKey);
             IsFirstLaunchEver = versions.Count == 0 && builds.Count == 0;
