@@ -144,6 +144,7 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
             Report("browser", Browser.Opened, u => u.ToString());
             Report("launcher", Launcher.Opened, u => u.ToString());
             Report("store", CrossStoreReview.Calls, c => c);
+            Report("settings", AppInfo.SettingsUIShown, p => p);
         }
 
         void Report<T>(string kind, List<T> items, Func<T, string> describe)
@@ -177,17 +178,14 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
                 text.AppendLine("tabs: " + string.Join("  ", tabbed.Children.Select((c, i) =>
                     $"{i + 1}) {(c == tabbed.CurrentPage ? "*" : "")}{Title(c)}")));
             }
-            foreach (var page in chain)
-            {
-                foreach (var item in page.ToolbarItems)
-                {
-                    Line(0, Number(item) + "toolbar: " + (item.Text ?? Image(item.IconImageSource)));
-                }
-            }
+            int top = text.Length;
             if (visible != null)
             {
                 Walk(visible, 0);
             }
+            // toolbar items are numbered after the content, so items that come and go there move no number on the page
+            text.Insert(top, string.Concat(chain.SelectMany(page => page.ToolbarItems).Select(item =>
+                Number(item) + "toolbar: " + (item.Text ?? Image(item.IconImageSource)) + Environment.NewLine)));
             foreach (var popup in BasePopup.OpenPopups)
             {
                 text.AppendLine("---- popup (back closes it)");
@@ -239,6 +237,21 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
                 ?? resources.MergedDictionaries.Select(m => ColourName(colour, m)).FirstOrDefault(name => name != null);
         }
 
+        static IEnumerable<Element> Ancestors(Element element)
+        {
+            for (; element != null; element = element.Parent)
+            {
+                yield return element;
+            }
+        }
+
+        /// <summary>A disabled view, or one inside a disabled parent, takes no touch or keys, as on a phone.</summary>
+        static bool IsDisabled(object target)
+        {
+            var element = target is KeyValuePair<Label, Span> link ? link.Key : target is KeyValuePair<SelectableItemsView, View> item ? item.Value : target as Element;
+            return Ancestors(element).Any(e => e is VisualElement v && !v.IsEnabled || e is Cell c && !c.IsEnabled || e is MenuItem m && !m.IsEnabled);
+        }
+
         string Number(object element)
         {
             inputs.Add(element);
@@ -256,7 +269,7 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
             {
                 return;
             }
-            string disabled = element is VisualElement v && !v.IsEnabled ? " (disabled)" : "";
+            string disabled = IsDisabled(element) ? " (disabled)" : "";
             bool tappable = element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
             string tap = tappable ? Number(element) : "";
             switch (element)
@@ -300,7 +313,8 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
                     }
                     return;
                 case Image image:
-                    if (tappable)
+                    // a list item's images (a tick, a picture) are part of what it shows
+                    if (tappable || image.Source?.IsEmpty == false && Ancestors(image).Any(e => e is Cell || e is ItemsView))
                     {
                         // the app shows a state by tinting the image with one of its theme colours
                         var tint = image.Effects.OfType<Core.Effects.TintImageEffect>().FirstOrDefault();
@@ -437,6 +451,10 @@ namespace WiFiControllerXamarinFormsProto.ConsoleHead
             var words = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             int.TryParse(words.Length > 1 ? words[1] : "", out int n);
             object target = n >= 1 && n <= inputs.Count ? inputs[n - 1] : null;
+            if (words[0] != "tab" && IsDisabled(target))
+            {
+                throw new InvalidOperationException($"{n} is disabled");
+            }
             switch (words[0])
             {
                 case "tap":

@@ -1,7 +1,7 @@
 // Stands in for Xamarin.Essentials (not served as a package here): the members the app calls.
 // Device facts are plain values the host may set; Preferences and SecureStorage live in files under
-// FileSystem.AppDataDirectory; Email, Share, Browser, Launcher and Clipboard keep what they were asked
-// so the host can show it; MainThread posts work to a queue the host runs with MainThread.Pump.
+// FileSystem.AppDataDirectory; Email, Share, Browser, Launcher, Clipboard and AppInfo.ShowSettingsUI keep what they
+// were asked so the host can show it; MainThread posts work to a queue the host runs with MainThread.Pump.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -114,12 +114,15 @@ namespace Xamarin.Essentials
         public static string BuildString { get; set; } = App.GetName().Version?.Revision.ToString(CultureInfo.InvariantCulture) ?? "0";
         public static AppTheme RequestedTheme { get; set; } = AppTheme.Unspecified;
 
-        /// <summary>How many times the app asked to show its settings page.</summary>
-        public static int SettingsUIShownCount { get; private set; }
+        /// <summary>Every time the app asked to show its settings page, the app's package name.</summary>
+        public static List<string> SettingsUIShown { get; } = new List<string>();
 
         public static void ShowSettingsUI()
         {
-            SettingsUIShownCount++;
+            lock (SettingsUIShown)
+            {
+                SettingsUIShown.Add(PackageName);
+            }
         }
     }
 

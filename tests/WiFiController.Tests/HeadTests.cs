@@ -86,5 +86,39 @@ namespace WiFiController.Tests
                 Assert.Null(App.Controller);
             }
         }
+
+        [Fact]
+        public void StoreBuildsDisabledGuestSwitchTakesNoToggle()
+        {
+            phone.LogIn(storeBuild: true);
+            phone.Toggle("switch: off (disabled)");
+            Assert.Contains("switch: off (disabled)", phone.Head.Render());
+            Assert.False(App.Controller.ControllerInterface.IsGuestWifiEnabled());
+        }
+
+        [Fact]
+        public void AlwaysAllowedTickShowsOnTheTappedRowWhoseNumberStays()
+        {
+            phone.LogIn();
+            phone.Command("tab 4");
+            phone.Tap("Always allowed");
+            int kidsTablet = phone.Number("Kids-Tablet");
+            phone.Command($"tap {kidsTablet}");
+            phone.See("image: iconAlwaysAllowed.png");
+            Assert.Equal(kidsTablet, phone.Number("image: iconAlwaysAllowed.png"));
+        }
+
+        [Fact]
+        public void StockProfilePictureTakesThePersonBackToTheProfile()
+        {
+            phone.LogIn();
+            phone.Command("tab 3");
+            phone.Tap("toolbar: Add");
+            phone.Tap("Profile Picture");
+            phone.Tap("(Pick Photo (stock image library))");
+            phone.Tap("image: profileImageAstronaut.png");
+            phone.See("==== Editing Profile");
+            phone.See("image: profileImageAstronaut.png");
+        }
     }
 }
