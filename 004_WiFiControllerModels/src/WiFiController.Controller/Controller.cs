@@ -343,6 +343,21 @@ namespace WifiController
             return ControllerInterface.ScheduleEnable(schedule, enable);
         }
 
+        public bool ScheduleCreate(Schedule schedule)
+        {
+            return ControllerInterface.ScheduleCreate(schedule);
+        }
+
+        public bool ScheduleUpdate(Schedule schedule)
+        {
+            return ControllerInterface.ScheduleUpdate(schedule);
+        }
+
+        public bool ScheduleDelete(Schedule schedule)
+        {
+            return ControllerInterface.ScheduleDelete(schedule);
+        }
+
         /// <summary>
         /// Adds the router's schedules to AppData.Schedules, matched by name
         /// </summary>

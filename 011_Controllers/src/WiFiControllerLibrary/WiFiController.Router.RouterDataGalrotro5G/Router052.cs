@@ -1563,6 +1563,12 @@ namespace WiFiController.Router.RouterF8
             List<DeviceDetails> scheduleDevices = RestrictionsAppliedDeviceList
                 .FindAll(m => m.RestrictMode == RestrictMode.Schedule)
                 .FindAll(m => m.ScheduleAssigned.NameInternal == schedule.NameInternal);
+            if (enable)
+            {
+                //disabled, the devices are on the standard profile: the app knows which are on this schedule
+                scheduleDevices = AppData.AllKnownDevices
+                    .FindAll(m => m.RestrictMode == RestrictMode.Schedule && m.ScheduleAssigned.NameInternal == schedule.NameInternal);
+            }
             SchedulesPerDeviceSet(scheduleDevices, schedule);
             //save all devices with restriction Profle/Schedule Assign
             return true;

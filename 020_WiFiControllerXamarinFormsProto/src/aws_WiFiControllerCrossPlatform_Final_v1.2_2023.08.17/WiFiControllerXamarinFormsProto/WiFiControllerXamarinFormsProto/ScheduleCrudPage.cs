@@ -236,6 +236,7 @@ namespace WiFiControllerXamarinFormsProto
             {
                 _schedule.StartTime = Common.GetTimeTimespan(times[Math.Max(startTimePicker.SelectedIndex, 0)]);
                 _schedule.EndTime = Common.GetTimeTimespan(times[Math.Max(endTimePicker.SelectedIndex, 0)]);
+                _schedule.DayInfo = ScheduleHelper.GetDayInfo(_schedule);
             }
 
             List<string> selectedMacs = new List<string>();
@@ -267,6 +268,17 @@ namespace WiFiControllerXamarinFormsProto
                         App.AppData.Schedules.Add(_schedule);
                     }
                     App.AppData.SyncScheduleUpdate(_schedule);
+                    if (App.AppData.RouterDetails.SchedulerType == ScheduleType.Router)
+                    {
+                        if (string.IsNullOrEmpty(_schedule.NameInternal))
+                        {
+                            App.Controller.ScheduleCreate(_schedule);
+                        }
+                        else
+                        {
+                            App.Controller.ScheduleUpdate(_schedule);
+                        }
+                    }
 
                     foreach (DeviceDetails device in App.AppData.AllKnownDevices)
                     {
@@ -334,6 +346,11 @@ namespace WiFiControllerXamarinFormsProto
                     {
                         device.ScheduleAssigned = new Schedule();
                         App.Controller.SchedulesApply(device.ScheduleAssigned, device);
+                    }
+
+                    if (App.AppData.RouterDetails.SchedulerType == ScheduleType.Router)
+                    {
+                        App.Controller.ScheduleDelete(_schedule);
                     }
 
                     FileHelper.SaveScheduleData();
