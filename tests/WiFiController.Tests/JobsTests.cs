@@ -25,6 +25,7 @@ namespace WiFiController.Tests
 
         public readonly StandInRouter Router = new StandInRouter();
         public readonly StandInCloud Cloud = new StandInCloud();
+        public StandInRouter052 FritzBox;
         // one data folder for the test run: the app, like a phone's, takes its folder once per process
         public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "WiFiControllerTests-" + Environment.ProcessId);
         public TextView Head;
@@ -38,7 +39,16 @@ namespace WiFiController.Tests
         public void Dispose()
         {
             Router.Stop();
+            FritzBox?.Stop();
             Cloud.Stop();
+        }
+
+        // the Router052 (FRITZ!Box) stand-in instead of the Router097 one
+        public void UseFritzBox()
+        {
+            Router.Stop();
+            FritzBox = new StandInRouter052();
+            FritzBox.Start(0, "admin");
         }
 
         public void Start(string gateway = null, bool eulaAccepted = false, bool storeBuild = false)
@@ -53,7 +63,7 @@ namespace WiFiController.Tests
             {
                 FileHelper.SaveEulaAccepted();
             }
-            Head = WiFiControllerXamarinFormsProto.ConsoleHead.Program.StartHead(new HeadSettings { Gateway = gateway ?? $"127.0.0.1:{Router.Port}", Cloud = $"http://127.0.0.1:{Cloud.Port}/", DataFolder = DataFolder, BlockingIap = storeBuild }, TextWriter.Null);
+            Head = WiFiControllerXamarinFormsProto.ConsoleHead.Program.StartHead(new HeadSettings { Gateway = gateway ?? $"127.0.0.1:{FritzBox?.Port ?? Router.Port}", Cloud = $"http://127.0.0.1:{Cloud.Port}/", DataFolder = DataFolder, BlockingIap = storeBuild }, TextWriter.Null);
         }
 
         // from the gateway page through detection and the login page to the main tabs
@@ -90,17 +100,6 @@ namespace WiFiController.Tests
         public void Toggle(string text) => Head.Execute($"toggle {Number(text)}");
 
         public void Command(string command) => Head.Execute(command);
-
-        // what a router with these features shows: the main tabs built anew
-        public void MainPageFor(Action<RouterDetails> features)
-        {
-            MainThread.BeginInvokeOnMainThread(() =>
-            {
-                features(App.AppData.RouterDetails);
-                Application.Current.MainPage = new MainPageCS();
-            });
-            See("tabs: 1) *Home");
-        }
 
         // the buttons of a block-devices or people cell stop blinking, in the colours of the device's state
         public void SeeButtons(string name, string pause, string play)
@@ -231,31 +230,38 @@ namespace WiFiController.Tests
         [Fact]
         public void SchedulesAreCreatedForADeviceOnTheSchedulePage()
         {
+            phone.UseFritzBox();
             phone.LogIn();
-            phone.MainPageFor(router =>
-            {
-                router.SchedulerType = ScheduleType.Router;
-                router.MaxSchedules = 4;
-            });
             phone.Command("tab 4");
             phone.Tap("Create downtime schedules");
             phone.Tap("toolbar: Add");
             phone.See("==== New Schedule");
-            phone.Type("(Enter Schedule Name)", "School nights");
-            phone.Toggle("switch: off");
+            phone.Type("(Enter Schedule Name)", "Homework");
+            phone.Command($"toggle {phone.Number("Kids-Tablet") + 1}");
             phone.Tap("toolbar: Save");
-            phone.Until(() => App.AppData.Schedules.Any(m => m.Name == "School nights"));
+            phone.See("==== Schedules");
+            string id = phone.FritzBox.Profiles.Single(m => m.Name == "Homework").Id;
+            // the new schedule's school nights, 21:00 to 07:00: online Mondays from 7 to 21
+            Assert.Equal(new[] { 7, 21 }, phone.FritzBox.Profiles.Single(m => m.Id == id).Periods[0].Single());
+
+            phone.Command("back");
+            phone.Tap("Block devices");
+            phone.See("scheduleBtn.png");
+            phone.Command($"tap {phone.Number("Kids-Tablet") + 1}");
+            phone.Until(() => phone.FritzBox.Devices.Single(m => m.Name == "Kids-Tablet").Profile == id);
         }
 
         [Fact]
-        public void BlockAppsPageListsTheKnownServices()
+        public void BlockAppsPageListsTheKnownServicesAndTakesTheControllersAnswer()
         {
+            phone.UseFritzBox();
             phone.LogIn();
-            phone.MainPageFor(router => router.IsBlockAppsAvailable = true);
             phone.Command("tab 4");
             phone.Tap("Pause or unpause apps");
             phone.See("==== Block Apps");
-            phone.See(UrlServiceName.PlayStation.ToString());
+            phone.Command($"toggle {phone.Number(UrlServiceName.PlayStation.ToString()) + 1}");
+            phone.See("switch: on");
+            Assert.False(App.AppData.AllKnownBlackListUrls.Single(m => m.Name == UrlServiceName.PlayStation).Enabled);
         }
 
         [Fact]
