@@ -9,7 +9,7 @@ namespace RouterStandIn
     {
         public static void Main(string[] args)
         {
-            int port = 0;
+            int? port = null;
             string password = "admin";
             string model = "097";
             for (int i = 0; i + 1 < args.Length; i++)
@@ -27,7 +27,7 @@ namespace RouterStandIn
             {
                 using (var router = new StandInRouter052())
                 {
-                    router.Start(port == 0 ? 8052 : port, password);
+                    router.Start(port ?? 8052, password);
                     Console.WriteLine($"Router052 (FRITZ!Box) stand-in on http://127.0.0.1:{router.Port}/ (user admin, password {password}); Ctrl+C stops it");
                     done.WaitOne();
                 }
@@ -35,7 +35,7 @@ namespace RouterStandIn
             }
             using (var router = new StandInRouter())
             {
-                router.Start(port == 0 ? 8097 : port, password);
+                router.Start(port ?? 8097, password);
                 Console.WriteLine($"Router097 stand-in on http://127.0.0.1:{router.Port}/ (user root, password {password}); Ctrl+C stops it");
                 done.WaitOne();
             }
