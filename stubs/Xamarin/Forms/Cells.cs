@@ -100,12 +100,8 @@ namespace Xamarin.Forms
             get { return view; }
             set
             {
-                if (view != null && view.Parent == this)
-                {
-                    view.Parent = null;
-                }
+                Adopt(value, view);
                 view = value;
-                Adopt(value);
             }
         }
 

@@ -108,8 +108,13 @@ namespace Xamarin.Forms
             base.OnBindingContextChanged();
         }
 
-        protected void Adopt(Element child)
+        /// <summary>The child is this element's from now on; the one it replaces, if still this element's, is let go.</summary>
+        protected void Adopt(Element child, Element replaced = null)
         {
+            if (replaced != null && replaced.Parent == this)
+            {
+                replaced.Parent = null;
+            }
             if (child != null)
             {
                 child.Parent = this;
@@ -346,12 +351,8 @@ namespace Xamarin.Forms
             get { return content; }
             set
             {
-                if (content != null && content.Parent == this)
-                {
-                    content.Parent = null;
-                }
+                Adopt(value, content);
                 content = value;
-                Adopt(value);
                 OnPropertyChanged(nameof(Content));
             }
         }
@@ -537,12 +538,8 @@ namespace Xamarin.Forms
             get { return content; }
             set
             {
-                if (content != null && content.Parent == this)
-                {
-                    content.Parent = null;
-                }
+                Adopt(value, content);
                 content = value;
-                Adopt(value);
             }
         }
 

@@ -299,12 +299,8 @@ namespace Xamarin.Forms
             get { return content; }
             set
             {
-                if (content != null && content.Parent == this)
-                {
-                    content.Parent = null;
-                }
+                Adopt(value, content);
                 content = value;
-                Adopt(value);
                 OnPropertyChanged(nameof(Content));
             }
         }
