@@ -1,6 +1,7 @@
 // The web server both stand-ins (stubs/Router, stubs/Cloud) run on: an HttpListener on http://127.0.0.1:PORT/ that hands each
 // request, with its body read as UTF-8 text, to the stand-in's Route, one request at a time.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -21,6 +22,27 @@ namespace StandIns
 
         // answers one request: the status, and the page in 'answer'
         protected abstract int Route(HttpListenerRequest request, string body, out string answer);
+
+        // a url-encoded form or query: name -> value
+        protected static Dictionary<string, string> ParseForm(string text)
+        {
+            var form = new Dictionary<string, string>();
+            foreach (var pair in (text ?? "").Split('&'))
+            {
+                if (pair.Length == 0)
+                    continue;
+                int eq = pair.IndexOf('=');
+                string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+                form[key] = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
+            }
+            return form;
+        }
+
+        protected static string Get(Dictionary<string, string> form, string key)
+        {
+            string value;
+            return form.TryGetValue(key, out value) ? value : null;
+        }
 
         // port 0 picks a free port (read it back from Port)
         protected void Listen(int port)

@@ -245,26 +245,6 @@ namespace RouterStandIn
             log.Insert(0, new string[] { DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), type, message });
         }
 
-        static Dictionary<string, string> ParseForm(string text)
-        {
-            var form = new Dictionary<string, string>();
-            foreach (var pair in (text ?? "").Split('&'))
-            {
-                if (pair.Length == 0)
-                    continue;
-                int eq = pair.IndexOf('=');
-                string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
-                form[key] = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
-            }
-            return form;
-        }
-
-        static string Get(Dictionary<string, string> form, string key)
-        {
-            string value;
-            return form.TryGetValue(key, out value) ? value : null;
-        }
-
         static string Enc(string text)
         {
             return WebUtility.HtmlEncode(text ?? "");

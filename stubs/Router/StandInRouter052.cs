@@ -91,8 +91,8 @@ namespace RouterStandIn
         protected override int Route(HttpListenerRequest request, string body, out string page)
         {
             string path = request.Url.AbsolutePath;
-            var form = Form(request.Url.Query.TrimStart('?'));
-            foreach (var pair in Form(body))
+            var form = ParseForm(request.Url.Query.TrimStart('?'));
+            foreach (var pair in ParseForm(body))
                 form[pair.Key] = pair.Value;
             bool post = request.HttpMethod == "POST";
             page = LoginPage();
@@ -302,23 +302,6 @@ namespace RouterStandIn
             {
                 return string.Concat(md5.ComputeHash(Encoding.Unicode.GetBytes(text)).Select(b => b.ToString("x2")));
             }
-        }
-
-        static Dictionary<string, string> Form(string text)
-        {
-            var form = new Dictionary<string, string>();
-            foreach (var pair in (text ?? "").Split('&').Where(p => p.Length > 0))
-            {
-                int eq = pair.IndexOf('=');
-                form[WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq))] = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
-            }
-            return form;
-        }
-
-        static string Get(Dictionary<string, string> form, string key)
-        {
-            string value;
-            return form.TryGetValue(key, out value) ? value : null;
         }
     }
 }
