@@ -37,7 +37,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                         : (today && time >= schedule.StartTime) || (yesterday && time < schedule.EndTime);
                     hours = (inRange ? "1" : "0") + hours;
                 }
-                dayInfo.Add(hours + Convert.ToString(1 << day, 2).PadLeft(7, '0'));
+                dayInfo.Add(hours + Common.GetHourlyDayBinaryInfo((DayOfWeek)day));
             }
             return dayInfo;
         }

@@ -102,7 +102,7 @@ namespace WiFiControllerXamarinFormsProto
                 {
                     for (int i = _schedule.DayInfo.Count; i < 7; i++)
                     {
-                        _schedule.DayInfo.Add(new string('0', 24) + Convert.ToString(1 << i, 2).PadLeft(7, '0'));
+                        _schedule.DayInfo.Add(new string('0', 24) + Common.GetHourlyDayBinaryInfo((DayOfWeek)i));
                     }
                     Navigation.PushAsync(new ScheduleWeeklyHourMatrixPage(_schedule));
                 };
