@@ -776,25 +776,25 @@ namespace WifiController
 
                 var postUriGet =
                     htmlContent.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["id"].Value == "GuestSsid24")
+                        .Where(input => input.GetAttributeValue("id", "") == "GuestSsid24")
                         .Select(input => input.Attributes["value"].Value);
                 guest24.Ssid = postUriGet.FirstOrDefault();
 
                 postUriGet =
                     htmlContent.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["id"].Value == "GuestSsid5")
+                        .Where(input => input.GetAttributeValue("id", "") == "GuestSsid5")
                         .Select(input => input.Attributes["value"].Value);
                 guest5.Ssid = postUriGet.FirstOrDefault();
 
                 postUriGet =
                     htmlContent.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["id"].Value == "GuestPassphrase24")
+                        .Where(input => input.GetAttributeValue("id", "") == "GuestPassphrase24")
                         .Select(input => input.Attributes["value"].Value);
                 guest24.Passphrase = postUriGet.FirstOrDefault();
 
                 postUriGet =
                     htmlContent.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["id"].Value == "GuestPassphrase5")
+                        .Where(input => input.GetAttributeValue("id", "") == "GuestPassphrase5")
                         .Select(input => input.Attributes["value"].Value);
                 guest5.Passphrase = postUriGet.FirstOrDefault();
 
