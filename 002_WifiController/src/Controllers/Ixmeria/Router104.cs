@@ -26,6 +26,7 @@ namespace WifiController.Ixmeria
         private string CsrfValue { get; set; }
         private bool isMacFilter { get; set; } = true;
         private IxmeriaMenuItems IxmeriaMenuItems { get; set; }
+        private bool isLanguageRetry;
 
         public Router104(AppData appData)
         {
@@ -298,10 +299,18 @@ namespace WifiController.Ixmeria
             request.AddHeader("Accept-Encoding", "gzip, deflate");
             request.AddHeader("Accept-Language", MyLanguageCode + ";q=0.9,en;q=0.8");
             IRestResponse response = Client.Execute(request);
-            if (response.StatusCode != HttpStatusCode.OK)
+            if (response.StatusCode != HttpStatusCode.OK && !isLanguageRetry)
             {
-                Logout();
-                Login();
+                isLanguageRetry = true;
+                try
+                {
+                    Logout();
+                    Login();
+                }
+                finally
+                {
+                    isLanguageRetry = false;
+                }
                 response = Client.Execute(request);
             }
             return response.Content;
@@ -566,11 +575,11 @@ namespace WifiController.Ixmeria
                 try
                 {
                     var anchors = from input in htmlSnippet.DocumentNode.Descendants("input")
-                        where input.Attributes["id"].Value == "wifiGen-txt-ssid24"
+                        where input.GetAttributeValue("id", "") == "wifiGen-txt-ssid24"
                         select input.Attributes["value"].Value;
                     wirelessNetwork24.Ssid = anchors.FirstOrDefault();
                     var anchors2 = from input in htmlSnippet.DocumentNode.Descendants("input")
-                                  where input.Attributes["id"].Value == "wifiGen-textLabel-pwd24"
+                                  where input.GetAttributeValue("id", "") == "wifiGen-textLabel-pwd24"
                                   select input.Attributes["value"].Value;
                     wirelessNetwork24.Passphrase = anchors2.FirstOrDefault();
 
@@ -584,11 +593,11 @@ namespace WifiController.Ixmeria
                 try
                 {
                     var anchors = from input in htmlSnippet.DocumentNode.Descendants("input")
-                                  where input.Attributes["id"].Value == "wifiGen-txt-ssid5"
+                                  where input.GetAttributeValue("id", "") == "wifiGen-txt-ssid5"
                                   select input.Attributes["value"].Value;
                     wirelessNetwork5over.Ssid = anchors.FirstOrDefault();
                     var anchors2 = from input in htmlSnippet.DocumentNode.Descendants("input")
-                                   where input.Attributes["id"].Value == "wifiGen-txt-pwd5"
+                                   where input.GetAttributeValue("id", "") == "wifiGen-txt-pwd5"
                                    select input.Attributes["value"].Value;
                     wirelessNetwork5over.Passphrase = anchors2.FirstOrDefault();
 
@@ -602,7 +611,7 @@ namespace WifiController.Ixmeria
                 try
                 {
                     var anchors = from input in htmlSnippet.DocumentNode.Descendants("input")
-                                  where input.Attributes["id"].Value == "wifiGen-txt-wifi2"
+                                  where input.GetAttributeValue("id", "") == "wifiGen-txt-wifi2"
                                   select input.Attributes["value"].Value;
                     wirelessNetwork2.Ssid = anchors.FirstOrDefault();
                     HtmlNodeCollection anchors2 = htmlSnippet.DocumentNode.SelectNodes("//div[@id='wifiGen-btn-editwifi2']");
@@ -621,7 +630,7 @@ namespace WifiController.Ixmeria
                     }
 
                     var anchors3 = from input in htmlSnippet.DocumentNode.Descendants("input")
-                                   where input.Attributes["id"].Value == "wifi2Gen-txt-pwd-5"
+                                   where input.GetAttributeValue("id", "") == "wifi2Gen-txt-pwd-5"
                                    select input.Attributes["value"].Value;
                     wirelessNetwork2.Passphrase = anchors3.FirstOrDefault();
 
@@ -955,7 +964,7 @@ namespace WifiController.Ixmeria
             request.AddParameter("tableid", "tod");
             request.AddParameter("stateid", "");
             request.AddParameter("action", "TABLE-ADD");
-            request.AddParameter("index", "5");
+            request.AddParameter("index", newIndex.ToString());
             request.AddParameter("CSRFtoken", CsrfValue);
             IRestResponse response2 = Client.Execute(request);
             if (response2.StatusCode != System.Net.HttpStatusCode.OK)
