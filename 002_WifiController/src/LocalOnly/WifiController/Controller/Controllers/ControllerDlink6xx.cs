@@ -152,13 +152,17 @@ namespace WifiController
             req.AddHeader("Content-Type", "application/x-www-form-urlencoded");
             req.AddParameter("TEMP_NODES", "/runtime/post/session_1");
             req.AddParameter("data", "3");
+            if (MyBlockedDevices.Count < 25)
+            {
+                return;
+            }
             req.AddParameter("start", "1");
             var deviceSlotFilled = false;
             for (int i = 1; i <= 20; i++)
             {
                 req.AddParameter("d_" + i.ToString() + "_0", "");
                 //Find and empty device slot or add to existing slot
-                if (MyBlockedDevices[i - 1].MacAddress.ToUpper() == "" && !deviceSlotFilled)
+                if (String.IsNullOrEmpty(MyBlockedDevices[i - 1].MacAddress) && !deviceSlotFilled)
                 {
                     req.AddParameter("d_" + (i).ToString() + "_1", addDevice.MacAddress);
                     req.AddParameter("d_" + (i).ToString() + "_2", "0");
@@ -243,7 +247,7 @@ namespace WifiController
             for (int i = 1; i <= 20; i++)
             {
                 req.AddParameter("d_" + i.ToString() + "_0", "");
-                if (MyBlockedDevices[i - 1].MacAddress.ToUpper() == removeDevice.MacAddress.ToUpper())
+                if (string.Equals(MyBlockedDevices[i - 1].MacAddress, removeDevice.MacAddress, StringComparison.OrdinalIgnoreCase))
                 {
                     req.AddParameter("d_" + i.ToString() + "_1", "");
                     req.AddParameter("d_" + i.ToString() + "_2", "");
@@ -274,9 +278,10 @@ namespace WifiController
             req.AddParameter("start", "21");
             for (int i = 21; i <= 25; i++)
             {
+                var removeSlot = string.Equals(MyBlockedDevices[i - 1].MacAddress, removeDevice.MacAddress, StringComparison.OrdinalIgnoreCase);
                 req.AddParameter("d_" + i.ToString() + "_0", "");
-                req.AddParameter("d_" + i.ToString() + "_1", MyBlockedDevices[i - 1].MacAddress);
-                if (String.IsNullOrEmpty(MyBlockedDevices[i - 1].MacAddress))
+                req.AddParameter("d_" + i.ToString() + "_1", removeSlot ? "" : MyBlockedDevices[i - 1].MacAddress);
+                if (removeSlot || String.IsNullOrEmpty(MyBlockedDevices[i - 1].MacAddress))
                 {
                     req.AddParameter("d_" + i.ToString() + "_2", "");
                 }
@@ -592,7 +597,7 @@ namespace WifiController
                     return;
                 }
                 //We need to find the index number of the original MAC filter to remove it. May not be the index we've assigned as we may have previously set another index number
-                blockDevice.Vm2Index = blockedDevices.FirstOrDefault(m => m.MacAddress.ToUpper() == blockDevice.MacAddress.ToUpper()).Vm2Index;
+                blockDevice.Vm2Index = blockedDevices.FirstOrDefault(m => string.Equals(m.MacAddress, blockDevice.MacAddress, StringComparison.OrdinalIgnoreCase)).Vm2Index;
                 WifiMacFilteringRemoveDevice(blockDevice);
             }
         }
