@@ -740,7 +740,7 @@ namespace WifiController.BriviTixSagemcom
                     }
                     else
                     {
-                        DeleteDevicesFromTimeRule(setsToRemove, thisScheduleId);
+                        DeleteDevicesFromTimeRule(setsToRemove.FindAll(m => m.ScheduleAssigned.Name == scheduleIdWeAreGoingToDelete), thisScheduleId);
                     }
                 }
                 else
@@ -976,7 +976,6 @@ namespace WifiController.BriviTixSagemcom
 
         public void FactoryReset()
         {
-            FactoryReset();
         }
 
 
