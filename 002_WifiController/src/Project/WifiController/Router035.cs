@@ -426,9 +426,9 @@ namespace WifiController
                     {
 
                         var currLevelArray = resultString.Replace("var CurrLevel = new Array(new stCuLevel(", "").Replace("),null);", "").Split(',');
-                        if (currLevelArray != null && currLevelArray.Count() >= 2)
+                        if (currLevelArray != null && currLevelArray.Count() >= 1)
                         {
-                            currentLevel = currLevelArray[1].Replace("\"", "");
+                            currentLevel = currLevelArray[0].Replace("\"", "");
                         }
                     }
                 }
