@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -300,7 +301,7 @@ namespace WifiController
                 try
                 {
                     var inputData = doc.DocumentNode.Descendants("input").Where(input =>
-                            input.Attributes["name"].Value == "device_sn" && input.Attributes["id"].Value == "device_sn")
+                            input.GetAttributeValue("name", "") == "device_sn" && input.GetAttributeValue("id", "") == "device_sn")
                         .Select(input => input.Attributes["value"].Value);
                     AppData.RouterDetails.RouterId = inputData.FirstOrDefault();
                 }
@@ -312,7 +313,7 @@ namespace WifiController
                 {
                     var inputData =
                         doc.DocumentNode.Descendants("input").Where(input =>
-                            input.Attributes["name"].Value == "fw_ver" && input.Attributes["id"].Value == "fw_ver")
+                            input.GetAttributeValue("name", "") == "fw_ver" && input.GetAttributeValue("id", "") == "fw_ver")
                             .Select(input => input.Attributes["value"].Value);
                     AppData.RouterDetails.FwVersion = inputData.FirstOrDefault().Replace("\n", "");
                 }
@@ -358,7 +359,7 @@ namespace WifiController
                     try
                     {
                         ssid2Ghz =
-                            doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "wl_ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault(); ;
+                            doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "wl_ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault(); ;
                     }
                     catch (Exception e)
                     {
@@ -366,7 +367,7 @@ namespace WifiController
                     var passphrase2Ghz = "";
                     try
                     {
-                        passphrase2Ghz = doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "wl_pwd")
+                        passphrase2Ghz = doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "wl_pwd")
                             .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     }
                     catch (Exception e)
@@ -388,7 +389,7 @@ namespace WifiController
                     try
                     {
                         ssid5Ghz =
-                            doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "wl_ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault(); ;
+                            doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "wl_ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault(); ;
                     }
                     catch (Exception e)
                     {
@@ -397,7 +398,7 @@ namespace WifiController
                     try
                     {
                         passphrase5Ghz =
-                            doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "wl_pwd")
+                            doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "wl_pwd")
                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     }
                     catch (Exception e)
@@ -667,10 +668,10 @@ namespace WifiController
                 var endTimeHour = DateTime.Today.Add(device.ScheduleAssigned.EndTime).ToString("mm");
                 var minsStart = DateTime.Today.Add(device.ScheduleAssigned.StartTime).ToString("hh");
                 var minStart =
-                    DateTime.Today.Add(device.ScheduleAssigned.StartTime).ToString("tt").ToUpper() == ("AM") ? 0 : 1;
+                    DateTime.Today.Add(device.ScheduleAssigned.StartTime).ToString("tt", CultureInfo.InvariantCulture).ToUpper() == ("AM") ? 0 : 1;
                 var minsEnd = DateTime.Today.Add(device.ScheduleAssigned.EndTime).ToString("hh");
                 var endTime =
-                    DateTime.Today.Add(device.ScheduleAssigned.EndTime).ToString("tt").ToUpper() == ("AM") ? 0 : 1;
+                    DateTime.Today.Add(device.ScheduleAssigned.EndTime).ToString("tt", CultureInfo.InvariantCulture).ToUpper() == ("AM") ? 0 : 1;
                 var localStartTime = Common.GetTimeString(device.ScheduleAssigned.StartTime);
                 var localEndTime = Common.GetTimeString(device.ScheduleAssigned.EndTime);
                 var request = new RestRequest("/setup.cgi", Method.POST);
