@@ -286,7 +286,7 @@ namespace WifiController.Ixmeria
                 var divControll = an.DocumentNode.SelectNodes("//div[@class='controls']");
                 var divControlGroup = an.DocumentNode.SelectNodes("//div[@class='control-group']");
 
-                if (divControll.Count == 0)
+                if (divControll == null || divControll.Count == 0)
                 {
                     return;
                 }
@@ -519,7 +519,7 @@ namespace WifiController.Ixmeria
                             }
                             else
                             {
-                                device.Connected = list[statusIndex].InnerText.Contains("light off") ? false : true;
+                                device.Connected = list[statusIndex].InnerHtml.Contains("light off") ? false : true;
                                 device.Vm2Index = vm2Index;
                                 device.VmStorageSegment = list[tableTodIndex].OuterHtml;
                                 try
@@ -928,6 +928,7 @@ namespace WifiController.Ixmeria
                             device.MacAddress = GetMacAddressOfScheduledDevice(vm2Index);
                             if (string.IsNullOrEmpty(device.MacAddress))
                             {
+                                vm2Index++;
                                 continue;
                             }
 
@@ -1378,6 +1379,9 @@ namespace WifiController.Ixmeria
                 request2.AddParameter("id", device.MacAddress);
                 request2.AddParameter("mode", "allow");
 
+                request2.AddParameter("start_time", Common.GetTimeString(device.ScheduleAssigned.StartTime));
+                request2.AddParameter("stop_time", Common.GetTimeString(device.ScheduleAssigned.EndTime));
+
                 request2.AddParameter("weekdays", "");
 
                 if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday))
@@ -1620,7 +1624,7 @@ namespace WifiController.Ixmeria
             request.AddParameter("tableid", "tod");
             request.AddParameter("stateid", TodStateId);
             request.AddParameter("action", "TABLE-ADD");
-            request.AddParameter("index", "5");
+            request.AddParameter("index", index);
             request.AddParameter("CSRFtoken", CsrfValue);
             var response = Client.Execute(request);
 
