@@ -32,6 +32,8 @@ namespace WifiController
 
         private string SessionKey { get; set; }
 
+        private bool isRenewingSessionKey;
+
         public Router095(AppData appData)
         {
             AppData = appData;
@@ -261,9 +263,17 @@ namespace WifiController
 
             var response = Client.Execute(request);
 
-            if (IsSessionTimeout(response))
+            if (IsSessionTimeout(response) && !isRenewingSessionKey)
             {
-                Login();
+                isRenewingSessionKey = true;
+                try
+                {
+                    Login();
+                }
+                finally
+                {
+                    isRenewingSessionKey = false;
+                }
                 response = Client.Execute(request);
             }
 
@@ -646,7 +656,7 @@ namespace WifiController
 
                     schedule.Id = int.Parse(scheduleRuleNumber);
 
-                    var scheduleRule = scheduleRules[schedule.Id - 1];
+                    var scheduleRule = scheduleRules.Find(m => m.Iid[0] == schedule.Id);
 
                     schedule.Days = Common.GetDaysOfWeek(scheduleRule.Object.Days);
                     schedule.StartTime = new TimeSpan(scheduleRule.Object.TimeStartHour, scheduleRule.Object.TimeStartMin, 0);
@@ -1361,7 +1371,7 @@ namespace WifiController
             {
                 if (scheduleIdsNotMatchingDevice.Contains(scheduleIdWeAreGoingToDelete))
                 {
-                    if (devicesNotMatchingRestrictions.FindAll(m => m.ScheduleAssigned.Id == scheduleIdWeAreGoingToDelete).Count == 0)
+                    if (devicesNotMatchingRestrictions.FindAll(m => m.Vm2Index == scheduleIdWeAreGoingToDelete).Count == 0)
                     {
                         var restrictedDevice = restrictions.Find(m => m.Vm2Index == scheduleIdWeAreGoingToDelete);
                         var ruleId = restrictedDevice.RuleId;
