@@ -308,7 +308,7 @@ namespace WifiController
                 try
                 {
                     var s = from d in html.DocumentNode.Descendants("span")
-                            where d.Attributes["id"].Value == "MLG_FirmwareVersion_ConnectionStatus"
+                            where d.GetAttributeValue("id", "") == "MLG_FirmwareVersion_ConnectionStatus"
                             select d.ParentNode.NextSibling.InnerText.Replace("\n", "");
 
                     AppData.RouterDetails.FwVersion = s.First().ToString();
@@ -757,6 +757,10 @@ namespace WifiController
 
 
                 var response = Client.Execute(request).StatusCode;
+
+                FreeSlot = GetFreeSlotEntry();
+                if (FreeSlot == -1)
+                { return; }
             }
         }
 
@@ -1072,6 +1076,10 @@ namespace WifiController
                 return true;
             }
             DoUnrestrictkDevice(modifyDevices);
+            foreach (var device in modifyDevices)
+            {
+                device.ScheduleAssigned = schedule;
+            }
             DoRestrictTheseDevices(modifyDevices, false);
 
 
@@ -1438,21 +1446,21 @@ namespace WifiController
                 network.Name = "Primary WiFi";
 
                 var s1 = from d in html.DocumentNode.Descendants("input")
-                         where d.Attributes["NAME"].Value == "OriginalESSID"
+                         where d.GetAttributeValue("NAME", "") == "OriginalESSID"
                          select d.Attributes["value"].Value;
 
 
                 network.Ssid = s1.LastOrDefault().Trim();
 
                 var s2 = from d in html.DocumentNode.Descendants("input")
-                         where d.Attributes["NAME"].Value == "OriginalWLANCfgPSK"
+                         where d.GetAttributeValue("NAME", "") == "OriginalWLANCfgPSK"
                          select d.Attributes["value"].Value;
 
 
                 network.Passphrase = s2.LastOrDefault().Trim();
 
                 var s3 = from d in html.DocumentNode.Descendants("input")
-                         where d.Attributes["NAME"].Value == "OriginalAuthMode"
+                         where d.GetAttributeValue("NAME", "") == "OriginalAuthMode"
                          select d.Attributes["value"].Value;
 
 
@@ -1519,12 +1527,12 @@ namespace WifiController
                 network.Name = "Guest WiFi #1";
 
                 var s1 = from d in html.DocumentNode.Descendants("input")
-                         where d.Attributes["name"].Value == "SSID"
+                         where d.GetAttributeValue("name", "") == "SSID"
                          select d.Attributes["value"].Value;
                 network.Ssid = s1.LastOrDefault().Trim();
 
                 var s2 = from d in html.DocumentNode.Descendants("input")
-                         where d.Attributes["name"].Value == "PreSharedKey"
+                         where d.GetAttributeValue("name", "") == "PreSharedKey"
                          select d.Attributes["value"].Value;
                 network.Passphrase = s2.LastOrDefault().Trim();
 
