@@ -1165,7 +1165,7 @@ namespace WifiController
         public bool ScheduleDelete(Schedule schedule)
         {
             var restrictions = DoRestrictions();
-            var blocks = restrictions.FindAll(m => m.RestrictMode == RestrictMode.Schedule).FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
+            var blocks = restrictions.FindAll(m => m.RestrictMode == RestrictMode.Schedule).FindAll(m => m.ScheduleAssigned.NameInternal == schedule.NameInternal).ToList();
             DoUnrestrictDevice(blocks);
             return true;
         }
@@ -1216,7 +1216,7 @@ namespace WifiController
         public bool ScheduleEnable(Schedule schedule, bool enable)
         {
             var restrictedDevices = DoRestrictions();
-            var blocks = restrictedDevices.FindAll(m => m.RestrictMode == RestrictMode.Schedule).FindAll(m => m.ScheduleAssigned.Id == schedule.Id).ToList();
+            var blocks = restrictedDevices.FindAll(m => m.RestrictMode == RestrictMode.Schedule).FindAll(m => m.ScheduleAssigned.NameInternal == schedule.NameInternal).ToList();
             if (enable)
             { 
                 DoSchedulesDevice(blocks);
