@@ -305,6 +305,9 @@ namespace WifiController
             var request = new RestSharp.RestRequest($"/MotoConnection.asp", RestSharp.Method.GET, RestSharp.DataFormat.Json);
             var response = Client.Execute(request);
 
+            if (response.StatusCode != System.Net.HttpStatusCode.OK)
+                return Models.RouterDetection.RouterStatus.Unavailable;
+
             if (response.Content.Contains("Denied"))
                 return Models.RouterDetection.RouterStatus.Unavailable;
 
