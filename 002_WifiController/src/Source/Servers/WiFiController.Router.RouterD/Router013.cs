@@ -276,12 +276,12 @@ namespace WifiController
 
             var doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
-            var dataTables1 = doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "triggering_en");
+            var dataTables1 = doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "triggering_en");
             var allowAll = dataTables1.Where(input => input.OuterHtml.Contains("checked=\"checked\"")).Select(input => input.Attributes["value"].Value);
-            var blockListEnabled = allowAll.LastOrDefault().ToString().Contains("Enabled");
+            var blockListEnabled = (allowAll.LastOrDefault() ?? "").Contains("Enabled");
 
-            var block = doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "mdac_type").Select(input => input.Attributes["value"].Value);
-            var blockTest = block.LastOrDefault().ToString().Contains("block_all");
+            var block = doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "mdac_type").Select(input => input.Attributes["value"].Value);
+            var blockTest = (block.LastOrDefault() ?? "").Contains("block_all");
             if (blockTest == true || blockListEnabled == false)
             {
                 EnsureFilteirngEnabled();
@@ -488,19 +488,19 @@ namespace WifiController
                 // HW/Version
                 var hwVer = doc.DocumentNode.Descendants("TR").Where(input =>
                     input.InnerHtml.Contains("HW Version:")).Select(input => input.InnerText.Trim());
-                AppData.RouterDetails.HwVersion = hwVer.FirstOrDefault().Replace("HW Version:", "");
+                AppData.RouterDetails.HwVersion = (hwVer.FirstOrDefault() ?? "").Replace("HW Version:", "");
 
 
                 // Model XB6 (GIGA Premium Master)
                 var model = doc.DocumentNode.Descendants("TR").Where(input =>
                     input.InnerHtml.Contains("Model:")).Select(input => input.InnerText.Trim());
-                AppData.RouterDetails.Model = model.FirstOrDefault().Replace("Model:", "");
+                AppData.RouterDetails.Model = (model.FirstOrDefault() ?? "").Replace("Model:", "");
 
 
                 // Firmware Versions
                 var fwVer = doc.DocumentNode.Descendants("TR").Where(input =>
                     input.InnerHtml.Contains("Download Version:")).Select(input => input.InnerText.Trim());
-                AppData.RouterDetails.FwVersion = fwVer.FirstOrDefault().Replace("Download Version:", "");
+                AppData.RouterDetails.FwVersion = (fwVer.FirstOrDefault() ?? "").Replace("Download Version:", "");
 
 
                 if (response.Content.Contains("Status: Disconnected"))
@@ -540,14 +540,14 @@ namespace WifiController
 
             var doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
-            var ssids = doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "ssid").Select(input => input.Attributes["value"].Value);
+            var ssids = doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "ssid").Select(input => input.Attributes["value"].Value);
             wirelessNetwork.Ssid = ssids.FirstOrDefault();
 
-            var netPassword = doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "netPassword").Select(input => input.Attributes["value"].Value);
+            var netPassword = doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "netPassword").Select(input => input.Attributes["value"].Value);
             wirelessNetwork.Passphrase = netPassword.FirstOrDefault();
 
-            var broadcastSSIDchkd = doc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "broadcastSSID").Select(input => input.Attributes["checked"].Value);
-            wirelessNetwork.SsidBroadcast = (broadcastSSIDchkd.FirstOrDefault().Contains("checked")) ? true : false;
+            var broadcastSSIDchkd = doc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "broadcastSSID").Select(input => input.GetAttributeValue("checked", ""));
+            wirelessNetwork.SsidBroadcast = ((broadcastSSIDchkd.FirstOrDefault() ?? "").Contains("checked")) ? true : false;
 
             return wirelessNetwork;
         }
