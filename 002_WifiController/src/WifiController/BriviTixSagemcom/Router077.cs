@@ -870,7 +870,7 @@ namespace WifiController.BriviTixSagemcom
                                 hourEdit = hourEdit + "1";
                             }
 
-                            result.ScheduleAssigned.DayInfo[dayIndex] = result.ScheduleAssigned.DayInfo[dayIndex].Remove(hoursStart, lengthOfEdit).Insert(hoursStart, hourEdit);
+                            result.ScheduleAssigned.DayInfo[dayIndex] = result.ScheduleAssigned.DayInfo[dayIndex].Remove(24 - hoursStart - lengthOfEdit, lengthOfEdit).Insert(24 - hoursStart - lengthOfEdit, hourEdit);
                         }
                     }
                     else
@@ -1681,7 +1681,7 @@ namespace WifiController.BriviTixSagemcom
 
         private void DoUnrestrictkDevice_Firewall(DeviceDetails device)
         {
-            var devicesList = Restrictions().FindAll(m => m.MacAddress.ToUpper() == device.MacAddress.ToUpper());
+            var devicesList = MacFilterList_Firewall().FindAll(m => m.MacAddress.ToUpper() == device.MacAddress.ToUpper());
             if (devicesList.Count == 0)
                 return;
             try
@@ -1906,7 +1906,8 @@ namespace WifiController.BriviTixSagemcom
                     {
                         if (blackList.ParentalControl.MACAddressLists[i].Alias == "BlockAllDevices")
                         {
-                            return rules[i].Enable;
+                            var rule = rules.Find(r => r.MACAddresses.Contains(string.Format("@uid='{0}'", blackList.ParentalControl.MACAddressLists[i].uid)));
+                            return rule != null && rule.Enable;
                         }
                     }
                     catch (Exception e)
@@ -2059,7 +2060,6 @@ namespace WifiController.BriviTixSagemcom
 
         public void FactoryReset()
         {
-            FactoryReset();
         }
 
         public void DisableApp(bool disableApp)
