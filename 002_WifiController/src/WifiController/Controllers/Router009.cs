@@ -307,7 +307,7 @@ namespace WifiController
 			List<DeviceDetails> blockedDevices = new List<DeviceDetails>();
 
 			var key =
-				document.DocumentNode.Descendants("input").Where(input => input.Attributes["type"].Value == "hidden")
+				document.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("type", "") == "hidden")
 					.Where(input => input.Attributes["name"].Value == "GetNonce")
 					.Select(input => input.Attributes["value"].Value);
 
@@ -322,7 +322,7 @@ namespace WifiController
 					if (innerNode[9].InnerText == "Block" && enabled)
 					{
 						int id = int.Parse(innerNode[12].Descendants("input")
-							.Where(input => input.Attributes["type"].Value == "submit")
+							.Where(input => input.GetAttributeValue("type", "") == "submit")
 							.Select(input => input.Attributes["onclick"].Value).FirstOrDefault()
 							.Replace("removeEntry(", "").Replace(")", "").Trim());
 						DeviceDetails d = new DeviceDetails
@@ -608,13 +608,16 @@ namespace WifiController
 			HtmlDocument document = new HtmlDocument();
 			document.LoadHtml(response.Content);
 
-			string hwVersion = document.DocumentNode.Descendants("table").Where(table => table.InnerText.Contains("Information")).FirstOrDefault().Descendants("tr")
-				.Where(hwV => hwV.InnerText.Contains("Hardware")).FirstOrDefault().InnerText;
+			string hwVersion = document.DocumentNode.Descendants("table").Where(table => table.InnerText.Contains("Information")).FirstOrDefault()?.Descendants("tr")
+				.Where(hwV => hwV.InnerText.Contains("Hardware")).FirstOrDefault()?.InnerText;
 
-			AppData.RouterDetails.HwVersion = hwVersion.Replace("\n", "").Replace("Hardware Version", "").Trim();
+			if (hwVersion != null)
+				AppData.RouterDetails.HwVersion = hwVersion.Replace("\n", "").Replace("Hardware Version", "").Trim();
 
-			string wanIpAddress = document.DocumentNode.Descendants("table").Where(table => table.InnerText.Contains("Status")).FirstOrDefault().Descendants("tr")
-				.Where(m => m.InnerText.Contains("IP Address")).FirstOrDefault().InnerText;
+			string wanIpAddress = document.DocumentNode.Descendants("table").Where(table => table.InnerText.Contains("Status")).FirstOrDefault()?.Descendants("tr")
+				.Where(m => m.InnerText.Contains("IP Address")).FirstOrDefault()?.InnerText;
+			if (wanIpAddress == null)
+				return RouterStatus.NoResponse;
 			if (wanIpAddress.Contains("-.-"))
 				return RouterStatus.Offline;
 			return RouterStatus.Online;
