@@ -204,7 +204,7 @@ namespace WifiController.Ixmeria
 
             var connected = doc.DocumentNode.Descendants("table")
                 .Where((Func<HtmlNode, bool>)(table => table.InnerText.Contains(":") && table.InnerText.Contains("/")))
-                    .FirstOrDefault().Descendants("tr");
+                    .FirstOrDefault()?.Descendants("tr") ?? Enumerable.Empty<HtmlNode>();
             foreach (var device in connected)
             {
                 if (device.InnerHtml.Contains("CONTENT_BASIC_DHCP_MAC_ADDRESS"))
@@ -242,7 +242,7 @@ namespace WifiController.Ixmeria
             {
                 var index = i.ToString("00");
                 var mac = doc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "MacAddressFilter" + index)
+                    .Where(input => input.GetAttributeValue("name", "") == "MacAddressFilter" + index)
                     .Select(input => input.Attributes["value"].Value)
                     .FirstOrDefault();
                 var device = new DeviceDetails
@@ -433,9 +433,12 @@ namespace WifiController.Ixmeria
             doc.LoadHtml(response.Content);
 
             var rowData = doc.DocumentNode.Descendants("tr").Where(table => table.InnerHtml.Contains("CONTENT_STATUS_SYSTEM_SW_VERSION")).FirstOrDefault();
-            var tdTags = rowData.Descendants("td");
+            if (rowData != null)
+            {
+                var tdTags = rowData.Descendants("td");
 
-            AppData.RouterDetails.FwVersion = tdTags.FirstOrDefault().InnerText.ToString() ;
+                AppData.RouterDetails.FwVersion = tdTags.FirstOrDefault().InnerText.ToString() ;
+            }
 
             if (response.Content.Contains("---.---.---.---"))
             {
