@@ -935,7 +935,7 @@ namespace WifiController
 
             var matchesMac =
                 doc.DocumentNode.Descendants("input")
-                   .Where(input => input.Attributes["value"].Value == "Add Match...")
+                   .Where(input => input.GetAttributeValue("value", "") == "Add Match...")
                    .Select(input => input.Attributes["name"].Value).LastOrDefault();
 
 
@@ -1234,7 +1234,7 @@ namespace WifiController
                        .Select(nonce => nonce.Attributes["name"].Value);
 
                 foreach (var row in myTable.Descendants("input").
-                    Where(nonce => nonce.Attributes["value"].Value.Contains("MAC Address")))
+                    Where(nonce => nonce.GetAttributeValue("value", "").Contains("MAC Address")))
                 {
                     var macAddres = row.Attributes["value"].Value.Replace("&quot", "").Split(';')[1];
                     var firewallRuleIndex = row.Attributes["name"].Value.Split('_')[1];
