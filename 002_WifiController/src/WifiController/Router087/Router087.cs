@@ -699,17 +699,17 @@ namespace WifiController
                     {
                         request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                         request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", device.ScheduleAssigned.StartTime.Hours.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", existingDevice.ScheduleAssigned.StartTime.Hours.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", existingDevice.ScheduleAssigned.StartTime.Minutes.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", existingDevice.ScheduleAssigned.EndTime.Hours.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", existingDevice.ScheduleAssigned.EndTime.Minutes.ToString("00"));
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                         request.AddParameter(existingDevice.IndexFirewallRule + ".enable", "1");
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 ?? "", existingDevice.ScheduleAssigned.Custom2);
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_start", "");
@@ -817,17 +817,17 @@ namespace WifiController
                     {
                         request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                         request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", device.ScheduleAssigned.StartTime.Hours.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", existingDevice.ScheduleAssigned.StartTime.Hours.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", existingDevice.ScheduleAssigned.StartTime.Minutes.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", existingDevice.ScheduleAssigned.EndTime.Hours.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", existingDevice.ScheduleAssigned.EndTime.Minutes.ToString("00"));
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                         request.AddParameter(existingDevice.IndexFirewallRule + ".enable", "1");
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 ?? "", existingDevice.ScheduleAssigned.Custom2);
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_start", "");
@@ -915,17 +915,17 @@ namespace WifiController
                 {
                     request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                     request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
-                    request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", device.ScheduleAssigned.StartTime.Hours.ToString("00"));
-                    request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
-                    request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
-                    request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                    request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", existingDevice.ScheduleAssigned.StartTime.Hours.ToString("00"));
+                    request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", existingDevice.ScheduleAssigned.StartTime.Minutes.ToString("00"));
+                    request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", existingDevice.ScheduleAssigned.EndTime.Hours.ToString("00"));
+                    request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", existingDevice.ScheduleAssigned.EndTime.Minutes.ToString("00"));
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                     if (existingDevice.MacAddress.ToUpper() == device.MacAddress.ToUpper())
                     {
                         request.AddParameter(existingDevice.IndexFirewallRule + ".delete", "1");
