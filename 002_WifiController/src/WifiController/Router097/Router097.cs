@@ -130,6 +130,16 @@ namespace WifiController
             return false;
         }
 
+        IRestResponse ExecuteAfterLogin(RestRequest request)
+        {
+            var oldStok = Stok;
+            Login();
+            request.Resource = request.Resource.Replace($";stok={oldStok}/", $";stok={Stok}/");
+            foreach (var header in request.Parameters.Where(p => p.Type == ParameterType.HttpHeader && p.Value is string))
+                header.Value = ((string)header.Value).Replace($";stok={oldStok}/", $";stok={Stok}/");
+            return Client.Execute(request);
+        }
+
         public string GetRouterFormattedDeviceName(string deviceName)
         {
             return DeviceNameFormat(deviceName);
@@ -171,13 +181,11 @@ namespace WifiController
             IRestResponse response = Client.Execute(request);
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             if (response.Content.Contains("Login"))
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             try
             {
@@ -209,8 +217,7 @@ namespace WifiController
             IRestResponse response = Client.Execute(request);
             if(IsSessionTimeout(response))
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             if (response.StatusCode != HttpStatusCode.OK)
                 return new List<DeviceDetails>();
@@ -279,8 +286,7 @@ namespace WifiController
 
             if (IsSessionTimeout(response))
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             if (response.StatusCode != HttpStatusCode.OK)
                 return new List<DeviceDetails>();
@@ -406,8 +412,7 @@ namespace WifiController
 
             if (IsSessionTimeout(response))
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             if (response.StatusCode != HttpStatusCode.OK)
                 return new List<WirelessNetwork>();
@@ -416,15 +421,15 @@ namespace WifiController
                 var doc = new HtmlDocument();
                 doc.LoadHtml(response.Content);
                 var data1 = doc.DocumentNode.Descendants("input")
-                                .Where(input => input.Attributes["name"].Value == "SSID_value")
-                                .Where(input => input.Attributes["id"].Value == "SSID_value")
+                                .Where(input => input.GetAttributeValue("name", "") == "SSID_value")
+                                .Where(input => input.GetAttributeValue("id", "") == "SSID_value")
                                 .Select(input => input.Attributes["value"].Value);
 
                 net.Ssid = data1.FirstOrDefault();
 
                 var data2 = doc.DocumentNode.Descendants("input")
-                               .Where(input => input.Attributes["name"].Value == "PSKey")
-                               .Where(input => input.Attributes["id"].Value == "PSKey")
+                               .Where(input => input.GetAttributeValue("name", "") == "PSKey")
+                               .Where(input => input.GetAttributeValue("id", "") == "PSKey")
                                 .Select(input => input.Attributes["value"].Value);
 
                 net.Passphrase = data2.FirstOrDefault();
@@ -452,8 +457,7 @@ namespace WifiController
 
             if (IsSessionTimeout(response))
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             if (response.StatusCode != HttpStatusCode.OK)
                 return new List<WirelessNetwork>();
@@ -529,8 +533,7 @@ namespace WifiController
 
             if (IsSessionTimeout(response))
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             if (response.StatusCode != HttpStatusCode.OK)
                 return "";
@@ -539,8 +542,8 @@ namespace WifiController
                 var doc = new HtmlDocument();
                 doc.LoadHtml(response.Content);
                 var data = doc.DocumentNode.Descendants("input")
-                               .Where(input => input.Attributes["name"].Value == "PSKey")
-                               .Where(input => input.Attributes["id"].Value == "PSKey")
+                               .Where(input => input.GetAttributeValue("name", "") == "PSKey")
+                               .Where(input => input.GetAttributeValue("id", "") == "PSKey")
                                 .Select(input => input.Attributes["value"].Value);
 
                 return data.FirstOrDefault();
@@ -662,8 +665,7 @@ namespace WifiController
             IRestResponse response = Client.Execute(request);
             if(response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
         }
         void DoScheduleDevice(DeviceDetails device)
@@ -712,8 +714,7 @@ namespace WifiController
             IRestResponse response = Client.Execute(request);
             if(response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             string boundary = "------WebKitFormBoundaryydEcmMMhK29SfBgf";
             string boundaryTail = boundary + "--";
@@ -731,8 +732,7 @@ namespace WifiController
             response = Client.Execute(request);
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             return true;
         }
@@ -927,8 +927,7 @@ namespace WifiController
 
             if (IsSessionTimeout(response))
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             if (response.StatusCode != HttpStatusCode.OK)
                 return new List<List<string>>();
@@ -1001,8 +1000,7 @@ namespace WifiController
             IRestResponse response = Client.Execute(request);
             if (IsSessionTimeout(response))
             {
-                Login();
-                response = Client.Execute(request);
+                response = ExecuteAfterLogin(request);
             }
             if (response.StatusCode != HttpStatusCode.OK)
                 return false;
