@@ -513,7 +513,6 @@ namespace WifiController
 
         public void FactoryReset()
         {
-            FactoryReset();
         }
 
         public void DisableApp(bool disableApp)
