@@ -369,6 +369,7 @@ namespace WifiController
                         if (sa != null && sa.Count() >= 4)
                         {
                             var passphrase = sa[3];
+                            return passphrase;
                         }
                     }
                 }
