@@ -410,7 +410,7 @@ namespace WifiController
                 mapResponse = JObject.Parse(response.Content).ToObject<Dictionary<string, string>>();
 
                 //Action
-                requestParam = "/snmpSet?oid=" + "1.3.6.1.4.1.4115.1.20.1.1.3.28.1.3." + index + "=1;4;" + "&_n=" + SessionId.ToString() + "&_=" + _vmCommon.GetSystemTicks().ToString();
+                requestParam = "/snmpSet?oid=" + "1.3.6.1.4.1.4115.1.20.1.1.3.28.1.3." + index + "=1;2;" + "&_n=" + SessionId.ToString() + "&_=" + _vmCommon.GetSystemTicks().ToString();
                 request = new RestRequest(requestParam, Method.GET);
                 request.AddParameter("credential", Token, ParameterType.Cookie);
 
@@ -491,8 +491,9 @@ namespace WifiController
                 Dictionary<string, string> oidResponses = JObject.Parse(response.Content).ToObject<Dictionary<string, string>>();
                 devices = _vmResponseParser.ParseWifiDeviceDetails(oidResponses);
             }
-            catch (Exception e)
+            catch (Exception)
             {
+                throw;
             }
             return  devices;
         }
