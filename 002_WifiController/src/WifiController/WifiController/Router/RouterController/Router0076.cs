@@ -1,6 +1,7 @@
 using RestSharp;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using WiFiController.Models;
@@ -96,6 +97,11 @@ namespace WifiController.Ixmeria
 
             var response = Client.Execute(request);
             if (response.StatusCode != System.Net.HttpStatusCode.OK)
+            {
+                return false;
+            }
+
+            if (response.Content != null && response.Content.Contains("loginPassword"))
             {
                 return false;
             }
@@ -544,8 +550,8 @@ namespace WifiController.Ixmeria
                 var ssid24 = filter2_4ghzResults.ToList()[0].InnerText;
                 var ssid5g = filter2_4ghzResults.ToList()[1].InnerText;
 
-                wifiPrimary5g.Ssid = ssid24;
-                wifiPrimary24g.Ssid = ssid5g;                
+                wifiPrimary5g.Ssid = ssid5g;
+                wifiPrimary24g.Ssid = ssid24;                
             }
             catch (Exception e)
             {
@@ -596,9 +602,14 @@ namespace WifiController.Ixmeria
             var devices = new List<DeviceDetails>();
             var tables = htmlDoc.DocumentNode
                 .Descendants("div").Where(input => input.InnerText.Contains("Blocked Devices")).FirstOrDefault()
-                .Descendants("table").Where(input => !input.InnerText.Contains("Enable Managed Devices"))
+                ?.Descendants("table").Where(input => !input.InnerText.Contains("Enable Managed Devices"))
                 .Select(input => input.Descendants("tr"))
                 .FirstOrDefault();
+
+            if (tables == null)
+            {
+                return devices;
+            }
 
             foreach (var tr in tables)
             {
@@ -779,11 +790,11 @@ namespace WifiController.Ixmeria
 
             request.AddParameter("time_start_hour", startTime.ToString("hh"));
             request.AddParameter("time_start_minute", startTime.ToString("mm"));
-            request.AddParameter("time_start_ampm", startTime.ToString("tt").ToUpper());
+            request.AddParameter("time_start_ampm", startTime.ToString("tt", CultureInfo.InvariantCulture).ToUpper());
 
             request.AddParameter("time_end_hour", endTime.ToString("hh"));
             request.AddParameter("time_end_minute", endTime.ToString("mm"));
-            request.AddParameter("time_end_ampm", endTime.ToString("tt").ToUpper());
+            request.AddParameter("time_end_ampm", endTime.ToString("tt", CultureInfo.InvariantCulture).ToUpper());
 
             if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday))
                 request.AddParameter("weekday_monday", "Monday");
