@@ -221,7 +221,7 @@ namespace WifiController
 			request.RequestFormat = DataFormat.Json;
 			request.AddHeader("Content-Type", "application/json;charset=UTF-8");
 			request.AddHeader("Accept", "application/json,text/javascript,*/*; q=0.01");
-			request.AddHeader("Referer", "http://192.168.1.1/");
+			request.AddHeader("Referer", "http://" + this.AppData.RouterDetails.IpAddress + "/");
 			request.AddBody(body);
 			IRestResponse response = Client.Execute(request);
 
@@ -309,7 +309,7 @@ namespace WifiController
 			request.RequestFormat = DataFormat.Json;
 			request.AddHeader("Content-Type", " application/json;charset=UTF-8");
 			request.AddHeader("Accept", "application/json,text/javascript,*/*; q=0.01");
-			request.AddHeader("Referer", "http://192.168.1.1/");
+			request.AddHeader("Referer", "http://" + this.AppData.RouterDetails.IpAddress + "/");
 			request.AddBody(body);
 			IRestResponse response = Client.Execute(request);
 
@@ -444,22 +444,22 @@ namespace WifiController
 					DeviceDetails entry = new DeviceDetails();
 
 					string devName = "";
-					if (hostInfo.HostName.Contains("-Wireless"))
+					if (hostInfo.HostName?.Contains("-Wireless") == true)
 					{
 						entry.WireType = WireType.Wireless;
 						devName = hostInfo.HostName.Replace("-Wireless", "");
 					}
-					else if (hostInfo.HostName.Contains("_Wireless"))
+					else if (hostInfo.HostName?.Contains("_Wireless") == true)
 					{
 						entry.WireType = WireType.Wireless;
 						devName = hostInfo.HostName.Replace("_Wireless", "");
 					}
-					else if (hostInfo.HostName.Contains("-Ethernet"))
+					else if (hostInfo.HostName?.Contains("-Ethernet") == true)
 					{
 						entry.WireType = WireType.Wired;
 						devName = hostInfo.HostName.Replace("-Ethernet", "");
 					}
-					else if (hostInfo.HostName.Contains("_Ethernet"))
+					else if (hostInfo.HostName?.Contains("_Ethernet") == true)
 					{
 						entry.WireType = WireType.Wired;
 						devName = hostInfo.HostName.Replace("_Ethernet", "");
@@ -494,22 +494,22 @@ namespace WifiController
 				DeviceDetails entry = new DeviceDetails();
 
 				string devName="";
-				if (hostInfo.HostName.Contains("-Wireless"))
+				if (hostInfo.HostName?.Contains("-Wireless") == true)
 				{
 					entry.WireType = WireType.Wireless;
 					devName = hostInfo.HostName.Replace("-Wireless", "");
 				}
-				else if (hostInfo.HostName.Contains("_Wireless"))
+				else if (hostInfo.HostName?.Contains("_Wireless") == true)
 				{
 					entry.WireType = WireType.Wireless;
 					devName = hostInfo.HostName.Replace("_Wireless", "");
 				}
-				else if (hostInfo.HostName.Contains("-Ethernet"))
+				else if (hostInfo.HostName?.Contains("-Ethernet") == true)
 				{
 					entry.WireType = WireType.Wired;
 					devName = hostInfo.HostName.Replace("-Ethernet", "");
 				}
-				else if (hostInfo.HostName.Contains("_Ethernet"))
+				else if (hostInfo.HostName?.Contains("_Ethernet") == true)
 				{
 					entry.WireType = WireType.Wired;
 					devName = hostInfo.HostName.Replace("_Ethernet", "");
