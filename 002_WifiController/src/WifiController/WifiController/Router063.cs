@@ -198,6 +198,19 @@ namespace WifiController
             return;
         }
 
+        private void ReLogin(RestRequest request)
+        {
+            string oldCookie = "<DMCookie>" + DmCookie + "</DMCookie>";
+            Login();
+            foreach (var parameter in request.Parameters)
+            {
+                if (parameter.Type == ParameterType.RequestBody && parameter.Value is string)
+                {
+                    parameter.Value = ((string)parameter.Value).Replace(oldCookie, "<DMCookie>" + DmCookie + "</DMCookie>");
+                }
+            }
+        }
+
 
 
         private void DoMainPage()
@@ -270,7 +283,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
             List<string> DeviceNodes = new List<string>();
@@ -343,7 +356,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
 
@@ -523,7 +536,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
             List<string> DeviceNodes = new List<string>();
@@ -586,7 +599,7 @@ namespace WifiController
             IRestResponse response = Client.Execute(get_request);
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(get_request);
                 response = Client.Execute(get_request);
             }
 
@@ -603,7 +616,7 @@ namespace WifiController
 
         private void SetMacFilterEnableDeny()
         {
-            string set_content = ("<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\"><soapenv:Header><DMCookie>" + DmCookie + "</DMCookie></soapenv:Header><soapenv:Body><cwmp:SetParameterValues xmlns=\"\"><ParameterList><ParameterValueStruct><Name>InternetGatewayDevice.X_JUNGO_COM_Security.Firewall.MACFilter.Enable</Name><Value>true</Value></ParameterValueStruct></ParameterList></cwmp:SetParameterValues></soapenv:Body></soapenv:Envelope>");
+            string set_content = ("<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\"><soapenv:Header><DMCookie>" + DmCookie + "</DMCookie></soapenv:Header><soapenv:Body><cwmp:SetParameterValues xmlns=\"\"><ParameterList><ParameterValueStruct><Name>InternetGatewayDevice.X_JUNGO_COM_Security.Firewall.MACFilter.Enable</Name><Value>true</Value></ParameterValueStruct><ParameterValueStruct><Name>InternetGatewayDevice.X_JUNGO_COM_Security.Firewall.MACFilter.ListType</Name><Value>Deny</Value></ParameterValueStruct></ParameterList></cwmp:SetParameterValues></soapenv:Body></soapenv:Envelope>");
 
 
             RestRequest set_request = new RestRequest("/data_model.cgi", Method.POST, DataFormat.Xml);
@@ -623,7 +636,7 @@ namespace WifiController
             IRestResponse response = Client.Execute(set_request);
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(set_request);
                 response = Client.Execute(set_request);
             }
 
@@ -673,7 +686,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
 
@@ -765,7 +778,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
         }
@@ -796,7 +809,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
 
@@ -851,7 +864,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
 
@@ -900,7 +913,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
 
@@ -1029,7 +1042,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
             List<string> wiFiList = new List<string>();
@@ -1073,7 +1086,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
             List<string> wiFiList = new List<string>();
@@ -1120,7 +1133,7 @@ namespace WifiController
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                Login();
+                ReLogin(request);
                 response = Client.Execute(request);
             }
             List<string> DeviceNodes = new List<string>();
