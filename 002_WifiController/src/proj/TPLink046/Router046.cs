@@ -122,7 +122,7 @@ namespace WifiController
             HtmlDocument doc = new HtmlDocument();
             doc.LoadHtml(resp.Content);
 
-            foreach (HtmlNode table in doc.DocumentNode.Descendants("table").Where(table => table.InnerText.Contains("MAC Address")).FirstOrDefault().Descendants("tr"))
+            foreach (HtmlNode table in doc.DocumentNode.Descendants("table").Where(table => table.InnerText.Contains("MAC Address")).FirstOrDefault()?.Descendants("tr") ?? Enumerable.Empty<HtmlNode>())
             {
                 if (table.InnerText.Contains("MAC Address")) continue;
                 var newDevice = new DeviceDetails()
