@@ -49,7 +49,7 @@ namespace WiFiController.Models.RouterModels
             LastSeen = device.LastSeen;
             DeviceManufacturer = device.DeviceManufacturer;
             DeviceIcon = device.DeviceIcon;
-            ScheduleAssigned = device.ScheduleAssigned;
+            ScheduleAssigned = ScheduleAssigned ?? new Schedule();
             Os = device.Os;
             DeviceKind = device.DeviceKind;
             Priority = device.Priority;
@@ -164,7 +164,7 @@ namespace WiFiController.Models.RouterModels
         {
             var device = obj as DeviceDetails;
             if (device == null) return false;
-            return MacAddress.ToUpper().Equals(device.MacAddress.ToUpper());
+            return string.Equals(MacAddress?.ToUpper(), device.MacAddress?.ToUpper());
         }
 
         protected bool Equals(DeviceDetails other)
