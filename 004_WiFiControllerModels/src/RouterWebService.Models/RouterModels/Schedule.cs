@@ -65,6 +65,7 @@ namespace WiFiController.Models.RouterModels
             IsBlockAlwaysSchedule = schedule.IsBlockAlwaysSchedule;
             BlockAppsEnabled = schedule.BlockAppsEnabled;
             WebFilterEnabled = schedule.WebFilterEnabled;
+            ScheduleDayTimeBudgetEnabled = schedule.ScheduleDayTimeBudgetEnabled;
         }
 
         public int Id { get; set; }
