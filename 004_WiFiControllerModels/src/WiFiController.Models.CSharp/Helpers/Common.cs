@@ -1282,7 +1282,7 @@ namespace WiFiController.Models.Helpers
         /// <returns></returns>
         public static string GetTimeStringRoundDown(TimeSpan timespan)
         {
-            var newTimespan = timespan.Subtract(new TimeSpan(0, 1, 0));
+            var newTimespan = timespan.Add(new TimeSpan(1, 0, 0, 0)).Subtract(new TimeSpan(0, 1, 0));
             return $"{newTimespan.Hours:00}:{newTimespan.Minutes:00}";
         }
 
@@ -1306,7 +1306,7 @@ namespace WiFiController.Models.Helpers
         public static string GetMinutesOfDayTimeStringRoundDown(TimeSpan timespan)
         {
             int minutes = 0;
-            minutes = timespan.Hours * 60 + timespan.Minutes - 1;
+            minutes = (timespan.Hours * 60 + timespan.Minutes + 1439) % 1440;
             return minutes.ToString();
         }
 
@@ -1349,7 +1349,7 @@ namespace WiFiController.Models.Helpers
             {
                 DateTime datetimeTime = DateTime.ParseExact(timespan,
                     "hh:mmtt",
-                    System.Globalization.CultureInfo.InstalledUICulture);
+                    System.Globalization.CultureInfo.InvariantCulture);
 
                 return datetimeTime.TimeOfDay;
             }
