@@ -483,8 +483,8 @@ namespace WiFiController.Router.RouterA
                     htmlDoc.LoadHtml(response.Content);
 
                     return WebUtility.UrlDecode(htmlDoc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["type"].Value == "hidden")
-                        .Where(input => input.Attributes["name"].Value == "wl_wpa_psk_org")
+                        .Where(input => input.GetAttributeValue("type", "") == "hidden")
+                        .Where(input => input.GetAttributeValue("name", "") == "wl_wpa_psk_org")
                         .Select(input => input.Attributes["value"].Value)
                         .FirstOrDefault());
                 }
@@ -545,8 +545,8 @@ namespace WiFiController.Router.RouterA
                                         var split2 = split[i].Split(',');
 
                                         var enabled = split2[0].Replace("\"", "") == "1";
-                                        var ssid = split2[1].Replace("\"", "");
-                                        var wepPassword = split2[4].Replace("\"", "");
+                                        var ssid = split2[1].Trim().Replace("\"", "");
+                                        var wepPassword = split2[4].Trim().Replace("\"", "");
 
                                         var guestNetwork = new WirelessNetwork { Name = "2.4Ghz Guest", WirelessNetworkType = WirelessNetworkType.Guest, SsidBroadcast = true, Security = "", Ssid = ssid, Passphrase = wepPassword, Enabled = enabled };
 
@@ -571,8 +571,8 @@ namespace WiFiController.Router.RouterA
                                         var split2 = split[i].Split(',');
 
                                         var enabled = split2[0].Replace("\"", "") == "1";
-                                        var ssid = split2[1].Replace("\"", "");
-                                        var wepPassword = split2[4].Replace("\"", "");
+                                        var ssid = split2[1].Trim().Replace("\"", "");
+                                        var wepPassword = split2[4].Trim().Replace("\"", "");
 
                                         var guestNetwork = new WirelessNetwork { Name = "5Ghz Guest", WirelessNetworkType = WirelessNetworkType.Guest, SsidBroadcast = true, Security = "", Ssid = ssid, Passphrase = wepPassword, Enabled = enabled };
 
@@ -862,8 +862,8 @@ namespace WiFiController.Router.RouterA
                 htmlDoc.LoadHtml(response.Content);
 
                 var multi = htmlDoc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["type"].Value == "hidden")
-                    .Where(input => input.Attributes["name"].Value == "MULTIFILTER_ALL")
+                    .Where(input => input.GetAttributeValue("type", "") == "hidden")
+                    .Where(input => input.GetAttributeValue("name", "") == "MULTIFILTER_ALL")
                     .Select(input => input.Attributes["value"].Value);
 
                 IsParentalControlEnabled = multi.FirstOrDefault() == "1";
