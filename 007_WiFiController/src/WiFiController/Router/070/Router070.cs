@@ -377,6 +377,7 @@ namespace WiFiController.Router.RouterA
 
                     List<bool> blockList = new List<bool>();
                     List<string> schedulesList = new List<string>();
+                    List<string> namesList = new List<string>();
 
                     while ((line = reader.ReadLine()) != null)
                     {
@@ -428,6 +429,11 @@ namespace WiFiController.Router.RouterA
                             }
                         }
 
+                        if (line.Contains("var MULTIFILTER_DEVICENAME = '"))
+                        {
+                            namesList.AddRange(line.Split('\'')[1].Split('>'));
+                        }
+
                         if (line.Contains("var MULTIFILTER_MACFILTER_DAYTIME = '"))
                         {
                             var devices = line.Split('\'')[1].Split('>');
@@ -446,6 +452,11 @@ namespace WiFiController.Router.RouterA
                     for (var i = 0; i < schedulesList.Count; i++)
                     {
                         devDetailsList[i].VmStorageSegment = schedulesList[i];
+                    }
+
+                    for (var i = 0; i < namesList.Count && i < devDetailsList.Count; i++)
+                    {
+                        devDetailsList[i].DeviceName = namesList[i];
                     }
                 }
             
