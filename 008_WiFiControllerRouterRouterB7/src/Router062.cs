@@ -515,6 +515,8 @@ namespace WiFiController.Router.RouterB7
             if (wifiScreen.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
+                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
+                request = AddCookies(request);
                 wifiScreen = Client.Execute(request);
             }
 
@@ -637,6 +639,8 @@ namespace WiFiController.Router.RouterB7
             if (piotts.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
+                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
+                request = AddCookies(request);
                 piotts = Client.Execute(request);
             }
             if(piotts.StatusCode == HttpStatusCode.OK)
@@ -1061,7 +1065,7 @@ namespace WiFiController.Router.RouterB7
         {
             var macFilteringList = getMacFilteringList_RulesPage();
 
-            if (!AccessControlEnabled)
+            if (!AccessControlEnabled && AccessControlCfg.Any(m => m.id == "acEnable"))
             {
                 AccessControlEnable(true);
                 macFilteringList = getMacFilteringList_RulesPage();
@@ -1073,7 +1077,7 @@ namespace WiFiController.Router.RouterB7
         {
             var restrictions = DoCurrentRestrictions();
 
-            if (!AccessControlEnabled)
+            if (!AccessControlEnabled && AccessControlCfg.Any(m => m.id == "acEnable"))
             {
                 AccessControlEnable(true);
                 restrictions = DoCurrentRestrictions();
@@ -1094,6 +1098,7 @@ namespace WiFiController.Router.RouterB7
             var cgi_btAccess = Client.Execute(request);
             if (cgi_btAccess.StatusCode != HttpStatusCode.OK)
             {
+                AccessControlCfg = new List<BtHomeHub6_CfgItems>();
                 return new List<DeviceDetails>();
             }
 
@@ -1374,10 +1379,10 @@ namespace WiFiController.Router.RouterB7
 
             var devices = new List<DeviceDetails>();
             var macs = AccessControlCfg.FindAll(m => m.id.StartsWith("mac")).Where(n => n.value != "").ToList();
-            var startTimes = AccessControlCfg.FindAll(m => m.id.StartsWith("startTime")).Where(n => n.value != "").ToList();
-            var endTimes = AccessControlCfg.FindAll(m => m.id.StartsWith("endTime")).Where(n => n.value != "").ToList();
-            var weeklyDays = AccessControlCfg.FindAll(m => m.id.StartsWith("weeklydays")).Where(n => n.value != "").ToList();
-            var enabled = AccessControlCfg.FindAll(m => m.id.StartsWith("enabled")).Where(n => n.value != "").ToList();
+            var startTimes = macs.Select(m => FindRuleItem("startTime", m)).ToList();
+            var endTimes = macs.Select(m => FindRuleItem("endTime", m)).ToList();
+            var weeklyDays = macs.Select(m => FindRuleItem("weeklydays", m)).ToList();
+            var enabled = macs.Select(m => FindRuleItem("enabled", m)).ToList();
             
 
 
@@ -1422,6 +1427,12 @@ namespace WiFiController.Router.RouterB7
             return devices;
         }
        
+        private BtHomeHub6_CfgItems FindRuleItem(string prefix, BtHomeHub6_CfgItems mac)
+        {
+            var index = mac.id.Substring("mac".Length);
+            return AccessControlCfg.Find(m => m.id == prefix + index) ?? new BtHomeHub6_CfgItems { id = prefix + index, value = "" };
+        }
+
         private List<DeviceDetails> getMacFilteringList_RulesPage()
         {
             Pi = GetSomePie();
@@ -1435,6 +1446,7 @@ namespace WiFiController.Router.RouterB7
             var cgi_btAccess = Client.Execute(request);
             if(cgi_btAccess.StatusCode != HttpStatusCode.OK)
             {
+                AccessControlCfg = new List<BtHomeHub6_CfgItems>();
                 return new List<DeviceDetails>();
             }
 
@@ -1755,6 +1767,8 @@ namespace WiFiController.Router.RouterB7
             if (restartHtml.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
+                requestForCSRF.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
+                requestForCSRF = AddCookies(requestForCSRF);
                 restartHtml = Client.Execute(requestForCSRF);
             }
 
@@ -2007,6 +2021,8 @@ namespace WiFiController.Router.RouterB7
             if (cgi_helpdesk.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
+                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
+                request = AddCookies(request);
                 cgi_helpdesk = Client.Execute(request);
             }
 
