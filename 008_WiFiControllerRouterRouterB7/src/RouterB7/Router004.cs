@@ -357,6 +357,7 @@ namespace WiFiController.Router.RouterB7
             _sess_id = 0;
             _nonce = "";
             _user = "admin";
+            UpdateHa1();
             UpdateCNonceAuthKeyAndRequestId();
 
             var body =
@@ -398,15 +399,21 @@ namespace WiFiController.Router.RouterB7
             }
 
 
-            var loginResult = LoginProcess();
-            if (loginResult.reply.error.description.ToUpper().Contains("OK"))
+            try
             {
-                return true;
-            }
+                var loginResult = LoginProcess();
+                if (loginResult.reply.error.description.ToUpper().Contains("OK"))
+                {
+                    return true;
+                }
 
-            if (LoginProcess().reply.error.description.ToUpper().Contains("OK")) //logged on as user
+                if (LoginProcess().reply.error.description.ToUpper().Contains("OK")) //logged on as user
+                {
+                    return true;
+                }
+            }
+            catch (Exception ex)
             {
-                return true;
             }
 
             return false;
