@@ -203,6 +203,7 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode != HttpStatusCode.OK) return ret;
             if (response.Content.Contains("<input type=\"password\"")) return ret;
             bool addressReservationFreeSlotFound = false;
+            addressReservationFreeSlotId = "";
             using (StringReader stringReader = new StringReader(response.Content))
             {
                 string line;
@@ -571,6 +572,7 @@ namespace WiFiController.Router.RouterB7
             bool containsItem = deviceDetails.Any(m => m.MacAddress.ToUpper() == addReservation.MacAddress.ToUpper());
             if (containsItem)
                 return true;
+            if (string.IsNullOrEmpty(addressReservationFreeSlotId)) return false;
             RestRequest request = new RestRequest("/apply.cgi", Method.POST, DataFormat.Xml);
             request.AddHeader("Content-Type", "application/x-www-form-urlencoded");
             request.AddHeader("Referer", "http://" + AppData.RouterDetails.IpAddress + "/lan_addRev.htm?vlan=1");
