@@ -468,6 +468,8 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
+                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
+                request = AddCookies(request);
                 response = Client.Execute(request);
             }
 
@@ -606,6 +608,8 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
+                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
+                request = AddCookies(request);
                 response = Client.Execute(request);
             }
 
@@ -997,7 +1001,7 @@ namespace WiFiController.Router.RouterB7
         {
             var acessControlList = getMacFilteringList_RulesPage();
            
-            if(!AccessControlEnabled)
+            if(!AccessControlEnabled && AccessControlCfg.Any(m => m.id == "acEnable"))
             {
                 AccessControlEnable(true);
                 acessControlList = getMacFilteringList_RulesPage();
@@ -1010,7 +1014,7 @@ namespace WiFiController.Router.RouterB7
         {
             var restrictions = DoCurrentRestrictions();
 
-            if (!AccessControlEnabled)
+            if (!AccessControlEnabled && AccessControlCfg.Any(m => m.id == "acEnable"))
             {
                 AccessControlEnable(true);
                 restrictions = DoCurrentRestrictions();
@@ -1033,6 +1037,7 @@ namespace WiFiController.Router.RouterB7
             var response = Client.Execute(request);
             if (response.StatusCode != HttpStatusCode.OK)
             {
+                AccessControlCfg = new List<BtHomeHub6_CfgItems>();
                 return new List<DeviceDetails>();
             }
 
@@ -1220,10 +1225,10 @@ namespace WiFiController.Router.RouterB7
 
             var devices = new List<DeviceDetails>();
             var macAdressDevices = AccessControlCfg.FindAll(m => m.id.StartsWith("mac")).Where(n => n.value != "").ToList();
-            var startTimeText = AccessControlCfg.FindAll(m => m.id.StartsWith("startTime")).Where(n => n.value != "").ToList();
-            var endTimeText = AccessControlCfg.FindAll(m => m.id.StartsWith("endTime")).Where(n => n.value != "").ToList();
-            var weekdaysText = AccessControlCfg.FindAll(m => m.id.StartsWith("weeklydays")).Where(n => n.value != "").ToList();
-            var enableds = AccessControlCfg.FindAll(m => m.id.StartsWith("enabled")).Where(n => n.value != "").ToList();
+            var startTimeText = macAdressDevices.Select(d => AccessControlCfg.Find(m => m.id == "startTime" + d.id.Replace("mac", ""))).ToList();
+            var endTimeText = macAdressDevices.Select(d => AccessControlCfg.Find(m => m.id == "endTime" + d.id.Replace("mac", ""))).ToList();
+            var weekdaysText = macAdressDevices.Select(d => AccessControlCfg.Find(m => m.id == "weeklydays" + d.id.Replace("mac", ""))).ToList();
+            var enableds = macAdressDevices.Select(d => AccessControlCfg.Find(m => m.id == "enabled" + d.id.Replace("mac", ""))).ToList();
 
             for (var i = 0; i < macAdressDevices.Count(); i++)
             {
@@ -1292,6 +1297,7 @@ namespace WiFiController.Router.RouterB7
             var response = Client.Execute(request);
             if (response.StatusCode != HttpStatusCode.OK)
             {
+                AccessControlCfg = new List<BtHomeHub6_CfgItems>();
                 return new List<DeviceDetails>();
             }
 
@@ -1553,6 +1559,8 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
+                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
+                request = AddCookies(request);
                 response = Client.Execute(request);
             }
 
@@ -1791,6 +1799,8 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
+                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
+                request = AddCookies(request);
                 response = Client.Execute(request);
             }
 
