@@ -593,7 +593,9 @@ namespace WiFiController.Router.RouterB7
                     .Where(input => input.InnerText.Contains("Software version"))
                     .Select(input => input.InnerText);
                 var lastVal = values.LastOrDefault();
+                if (lastVal == null) return;
                 string[] info = lastVal.Split('|');
+                if (info.Length < 2) return;
 
                 AppData.RouterDetails.Model = info[0]?.Trim();
                 AppData.RouterDetails.FwVersion = info[1].Replace("Software version", "").Trim();
@@ -1207,11 +1209,11 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", "");
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             if (post_id != null)
             {
-                request.AddParameter("post_id", post_id);
+                request2.AddParameter("post_id", post_id);
             }
             request2.AddParameter("access_control_enabled_defval", "1");
             request2.AddParameter("access_control_enabled", "1");
@@ -1227,12 +1229,12 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("_devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown_defval", "str_select_dev");
-            request.AddParameter("_hours_start", _hours_start);
-            request.AddParameter("hours_start", hours_start);
-            request.AddParameter("hours_start_defval", hours_start);
-            request.AddParameter("_hours_end", _hours_end);
-            request.AddParameter("hours_end", hours_end);
-            request.AddParameter("hours_end_defval", hours_end);
+            request2.AddParameter("_hours_start", _hours_start);
+            request2.AddParameter("hours_start", hours_start);
+            request2.AddParameter("hours_start_defval", hours_start);
+            request2.AddParameter("_hours_end", _hours_end);
+            request2.AddParameter("hours_end", hours_end);
+            request2.AddParameter("hours_end_defval", hours_end);
 
 
             foreach (var row in AccessControlRules)
@@ -1352,7 +1354,7 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", addDevice.Vm2Index);
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             request2.AddParameter("access_control_enabled_defval", "1");
             request2.AddParameter("access_control_enabled", "1");
@@ -1368,12 +1370,12 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("_devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown_defval", "str_select_dev");
-            request.AddParameter("_hours_start", _hours_start);
-            request.AddParameter("hours_start", hours_start);
-            request.AddParameter("hours_start_defval", hours_start);
-            request.AddParameter("_hours_end", _hours_end);
-            request.AddParameter("hours_end", hours_end);
-            request.AddParameter("hours_end_defval", hours_end);
+            request2.AddParameter("_hours_start", _hours_start);
+            request2.AddParameter("hours_start", hours_start);
+            request2.AddParameter("hours_start_defval", hours_start);
+            request2.AddParameter("_hours_end", _hours_end);
+            request2.AddParameter("hours_end", hours_end);
+            request2.AddParameter("hours_end_defval", hours_end);
 
             foreach (var row in AccessControlRules)
             {
@@ -1501,7 +1503,7 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", addDevice.Vm2Index);
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             request2.AddParameter("access_control_enabled_defval", "1");
             request2.AddParameter("access_control_enabled", "1");
@@ -1517,12 +1519,12 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("_devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown_defval", "str_select_dev");
-            request.AddParameter("_hours_start", _hours_start);
-            request.AddParameter("hours_start", hours_start);
-            request.AddParameter("hours_start_defval", hours_start);
-            request.AddParameter("_hours_end", _hours_end);
-            request.AddParameter("hours_end", hours_end);
-            request.AddParameter("hours_end_defval", hours_end);
+            request2.AddParameter("_hours_start", _hours_start);
+            request2.AddParameter("hours_start", hours_start);
+            request2.AddParameter("hours_start_defval", hours_start);
+            request2.AddParameter("_hours_end", _hours_end);
+            request2.AddParameter("hours_end", hours_end);
+            request2.AddParameter("hours_end_defval", hours_end);
 
             foreach (var row in AccessControlRules)
             {
@@ -1645,11 +1647,11 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", blockDeviceIndex);
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             if (post_id != null)
             {
-                request.AddParameter("post_id", post_id);
+                request2.AddParameter("post_id", post_id);
             }
             request2.AddParameter("access_control_enabled_defval", 1);
             request2.AddParameter("access_control_enabled", 1);
@@ -1767,11 +1769,11 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", blockDeviceIndex);
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             if (post_id != null)
             {
-                request.AddParameter("post_id", post_id);
+                request2.AddParameter("post_id", post_id);
             }
             request2.AddParameter("access_control_enabled_defval", 1);
             request2.AddParameter("access_control_enabled", 1);
