@@ -645,7 +645,7 @@ namespace WiFiController.Router.RouterF
                                 wirelessNetwork.WirelessNetworkType = WirelessNetworkType.Guest;
                                 /// The Guest network is ennabled / disabled seperately to the Radio. Update the guest network ennabled field with the 'enable' value.
                                 wirelessNetwork.Enabled = verizonWirelessResponse.enabled;
-                                AppData.RouterDetails.Guest5GhzPassword = wirelessNetwork.Ssid;
+                                AppData.RouterDetails.Guest5GhzPassword = wirelessNetwork.Passphrase;
                                 break;
                             }
                     }
@@ -1030,7 +1030,7 @@ namespace WiFiController.Router.RouterF
             foreach (var device in SchedulesPerDeviceGet())
             {
                 string name = device.ScheduleAssigned.Name;
-                if (!schedules.Any(m => m.Description.Contains(device.ScheduleAssigned.Description)) && device.ScheduleAssigned.Description.Contains("Timed Access Schedule.Id "))
+                if (!schedules.Any(m => m.Description == device.ScheduleAssigned.Description) && device.ScheduleAssigned.Description.Contains("Timed Access Schedule.Id "))
                 {
                     schedules.Add(device.ScheduleAssigned);
                 }
