@@ -191,7 +191,7 @@ namespace WiFiController.Router.RouterF
         public string operationalDataTransmitRates { get; set; }       // "1 2 5.5 11 48 54" - auto, or fixed
         public string possibleDataTransmitRates { get; set; }          // "1 2 5.5 11 48 54" - auto, or fixed
         public bool radioEnabled { get; set; }             // status from slider on UI
-        public int rxBytes { get; set; }                    // e.g., 2366098  - total bytes received since power on
+        public long rxBytes { get; set; }                   // e.g., 2366098  - total bytes received since power on
         public int rxDropped { get; set; }                  // 0
         public int rxErrors { get; set; }                   // 0
         public int rxPackets { get; set; }                  // e.g., 4815
