@@ -782,13 +782,13 @@ namespace WiFiController.Router.RouterH
             {
                 if (!newRestrictionDevicesList.Any(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper()) || restrictMode != RestrictMode.Unrestrict)
                 {
-                    if (restrictMode == RestrictMode.Block)
+                    var d = newRestrictionDevicesList.FindIndex(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper());
+                    if (d < 0 ? currentRestrictedDevice.RestrictMode == RestrictMode.Block : restrictMode == RestrictMode.Block)
                     {
                         hitronDevices.Add(addDeviceToBlockModel(currentRestrictedDevice));
                     }
                     else
                     {
-                        var d = newRestrictionDevicesList.FindIndex(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper());
                         if (d >= 0)
                         {
                             hitronDevices.Add(addDeviceToScheduleModel(newRestrictionDevicesList[d]));
