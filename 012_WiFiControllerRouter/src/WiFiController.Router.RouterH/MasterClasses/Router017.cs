@@ -57,6 +57,7 @@ namespace WiFiController.Router.RouterH
             Client.CookieContainer = new CookieContainer();
             Client.UserAgent = Common.ClientHeader;
             CurrentGetDevices = new List<HitronConnectedDevices>();
+            BlockedHitronDevices = new List<HitronBlockedDevice>();
         }
 
         #region General
