@@ -749,15 +749,15 @@ namespace WiFiController.Router.RouterH
             hitron = new HitronCgnmDeviceBlockModel()
             {
                 allowChange = true,
-                blockAllTime = "NO",
-                blockedWeekdays = GetHitronSchedulesDays(device.ScheduleAssigned.Days),
+                blockAllTime = "YES",
+                blockedWeekdays = "1111111",
                 hostName = device.DeviceName,
                 macAddr = device.MacAddress,
                 managed = "YES",
-                tacEndHour = device.ScheduleAssigned.EndTime.Hours.ToString(),
-                tacEndMin = device.ScheduleAssigned.EndTime.Minutes.ToString("00"),
-                tacStartHour = device.ScheduleAssigned.StartTime.Hours.ToString(),
-                tacStartMin = device.ScheduleAssigned.StartTime.Minutes.ToString("00"),
+                tacEndHour = "23",
+                tacEndMin = "59",
+                tacStartHour = "0",
+                tacStartMin = "00",
 
             };
             return hitron;
@@ -877,7 +877,9 @@ namespace WiFiController.Router.RouterH
                     continue;
                 }
 
-                if ((restrictMode == RestrictMode.Block))
+                var isInNewList = newRestrictionDevicesList.Any(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper());
+                if ((restrictMode == RestrictMode.Block && isInNewList) ||
+                    (currentRestrictedDevice.RestrictMode == RestrictMode.Block && !isInNewList))
                 {
                     hitronModel.Add(addDeviceToBlockModel(currentRestrictedDevice));
                     continue;
