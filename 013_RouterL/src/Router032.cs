@@ -129,8 +129,16 @@ namespace WiFiController.Router.RouterL
 
             IRestResponse response = Client.Execute(request);
             System.Net.HttpStatusCode status = response.StatusCode;
+            if (status != System.Net.HttpStatusCode.OK)
+            {
+                return;
+            }
 
             LinkSysGetRouterDeviceInfo LinkSysDevice = JsonConvert.DeserializeObject<LinkSysGetRouterDeviceInfo>(response.Content);
+            if (LinkSysDevice?.responses?.FirstOrDefault()?.output == null)
+            {
+                return;
+            }
 
             AppData.RouterDetails.FwVersion = LinkSysDevice.responses.FirstOrDefault().output.firmwareVersion;
             AppData.RouterDetails.Model = LinkSysDevice.responses.FirstOrDefault().output.modelNumber;
@@ -989,7 +997,7 @@ namespace WiFiController.Router.RouterL
                     rule.blockedURLs = new List<string>();
                     rule.description = currentRestrictedDevice.MacAddress.ToString().ToUpper() + " rule";
                     rule.macAddresses = new List<string>() { currentRestrictedDevice.MacAddress.ToUpper() };
-                    if (restrictMode == RestrictMode.Block)
+                    if (restrictMode == RestrictMode.Block && newRestrictionDevicesList.Any(m => m.MacAddress.ToUpper() == currentRestrictedDevice.MacAddress.ToUpper()))
                     {
                         rule.isEnabled = true;
                         rule.wanSchedule = LinkSysBlockedSchedule();
@@ -1001,6 +1009,11 @@ namespace WiFiController.Router.RouterL
                         {
                             rule.isEnabled = newRestrictionDevicesList[foundDevice].ScheduleAssigned.Enabled;
                             rule.wanSchedule = LinkSysFormatSchedule(newRestrictionDevicesList[foundDevice].ScheduleAssigned);
+                        }
+                        else if (currentRestrictedDevice.Blocked)
+                        {
+                            rule.isEnabled = true;
+                            rule.wanSchedule = LinkSysBlockedSchedule();
                         }
                         else
                         {
@@ -1096,6 +1109,11 @@ namespace WiFiController.Router.RouterL
                                 rule.isEnabled = changeDevice.ScheduleAssigned.Enabled;
                                 rule.wanSchedule = LinkSysFormatSchedule(changeDevice.ScheduleAssigned);
                         }
+                    }
+                    else if (currentRestrictedDevice.Blocked)
+                    {
+                        rule.isEnabled = true;
+                        rule.wanSchedule = LinkSysBlockedSchedule();
                     }
                     else
                     {
@@ -1236,7 +1254,6 @@ namespace WiFiController.Router.RouterL
         /// </summary>
         public void FactoryReset()
         {
-            FactoryReset();
         }
 
         /// <summary>
