@@ -815,6 +815,10 @@ namespace WiFiController.Router.RouterL
             if (matchingIndex >= 0)
             {
                 macFilteringList.RemoveAt(matchingIndex);
+                if (macFilteringList.Count == 0)
+                {
+                    setRule(device, RestrictMode.Unrestrict, 0, true);
+                }
             }
 
             for (int i = 0; i < macFilteringList.Count; ++i)
