@@ -156,10 +156,10 @@ namespace WiFiController.Router.RouterN3
 
           // Get enable_access_control check status for later
           string enableAccessControlStatus = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "enable_access_control").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "enable_access_control").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string allDevice = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "access_all_setting").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "access_all_setting").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           if (enableAccessControlStatus != "1" || allDevice != "1")
           {
@@ -441,10 +441,10 @@ namespace WiFiController.Router.RouterN3
           respDoc.LoadHtml(response.Content);
 
           string enableAccessControlStatus = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "enable_access_control").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "enable_access_control").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string allDevice = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "access_all_setting").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "access_all_setting").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           if (enableAccessControlStatus == "1" && allDevice == "1")
           {
