@@ -638,7 +638,7 @@ namespace WiFiController.Router.RouterN3
             if (string.IsNullOrEmpty(sSession))
                 return false;
 
-            var requestSetAccess = new RestRequest("/setup.cgi?id=" + sSession, Method.POST);
+            var requestSetAccess = new RestRequest("/" + sSession, Method.POST);
             requestSetAccess.AddHeader("Content-Type", "application/x-www-form-urlencoded; charset=UTF-8");
             requestSetAccess.AddHeader("Authorization", Token);
             requestSetAccess.AddParameter("acswitch", "acswitch");
