@@ -160,8 +160,8 @@ namespace WiFiController.Router.RouterN3
             AppData.RouterDetails.FwVersion =
                 doc.DocumentNode.Descendants("tr")
                     .Where(info => info.InnerText.Contains("Software Version"))
-                    .LastOrDefault()
-                    .Descendants("td").LastOrDefault().InnerText;
+                    .LastOrDefault()?
+                    .Descendants("td").LastOrDefault()?.InnerText;
 
             if (response.Content.Contains("Denied"))
                 return RouterStatus.Unknown;
@@ -273,7 +273,7 @@ namespace WiFiController.Router.RouterN3
 
                 for (var i = 0; i < splitText.Count(); i++) {
                     var device = splitText[i].Split(' ');
-                    if (device.Count() < 2) continue;
+                    if (device.Count() < 3 || device[2].Length < 17) continue;
                     var curDeviceRecord = new DeviceDetails() {
                         MacAddress = device[2].Substring(0, 17), Blocked = true, RestrictMode = RestrictMode.Block,
                         Vm2Index = i
@@ -483,12 +483,12 @@ namespace WiFiController.Router.RouterN3
                 var doc = new HtmlDocument();
                 doc.LoadHtml(response.Content);
                 var ssid = doc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "PriSSID")
+                    .Where(input => input.Attributes["name"]?.Value == "PriSSID")
                     .Select(input => input.Attributes["value"].Value);
                 network.Ssid = WebUtility.HtmlDecode(ssid.FirstOrDefault());
 
                 var pass = doc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "WifiWpaPreSharedKey")
+                    .Where(input => input.Attributes["name"]?.Value == "WifiWpaPreSharedKey")
                     .Where(input => input.Attributes["type"].Value == "text")
                     .Select(input => input.Attributes["value"].Value);
                 network.Passphrase = pass.FirstOrDefault();
