@@ -486,7 +486,7 @@ namespace WiFiController.Router.RouterN3
             request.AddParameter("select_edit", "");
             request.AddParameter("enable_acl", "1");
             request.AddParameter("access_all", "allow_all");
-            request.AddParameter("checkbox_index" + blockDevice.Vm2Index + 1, blockDevice.MacAddress);
+            request.AddParameter("checkbox_index" + (blockDevice.Vm2Index + 1), blockDevice.MacAddress);
 
             var response = Client.Execute(request);
         }
@@ -574,7 +574,7 @@ namespace WiFiController.Router.RouterN3
                 request.AddParameter("select_edit", "");
                 request.AddParameter("enable_acl", "1");
                 request.AddParameter("access_all", "allow_all");
-                request.AddParameter("checkbox_index_black" + blockDevice.Vm2Index + 1,
+                request.AddParameter("checkbox_index_black" + (blockDevice.Vm2Index + 1),
                     blockDevice.MacAddress);
             }
 
