@@ -21,6 +21,7 @@ namespace WiFiController.Router.RouterN3
         private string Token {get;set;}
         private WirelessMacFilteringMode WifiMacFilterMode {get;set;}
         private NetgearM1RootObject netgearLocalApi {get;set;}
+        private bool isLoggingIn;
 
         #endregion
 
@@ -81,7 +82,7 @@ namespace WiFiController.Router.RouterN3
             request.AddHeader("Accept-Encoding", "gzip, deflate");
             request.AddHeader("Accept-Language", "en-GB,en-US;q=0.9,en;q=0.8");
             var response = Client.Execute(request);
-            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            if (response.StatusCode == HttpStatusCode.Unauthorized && !isLoggingIn)
             {
                 Login();
                 response = Client.Execute(request);
@@ -115,7 +116,9 @@ namespace WiFiController.Router.RouterN3
         {
             try
             {
+                isLoggingIn = true;
                 GetLocalApi();
+                isLoggingIn = false;
                 var token = netgearLocalApi.session.secToken;
                 Client.FollowRedirects = false;
                 var request = new RestRequest($@"/Forms/config", Method.POST, DataFormat.Xml);
@@ -136,7 +139,7 @@ namespace WiFiController.Router.RouterN3
                     Client.FollowRedirects = true;
                     return false;
                 }
-                else if (response.Content.Contains(@"<p>The page is <a href=""http://192.168.1.1/index.html"""))
+                else if (response.Content.Contains($@"<p>The page is <a href=""http://{AppData.RouterDetails.IpAddress}/index.html"""))
                 {
                     GetIndexHtm();
                     Client.FollowRedirects = true;
@@ -147,6 +150,7 @@ namespace WiFiController.Router.RouterN3
             }
             catch (Exception)
             {
+                isLoggingIn = false;
                 Client.FollowRedirects = true;
                 return false;
             }
@@ -326,7 +330,7 @@ namespace WiFiController.Router.RouterN3
         private RouterStatus GetOnlineStatus()
         {
             GetLocalApi();
-            if (netgearLocalApi.wwan.connection != "Connected")
+            if (netgearLocalApi?.wwan?.connection != "Connected")
             {
                 return RouterStatus.Offline;
             }
