@@ -199,7 +199,7 @@ namespace WiFiController.Router.RouterS
                                 string lineTagDetails = line.Split(new[] { '\'' })[1];
                                 lineTagDetails = lineTagDetails.Replace("\\n", "");
                                 lineTagDetails = lineTagDetails.Replace("\\", "");
-                                foreach (var device in lineTagDetails.Split(new string[] { "<lf>" }, StringSplitOptions.None))
+                                foreach (var device in lineTagDetails.Split(new string[] { "<lf>" }, StringSplitOptions.RemoveEmptyEntries))
                                 {
                                     string[] detailsArray = device.Split(new string[] { "<br>" }, StringSplitOptions.None);
                                     Models.RouterModels.DeviceDetails tmpDetails = new Models.RouterModels.DeviceDetails
@@ -792,12 +792,12 @@ namespace WiFiController.Router.RouterS
             var doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(response.Content);
             var v6Status = from input in doc.DocumentNode
-                .Descendants("input") where input.Attributes["name"].Value == "lansideIPV6" select input.Attributes["value"].Value;
+                .Descendants("input") where input.GetAttributeValue("name", "") == "lansideIPV6" select input.Attributes["value"].Value;
             var v6 = v6Status.FirstOrDefault();
             IsV6Enabled = v6 == "1" ? true : false;
 
             IEnumerable<string>sessionId = from input in doc.DocumentNode
-                .Descendants("input") where input.Attributes["name"].Value == "i_ipv6UlaPrefix" select input.Attributes["value"].Value;
+                .Descendants("input") where input.GetAttributeValue("name", "") == "i_ipv6UlaPrefix" select input.Attributes["value"].Value;
             _ulaPrefix = sessionId.FirstOrDefault();
 
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
@@ -1103,7 +1103,7 @@ namespace WiFiController.Router.RouterS
 
         public List<Models.RouterModels.DeviceDetails> SchedulesPerDeviceGet()
         {
-            var schedule = SchedulesGet().First();
+            var schedule = SchedulesGet().FirstOrDefault();
             var devices = AddressReservationList();
             for(int i =0; i < devices.Count; i++)
             {
