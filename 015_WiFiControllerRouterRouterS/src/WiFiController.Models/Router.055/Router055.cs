@@ -216,6 +216,10 @@ namespace WiFiController.Router.RouterS
                                 foreach (var item in lines)
                                 {
                                     var deviceBits = item.Split(new string[] { "<br>" }, StringSplitOptions.None);
+                                    if (deviceBits.Length < 5)
+                                    {
+                                        continue;
+                                    }
                                     var deviceDetail = new DeviceDetails
                                     {
                                         MacAddress = deviceBits[0].Trim(),
@@ -304,6 +308,10 @@ namespace WiFiController.Router.RouterS
                                 foreach (var item in lines)
                                 {
                                     var deviceBits = item.Split(new string[] { "," }, StringSplitOptions.None);
+                                    if (deviceBits.Length < 3)
+                                    {
+                                        continue;
+                                    }
                                     var wiretype = WireType.Wireless;
                                     if (deviceBits[2] == "Cabled")
                                     {
@@ -368,7 +376,7 @@ namespace WiFiController.Router.RouterS
                             else if (line.Contains("sky_wlHide"))
                             {
                                 var afterSplit = line.Split('\'');
-                                wirelessNetwork.SsidBroadcast = afterSplit[1] == "1";
+                                wirelessNetwork.SsidBroadcast = afterSplit[1] != "1";
                             }
                         }
                     }
@@ -420,7 +428,6 @@ namespace WiFiController.Router.RouterS
 
         public void FactoryReset()
         {
-            FactoryReset();
         }
 
         public void DisableApp(bool disableApp)
@@ -1239,7 +1246,7 @@ namespace WiFiController.Router.RouterS
         }
         public List<DeviceDetails> SchedulesPerDeviceGet()
         {
-            var schedule = SchedulesGet().First();
+            var schedule = SchedulesGet().FirstOrDefault();
             var addressReservationList = AddressReservationList();
             for (int i = 0; i < addressReservationList.Count; i++)
             {
