@@ -214,6 +214,8 @@ namespace WiFiController.Router.RouterS
                             foreach (var device in devices.Split(new string[]{"<lf>"}, StringSplitOptions.None))
                             {
                                 var wifidevice = device.Split(new string[]{"<br>"}, StringSplitOptions.None);
+                                if (wifidevice.Length < 5)
+                                    continue;
                                 var deviceDetails = new DeviceDetails
                                 {
                                     MacAddress = wifidevice[0].Trim(),
@@ -303,6 +305,8 @@ namespace WiFiController.Router.RouterS
                             foreach (var attach_device in attach_devices.Split(new string[]{"<lf>"}, StringSplitOptions.None))
                             {
                                 var wireddevice = attach_device.Split(new string[]{","}, StringSplitOptions.None);
+                                if (wireddevice.Length < 3)
+                                    continue;
                                 var wireType = WireType.Wireless;
                                 if (wireddevice[2] == "Cabled")
                                     wireType = WireType.Wired;
@@ -360,7 +364,7 @@ namespace WiFiController.Router.RouterS
                         else if (line.Contains("sky_wlHide"))
                         {
                             var broadcast = line.Split('\'');
-                            wirelessNetwork.SsidBroadcast = broadcast[1] == "1";
+                            wirelessNetwork.SsidBroadcast = broadcast[1] != "1";
                         }
                     }
                 }
@@ -413,7 +417,6 @@ namespace WiFiController.Router.RouterS
 
         public void FactoryReset()
         {
-            this.FactoryReset();
         }
 
         public void DisableApp(bool disableApp)
@@ -1164,7 +1167,7 @@ namespace WiFiController.Router.RouterS
 
         public List<DeviceDetails> SchedulesPerDeviceGet()
         {
-            var schedule = SchedulesGet().First(); //only one overall schedule
+            var schedule = SchedulesGet().FirstOrDefault(); //only one overall schedule
             var devices = AddressReservationList();
             for (var i = 0; i < devices.Count; i++)
             {
