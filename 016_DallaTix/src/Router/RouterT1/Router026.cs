@@ -357,11 +357,11 @@ namespace WiFiController.Router.RouterT1
             htmlDocument.LoadHtml(response.Content);
             // PreSharedKey
             passphrase = htmlDocument.DocumentNode.Descendants("input") // Gets input tags
-                .Where(input3 => input3.Attributes["NAME"].Value == "PreSharedKey")
+                .Where(input3 => input3.GetAttributeValue("NAME", "") == "PreSharedKey")
                 .Select(input3 => input3.Attributes["VALUE"].Value).FirstOrDefault();
             // ESSID
             ssid = htmlDocument.DocumentNode.Descendants("input") // Gets input tags
-                .Where(input3 => input3.Attributes["NAME"].Value == "ESSID")
+                .Where(input3 => input3.GetAttributeValue("NAME", "") == "ESSID")
                 .Select(input3 => input3.Attributes["VALUE"].Value).FirstOrDefault();
 
             var primaryNetwork = new WirelessNetwork
@@ -419,7 +419,7 @@ namespace WiFiController.Router.RouterT1
             request.AddParameter("RuleIndex_active", "1");
             request.AddParameter("MACFILTER_MACAddress", "40:40:40:40:40:40");
             request.AddParameter("IPFILTER_unmatched", "Forward");
-            request.AddParameter("IPFILTERSET_index", "1");
+            request.AddParameter("IPFILTERSET_index", index);
             request.AddParameter("FULL", "");
             request.AddParameter("RuleTypeChange", 0);
             var response = Client.Execute(request);
