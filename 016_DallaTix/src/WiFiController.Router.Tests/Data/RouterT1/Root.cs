@@ -133,6 +133,10 @@ namespace WiFiController.Router.RouterT1
 
         private bool DoLogin()
         {
+            if (TpLinkLoginK == null)
+            {
+                return false;
+            }
             var n = TpLinkLoginK.data.password[0];
             var e = TpLinkLoginK.data.password[1];
             var rsa = new RSA();
@@ -193,6 +197,14 @@ namespace WiFiController.Router.RouterT1
         {
         }
 
+        private IRestResponse ExecuteAfterLogin(RestRequest request)
+        {
+            var oldStok = Stok;
+            Login();
+            request.Resource = request.Resource.Replace(";stok=" + oldStok + "/", ";stok=" + Stok + "/");
+            return Client.Execute(request);
+        }
+
         public string GetRouterFormattedDeviceName(string deviceName)
         {
             deviceName = deviceName.Replace(" ", "-");
@@ -250,8 +262,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -300,8 +311,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -349,8 +359,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -440,8 +449,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
         }
 
@@ -461,8 +469,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
         }
 
@@ -540,8 +547,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
 
             try
@@ -585,8 +591,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -626,8 +631,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -672,8 +676,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -734,8 +737,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -774,8 +776,7 @@ namespace WiFiController.Router.RouterT1
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
                     Logout();
-                    Login();
-                    response = Client.Execute(restRequest);
+                    response = ExecuteAfterLogin(restRequest);
                 }
             }
         }
@@ -798,8 +799,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -940,9 +940,12 @@ namespace WiFiController.Router.RouterT1
             // {\"sun\":[[0,24]],\"mon\":[[0,9,11,24]],\"tue\":null,\"wed\":null,\"thu\":null,\"fri\":null,\"sat\":null}"
             foreach (var blockItem in blockItems)
             {
-                var startHour = blockItem[0];
-                var stopMinusStart = blockItem[1] - startHour;
-                blocked = blocked.Remove(startHour, stopMinusStart).Insert(startHour, new String('1', stopMinusStart));
+                for (var j = 0; j + 1 < blockItem.Count; j += 2)
+                {
+                    var startHour = blockItem[j];
+                    var stopMinusStart = blockItem[j + 1] - startHour;
+                    blocked = blocked.Remove(startHour, stopMinusStart).Insert(startHour, new String('1', stopMinusStart));
+                }
             }
             blocked = Common.Reverse(blocked) + Common.GetHourlyDayBinaryInfo(dayOfWeek);
             return blocked;
@@ -1001,8 +1004,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -1049,8 +1051,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -1064,7 +1065,7 @@ namespace WiFiController.Router.RouterT1
             foreach (var day in dayInfo)
             {
                 var dayOfWeekBits = day.Substring(day.Length - 7);
-                var hourBits = day.Substring(0, day.Length - 7);
+                var hourBits = Common.Reverse(day.Substring(0, day.Length - 7));
                 if (dayOfWeekBits == "0000001")
                 {
                     n.sun = GetDailyResult(hourBits);
@@ -1102,7 +1103,7 @@ namespace WiFiController.Router.RouterT1
                 Replace("\"wed\":null,", "").
                 Replace("\"thu\":null,", "").
                 Replace("\"fri\":null,", "").
-                Replace("\"sat\":null", "").
+                Replace(",\"sat\":null", "").Replace("\"sat\":null", "").
                 Replace("\"sun\"", "\\\"sun\\\"").
                 Replace("\"mon\"", "\\\"mon\\\"").
                 Replace("\"tue\"", "\\\"tue\\\"").
@@ -1178,8 +1179,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -1273,8 +1273,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             return true;
         }
@@ -1426,8 +1425,12 @@ namespace WiFiController.Router.RouterT1
              */
             var onOff = enable ? "on" : "off";
             var networks = getGuestWirelessNetwork();
-            var ssid_2 = networks.Find(m => m.Name.Contains("2")).Ssid;
-            var ssid_5 = networks.Find(m => m.Name.Contains("5")).Ssid;
+            var ssid_2 = networks.Find(m => m.Name.Contains("2"))?.Ssid;
+            var ssid_5 = networks.Find(m => m.Name.Contains("5"))?.Ssid;
+            if (ssid_2 == null || ssid_5 == null)
+            {
+                return false;
+            }
             var restRequest = new RestRequest("/cgi-bin/luci/;stok=" + Stok + "/admin/wireless?form=guest_2g", Method.POST);
             restRequest.AddHeader("Host", AppData.RouterDetails.IpAddress);
             restRequest.AddHeader("Accept", "application/json, text/javascript, */*; q=0.01");
@@ -1447,8 +1450,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             restRequest = new RestRequest("/cgi-bin/luci/;stok=" + Stok + "/admin/wireless?form=guest_5g", Method.POST);
             restRequest.AddHeader("Host", AppData.RouterDetails.IpAddress);
@@ -1470,8 +1472,7 @@ namespace WiFiController.Router.RouterT1
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 Logout();
-                Login();
-                response = Client.Execute(restRequest);
+                response = ExecuteAfterLogin(restRequest);
             }
             return true;
         }
