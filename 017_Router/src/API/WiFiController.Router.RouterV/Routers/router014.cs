@@ -658,7 +658,7 @@ namespace WiFiController.Router.RouterV
                                 Name = "Primary 2.4GHz",
                                 Passphrase = (concrete.PreSharedKey2g),
                                 Ssid = (concrete.SSID2G),
-                                SsidBroadcast = (concrete.HideNetwork2G == "1"),
+                                SsidBroadcast = (concrete.HideNetwork2G != "1"),
                                 WirelessNetworkType = WirelessNetworkType.Primary
                             };
                             wirelessNetworkList.Add(network);
@@ -669,7 +669,7 @@ namespace WiFiController.Router.RouterV
                                 Name = "Primary 5GHz",
                                 Passphrase = (concrete.PreSharedKey5g),
                                 Ssid = (concrete.SSID5G),
-                                SsidBroadcast = (concrete.HideNetwork5G == "1"),
+                                SsidBroadcast = (concrete.HideNetwork5G != "1"),
                                 WirelessNetworkType = WirelessNetworkType.Primary
                             };
                             wirelessNetworkList.Add(network2);
@@ -707,7 +707,7 @@ namespace WiFiController.Router.RouterV
                                 Name = "Guest 2.4GHz",
                                 Passphrase = (concrete.Interface.PreSharedKey2g),
                                 Ssid = (concrete.Interface.BSSID2G),
-                                SsidBroadcast = (concrete.Interface.HideNetwork2G == "1"),
+                                SsidBroadcast = (concrete.Interface.HideNetwork2G != "1"),
                                 WirelessNetworkType = WirelessNetworkType.Guest
                             };
                             wirelessNetworkList.Add(network);
@@ -718,7 +718,7 @@ namespace WiFiController.Router.RouterV
                                 Name = "Guest 5GHz",
                                 Passphrase = (concrete.Interface5G.PreSharedKey5g),
                                 Ssid = (concrete.Interface5G.BSSID5G),
-                                SsidBroadcast = (concrete.Interface5G.HideNetwork5G == "1"),
+                                SsidBroadcast = (concrete.Interface5G.HideNetwork5G != "1"),
                                 WirelessNetworkType = WirelessNetworkType.Guest
                             };
                             wirelessNetworkList.Add(network2);
