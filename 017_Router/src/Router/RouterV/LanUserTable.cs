@@ -45,7 +45,8 @@ namespace WiFiController.Router.RouterV
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
     public class LanUserTableWIFI
     {
-        public LanUserTableClientinfo clientinfo { get; set; }
+        [XmlElement("clientinfo")]
+        public LanUserTableClientinfo[] clientinfo { get; set; }
         [System.Xml.Serialization.XmlTextAttribute()]
         public string[] Text { get; set; }
     }
