@@ -119,7 +119,7 @@ namespace WiFiController.Router.RouterV
             {
                 string macResult;
                 var b1 = dictObj.TryGetValue(_vmCommon.DeviceMacOid + updateDeviceDetails[i].DeviceIpAddress, out macResult);
-                updateDeviceDetails[i].MacAddress = macResult.Replace("$", "");
+                if (b1) updateDeviceDetails[i].MacAddress = macResult.Replace("$", "");
             }
             return updateDeviceDetails;
         }
@@ -142,7 +142,7 @@ namespace WiFiController.Router.RouterV
             {
                 string macResult;
                 var b1 = dictObj.TryGetValue(_vmCommon.DeviceMacOid + deviceDetails[i].DeviceIpAddress, out macResult);
-                deviceDetails[i].MacAddress = macResult.Replace("$", "");
+                if (b1) deviceDetails[i].MacAddress = macResult.Replace("$", "");
             }
             return deviceDetails;
         }
