@@ -280,9 +280,15 @@ namespace WiFiControllerXamarinFormsProto
 
         async void BrowserOpenAsync()
         {
-            await Browser.OpenAsync(
-                App.AppData.RouterDetails.HttpType.ToString().ToLower() + "://" + App.AppData.RouterDetails.IpAddress,
-                BrowserLaunchMode.SystemPreferred);
+            try
+            {
+                await Browser.OpenAsync(
+                    App.AppData.RouterDetails.HttpType.ToString().ToLower() + "://" + App.AppData.RouterDetails.IpAddress,
+                    BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         FormattedString TitleDetail(string title, string detail)
