@@ -268,9 +268,9 @@ namespace WiFiControllerXamarinFormsProto
 			}
 			else
 			{
-				scheduleImage.GestureRecognizers.Add(scheduleImageTapped);
-				pauseImage.GestureRecognizers.Add(pauseImageTapped);
-				playImage.GestureRecognizers.Add(playImageTapped);
+				scheduleImage.GestureRecognizers.Remove(scheduleImageTapped);
+				pauseImage.GestureRecognizers.Remove(pauseImageTapped);
+				playImage.GestureRecognizers.Remove(playImageTapped);
 
 				switch (GroupAction)
 				{
