@@ -77,10 +77,12 @@ namespace WiFiControllerXamarinFormsProto
                 if (sadFace)
                 {
                     _userGroup.IsStockImage = true;
+                    _userGroup.SadPictureLocation = null;
                 }
                 else
                 {
                     _userGroup.IsStockImage = true;
+                    _userGroup.HappyPictureLocation = null;
                 }
                 await Navigation.PopAsync();
             };
