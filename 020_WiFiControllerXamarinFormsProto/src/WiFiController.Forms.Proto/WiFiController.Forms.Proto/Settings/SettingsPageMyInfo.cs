@@ -60,9 +60,10 @@ namespace WiFiControllerXamarinFormsProto
             {
                 try
                 {
+                    FormattedString gatheredInfo = SystemInfoHelper.UserSystemInfoUpdateFormatted();
                     MainThread.BeginInvokeOnMainThread(async () =>
                     {
-                        myInfo = SystemInfoHelper.UserSystemInfoUpdateFormatted();
+                        myInfo = gatheredInfo;
                         systemInfoLabel.FormattedText = myInfo;
                         activityIndicator.IsRunning = false;
                         statusOfGettingSystemInfoLabel.IsVisible = false;
