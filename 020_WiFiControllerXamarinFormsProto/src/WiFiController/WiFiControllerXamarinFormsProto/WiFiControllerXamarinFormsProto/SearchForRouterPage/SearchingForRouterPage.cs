@@ -68,8 +68,12 @@ namespace WiFiControllerXamarinFormsProto
             var thread = new System.Threading.Tasks.Task(() =>
             {
                 try { DetectRouterOperation(); }
-                catch (SystemException)
+                catch (Exception)
                 {
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        App.Current.MainPage = new NavigationPage(new ErrorRouterNotDetectedPageSetupWizard());
+                    });
 
                 }
             });
