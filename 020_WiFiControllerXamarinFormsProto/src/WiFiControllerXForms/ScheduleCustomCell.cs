@@ -577,7 +577,10 @@ namespace WiFiControllerXamarinFormsProto
                 {
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
-                        enabledLabel.Text = e.Value ? "Enabled" : "Disabled";
+                        enabledLabel.Text = e.Value ? "Disabled" : "Enabled";
+                        scheduleEnableSwitch.Toggled -= ScheduleEnableSwitch_Toggled;
+                        scheduleEnableSwitch.IsToggled = !e.Value;
+                        scheduleEnableSwitch.Toggled += ScheduleEnableSwitch_Toggled;
                         myPopup.PopupDismiss();
                     });
                 }
@@ -593,6 +596,13 @@ namespace WiFiControllerXamarinFormsProto
 
                 if (App.AppData.RouterDetails.SchedulerMode != SchedulerMode.Hourly)
                 {
+                    sundayButton?.Effects.Clear();
+                    mondayButton?.Effects.Clear();
+                    tuesdayButton?.Effects.Clear();
+                    wednesdayButton?.Effects.Clear();
+                    thursdayButton?.Effects.Clear();
+                    fridayButton?.Effects.Clear();
+                    satButton?.Effects.Clear();
                     string startTime = "From  " + StartTime.Hours.ToString("00") + ":" + StartTime.Minutes.ToString("00");
                     string endTime = "To  " + EndTime.Hours.ToString("00") + ":" + EndTime.Minutes.ToString("00");
 
@@ -752,6 +762,7 @@ namespace WiFiControllerXamarinFormsProto
                 if (App.AppData.RouterDetails.BlockingMode != RouterBlockingMode.FirewallRules)
                 {
                     enabledLabel.Text = Enabled ? "Enabled" : "Disabled";
+                    scheduleEnableSwitch.Toggled -= ScheduleEnableSwitch_Toggled;
                     scheduleEnableSwitch.IsToggled = Enabled;
                     scheduleEnableSwitch.Toggled += ScheduleEnableSwitch_Toggled;
                 }
