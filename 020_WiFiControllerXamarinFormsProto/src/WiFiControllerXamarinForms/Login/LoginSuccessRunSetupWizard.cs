@@ -154,11 +154,12 @@ namespace WiFiControllerXamarinFormsProto.Login
 			{
 				try
 				{
-					ScanAndNavToSelectControllerDevice().ConfigureAwait(false);
+					ScanAndNavToSelectControllerDevice().GetAwaiter().GetResult();
 				}
-				catch (SystemException)
+				catch (Exception ex)
 				{
-					//do catch because any errors should have been handled in ScanAndNavToSelectControllerDevice and it will bounce back to sign in page
+					//errors not handled in ScanAndNavToSelectControllerDevice let the user retry or continue
+					ShowSetupFailedOptions(ex);
 				}
 			});
 			thread.Start();
@@ -958,8 +959,38 @@ namespace WiFiControllerXamarinFormsProto.Login
 			});
 		}
 
+		private void ShowSetupFailedOptions(Exception ex)
+		{
+			errorLog += string.Format("Setup Wizard failed with {0}\n\n", ex);
+
+			MainThread.BeginInvokeOnMainThread(() =>
+			{
+				var retryButton = ControlStyles.StandardButton("Retry", App.FontSizeMedium);
+				retryButton.Clicked += RetryButton_Clicked;
+				statusGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(widthOfCell, GridUnitType.Absolute) });
+				statusGrid.Children.Add(retryButton, 1, rowId);
+				Grid.SetColumnSpan(retryButton, 2);
+				rowId++;
+
+				var continueButton = ControlStyles.StandardButton("Continue", App.FontSizeMedium);
+				continueButton.Clicked += ContinueButton_Clicked;
+				statusGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(widthOfCell, GridUnitType.Absolute) });
+				statusGrid.Children.Add(continueButton, 1, rowId);
+				Grid.SetColumnSpan(continueButton, 2);
+				rowId++;
+
+				activityIndicator.IsRunning = false;
+				activityIndicator.IsVisible = false;
+			});
+		}
+
 		private void RetryButton_Clicked(object sender, EventArgs e)
 		{
+			if (sender is Button clickedRetryButton)
+			{
+				clickedRetryButton.IsEnabled = false;
+			}
+
 			Preferences.Remove(AppPreferencies.SETUPCOMPLETE);
 
 			MainThread.BeginInvokeOnMainThread(() =>
@@ -984,11 +1015,12 @@ namespace WiFiControllerXamarinFormsProto.Login
 			{
 				try
 				{
-					ScanAndNavToSelectControllerDevice();
+					ScanAndNavToSelectControllerDevice().GetAwaiter().GetResult();
 				}
-				catch (SystemException)
+				catch (Exception ex)
 				{
-					//do catch because any errors should have been handled in ScanAndNavToSelectControllerDevice and it will bounce back to sign in page
+					//errors not handled in ScanAndNavToSelectControllerDevice let the user retry or continue
+					ShowSetupFailedOptions(ex);
 				}
 			});
 			thread.Start();
