@@ -607,7 +607,7 @@ namespace WiFiControllerXamarinFormsProto
             try
             {
                 // Handle when your app starts
-                ServicePointManager.ServerCertificateValidationCallback += (sender, certificate, chain, sslPolicyErrors) => true;
+                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             }
             catch (Exception) { }
@@ -652,7 +652,7 @@ namespace WiFiControllerXamarinFormsProto
             // Hack: due to sleeping device
             try
             {
-                System.Net.ServicePointManager.ServerCertificateValidationCallback += (sender, certificate, chain, sslPolicyErrors) => true;
+                System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => true;
             }
             catch (Exception) { }
 
