@@ -376,14 +376,16 @@ namespace WiFiControllerXamarinFormsProto
             {
                 return;
             }
+            string[] _rowCol = boxView.AutomationId.Split(',');
             if (boxView.Color == (Color)Application.Current.Resources["AppRed"])
             {
                 boxView.Color = (Color)Application.Current.Resources["LinkColor"];
-
+                matrixGridOnOffValues[int.Parse(_rowCol[0])][int.Parse(_rowCol[1])] = 0;
             }
             else
             {
                 boxView.Color = (Color)Application.Current.Resources["AppRed"];
+                matrixGridOnOffValues[int.Parse(_rowCol[0])][int.Parse(_rowCol[1])] = 1;
             }
             App.IsDirtyScheduleCrud = true;
         }
