@@ -285,7 +285,8 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 catch (SystemException)
                 {
-
+                    App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.Idle;
+                    MainThread.BeginInvokeOnMainThread(RestoreIdleState);
                 }
 
             });
@@ -339,6 +340,8 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 catch (SystemException)
                 {
+                    App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.Idle;
+                    MainThread.BeginInvokeOnMainThread(RestoreIdleState);
                 }
 
             });
@@ -392,11 +395,21 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 catch (SystemException)
                 {
+                    App.AppData.AllKnownDevices[appDataIndex].DeviceDetailsAction = DeviceDetailsAction.Idle;
+                    MainThread.BeginInvokeOnMainThread(RestoreIdleState);
                 }
             });
 
             task.Start();
 
+        }
+
+        private void RestoreIdleState()
+        {
+            MessagingCenter.Unsubscribe<object, DeviceDetails>(this, "DeviceRestrictionsCompleted_" + MacAddress);
+            DeviceDetailsAction = DeviceDetailsAction.Idle;
+            UpdateButtons(RestrictMode);
+            isAnimating = false;
         }
 
         private void UpdateButtons(RestrictMode restrictMode)
