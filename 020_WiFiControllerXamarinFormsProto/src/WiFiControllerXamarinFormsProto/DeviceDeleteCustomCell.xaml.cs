@@ -282,6 +282,8 @@ namespace WiFiControllerXamarinFormsProto
 
             if (this.BindingContext != null)
             {
+                image1.Effects.Clear();
+                image2.Effects.Clear();
 
                 nameLabel.Text = DeviceNameDisplayName;
                 ipAddressLabel.Text = DeviceIpAddress;
@@ -300,11 +302,19 @@ namespace WiFiControllerXamarinFormsProto
                 {
                     manufacturerLabel.TextColor = (Color)Application.Current.Resources["AppRed"];
                 }
+                else
+                {
+                    manufacturerLabel.TextColor = (Color)Application.Current.Resources["TextSecondaryColor"];
+                }
                 var image1Name = Image1ImageFile;
                 if (!string.IsNullOrEmpty(image1Name))
                 {
                     image1.Source = image1Name;
                     image1.Effects.Add(new TintImageEffect() { TintColor = Image1Color });
+                }
+                else
+                {
+                    image1.Source = "";
                 }
 
                 var image2Name = WireTypeImageFile;
