@@ -198,9 +198,9 @@ namespace WiFiControllerXamarinFormsProto
 			}
 			var GetConnectedDevicesRefreshTask = new Task(() =>
 			{
+				var popup = new PopupOverlay("Refreshing Devices...", "Please Wait");
 				try
 				{
-					var popup = new PopupOverlay("Refreshing Devices...", "Please Wait");
 					MainThread.BeginInvokeOnMainThread(() =>
 					{
 						Navigation.ShowPopup(popup);
@@ -213,9 +213,13 @@ namespace WiFiControllerXamarinFormsProto
 						refreshToolbar.IsEnabled = true;
 					});
 				}
-				catch (SystemException)
+				catch (Exception)
 				{
-					throw new Exception("Getting Devices Fubar");
+					MainThread.BeginInvokeOnMainThread(() =>
+					{
+						popup.PopupDismiss();
+						refreshToolbar.IsEnabled = true;
+					});
 				}
 			});
 			GetConnectedDevicesRefreshTask.Start();
