@@ -135,7 +135,7 @@ namespace WiFiControllerXamarinFormsProto
                     "WiFi Blocker does not currently support Remote Access as we feel this may be a security risk for customers we don't want to support.\n" +
                     "In addition you can get faster error reporting in this situation if you enable Location Permission for " + AppInfo.Name + ". " +
                     "Location Permission is required to get current WiFi connected name, and having access to this allows " + AppInfo.Name + " to check" +
-                    " if you are connected to the correct WiFi network of your " + App.AppData.RouterDetails.Model + " router quicker (if enabled). " +
+                    " if you are connected to the correct WiFi network of your " + App.AppData.RouterDetails?.Model + " router quicker (if enabled). " +
                     AppInfo.Name + " never uses Location permission for any other reason.",
                 FontSize = App.FontSizeLarge,
                 TextColor = (Color)Application.Current.Resources["TextSecondaryColor"]
@@ -184,7 +184,7 @@ namespace WiFiControllerXamarinFormsProto
 
             // buttons
             rootGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(buttonMargins) });
-            Button iveUpgradedMaRouterButton = Styles.ControlStyles.StandardButton("I have changed my " + App.AppData.RouterDetails.Model + " router or migrated app to new phone");
+            Button iveUpgradedMaRouterButton = Styles.ControlStyles.StandardButton("I have changed my " + App.AppData.RouterDetails?.Model + " router or migrated app to new phone");
             iveUpgradedMaRouterButton.Clicked += iveUpgradedMaRouterButton_Clicked;
             rootGrid.Children.Add(iveUpgradedMaRouterButton, 0, numRow);
             Grid.SetColumnSpan(iveUpgradedMaRouterButton, 6);
@@ -207,7 +207,7 @@ namespace WiFiControllerXamarinFormsProto
 
             // buttons
             rootGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(buttonMargins) });
-            Button thisIsMyWiFiButton = Styles.ControlStyles.StandardButton("This is my WIFI I setup on my " + App.AppData.RouterDetails.Model + " router!");
+            Button thisIsMyWiFiButton = Styles.ControlStyles.StandardButton("This is my WIFI I setup on my " + App.AppData.RouterDetails?.Model + " router!");
             thisIsMyWiFiButton.Clicked += thisIsMyWiFiButton_Clicked;
             rootGrid.Children.Add(thisIsMyWiFiButton, 0, numRow);
             Grid.SetColumnSpan(thisIsMyWiFiButton, 6);
