@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using WiFiControllerXamarinFormsProto.Styles;
 using WiFiControllerXamarinFormsProto.Helpers;
@@ -179,9 +180,15 @@ namespace WiFiControllerXamarinFormsProto
 
         async void BrowserOpenAsync()
         {
-            await Browser.OpenAsync(App.AppData.RouterDetails.HttpType.ToString().ToLower() + "://" + App.AppData.RouterDetails.IpAddress, BrowserLaunchMode.SystemPreferred);
+            try
+            {
+                await Browser.OpenAsync(App.AppData.RouterDetails.HttpType.ToString().ToLower() + "://" + App.AppData.RouterDetails.IpAddress, BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception)
+            {
+            }
         }
-        void OnLoginButtonClicked(object sender, EventArgs e)
+        async void OnLoginButtonClicked(object sender, EventArgs e)
         {
             MainThread.BeginInvokeOnMainThread(() =>
             {
@@ -203,7 +210,7 @@ namespace WiFiControllerXamarinFormsProto
             }
 
 
-            var result = App.Controller.Login();
+            var result = await Task.Run(() => App.Controller.Login());
 
             if (result.LoginResultStatus == LoginResultStatus.Success)
             {
