@@ -182,6 +182,8 @@ namespace WiFiControllerXamarinFormsProto
             Task apply = new Task (() => {
 
                 PopupOverlay popupOverlay = new PopupOverlay ("Configuring Router\nUpdating Restrictions...", "Please Wait");
+                bool succeeded = false;
+                string errorMessage = null;
 
                 try {
 
@@ -194,11 +196,20 @@ namespace WiFiControllerXamarinFormsProto
                     FileHelper.SaveScheduleData ();
                     FileHelper.SaveProfileData ();
                     FileHelper.SaveDeviceData ();
+                    succeeded = true;
 
-                } catch (System.SystemException) {
+                } catch (System.SystemException ex) {
+                    errorMessage = ex.Message;
                 } finally {
-                    popupOverlay.PopupDismiss ();
-                    this.Navigation.PopAsync ();
+                    MainThread.BeginInvokeOnMainThread (() => {
+                        popupOverlay.PopupDismiss ();
+                        if (succeeded) {
+                            this.Navigation.PopAsync ();
+                        } else {
+                            this.applyToolbar.IsEnabled = true;
+                            this.DisplayAlert ("Error", errorMessage ?? "The restrictions could not be applied.", "OK");
+                        }
+                    });
                 }
             });
             apply.Start ();
