@@ -611,6 +611,8 @@ namespace WiFiControllerXamarinFormsProto
                             }
 
                         }
+                        _newGroup = false;
+                        originalProfileName = _profileCrud.Name;
                         FileHelper.SaveProfileData();
 
                         if (App.IsDirtyPeopleCrudApplyRouter)
@@ -643,17 +645,8 @@ namespace WiFiControllerXamarinFormsProto
                         MainThread.BeginInvokeOnMainThread(() =>
                         {
                             overlay.PopupDismiss();
-                            //back to select page
-                            if (_modal)
-                            {
-                                Navigation.PopModalAsync();
-                            }
-                            else
-                            {
-                                Navigation.PopAsync();
-                            }
-                            App.IsDirtyPeopleCrud = false;
-                            App.IsDirtyPeopleCrudApplyRouter = false;
+                            //stay on this page so the changes can be saved again
+                            DisplayAlert("Alert", "Unable to save the profile or apply the restrictions. Please try again.", "OK");
                         });
                     }
 
