@@ -59,8 +59,11 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 catch (SystemException)
                 {
-                    overlay.PopupDismiss();
-                    refreshToolbar.IsEnabled = true;
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        overlay.PopupDismiss();
+                        refreshToolbar.IsEnabled = true;
+                    });
                 }
             }).Start();
         }
