@@ -352,6 +352,7 @@ namespace WiFiControllerXamarinFormsProto
             Task task1 = new Task(() =>
             {
                 PopupOverlay program = new PopupOverlay("Configuring Router\nUpdating Restrictions...", "Please Wait");
+                bool routerUpdated = false;
                 try
                 {
                     MainThread.BeginInvokeOnMainThread(() => { Navigation.ShowPopup(program); });
@@ -359,6 +360,7 @@ namespace WiFiControllerXamarinFormsProto
                     App.AppData.AllKnownDevices[deviceIndex].Unblockable = !App.AppData.AllKnownDevices[deviceIndex].Unblockable;
                     _device.Unblockable = App.AppData.AllKnownDevices[deviceIndex].Unblockable;
                     App.Controller.AlwaysAllowedChanged();
+                    routerUpdated = true;
                     #endregion
                     #region Save off Device Data
                     Helpers.FileHelper.SaveScheduleData();
@@ -369,7 +371,22 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 catch (SystemException)
                 {
-                    MainThread.BeginInvokeOnMainThread(() => { program.PopupDismiss(); });
+                    if (!routerUpdated)
+                    {
+                        App.AppData.AllKnownDevices[deviceIndex].Unblockable = !App.AppData.AllKnownDevices[deviceIndex].Unblockable;
+                        _device.Unblockable = App.AppData.AllKnownDevices[deviceIndex].Unblockable;
+                    }
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        program.PopupDismiss();
+                        if (!routerUpdated && sender is Switch toggledSwitch)
+                        {
+                            toggledSwitch.Toggled -= AlwaysAllowedSwitch_Toggled;
+                            toggledSwitch.IsToggled = !e.Value;
+                            toggledSwitch.Toggled += AlwaysAllowedSwitch_Toggled;
+                        }
+                        _ = DisplayAlert("Alert", "Unable to update router restrictions", "OK");
+                    });
                 }
             });
             task1.Start();
@@ -463,7 +480,7 @@ namespace WiFiControllerXamarinFormsProto
                         MainThread.BeginInvokeOnMainThread(() =>
                         {
                             program.PopupDismiss();
-                            Navigation.PopAsync();
+                            _ = DisplayAlert("Alert", "Unable to apply schedule", "OK");
                         });
                     }
                 });
@@ -505,7 +522,10 @@ namespace WiFiControllerXamarinFormsProto
                         MainThread.BeginInvokeOnMainThread(() =>
                         {
                             program.PopupDismiss();
-                            Navigation.PopAsync();
+                            if (App.IsDirtyDeviceDetails)
+                                _ = DisplayAlert("Alert", "Unable to save changes", "OK");
+                            else
+                                Navigation.PopAsync();
                         });
                     }
                 });
