@@ -986,11 +986,21 @@ namespace WiFiControllerXamarinFormsProto
 				}
 				catch (Exception)
 				{
-
+					MainThread.BeginInvokeOnMainThread(() =>
+					{
+						var toggleSwitch = sender as Switch;
+						if (toggleSwitch != null)
+						{
+							toggleSwitch.Toggled -= BlockAllToggleSwitch_Toggled;
+							toggleSwitch.IsToggled = App.AppData.BlockAllStatus;
+							toggleSwitch.Toggled += BlockAllToggleSwitch_Toggled;
+						}
+						DependencyService.Resolve<IToastMessage>().LongAlert("Could not configure the router. Please try again.");
+					});
 				}
 				finally
 				{
-					blockingModePopup.PopupDismiss();
+					MainThread.BeginInvokeOnMainThread(() => blockingModePopup.PopupDismiss());
 				}
 
 			});
@@ -1157,7 +1167,6 @@ namespace WiFiControllerXamarinFormsProto
 		protected override void OnDisappearing()
 		{
 			base.OnDisappearing();
-			MessagingCenter.Unsubscribe<object>(this, "RouterRestrictionsCompleted");
 		}
 
 		protected override void OnAppearing()
