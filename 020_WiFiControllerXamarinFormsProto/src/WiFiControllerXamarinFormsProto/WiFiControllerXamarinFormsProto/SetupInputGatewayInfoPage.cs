@@ -118,28 +118,28 @@ namespace WiFiControllerXamarinFormsProto
                 _mainStacklayout.Children.Add(_detectIcon);
                 _mainStacklayout.Children.Add(_emptyLabel);
                 _mainStacklayout.Children.Add(label1);
-                _mainStacklayout.Children.Add(_emptyLabel);
+                _mainStacklayout.Children.Add(new Label { Text = " " });
                 _mainStacklayout.Children.Add(_IpAddressEntryAndChangeIpLabelStackLayout);
-                _mainStacklayout.Children.Add(_emptyLabel);
+                _mainStacklayout.Children.Add(new Label { Text = " " });
                 _mainStacklayout.Children.Add(label2);
                 _mainStacklayout.Children.Add(_httpTypePicker);
-                _mainStacklayout.Children.Add(_emptyLabel);
+                _mainStacklayout.Children.Add(new Label { Text = " " });
                 _mainStacklayout.Children.Add(_runDetectRouterButton);
-                _mainStacklayout.Children.Add(_emptyLabel);
+                _mainStacklayout.Children.Add(new Label { Text = " " });
             }
             else
             {
                 _mainStacklayout.Children.Add(label1);
                 _mainStacklayout.Children.Add(_emptyLabel);
                 _mainStacklayout.Children.Add(_IpAddressEntryAndChangeIpLabelStackLayout);
-                _mainStacklayout.Children.Add(_emptyLabel);
+                _mainStacklayout.Children.Add(new Label { Text = " " });
                 _mainStacklayout.Children.Add(label2);
                 _mainStacklayout.Children.Add(_httpTypePicker);
-                _mainStacklayout.Children.Add(_emptyLabel);
+                _mainStacklayout.Children.Add(new Label { Text = " " });
                 _mainStacklayout.Children.Add(_runDetectRouterButton);
-                _mainStacklayout.Children.Add(_emptyLabel);
+                _mainStacklayout.Children.Add(new Label { Text = " " });
                 _mainStacklayout.Children.Add(_detectIcon);
-                _mainStacklayout.Children.Add(_emptyLabel);
+                _mainStacklayout.Children.Add(new Label { Text = " " });
             }
             Content = _mainStacklayout;
         }
