@@ -338,9 +338,9 @@ namespace WiFiControllerXamarinFormsProto
             }
             else
             {
-                scheduleImage.GestureRecognizers.Add(scheduleImageTapped);
-                pauseImage.GestureRecognizers.Add(pauseImageTapped);
-                playImage.GestureRecognizers.Add(playImageTapped);
+                scheduleImage.GestureRecognizers.Remove(scheduleImageTapped);
+                pauseImage.GestureRecognizers.Remove(pauseImageTapped);
+                playImage.GestureRecognizers.Remove(playImageTapped);
 
                 switch (this.GroupAction)
                 {
@@ -372,6 +372,20 @@ namespace WiFiControllerXamarinFormsProto
                 restrictionActivity.IsVisible = true;
                 avatarView.Source = Helpers.DeviceGroupHelper.PersonIsHappyOrSadSourceImage(this.DeviceGroup);
             }
+        }
+
+        void ResetGroupActionToIdle()
+        {
+            MainThread.BeginInvokeOnMainThread(() =>
+            {
+                var group = this.DeviceGroup;
+                if (group != null)
+                {
+                    group.GroupAction = GroupAction.Idle;
+                }
+                this.GroupAction = GroupAction.Idle;
+                this.UpdateUi(this.RestrictMode);
+            });
         }
 
         void PlayImageBtn_Clicked(object sender, EventArgs e)
@@ -406,7 +420,8 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 catch (System.SystemException)
                 {
-                    //do nothing, eat
+                    //return the cell to idle
+                    ResetGroupActionToIdle();
                 }
             });
             task.Start();
@@ -490,7 +505,8 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 catch (System.SystemException)
                 {
-                    //do nothing, eat
+                    //return the cell to idle
+                    ResetGroupActionToIdle();
                 }
             });
             task.Start();
@@ -529,7 +545,8 @@ namespace WiFiControllerXamarinFormsProto
                 }
                 catch (System.SystemException)
                 {
-                    //do nothing, eat
+                    //return the cell to idle
+                    ResetGroupActionToIdle();
                 }
 
             });
