@@ -98,7 +98,7 @@ namespace WiFiControllerXamarinFormsProto.Helpers
                     App.AppData.RouterDetails.AdminPassword = "";
                 }
                 await SecureStorage.SetAsync(AppPreferencies.ROUTER_PASSWORD, App.AppData.RouterDetails.AdminPassword);
-                await SecureStorage.SetAsync(AppPreferencies.ROUTER_WPSPIN, App.AppData.RouterDetails.AdminWpsPin);
+                await SecureStorage.SetAsync(AppPreferencies.ROUTER_WPSPIN, App.AppData.RouterDetails.AdminWpsPin ?? "");
                 App.IsSecureStorageSupported = true;
             }
             catch (Exception)
@@ -119,7 +119,8 @@ namespace WiFiControllerXamarinFormsProto.Helpers
             Serialize s = new Serialize();
 
             //Save router details in file
-            var tempPassword = SecureStorage.GetAsync(AppPreferencies.ROUTER_PASSWORD).Result;
+            String tempPassword = null;
+            try { tempPassword = SecureStorage.GetAsync(AppPreferencies.ROUTER_PASSWORD).Result; } catch (Exception) { }
             String password = "";
             String username = "";
             String wpsPin = "";
