@@ -303,8 +303,14 @@ namespace WiFiControllerXamarinFormsProto
                     FileHelper.SaveDeviceData();
                     FileHelper.SaveProfileData();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        overlay.PopupDismiss();
+                        DisplayAlert("Error", "Unable to save schedule " + _schedule.Name + ": " + ex.Message, "OK");
+                    });
+                    return;
                 }
 
                 MainThread.BeginInvokeOnMainThread(() =>
@@ -357,8 +363,14 @@ namespace WiFiControllerXamarinFormsProto
                     FileHelper.SaveDeviceData();
                     FileHelper.SaveProfileData();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        overlay.PopupDismiss();
+                        DisplayAlert("Error", "Unable to delete schedule " + _schedule.Name + ": " + ex.Message, "OK");
+                    });
+                    return;
                 }
 
                 MainThread.BeginInvokeOnMainThread(() =>
