@@ -35,22 +35,6 @@ namespace WiFiControllerXamarinFormsProto
             });
             ToolbarItems.Add(refreshToolbar);
 
-            if (App.AppData.RouterDetails.WirelessNetworks.Count == 0)
-            {
-                var label = new Label
-                {
-                    Text = "No WiFi Networks detected. Try refresh",
-                    HorizontalTextAlignment = TextAlignment.Center,
-                    FontAttributes = FontAttributes.Bold,
-                    FontSize = App.FontSizeLarge,
-                    TextColor = (Color)Application.Current.Resources["TextPrimaryColor"]};
-                StackLayout layout = new StackLayout();
-                layout.Padding = new Thickness(0, 20, 0, 0);
-                layout.Children.Add(label);
-                Content = layout;
-                return;
-            }
-
             DataTemplate cellTemplate = new DataTemplate(typeof(WirelessNetworkCustomCell));
             cellTemplate.SetBinding(WirelessNetworkCustomCell.NameProperty, "Name");
             cellTemplate.SetBinding(WirelessNetworkCustomCell.EnabledProperty, "Enabled");
@@ -70,6 +54,22 @@ namespace WiFiControllerXamarinFormsProto
             listView.ItemSelected += ListView_ItemSelected;
             listView.SeparatorVisibility = SeparatorVisibility.None;
             listView.Footer = "";
+
+            if (App.AppData.RouterDetails.WirelessNetworks.Count == 0)
+            {
+                var label = new Label
+                {
+                    Text = "No WiFi Networks detected. Try refresh",
+                    HorizontalTextAlignment = TextAlignment.Center,
+                    FontAttributes = FontAttributes.Bold,
+                    FontSize = App.FontSizeLarge,
+                    TextColor = (Color)Application.Current.Resources["TextPrimaryColor"]};
+                StackLayout layout = new StackLayout();
+                layout.Padding = new Thickness(0, 20, 0, 0);
+                layout.Children.Add(label);
+                Content = layout;
+                return;
+            }
            
             PermissionStatus status = Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>().GetAwaiter().GetResult();
             if ((DeviceInfo.Platform == DevicePlatform.iOS) && (DeviceInfo.Version >= new Version(14, 0, 0)))
@@ -257,6 +257,8 @@ namespace WiFiControllerXamarinFormsProto
                         try
                         {
                             listView.ItemsSource = App.AppData.RouterDetails.WirelessNetworks;
+                            if (listView.Parent == null && App.AppData.RouterDetails.WirelessNetworks.Count > 0)
+                                Content = listView;
                         } catch (Exception)
                         {
                         }
