@@ -54,8 +54,12 @@ namespace WiFiController.Tests
             controller.Restrict(tablet, RestrictMode.Unrestrict);
             Assert.DoesNotContain(controller.Restrictions(), m => m.Equals(tablet));
 
+            controller.Logout();
+            Assert.Equal(5, controller.ConnectedDevices().Count);
+
             controller.BlockAll(true);
             Assert.True(controller.AppData.BlockAllStatus);
+
         }
 
         [Fact]
