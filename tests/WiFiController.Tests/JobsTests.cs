@@ -288,6 +288,7 @@ namespace WiFiController.Tests
             phone.Tap("Credentials");
             phone.Tap("toolbar: Refresh");
             phone.Until(() => App.AppData.RouterDetails.WirelessNetworks.Count == 5);
+            phone.See("HomeNet-5G");
             phone.Command("back");
             phone.Tap("Credentials");
             phone.Tap("HomeNet-5G");
