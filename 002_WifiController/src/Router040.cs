@@ -277,7 +277,7 @@ namespace WifiController
                 var doc = new HtmlDocument();
                 doc.LoadHtml(popResponse.Content);
                 var links = doc.DocumentNode.Descendants("input")
-                                .Where(input => input.Attributes["name"].Value == "sessionKey")
+                                .Where(input => input.GetAttributeValue("name", "") == "sessionKey")
                                 .Select(input => input.Attributes["value"].Value);
                 PostSession = links.FirstOrDefault();
             }

@@ -201,7 +201,7 @@ namespace WifiController
                     tmpDoc.LoadHtml(columns[2].InnerHtml);
 
                     var tmpSegment = tmpDoc.DocumentNode.Descendants("input")
-                                           .Where(input => input.Attributes["value"].Value == "Remove")
+                                           .Where(input => input.GetAttributeValue("value", "") == "Remove")
                                            .Select(input => input.Attributes["onclick"].Value);
 
                     device.VmStorageSegment = tmpSegment.FirstOrDefault();
@@ -351,21 +351,21 @@ namespace WifiController
                 doc.LoadHtml(content);
 
                 var ssid = doc.DocumentNode.Descendants("input")
-                              .Where(input => input.Attributes["name"].Value == "MotoWlanBasicSSID")
+                              .Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicSSID")
                               .Select(input => input.Attributes["value"].Value);
 
                 wirelessNetwork.Ssid = ssid.FirstOrDefault();
 
                 var password = doc.DocumentNode.Descendants("input")
-                                  .Where(input => input.Attributes["name"].Value == "MotoWlanBasicSecKey")
+                                  .Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicSecKey")
                                   .Select(input => input.Attributes["value"].Value);
 
                 wirelessNetwork.Passphrase = password.FirstOrDefault();
 
-                var enabled = doc.DocumentNode.Descendants("select").Where(input => input.Attributes["name"].Value == "MotoWlanBasicEnabled");
+                var enabled = doc.DocumentNode.Descendants("select").Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicEnabled");
                 wirelessNetwork.Enabled = enabled.FirstOrDefault().InnerHtml.Contains("selected=\"\">Enabled");
 
-                var channelInputs = from input in doc.DocumentNode.Descendants("select").Where(input => input.Attributes["name"].Value == "MotoWlanBasicChannel")
+                var channelInputs = from input in doc.DocumentNode.Descendants("select").Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicChannel")
                                     from selected in input.Descendants("option")
                                     select new { input, selected };
 
@@ -374,7 +374,7 @@ namespace WifiController
 
                 MotoWlanBasicChannel = currentChannel.FirstOrDefault();
 
-                var bandwidthInputs = from input in doc.DocumentNode.Descendants("select").Where(input => input.Attributes["name"].Value == "MotoWlanBasicBandwidth")
+                var bandwidthInputs = from input in doc.DocumentNode.Descendants("select").Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicBandwidth")
                                       from selected in input.Descendants("option")
                                       select new { input, selected };
 
@@ -383,7 +383,7 @@ namespace WifiController
 
                 MotoWlanBasicBandwidth = bandwidth.FirstOrDefault();
 
-                var protMgmtFrmInputs = from input in doc.DocumentNode.Descendants("select").Where(input => input.Attributes["name"].Value == "MotoWlanBasicProtMgmtFrm")
+                var protMgmtFrmInputs = from input in doc.DocumentNode.Descendants("select").Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicProtMgmtFrm")
                                         from selected in input.Descendants("option")
                                         select new { input, selected };
 
@@ -406,18 +406,18 @@ namespace WifiController
                 doc.LoadHtml(content);
 
                 var ssid = doc.DocumentNode.Descendants("input")
-                              .Where(input => input.Attributes["name"].Value == "MotoWlanGuestSSID")
+                              .Where(input => input.GetAttributeValue("name", "") == "MotoWlanGuestSSID")
                               .Select(input => input.Attributes["value"].Value);
 
                 wirelessNetwork.Ssid = ssid.FirstOrDefault();
 
                 var password = doc.DocumentNode.Descendants("input")
-                                  .Where(input => input.Attributes["name"].Value == "MotoWlanGuestSecKey")
+                                  .Where(input => input.GetAttributeValue("name", "") == "MotoWlanGuestSecKey")
                                   .Select(input => input.Attributes["value"].Value);
 
                 wirelessNetwork.Passphrase = password.FirstOrDefault();
 
-                var enabled = doc.DocumentNode.Descendants("select").Where(input => input.Attributes["name"].Value == "MotoWlanGuestEnabled");
+                var enabled = doc.DocumentNode.Descendants("select").Where(input => input.GetAttributeValue("name", "") == "MotoWlanGuestEnabled");
                 wirelessNetwork.Enabled = enabled.FirstOrDefault().InnerHtml.Contains("selected=\"\">Enabled");
             }
             catch (Exception ex)

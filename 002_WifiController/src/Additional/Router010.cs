@@ -165,7 +165,7 @@ namespace WifiController
                 htmlResponse.LoadHtml(loginActionResponse.Content);
 
                 var loginAction = htmlResponse.DocumentNode.Descendants("form")
-                    .Where(input => input.Attributes["id"].Value == "login")
+                    .Where(input => input.GetAttributeValue("id", "") == "login")
                     .Select(input => input.Attributes["action"].Value).FirstOrDefault();
                 return loginAction;
             }
@@ -349,7 +349,7 @@ namespace WifiController
             htmlContent.LoadHtml(response.Content);
 
             var postUriGet = htmlContent.DocumentNode.Descendants("form")
-                .Where(input => input.Attributes["name"].Value == "RgMacFiltering")
+                .Where(input => input.GetAttributeValue("name", "") == "RgMacFiltering")
                 .Select(input => input.Attributes["action"].Value);
 
             this.MacFilterAction = postUriGet.FirstOrDefault();

@@ -526,7 +526,7 @@ namespace WifiController.Ixmeria
                                 {
                                     HtmlDocument todFragDoc = new HtmlDocument();
                                     todFragDoc.LoadHtml(device.VmStorageSegment);
-                                    IEnumerable<string> inputsList = todFragDoc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "tod.enabled").Select(input => input.Attributes["value"].Value);
+                                    IEnumerable<string> inputsList = todFragDoc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "tod.enabled").Select(input => input.Attributes["value"].Value);
                                     device.Killer = inputsList.FirstOrDefault() == "1" ? true : false;
 
                                 }
@@ -686,11 +686,11 @@ namespace WifiController.Ixmeria
                 HtmlDocument an = new HtmlDocument();
                 an.LoadHtml(response.Content);
 
-                var value = an.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "ssid").Select(
+                var value = an.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "ssid").Select(
                             input => input.Attributes["value"].Value);
                 wirelessNetwork.Ssid = value.FirstOrDefault();
 
-                var password = an.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "wpa_psk").Select(
+                var password = an.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "wpa_psk").Select(
                             input => input.Attributes["value"].Value);
                 wirelessNetwork.Passphrase = password.FirstOrDefault();
 
@@ -712,7 +712,7 @@ namespace WifiController.Ixmeria
                 HtmlDocument an = new HtmlDocument();
                 an.LoadHtml(response.Content);
 
-                var list = an.DocumentNode.Descendants("table").Where(input => input.Attributes["id"].Value == tableIdWithTod).Select(
+                var list = an.DocumentNode.Descendants("table").Where(input => input.GetAttributeValue("id", "") == tableIdWithTod).Select(
                             input => input.Attributes["data-stateid"].Value);
 
                 TodStateId = list.First();
@@ -781,8 +781,8 @@ namespace WifiController.Ixmeria
             HtmlDocument todFragment = new HtmlDocument();
             todFragment.LoadHtml(response.Content);
 
-            string startTime = todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "tod.start_time").Select(input => input.Attributes["value"].Value).FirstOrDefault();
-            string endTime = todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "tod.stop_time").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+            string startTime = todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "tod.start_time").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+            string endTime = todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "tod.stop_time").Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
             if (startTime == "03:00" && endTime == "03:15")
             {
@@ -800,37 +800,37 @@ namespace WifiController.Ixmeria
                 schedule.StartTime = Common.GetTimeTimespan(startTime);
                 schedule.EndTime = Common.GetTimeTimespan(endTime);
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Sun").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Sun").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Sunday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Mon").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Mon").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Monday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Tue").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Tue").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Tuesday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Wed").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Wed").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Wednesday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Thu").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Thu").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Thursday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Fri").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Fri").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Friday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Sat").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Sat").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Saturday;
                 }
@@ -950,37 +950,37 @@ namespace WifiController.Ixmeria
                                 HtmlDocument todFragment = new HtmlDocument();
                                 todFragment.LoadHtml(video);
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Sun").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Sun").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Sunday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Mon").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Mon").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Monday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Tue").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Tue").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Tuesday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Wed").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Wed").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Wednesday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Thu").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Thu").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Thursday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Fri").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Fri").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Friday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Sat").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Sat").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Saturday;
                                 }
@@ -1031,7 +1031,7 @@ namespace WifiController.Ixmeria
             HtmlDocument todFragment = new HtmlDocument();
             todFragment.LoadHtml(response.Content);
 
-            var list = todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "id").Select(
+            var list = todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "id").Select(
                         input => input.Attributes["value"].Value);
 
             request = new RestRequest { Resource = $"/modals/tod-modal.lp", Method = Method.POST, RequestFormat = DataFormat.Json };

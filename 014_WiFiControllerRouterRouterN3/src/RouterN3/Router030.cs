@@ -369,7 +369,7 @@ namespace WiFiController.Router.RouterN3
           respDoc.LoadHtml(response.Content);
 
           var url = respDoc.DocumentNode.Descendants("form")
-                    .Where(input => input.Attributes["method"].Value == "post").Select(input => input.Attributes["action"].Value).FirstOrDefault<string>();
+                    .Where(input => input.GetAttributeValue("method", "") == "post").Select(input => input.Attributes["action"].Value).FirstOrDefault<string>();
 
           if (!string.IsNullOrEmpty(url))
           {
@@ -643,36 +643,36 @@ namespace WiFiController.Router.RouterN3
           respDoc.LoadHtml(response.Content);
 
           string h_enable_ap = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "h_enable_ap").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "h_enable_ap").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string h_enable_ap_an = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "h_enable_ap_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "h_enable_ap_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           bool ssid_bc = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "ssid_bc").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault<bool>();
+          .Where(input => input.GetAttributeValue("name", "") == "ssid_bc").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault<bool>();
 
           bool ssid_bc_an = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "ssid_bc_an").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault<bool>();
+          .Where(input => input.GetAttributeValue("name", "") == "ssid_bc_an").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault<bool>();
 
           string ssid = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
           ssid = WebUtility.HtmlDecode(ssid);
 
           string ssid_an = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "ssid_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "ssid_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
           ssid_an = WebUtility.HtmlDecode(ssid_an);
 
           string h_security_type = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "h_security_type").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "h_security_type").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string h_security_type_an = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "h_security_type_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "h_security_type_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string passphrase = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "passphrase").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "passphrase").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string passphrase_an = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "passphrase_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "passphrase_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           var newWirelessNetwork = new WirelessNetwork
           {
@@ -736,37 +736,37 @@ namespace WiFiController.Router.RouterN3
 
           // Guest 2.4HGz
           string bssid_enable = respDoc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "bssid_enable").Select(input => input.Attributes["value"].Value).LastOrDefault<string>();
+                        .Where(input => input.GetAttributeValue("name", "") == "bssid_enable").Select(input => input.Attributes["value"].Value).LastOrDefault<string>();
 
           // Guest 5GHz
           string bssid_enable_an = respDoc2.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "bssid_enable").Select(input => input.Attributes["value"].Value).LastOrDefault<string>();
+                        .Where(input => input.GetAttributeValue("name", "") == "bssid_enable").Select(input => input.Attributes["value"].Value).LastOrDefault<string>();
 
           // Guest 2.4HGz
           string ssid_bc_enable = respDoc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "ssid_bc_enable").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+                        .Where(input => input.GetAttributeValue("name", "") == "ssid_bc_enable").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           // Guest 5GHz
           string ssid_bc_enable_an = respDoc2.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "ssid_bc_enable").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+                        .Where(input => input.GetAttributeValue("name", "") == "ssid_bc_enable").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string ssid = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string ssid_an = respDoc2.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "ssid_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "ssid_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string h_security_type_guest = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "h_security_type").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "h_security_type").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string h_security_type_an_guest = respDoc2.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "h_security_type_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "h_security_type_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string passphrase_guest = respDoc.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "passphrase").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "passphrase").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           string passphrase_an_guest = respDoc2.DocumentNode.Descendants("input")
-          .Where(input => input.Attributes["name"].Value == "passphrase_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
+          .Where(input => input.GetAttributeValue("name", "") == "passphrase_an").Select(input => input.Attributes["value"].Value).FirstOrDefault<string>();
 
           // Guests
           var newWirelessNetwork = new WirelessNetwork

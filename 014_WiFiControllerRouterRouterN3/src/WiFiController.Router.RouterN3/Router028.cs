@@ -489,7 +489,7 @@ namespace WiFiController.Router.RouterN3
 
                 var pass = doc.DocumentNode.Descendants("input")
                     .Where(input => input.Attributes["name"]?.Value == "WifiWpaPreSharedKey")
-                    .Where(input => input.Attributes["type"].Value == "text")
+                    .Where(input => input.GetAttributeValue("type", "") == "text")
                     .Select(input => input.Attributes["value"].Value);
                 network.Passphrase = pass.FirstOrDefault();
                 return network;

@@ -280,7 +280,7 @@ namespace WiFiController.Router.RouterN3
             HtmlDocument doc = new HtmlDocument();
             doc.LoadHtml(contents);
             var resp = doc.DocumentNode.Descendants("form")
-                .Where(input => input.Attributes["target"].Value == "formframe")
+                .Where(input => input.GetAttributeValue("target", "") == "formframe")
                 .Select(input => input.Attributes["action"].Value);
             AccessControlPostCmd = resp.FirstOrDefault();
             return AccessControlPostCmd;
@@ -291,7 +291,7 @@ namespace WiFiController.Router.RouterN3
             HtmlDocument doc = new HtmlDocument();
             doc.LoadHtml(contents);
             var resp = doc.DocumentNode.Descendants("form")
-                .Where(input => input.Attributes["method"].Value == "POST").Select(input => input.Attributes["action"].Value);
+                .Where(input => input.GetAttributeValue("method", "") == "POST").Select(input => input.Attributes["action"].Value);
             AccessControlPostCmd = resp.FirstOrDefault();
             return AccessControlPostCmd;
         }
@@ -605,7 +605,7 @@ namespace WiFiController.Router.RouterN3
             HtmlDocument doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
             var resp = doc.DocumentNode.Descendants("form")
-                .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                 .Select(input => input.Attributes["action"].Value);
 
             SessionId = resp.FirstOrDefault();
@@ -643,7 +643,7 @@ namespace WiFiController.Router.RouterN3
             HtmlDocument doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
             var resp = doc.DocumentNode.Descendants("form")
-                .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                 .Select(input => input.Attributes["action"].Value);
 
             SessionId = resp.FirstOrDefault();
@@ -733,25 +733,25 @@ namespace WiFiController.Router.RouterN3
                     doc.LoadHtml(response.Content);
 
                     var val1 = doc.DocumentNode.Descendants("input")
-                        .Where(input0 => input0.Attributes["name"].Value == "passphrase")
-                        .Where(input0 => input0.Attributes["id"].Value == "passphrase")
+                        .Where(input0 => input0.GetAttributeValue("name", "") == "passphrase")
+                        .Where(input0 => input0.GetAttributeValue("id", "") == "passphrase")
                         .Select(input0 => input0.Attributes["value"].Value).Where(m => m.Length > 0);
                     var pass1 = val1.FirstOrDefault();
 
                     var val2 = doc.DocumentNode.Descendants("input")
-                        .Where(input5 => input5.Attributes["name"].Value == "ssid")
+                        .Where(input5 => input5.GetAttributeValue("name", "") == "ssid")
                         .Select(input5 => input5.Attributes["value"].Value);
                     var ssid1 = val2.FirstOrDefault();
                     ssid1 = WebUtility.HtmlDecode(ssid1);
 
                     var val3 = doc.DocumentNode.Descendants("input")
-                        .Where(input6 => input6.Attributes["name"].Value == "ssid_an")
+                        .Where(input6 => input6.GetAttributeValue("name", "") == "ssid_an")
                         .Select(input6 => input6.Attributes["value"].Value);
                     var ssid2 = val3.FirstOrDefault();
                     ssid2 = WebUtility.HtmlDecode(ssid2);
 
                     var val4 = doc.DocumentNode.Descendants("input")
-                        .Where(input10 => input10.Attributes["name"].Value == "passphrase_an")
+                        .Where(input10 => input10.GetAttributeValue("name", "") == "passphrase_an")
                         .Select(input10 => input10.Attributes["value"].Value).Where(m => m.Length > 0);
                     var pass2 = val4.FirstOrDefault();
 
@@ -808,12 +808,12 @@ namespace WiFiController.Router.RouterN3
 
 
                     var broadcast1Val = doc.DocumentNode.Descendants("input")
-                        .Where(input3 => input3.Attributes["name"].Value == "h_ssid_bc")
+                        .Where(input3 => input3.GetAttributeValue("name", "") == "h_ssid_bc")
                         .Select(input3 => input3.Attributes["value"].Value);
                     var broadcast1 = broadcast1Val.FirstOrDefault();
 
                     var broadcast2Val = doc.DocumentNode.Descendants("input")
-                        .Where(input4 => input4.Attributes["name"].Value == "h_ssid_bc_an")
+                        .Where(input4 => input4.GetAttributeValue("name", "") == "h_ssid_bc_an")
                         .Select(input4 => input4.Attributes["value"].Value);
                     var broadcast2 = broadcast2Val.FirstOrDefault();
 
@@ -821,12 +821,12 @@ namespace WiFiController.Router.RouterN3
 
 
                     var ssid1Val = doc.DocumentNode.Descendants("input")
-                        .Where(input5 => input5.Attributes["name"].Value == "ssid")
+                        .Where(input5 => input5.GetAttributeValue("name", "") == "ssid")
                         .Select(input5 => input5.Attributes["value"].Value);
                     var ssid1 = ssid1Val.FirstOrDefault();
 
                     var ssid2Val = doc.DocumentNode.Descendants("input")
-                        .Where(input6 => input6.Attributes["name"].Value == "ssid_an")
+                        .Where(input6 => input6.GetAttributeValue("name", "") == "ssid_an")
                         .Select(input6 => input6.Attributes["value"].Value);
                     var ssid2 = ssid2Val.FirstOrDefault();
 
@@ -836,12 +836,12 @@ namespace WiFiController.Router.RouterN3
 
 
                     var security1Val = doc.DocumentNode.Descendants("input")
-                        .Where(input7 => input7.Attributes["name"].Value == "h_security_type")
+                        .Where(input7 => input7.GetAttributeValue("name", "") == "h_security_type")
                         .Select(input7 => input7.Attributes["value"].Value);
                     var security1 = security1Val.FirstOrDefault();
 
                     var security2Val = doc.DocumentNode.Descendants("input")
-                        .Where(input8 => input8.Attributes["name"].Value == "h_security_type_an")
+                        .Where(input8 => input8.GetAttributeValue("name", "") == "h_security_type_an")
                         .Select(input8 => input8.Attributes["value"].Value);
                     var security2 = security2Val.FirstOrDefault();
 
@@ -849,12 +849,12 @@ namespace WiFiController.Router.RouterN3
 
 
                     var pass1Val = doc.DocumentNode.Descendants("input")
-                        .Where(input9 => input9.Attributes["name"].Value == "passphrase")
+                        .Where(input9 => input9.GetAttributeValue("name", "") == "passphrase")
                         .Select(input9 => input9.Attributes["value"].Value).Where(m => m.Length > 0);
                     var pass1 = pass1Val.FirstOrDefault();
 
                     var pass2Val = doc.DocumentNode.Descendants("input")
-                        .Where(input10 => input10.Attributes["name"].Value == "passphrase_an")
+                        .Where(input10 => input10.GetAttributeValue("name", "") == "passphrase_an")
                         .Select(input10 => input10.Attributes["value"].Value).Where(m => m.Length > 0);
                     var pass2 = pass2Val.FirstOrDefault();
 

@@ -713,7 +713,7 @@ namespace WiFiController.Router.RouterN3
             }
             var xmlhtml = new HtmlAgilityPack.HtmlDocument();
             xmlhtml.LoadHtml(response.Content);
-            var formAction = xmlhtml.DocumentNode.Descendants("form").Where(input => input.Attributes["action"].Value.Contains("reboot")).Select(input => input.Attributes["action"].Value).FirstOrDefault();
+            var formAction = xmlhtml.DocumentNode.Descendants("form").Where(input => input.GetAttributeValue("action", "").Contains("reboot")).Select(input => input.Attributes["action"].Value).FirstOrDefault();
             request = new RestRequest($@"/{formAction}", Method.POST, DataFormat.Xml);
 
             request.AddHeader("Content-Type", "application/x-www-form-urlencoded");

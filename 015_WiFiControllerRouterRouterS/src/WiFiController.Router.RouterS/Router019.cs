@@ -789,14 +789,14 @@ namespace WiFiController.Router.RouterS
             doc.LoadHtml(response.Content);
             var ipv6Enabled = //sky_ipv6_setup
                                 doc.DocumentNode.Descendants("input")
-                                .Where(input => input.Attributes["name"].Value == "lansideIPV6")
+                                .Where(input => input.GetAttributeValue("name", "") == "lansideIPV6")
                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
             IsV6Enabled = ipv6Enabled == "1";
 
             var ulaPrefix = //sky_ipv6_setup
                                 doc.DocumentNode.Descendants("input")
-                                .Where(input => input.Attributes["name"].Value == "i_ipv6UlaPrefix")
+                                .Where(input => input.GetAttributeValue("name", "") == "i_ipv6UlaPrefix")
                                 .Select(input => input.Attributes["value"].Value);
 
             _ulaPrefix = ulaPrefix.FirstOrDefault();
@@ -858,7 +858,7 @@ namespace WiFiController.Router.RouterS
             doc.LoadHtml(response.Content);
             var output = //FORM action="sky_lanaddmac.sky" method="POST" name="cfform"><INPUT TYPE="hidden" NAME="sessionKey"
                                 doc.DocumentNode.Descendants("input")
-                                .Where(input => input.Attributes["name"].Value == "sessionKey")
+                                .Where(input => input.GetAttributeValue("name", "") == "sessionKey")
                                 .Select(input => input.Attributes["value"].Value);
 
             sessionKey = output.FirstOrDefault();   
@@ -1071,64 +1071,64 @@ namespace WiFiController.Router.RouterS
                     doc.LoadHtml(response.Content);
                     var sessionKeyTag = //FORM action="sky_schedule.cmd" method="POST" name="cfform"><INPUT TYPE="hidden" NAME="sessionKey" VALUE="1586611320"><INPUT TYPE="hidden" NAME="cfSchedule_StartHour" VALUE="9">
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "sessionKey")
+                        .Where(input => input.GetAttributeValue("name", "") == "sessionKey")
                         .Select(input => input.Attributes["value"].Value);
                     this.sessionKey = sessionKeyTag.FirstOrDefault();          
                     var startHour = doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "cfSchedule_StartHour")
+                        .Where(input => input.GetAttributeValue("name", "") == "cfSchedule_StartHour")
                         .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     var startMinute = doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "cfSchedule_StartMinute")
+                        .Where(input => input.GetAttributeValue("name", "") == "cfSchedule_StartMinute")
                         .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     var endHour = doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "cfSchedule_EndHour")
+                        .Where(input => input.GetAttributeValue("name", "") == "cfSchedule_EndHour")
                         .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     var endMinute = doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "cfSchedule_EndMinute")
+                        .Where(input => input.GetAttributeValue("name", "") == "cfSchedule_EndMinute")
                         .Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                 var enabledDays = DaysOfWeek.None;
                 var getDoAll = doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "h_checkboxNameAll")
+                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameAll")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                 if (doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "h_checkboxNameSun")
+                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameSun")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
                     enabledDays |= DaysOfWeek.Sunday;
                 }
                 if (doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "h_checkboxNameMon")
+                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameMon")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
                     enabledDays |= DaysOfWeek.Monday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "h_checkboxNameTue")
+                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameTue")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
                     enabledDays |= DaysOfWeek.Tuesday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "h_checkboxNameWed")
+                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameWed")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
                     enabledDays |= DaysOfWeek.Wednesday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "h_checkboxNameThu")
+                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameThu")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
                     enabledDays |= DaysOfWeek.Thursday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "h_checkboxNameFri")
+                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameFri")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
                     enabledDays |= DaysOfWeek.Friday;
                 }
                                 if (doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "h_checkboxNameSat")
+                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameSat")
                 .Select(input => input.Attributes["value"].Value).FirstOrDefault() == "enable")
                 {
                      enabledDays |= DaysOfWeek.Saturday;
@@ -1214,12 +1214,12 @@ namespace WiFiController.Router.RouterS
                 doc.LoadHtml(response.Content);
                     var sessionKeyTag = //FORM action="sky_schedule.cmd" method="POST" name="cfform"><INPUT TYPE="hidden" NAME="sessionKey" VALUE="1586611320"><INPUT TYPE="hidden" NAME="cfSchedule_StartHour" VALUE="9">
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "sessionKey")
+                        .Where(input => input.GetAttributeValue("name", "") == "sessionKey")
                         .Select(input => input.Attributes["value"].Value);
                     this.sessionKey = sessionKeyTag.FirstOrDefault();          
 
               var restrictList = doc.DocumentNode.Descendants("textarea")
-                .Where(input => input.Attributes["name"].Value == "url_setting")
+                .Where(input => input.GetAttributeValue("name", "") == "url_setting")
                 .Select(input => input.InnerText).FirstOrDefault();
                 foreach(var url in restrictList.Split(new string[]{"<br>"}, StringSplitOptions.None))
                 {

@@ -746,7 +746,7 @@ namespace WifiController.Ixmeria
             HtmlAgilityPack.HtmlDocument htmlSnippet = new HtmlAgilityPack.HtmlDocument();
             htmlSnippet.LoadHtml(response.Content);
             var anchors = from input in htmlSnippet.DocumentNode.Descendants("input")
-                where input.Attributes["name"].Value == "id"
+                where input.GetAttributeValue("name", "") == "id"
                 select input.Attributes["value"].Value;
             request = new RestRequest("/modals/tod-modal.lp", Method.POST, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);

@@ -517,25 +517,25 @@ namespace WifiController
 				htmlDocument.LoadHtml(content);
 				var getSsids = htmlDocument.DocumentNode
 					.Descendants("input")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanBasicSSID")
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicSSID")
 					.Select(input => input.Attributes["value"].Value);
 				wirelessNetwork.Ssid = getSsids.FirstOrDefault();
 
 				var getPassphrase = htmlDocument.DocumentNode
 					.Descendants("input")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanBasicSecKey")
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicSecKey")
 					.Select(input => input.Attributes["value"].Value);
 				wirelessNetwork.Passphrase = getPassphrase.FirstOrDefault();
 
 
 				var getEnabled = htmlDocument.DocumentNode
 					.Descendants("select")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanBasicEnabled");
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicEnabled");
 				wirelessNetwork.Enabled = getEnabled.FirstOrDefault().InnerHtml.Contains("selected=\"\">Enabled");
 
 				var channel = htmlDocument.DocumentNode
 					.Descendants("select")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanBasicChannel")
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicChannel")
 					.SelectMany(input => input.Descendants("option"), (input, selected) => new { input, selected })
 					.Where(c => c.selected.OuterHtml.Contains("selected"))
 					.Select(c => c.selected.Attributes["value"].Value);
@@ -543,7 +543,7 @@ namespace WifiController
 
 				var bandwidth = htmlDocument.DocumentNode
 					.Descendants("select")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanBasicBandwidth")
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicBandwidth")
 					.SelectMany(input => input.Descendants("option"), (input, selected) => new { input, selected })
 					.Where(c => c.selected.OuterHtml.Contains("selected"))
 					.Select(c => c.selected.Attributes["value"].Value);
@@ -552,7 +552,7 @@ namespace WifiController
 
 				var protMgmtFrm = htmlDocument.DocumentNode
 					.Descendants("select")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanBasicProtMgmtFrm")
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanBasicProtMgmtFrm")
 					.SelectMany(input => input.Descendants("option"), (input, selected) => new { input, selected })
 					.Where(c => c.selected.OuterHtml.Contains("selected"))
 					.Select(c => c.selected.Attributes["value"].Value);
@@ -571,20 +571,20 @@ namespace WifiController
 				htmlDocument.LoadHtml(content);
 				var getSsids = htmlDocument.DocumentNode
 					.Descendants("input")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanGuestSSID")
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanGuestSSID")
 					.Select(input => input.Attributes["value"].Value);
 				wirelessNetwork.Ssid = getSsids.FirstOrDefault();
 
 				var getPassphrase = htmlDocument.DocumentNode
 					.Descendants("input")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanGuestSecKey")
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanGuestSecKey")
 					.Select(input => input.Attributes["value"].Value);
 				wirelessNetwork.Passphrase = getPassphrase.FirstOrDefault();
 				
 
 				var getEnabled = htmlDocument.DocumentNode
 					.Descendants("select")
-					.Where(input => input.Attributes["name"].Value == "MotoWlanGuestEnabled");
+					.Where(input => input.GetAttributeValue("name", "") == "MotoWlanGuestEnabled");
 				wirelessNetwork.Enabled = getEnabled.FirstOrDefault().InnerHtml.Contains("selected=\"\">Enabled");
 			}
 			catch (Exception)

@@ -95,7 +95,7 @@ namespace WifiController
                 var session_key_list = doc
                     .DocumentNode
                     .Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "session_key")
+                    .Where(input => input.GetAttributeValue("name", "") == "session_key")
                     .Select(input => input.Attributes["value"].Value);
                 session_key = session_key_list.FirstOrDefault();
 
@@ -103,7 +103,7 @@ namespace WifiController
                 var password_name_list = doc
                     .DocumentNode
                     .Descendants("INPUT")
-                    .Where(input => input.Attributes["type"].Value == "PASSWORD")
+                    .Where(input => input.GetAttributeValue("type", "") == "PASSWORD")
                     .Select(input => input.Attributes["name"].Value);
                 passwordName = password_name_list.FirstOrDefault();
 
@@ -116,7 +116,7 @@ namespace WifiController
                 var auth_key_list = doc
                     .DocumentNode
                     .Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "auth_key")
+                    .Where(input => input.GetAttributeValue("name", "") == "auth_key")
                     .Select(input => input.Attributes["value"].Value);
                 auth_key = auth_key_list.FirstOrDefault();
 
@@ -213,21 +213,21 @@ namespace WifiController
             var active_page_list = doc
             .DocumentNode
             .Descendants("INPUT")
-            .Where(input => input.Attributes["name"].Value == "active_page")
+            .Where(input => input.GetAttributeValue("name", "") == "active_page")
             .Select(input => input.Attributes["value"].Value);
             active_page = active_page_list.FirstOrDefault();
 
             var session_key_list = doc
                 .DocumentNode
                 .Descendants("INPUT")
-            .Where(input => input.Attributes["name"].Value == "session_key")
+            .Where(input => input.GetAttributeValue("name", "") == "session_key")
             .Select(input => input.Attributes["value"].Value);
             session_key = session_key_list.FirstOrDefault();
 
             var active_page_str_list = doc
                 .DocumentNode
                 .Descendants("INPUT")
-           .Where(input => input.Attributes["name"].Value == "active_page_str")
+           .Where(input => input.GetAttributeValue("name", "") == "active_page_str")
            .Select(input => input.Attributes["value"].Value);
             active_page_str = active_page_str_list.FirstOrDefault();
 
@@ -236,14 +236,14 @@ namespace WifiController
             var page_title_list = doc
             .DocumentNode
                 .Descendants("INPUT")
-            .Where(input => input.Attributes["name"].Value == "page_title")
+            .Where(input => input.GetAttributeValue("name", "") == "page_title")
             .Select(input => input.Attributes["value"].Value);
             page_title = page_title_list.FirstOrDefault();
 
             var button_value_list = doc
             .DocumentNode
                 .Descendants("INPUT")
-            .Where(input => input.Attributes["name"].Value == "button_value")
+            .Where(input => input.GetAttributeValue("name", "") == "button_value")
             .Select(input => input.Attributes["value"].Value);
             button_value = button_value_list.FirstOrDefault();
 
@@ -251,7 +251,7 @@ namespace WifiController
             var strip_page_top_list = doc
             .DocumentNode
                 .Descendants("INPUT")
-            .Where(input => input.Attributes["name"].Value == "strip_page_top")
+            .Where(input => input.GetAttributeValue("name", "") == "strip_page_top")
             .Select(input => input.Attributes["value"].Value);
             strip_page_top = strip_page_top_list.FirstOrDefault();
 
@@ -744,7 +744,7 @@ namespace WifiController
                     HtmlDocument td0 = new HtmlDocument();
                     td0.LoadHtml(td0Html);
                     var hidden_tag_name = td0.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["type"].Value == "HIDDEN")
+                        .Where(input => input.GetAttributeValue("type", "") == "HIDDEN")
                         .Select(input => input.Attributes["name"].Value).LastOrDefault();
 
                     var vm2_index = int.Parse(hidden_tag_name.Replace("entry_num_0_", "").Replace("_defval", "").Trim());

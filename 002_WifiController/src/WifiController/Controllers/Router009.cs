@@ -95,8 +95,8 @@ namespace WifiController
 			try
 			{
 				return
-					document.DocumentNode.Descendants("input").Where(input => input.Attributes["type"].Value == "hidden")
-						.Where(input => input.Attributes["name"].Value == "loginChallenge")
+					document.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("type", "") == "hidden")
+						.Where(input => input.GetAttributeValue("name", "") == "loginChallenge")
 						.Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
 			}
@@ -140,7 +140,7 @@ namespace WifiController
 				HtmlDocument document = new HtmlDocument();
 				document.LoadHtml(response.Content);
 				var htmlNode =
-					document.DocumentNode.Descendants("form").Where(input => input.Attributes["name"].Value == "home")
+					document.DocumentNode.Descendants("form").Where(input => input.GetAttributeValue("name", "") == "home")
 						.Select(input => input.NextSibling.ChildNodes.FirstOrDefault().FirstChild);
 
 				PostSession = htmlNode.FirstOrDefault().ChildNodes.FirstOrDefault().Attributes["value"].Value;
@@ -154,7 +154,7 @@ namespace WifiController
 				HtmlDocument document = new HtmlDocument();
 				document.LoadHtml(response.Content);
 				var htmlNode =
-					document.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "GetNonce")
+					document.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "GetNonce")
 						.Select(input => input.Attributes["value"].Value);
 
 				try
@@ -308,7 +308,7 @@ namespace WifiController
 
 			var key =
 				document.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("type", "") == "hidden")
-					.Where(input => input.Attributes["name"].Value == "GetNonce")
+					.Where(input => input.GetAttributeValue("name", "") == "GetNonce")
 					.Select(input => input.Attributes["value"].Value);
 
 			PostSession = key.FirstOrDefault();

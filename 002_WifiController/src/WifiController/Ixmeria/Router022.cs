@@ -482,7 +482,7 @@ namespace WifiController.Ixmeria
             var doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
             var ssid = doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "ServiceSetIdentifier")
+                .Where(input => input.GetAttributeValue("name", "") == "ServiceSetIdentifier")
                 .Select(input => input.Attributes["value"].Value)
                 .FirstOrDefault();
 
@@ -508,7 +508,7 @@ namespace WifiController.Ixmeria
             doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
             var passPhrase = doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "WpaPersonalPassphrase")
+                .Where(input => input.GetAttributeValue("name", "") == "WpaPersonalPassphrase")
                 .Select(input => input.Attributes["value"].Value);
             wifi.Passphrase = passPhrase.FirstOrDefault();
 
@@ -536,7 +536,7 @@ namespace WifiController.Ixmeria
             var doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
             var ssid = doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "ServiceSetIdentifier")
+                .Where(input => input.GetAttributeValue("name", "") == "ServiceSetIdentifier")
                 .Select(input => input.Attributes["value"].Value)
                 .FirstOrDefault();
 
@@ -562,7 +562,7 @@ namespace WifiController.Ixmeria
             doc = new HtmlDocument();
             doc.LoadHtml(response.Content);
             var passPhrase = doc.DocumentNode.Descendants("input")
-                .Where(input => input.Attributes["name"].Value == "WpaPersonalPassphrase")
+                .Where(input => input.GetAttributeValue("name", "") == "WpaPersonalPassphrase")
                 .Select(input => input.Attributes["value"].Value);
             wifi.Passphrase = passPhrase.FirstOrDefault();
 

@@ -111,7 +111,7 @@ namespace WifiController
 
                 var action =
                     doc.DocumentNode.Descendants("form").Where(
-                        input => input.Attributes["method"].Value == "post")
+                        input => input.GetAttributeValue("method", "") == "post")
                               .Select(input => input.Attributes["action"].Value)
                               .FirstOrDefault();
 
@@ -122,7 +122,7 @@ namespace WifiController
 
                 var nonce =
                     doc.DocumentNode.Descendants("input")
-                       .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                       .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                        .Select(nonce => nonce.Attributes["value"].Value)
                        .FirstOrDefault();
 
@@ -186,7 +186,7 @@ namespace WifiController
 
                 var action =
                     doc.DocumentNode.Descendants("form").Where(
-                        input => input.Attributes["method"].Value == "post")
+                        input => input.GetAttributeValue("method", "") == "post")
                               .Select(input => input.Attributes["action"].Value)
                               .FirstOrDefault();
 
@@ -198,7 +198,7 @@ namespace WifiController
 
                 var nonce =
                     doc.DocumentNode.Descendants("input")
-                       .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                       .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                        .Select(nonce => nonce.Attributes["value"].Value)
                        .FirstOrDefault();
 
@@ -663,12 +663,12 @@ namespace WifiController
                 {
                     IEnumerable<string> ssids =
                         doc.DocumentNode.Descendants("input")
-                           .Where(input => input.Attributes["name"].Value == "ssidname")
+                           .Where(input => input.GetAttributeValue("name", "") == "ssidname")
                            .Select(input => input.Attributes["value"].Value);
         
                     IEnumerable<string> passwords =
                         doc.DocumentNode.Descendants("input")
-                           .Where(input => input.Attributes["name"].Value == "key1")
+                           .Where(input => input.GetAttributeValue("name", "") == "key1")
                            .Select(input => input.Attributes["value"].Value);
 
                     var wifi = new WirelessNetwork()
@@ -802,7 +802,7 @@ namespace WifiController
 
             var nonce =
                 doc.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                    .Select(nonce => nonce.Attributes["value"].Value);
 
             NoncePacketFilterRestrictions = nonce.FirstOrDefault();
@@ -927,7 +927,7 @@ namespace WifiController
 
             var nonce =
                 doc.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                    .Select(nonce => nonce.Attributes["value"].Value);
 
             NoncePacketFilterRestrictions = nonce.FirstOrDefault();
@@ -965,7 +965,7 @@ namespace WifiController
 
             var nonce3 =
                 doc1.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                    .Select(nonce => nonce.Attributes["value"].Value);
 
             NoncePacketFilterRestrictions = nonce3.FirstOrDefault();
@@ -997,7 +997,7 @@ namespace WifiController
 
             var nonce2 =
                 doc2.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                    .Select(nonce => nonce.Attributes["value"].Value);
 
             NoncePacketFilterRestrictions = nonce2.FirstOrDefault();
@@ -1031,7 +1031,7 @@ namespace WifiController
 
             var nonce1 =
                 doc3.DocumentNode.Descendants("input")
-                    .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                    .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                     .Select(nonce => nonce.Attributes["value"].Value);
 
             NoncePacketFilterRestrictions = nonce1.FirstOrDefault();
@@ -1093,7 +1093,7 @@ namespace WifiController
 
             var nonce =
                 doc.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                    .Select(nonce => nonce.Attributes["value"].Value);
 
             NoncePacketFilterRestrictions = nonce.FirstOrDefault();
@@ -1129,7 +1129,7 @@ namespace WifiController
 
             var nonce =
                 doc.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                    .Select(nonce => nonce.Attributes["value"].Value);
 
             NoncePacketFilterRestrictions = nonce.FirstOrDefault();
@@ -1196,7 +1196,7 @@ namespace WifiController
 
             var nonce =
                 doc.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                    .Select(nonce => nonce.Attributes["value"].Value);
 
 
@@ -1204,7 +1204,7 @@ namespace WifiController
 
             var enabled =
                 doc.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "Disable")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "Disable")
                    .Select(nonce => nonce.Attributes["value"].Value);
 
             if (enabled == null)
@@ -1230,7 +1230,7 @@ namespace WifiController
 
                 var myTable = tr.FirstOrDefault();
 
-                var firwallRuleIndexesDisabled = myTable.Descendants("input").Where(nonce => nonce.Attributes["name"].Value.Contains("Complete_"))
+                var firwallRuleIndexesDisabled = myTable.Descendants("input").Where(nonce => nonce.GetAttributeValue("name", "").Contains("Complete_"))
                        .Select(nonce => nonce.Attributes["name"].Value);
 
                 foreach (var row in myTable.Descendants("input").
@@ -1361,14 +1361,14 @@ namespace WifiController
 
             actionUpdate =
                 doc.DocumentNode.Descendants("form").Where(
-                    input => input.Attributes["method"].Value == "post")
+                    input => input.GetAttributeValue("method", "") == "post")
                     .Select(input => input.Attributes["action"].Value)
                     .FirstOrDefault();
 
 
             nonce =
                 doc.DocumentNode.Descendants("input")
-                   .Where(nonce => nonce.Attributes["name"].Value == "nonce")
+                   .Where(nonce => nonce.GetAttributeValue("name", "") == "nonce")
                    .Select(nonce => nonce.Attributes["value"].Value)
                    .FirstOrDefault();
 

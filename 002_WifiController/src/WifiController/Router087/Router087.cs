@@ -251,11 +251,11 @@ namespace WifiController
                     var tableNodes = htmlDoc.DocumentNode.Descendants("table").Select(input => input).FirstOrDefault().Descendants("tr").Select(input => input);
 
                     var fToken = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                                 where input.Attributes["name"].Value == "__formtok"
+                                 where input.GetAttributeValue("name", "") == "__formtok"
                                  select input.Attributes["value"].Value;
                     advancedLanEditKey = fToken.FirstOrDefault();
                     var form = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                               where input.Attributes["name"].Value == "__form"
+                               where input.GetAttributeValue("name", "") == "__form"
                                select input.Attributes["value"].Value;
                     advancedLanEditCommand = form.FirstOrDefault();
 
@@ -463,11 +463,11 @@ namespace WifiController
                     var tableNodes = htmlDoc.DocumentNode.Descendants("table").Select(input => input).FirstOrDefault().Descendants("table").Select(input => input).FirstOrDefault().Descendants("tr").Select(input => input);
 
                     var fToken = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                                 where input.Attributes["name"].Value == "__formtok"
+                                 where input.GetAttributeValue("name", "") == "__formtok"
                                  select input.Attributes["value"].Value;
                     macFilterEditKey = fToken.FirstOrDefault();
                     var form = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                               where input.Attributes["name"].Value == "__form"
+                               where input.GetAttributeValue("name", "") == "__form"
                                select input.Attributes["value"].Value;
                     macFilterEditCommand = form.FirstOrDefault();
 
@@ -1109,7 +1109,7 @@ namespace WifiController
                     HtmlDocument htmlDoc = new HtmlDocument();
                     htmlDoc.LoadHtml(switchPageResult.Content);
                     var fPassword = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                                    where input.Attributes["name"].Value == "name"
+                                    where input.GetAttributeValue("name", "") == "name"
                                     select input.Attributes["value"].Value;
                     wirelessNetwork.Ssid = fPassword.FirstOrDefault();
                 }
@@ -1141,7 +1141,7 @@ namespace WifiController
                     HtmlDocument htmlDoc = new HtmlDocument();
                     htmlDoc.LoadHtml(switchPageResult.Content);
                     var fPassword = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                                    where input.Attributes["name"].Value == "rsn_psk.passphrase"
+                                    where input.GetAttributeValue("name", "") == "rsn_psk.passphrase"
                                     select input.Attributes["value"].Value;
                     return fPassword.FirstOrDefault();
                 }

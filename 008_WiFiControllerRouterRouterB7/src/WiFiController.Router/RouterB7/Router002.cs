@@ -139,7 +139,7 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "request_id")
+                    .Where(input => input.GetAttributeValue("name", "") == "request_id")
                     .Select(input => input.Attributes["value"].Value);
                 request_id = values.FirstOrDefault();
 
@@ -154,23 +154,23 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["type"].Value == "PASSWORD")
+                    .Where(input => input.GetAttributeValue("type", "") == "PASSWORD")
                     .Select(input => input.Attributes["name"].Value);
                 passwordName = values.FirstOrDefault();
                 if (String.IsNullOrEmpty(passwordName)) return false;
 
                 values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "auth_key")
+                    .Where(input => input.GetAttributeValue("name", "") == "auth_key")
                     .Select(input => input.Attributes["value"].Value);
                 auth_key = values.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "post_token")
+                    .Where(input => input.GetAttributeValue("name", "") == "post_token")
                     .Select(input => input.Attributes["value"].Value);
                 post_token = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "post_id")
+                    .Where(input => input.GetAttributeValue("name", "") == "post_id")
                     .Select(input => input.Attributes["value"].Value);
                 post_id = values3.FirstOrDefault();
 
@@ -401,17 +401,17 @@ namespace WiFiController.Router.RouterB7
             htmlDoc.LoadHtml(response.Content);
             //refresh with new request id
             var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                .Where(input => input.Attributes["name"].Value == "request_id")
+                .Where(input => input.GetAttributeValue("name", "") == "request_id")
                 .Select(input => input.Attributes["value"].Value);
             request_id = values.FirstOrDefault();
 
             var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                .Where(input => input.Attributes["name"].Value == "post_token")
+                .Where(input => input.GetAttributeValue("name", "") == "post_token")
                 .Select(input => input.Attributes["value"].Value);
             post_token = values2.FirstOrDefault();
 
             var values3 = htmlDoc.DocumentNode.Descendants("INPUT")
-                .Where(input => input.Attributes["name"].Value == "post_id")
+                .Where(input => input.GetAttributeValue("name", "") == "post_id")
                 .Select(input => input.Attributes["value"].Value);
             post_id = values3.FirstOrDefault();
 
@@ -642,18 +642,18 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "wireless_ssid")
+                    .Where(input => input.GetAttributeValue("name", "") == "wireless_ssid")
                     .Select(input => input.Attributes["value"].Value);
                 var ssid = values.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "wpa_shared_key")
+                    .Where(input => input.GetAttributeValue("name", "") == "wpa_shared_key")
                     .Select(input => input.Attributes["value"].Value);
                 var password = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "wireless_enabled")
-                    .Where(input => input.Attributes["value"].Value == "1")
+                    .Where(input => input.GetAttributeValue("name", "") == "wireless_enabled")
+                    .Where(input => input.GetAttributeValue("value", "") == "1")
                     .Where(input => input.OuterHtml.Contains("checked")).Select(input => true);
                 var result = values3.FirstOrDefault();
 
@@ -697,18 +697,18 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "wireless_ssid")
+                    .Where(input => input.GetAttributeValue("name", "") == "wireless_ssid")
                     .Select(input => input.Attributes["value"].Value);
                 var ssid = values.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "wpa_shared_key")
+                    .Where(input => input.GetAttributeValue("name", "") == "wpa_shared_key")
                     .Select(input => input.Attributes["value"].Value);
                 var password = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "wireless_enabled")
-                    .Where(input => input.Attributes["value"].Value == "1")
+                    .Where(input => input.GetAttributeValue("name", "") == "wireless_enabled")
+                    .Where(input => input.GetAttributeValue("value", "") == "1")
                     .Where(input => input.OuterHtml.Contains("checked")).Select(input => true);
                 var result = values3.FirstOrDefault();
 
@@ -748,31 +748,31 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "access_control_enabled")
+                    .Where(input => input.GetAttributeValue("name", "") == "access_control_enabled")
                     .Where(input => input.OuterHtml.Contains("checked")).Any(m => m.Id == "access_control_enabled_1");
 
                 var values8 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "post_token")
+                    .Where(input => input.GetAttributeValue("name", "") == "post_token")
                     .Select(input => input.Attributes["value"].Value);
                 post_token = values8.FirstOrDefault();
 
                 var values0 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "_hours_start")
+                    .Where(input => input.GetAttributeValue("name", "") == "_hours_start")
                     .Select(input => input.Attributes["value"].Value);
                 _hours_start = values0.FirstOrDefault();
 
                 var values1 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "hours_start")
+                    .Where(input => input.GetAttributeValue("name", "") == "hours_start")
                     .Select(input => input.Attributes["value"].Value);
                 hours_start = values1.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "_hours_end")
+                    .Where(input => input.GetAttributeValue("name", "") == "_hours_end")
                     .Select(input => input.Attributes["value"].Value);
                 _hours_end = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "hours_end")
+                    .Where(input => input.GetAttributeValue("name", "") == "hours_end")
                     .Select(input => input.Attributes["value"].Value);
                 hours_end = values3.FirstOrDefault();
 
@@ -832,18 +832,18 @@ namespace WiFiController.Router.RouterB7
 
                         //this is used to find out which added device we are on, also the view has its own internal id system
                         var _hours_start_values = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value.Contains("_hours_start"))
+                            .Where(input => input.GetAttributeValue("name", "").Contains("_hours_start"))
                             .Select(input => input.Attributes["id"].Value);
                         int indexOfDevice = Int32.Parse(_hours_start_values.FirstOrDefault().Replace("_hours_start", "").Replace("_", ""));
                         
                         //hours start
                         var _hours_start = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value == "_hours_start" + indexOfDevice)
+                            .Where(input => input.GetAttributeValue("name", "") == "_hours_start" + indexOfDevice)
                             .Select(input => input.Attributes["value"].Value);
                         rule._hours_start = _hours_start.FirstOrDefault();
 
                         var hours_start = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value == "hours_start" + indexOfDevice)
+                            .Where(input => input.GetAttributeValue("name", "") == "hours_start" + indexOfDevice)
                             .Select(input => input.Attributes["value"].Value);
                         rule.hours_start = hours_start.FirstOrDefault();
 
@@ -854,12 +854,12 @@ namespace WiFiController.Router.RouterB7
 
                         //hours end
                         var _hours_end = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value == "_hours_end" + indexOfDevice)
+                            .Where(input => input.GetAttributeValue("name", "") == "_hours_end" + indexOfDevice)
                             .Select(input => input.Attributes["value"].Value);
                         rule._hours_end = _hours_end.FirstOrDefault();
 
                         var hours_end = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value == "hours_end" + indexOfDevice)
+                            .Where(input => input.GetAttributeValue("name", "") == "hours_end" + indexOfDevice)
                             .Select(input => input.Attributes["value"].Value);
                         rule.hours_end = hours_end.FirstOrDefault();
                         
@@ -944,31 +944,31 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "access_control_enabled")
+                    .Where(input => input.GetAttributeValue("name", "") == "access_control_enabled")
                     .Where(input => input.OuterHtml.Contains("checked")).Any(m => m.Id == "access_control_enabled_1");
 
                 var values8 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "post_token")
+                    .Where(input => input.GetAttributeValue("name", "") == "post_token")
                     .Select(input => input.Attributes["value"].Value);
                 post_token = values8.FirstOrDefault();
 
                 var values0 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "_hours_start")
+                    .Where(input => input.GetAttributeValue("name", "") == "_hours_start")
                     .Select(input => input.Attributes["value"].Value);
                 _hours_start = values0.FirstOrDefault();
 
                 var values1 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "hours_start")
+                    .Where(input => input.GetAttributeValue("name", "") == "hours_start")
                     .Select(input => input.Attributes["value"].Value);
                 hours_start = values1.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "_hours_end")
+                    .Where(input => input.GetAttributeValue("name", "") == "_hours_end")
                     .Select(input => input.Attributes["value"].Value);
                 _hours_end = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "hours_end")
+                    .Where(input => input.GetAttributeValue("name", "") == "hours_end")
                     .Select(input => input.Attributes["value"].Value);
                 hours_end = values3.FirstOrDefault();
 
@@ -1013,19 +1013,19 @@ namespace WiFiController.Router.RouterB7
 
                     //this is used to find out which added device we are on, also the view has its own internal id system
                     var _hours_start_values = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value.Contains("_hours_start"))
+                        .Where(input => input.GetAttributeValue("name", "").Contains("_hours_start"))
                         .Select(input => input.Attributes["id"].Value);
                 
                     int indexOfDevice = Int32.Parse(_hours_start_values.FirstOrDefault().Replace("_hours_start", "").Replace("_", ""));
                     
                     //hours start
                     var _hours_start = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value == "_hours_start" + indexOfDevice)
+                        .Where(input => input.GetAttributeValue("name", "") == "_hours_start" + indexOfDevice)
                         .Select(input => input.Attributes["value"].Value);
                     rule._hours_start = _hours_start.FirstOrDefault();
 
                     var hours_start = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value == "hours_start" + indexOfDevice)
+                        .Where(input => input.GetAttributeValue("name", "") == "hours_start" + indexOfDevice)
                         .Select(input => input.Attributes["value"].Value);
                     rule.hours_start = hours_start.FirstOrDefault();
 
@@ -1037,12 +1037,12 @@ namespace WiFiController.Router.RouterB7
                 
                     //hours end
                     var _hours_end = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value == "_hours_end" + indexOfDevice)
+                        .Where(input => input.GetAttributeValue("name", "") == "_hours_end" + indexOfDevice)
                         .Select(input => input.Attributes["value"].Value);
                     rule._hours_end = _hours_end.FirstOrDefault();
 
                     var hours_end = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value == "hours_end" + indexOfDevice)
+                        .Where(input => input.GetAttributeValue("name", "") == "hours_end" + indexOfDevice)
                         .Select(input => input.Attributes["value"].Value);
                     rule.hours_end = hours_end.FirstOrDefault();
                 

@@ -265,7 +265,7 @@ namespace WiFiController.Router.RouterF8
                 doc.LoadHtml(contents);
 
                 var td = doc.DocumentNode.Descendants("table")
-                    .Where(input => input.Attributes["id"].Value == "tProdukt").LastOrDefault().Descendants("tr").FirstOrDefault().Descendants("td").ToArray();
+                    .Where(input => input.GetAttributeValue("id", "") == "tProdukt").LastOrDefault().Descendants("tr").FirstOrDefault().Descendants("td").ToArray();
                 AppData.RouterDetails.Model = td[0].InnerText;
                 AppData.RouterDetails.FwVersion = td[1].InnerText;
             }
@@ -575,7 +575,7 @@ namespace WiFiController.Router.RouterF8
                 doc.LoadHtml(response.Content);
 
                 return doc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "pskvalue")
+                    .Where(input => input.GetAttributeValue("name", "") == "pskvalue")
                     .Select(input => input.Attributes["value"].Value)
                     .FirstOrDefault();
             }
@@ -598,7 +598,7 @@ namespace WiFiController.Router.RouterF8
                 doc.LoadHtml(response.Content);
 
                 var ssid = doc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "SSID")
+                    .Where(input => input.GetAttributeValue("name", "") == "SSID")
                     .Select(input => input.Attributes["value"].Value)
                     .FirstOrDefault();
 
@@ -647,15 +647,15 @@ namespace WiFiController.Router.RouterF8
                     var doc = new HtmlAgilityPack.HtmlDocument();
                     doc.LoadHtml(response.Content);
                     var isActive = doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "activate_guest_access").FirstOrDefault()
+                        .Where(input => input.GetAttributeValue("name", "") == "activate_guest_access").FirstOrDefault()
                         .OuterHtml.Contains("checked");
 
                     var passphrase = doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "wpa_key")
+                        .Where(input => input.GetAttributeValue("name", "") == "wpa_key")
                         .Select(input => input.Attributes["value"].Value)
                         .FirstOrDefault();
                     var ssid = doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "guest_ssid")
+                        .Where(input => input.GetAttributeValue("name", "") == "guest_ssid")
                         .Select(input => input.Attributes["value"].Value)
                         .FirstOrDefault();
 
@@ -706,7 +706,7 @@ namespace WiFiController.Router.RouterF8
                 var doc = new HtmlAgilityPack.HtmlDocument();
                 doc.LoadHtml(response.Content);
                 var sidNew = doc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "sid")
+                    .Where(input => input.GetAttributeValue("name", "") == "sid")
                     .Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                 //Add Devices Restricted below
@@ -723,13 +723,13 @@ namespace WiFiController.Router.RouterF8
                         doc2.LoadHtml(buttonLines);
 
                         var defaultProfileList = doc2.DocumentNode.Descendants("button")
-                            .Where(input => input.Attributes["name"].Value == "edit")
+                            .Where(input => input.GetAttributeValue("name", "") == "edit")
                             .Select(input => input.Attributes["value"].Value);
 
                         restrictedDevice.DefaultFilterProfile = defaultProfileList.FirstOrDefault();
 
                         var fritzAccessProfileId = doc2.DocumentNode.Descendants("button")
-                            .Where(input => input.Attributes["name"].Value == "edit")
+                            .Where(input => input.GetAttributeValue("name", "") == "edit")
                             .Select(input => input.Attributes["id"].Value);
 
                         restrictedDevice.VmStorageSegment = fritzAccessProfileId.FirstOrDefault().Replace("uiEdit:", "");
@@ -1063,7 +1063,7 @@ namespace WiFiController.Router.RouterF8
                 doc.LoadHtml(response.Content);
 
                 urlBlackList = doc.DocumentNode.Descendants("textarea")
-                    .Where(input => input.Attributes["id"].Value == "uiUrllist")
+                    .Where(input => input.GetAttributeValue("id", "") == "uiUrllist")
                     .Select(input => input.InnerText).LastOrDefault().Split('\n').ToList();
 
                 urlBlackList = urlBlackList.Where(s => !string.IsNullOrWhiteSpace(s)).ToList();
@@ -1346,7 +1346,7 @@ namespace WiFiController.Router.RouterF8
                     doc2.LoadHtml(buttonLines);
 
                     var defaultProfileList = doc2.DocumentNode.Descendants("button")
-                        .Where(input => input.Attributes["name"].Value == "edit")
+                        .Where(input => input.GetAttributeValue("name", "") == "edit")
                         .Select(input => input.Attributes["value"].Value);
 
                     schedule.NameInternal = defaultProfileList.LastOrDefault();

@@ -163,7 +163,7 @@ namespace WiFiController.Router.RouterN3
 
 
                     var urlquery = healthDocument.DocumentNode.Descendants("form")
-                                                  .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                                                  .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                                                   .Select(input => input.Attributes["action"].Value);
 
                     SessionId = urlquery.FirstOrDefault();
@@ -610,7 +610,7 @@ namespace WiFiController.Router.RouterN3
                     healthDocument.LoadHtml(response.Content);
 
                     var urlquery = healthDocument.DocumentNode.Descendants("form")
-                                                  .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                                                  .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                                                   .Select(input => input.Attributes["action"].Value);
 
                     return urlquery.FirstOrDefault();
@@ -713,7 +713,7 @@ namespace WiFiController.Router.RouterN3
 
 
                     var urlquery = healthDocument.DocumentNode.Descendants("form")
-                                                  .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                                                  .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                                                   .Select(input => input.Attributes["action"].Value);
 
                     SessionId = urlquery.FirstOrDefault();
@@ -849,7 +849,7 @@ namespace WiFiController.Router.RouterN3
             healthDocument.LoadHtml(response.Content);
 
             var urlquery = healthDocument.DocumentNode.Descendants("form")
-                                          .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                                          .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                                           .Select(input => input.Attributes["action"].Value);
 
             SessionId = urlquery.FirstOrDefault();
@@ -894,7 +894,7 @@ namespace WiFiController.Router.RouterN3
             healthDocument.LoadHtml(response.Content);
 
             var urlquery = healthDocument.DocumentNode.Descendants("form")
-                                          .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                                          .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                                           .Select(input => input.Attributes["action"].Value);
 
             SessionId = urlquery.FirstOrDefault();
@@ -939,7 +939,7 @@ namespace WiFiController.Router.RouterN3
             healthDocument.LoadHtml(response.Content);
 
             var urlquery = healthDocument.DocumentNode.Descendants("form")
-                                          .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                                          .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                                           .Select(input => input.Attributes["action"].Value);
 
             SessionId = urlquery.FirstOrDefault();
@@ -984,7 +984,7 @@ namespace WiFiController.Router.RouterN3
             healthDocument.LoadHtml(response.Content);
 
             var urlquery = healthDocument.DocumentNode.Descendants("form")
-                                          .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                                          .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                                           .Select(input => input.Attributes["action"].Value);
 
             SessionId = urlquery.FirstOrDefault();
@@ -1045,7 +1045,7 @@ namespace WiFiController.Router.RouterN3
             healthDocument.LoadHtml(response.Content);
 
             var urlquery = healthDocument.DocumentNode.Descendants("form")
-                                          .Where(input => input.Attributes["name"].Value == "accesscontrol")
+                                          .Where(input => input.GetAttributeValue("name", "") == "accesscontrol")
                                           .Select(input => input.Attributes["action"].Value);
 
             SessionId = urlquery.FirstOrDefault();
@@ -1189,49 +1189,49 @@ namespace WiFiController.Router.RouterN3
 
 
                     var enabled24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input => input.Attributes["name"].Value == "h_enable_ap")
+                                                  .Where(input => input.GetAttributeValue("name", "") == "h_enable_ap")
                                                   .Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var enabled5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input2 => input2.Attributes["name"].Value == "h_enable_ap_an")
+                                                  .Where(input2 => input2.GetAttributeValue("name", "") == "h_enable_ap_an")
                                                   .Select(input2 => input2.Attributes["value"].Value).FirstOrDefault();
 
                     var broadcast24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input3 => input3.Attributes["name"].Value == "h_ssid_bc")
+                                                  .Where(input3 => input3.GetAttributeValue("name", "") == "h_ssid_bc")
                                                   .Select(input3 => input3.Attributes["value"].Value).FirstOrDefault();
 
                     var broadcast5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input4 => input4.Attributes["name"].Value == "h_ssid_bc_an")
+                                                  .Where(input4 => input4.GetAttributeValue("name", "") == "h_ssid_bc_an")
                                                   .Select(input4 => input4.Attributes["value"].Value).FirstOrDefault();
 
                     var ssid24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input5 => input5.Attributes["name"].Value == "ssid")
+                                                  .Where(input5 => input5.GetAttributeValue("name", "") == "ssid")
                                                   .Select(input5 => input5.Attributes["value"].Value).FirstOrDefault()
                                                   ;
                     ssid24 = WebUtility.HtmlDecode(ssid24);
 
 
                     var ssid5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input6 => input6.Attributes["name"].Value == "ssid_an")
+                                                  .Where(input6 => input6.GetAttributeValue("name", "") == "ssid_an")
                                                   .Select(input6 => input6.Attributes["value"].Value).FirstOrDefault();
                     ssid5 = WebUtility.HtmlDecode(ssid5);
 
 
                     var security24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input7 => input7.Attributes["name"].Value == "h_security_type")
+                                                  .Where(input7 => input7.GetAttributeValue("name", "") == "h_security_type")
                                                   .Select(input7 => input7.Attributes["value"].Value).FirstOrDefault();
 
 
                     var security5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input8 => input8.Attributes["name"].Value == "h_security_type_an")
+                                                  .Where(input8 => input8.GetAttributeValue("name", "") == "h_security_type_an")
                                                   .Select(input8 => input8.Attributes["value"].Value).FirstOrDefault();
 
                     var passphrase24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input9 => input9.Attributes["name"].Value == "passphrase")
+                                                  .Where(input9 => input9.GetAttributeValue("name", "") == "passphrase")
                                                   .Select(input9 => input9.Attributes["value"].Value).FirstOrDefault();
 
                     var passphrase5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input10 => input10.Attributes["name"].Value == "passphrase_an")
+                                                  .Where(input10 => input10.GetAttributeValue("name", "") == "passphrase_an")
                                                   .Select(input10 => input10.Attributes["value"].Value).FirstOrDefault();
 
                     var wa2 = new WirelessNetwork
@@ -1293,49 +1293,49 @@ namespace WiFiController.Router.RouterN3
 
 
                     var enabled24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input => input.Attributes["name"].Value == "h_enable_ap")
+                                                  .Where(input => input.GetAttributeValue("name", "") == "h_enable_ap")
                                                   .Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var enabled5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input2 => input2.Attributes["name"].Value == "h_enable_ap_an")
+                                                  .Where(input2 => input2.GetAttributeValue("name", "") == "h_enable_ap_an")
                                                   .Select(input2 => input2.Attributes["value"].Value).FirstOrDefault();
 
                     var broadcast24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input3 => input3.Attributes["name"].Value == "h_ssid_bc")
+                                                  .Where(input3 => input3.GetAttributeValue("name", "") == "h_ssid_bc")
                                                   .Select(input3 => input3.Attributes["value"].Value).FirstOrDefault();
 
                     var broadcast5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input4 => input4.Attributes["name"].Value == "h_ssid_bc_an")
+                                                  .Where(input4 => input4.GetAttributeValue("name", "") == "h_ssid_bc_an")
                                                   .Select(input4 => input4.Attributes["value"].Value).FirstOrDefault();
 
                     var ssid24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input5 => input5.Attributes["name"].Value == "ssid")
+                                                  .Where(input5 => input5.GetAttributeValue("name", "") == "ssid")
                                                   .Select(input5 => input5.Attributes["value"].Value).FirstOrDefault()
                                                   ;
                     ssid24 = WebUtility.HtmlDecode(ssid24);
 
 
                     var ssid5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input6 => input6.Attributes["name"].Value == "ssid_an")
+                                                  .Where(input6 => input6.GetAttributeValue("name", "") == "ssid_an")
                                                   .Select(input6 => input6.Attributes["value"].Value).FirstOrDefault();
                     ssid5 = WebUtility.HtmlDecode(ssid5);
 
 
                     var security24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input7 => input7.Attributes["name"].Value == "h_security_type")
+                                                  .Where(input7 => input7.GetAttributeValue("name", "") == "h_security_type")
                                                   .Select(input7 => input7.Attributes["value"].Value).FirstOrDefault();
 
 
                     var security5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input8 => input8.Attributes["name"].Value == "h_security_type_an")
+                                                  .Where(input8 => input8.GetAttributeValue("name", "") == "h_security_type_an")
                                                   .Select(input8 => input8.Attributes["value"].Value).FirstOrDefault();
 
                     var passphrase24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input9 => input9.Attributes["name"].Value == "passphrase")
+                                                  .Where(input9 => input9.GetAttributeValue("name", "") == "passphrase")
                                                   .Select(input9 => input9.Attributes["value"].Value).FirstOrDefault();
 
                     var passphrase5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input10 => input10.Attributes["name"].Value == "passphrase_an")
+                                                  .Where(input10 => input10.GetAttributeValue("name", "") == "passphrase_an")
                                                   .Select(input10 => input10.Attributes["value"].Value).FirstOrDefault();
 
                     var wa2 = new WirelessNetwork
@@ -1398,43 +1398,43 @@ namespace WiFiController.Router.RouterN3
 
 
                     var enabled24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input => input.Attributes["name"].Value == "h_enable_ap")
+                                                  .Where(input => input.GetAttributeValue("name", "") == "h_enable_ap")
                                                   .Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var enabled5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input2 => input2.Attributes["name"].Value == "h_enable_ap_an")
+                                                  .Where(input2 => input2.GetAttributeValue("name", "") == "h_enable_ap_an")
                                                   .Select(input2 => input2.Attributes["value"].Value).FirstOrDefault();
 
                     var broadcast24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input3 => input3.Attributes["name"].Value == "h_ssid_bc")
+                                                  .Where(input3 => input3.GetAttributeValue("name", "") == "h_ssid_bc")
                                                   .Select(input3 => input3.Attributes["value"].Value).FirstOrDefault();
 
                     var broadcast5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input4 => input4.Attributes["name"].Value == "h_ssid_bc_an")
+                                                  .Where(input4 => input4.GetAttributeValue("name", "") == "h_ssid_bc_an")
                                                   .Select(input4 => input4.Attributes["value"].Value).FirstOrDefault();
 
                     var ssid24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input5 => input5.Attributes["name"].Value == "ssid")
+                                                  .Where(input5 => input5.GetAttributeValue("name", "") == "ssid")
                                                   .Select(input5 => input5.Attributes["value"].Value).FirstOrDefault();
 
                     var ssid5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input6 => input6.Attributes["name"].Value == "ssid_an")
+                                                  .Where(input6 => input6.GetAttributeValue("name", "") == "ssid_an")
                                                   .Select(input6 => input6.Attributes["value"].Value).FirstOrDefault();
 
                     var security24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input7 => input7.Attributes["name"].Value == "h_security_type")
+                                                  .Where(input7 => input7.GetAttributeValue("name", "") == "h_security_type")
                                                   .Select(input7 => input7.Attributes["value"].Value).FirstOrDefault();
 
                     var security5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input8 => input8.Attributes["name"].Value == "h_security_type_an")
+                                                  .Where(input8 => input8.GetAttributeValue("name", "") == "h_security_type_an")
                                                   .Select(input8 => input8.Attributes["value"].Value).FirstOrDefault();
 
                     var passphrase24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input9 => input9.Attributes["name"].Value == "passphrase")
+                                                  .Where(input9 => input9.GetAttributeValue("name", "") == "passphrase")
                                                   .Select(input9 => input9.Attributes["value"].Value).FirstOrDefault();
 
                     var passphrase5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input10 => input10.Attributes["name"].Value == "passphrase_an")
+                                                  .Where(input10 => input10.GetAttributeValue("name", "") == "passphrase_an")
                                                   .Select(input10 => input10.Attributes["value"].Value).FirstOrDefault();
 
 
@@ -1500,43 +1500,43 @@ namespace WiFiController.Router.RouterN3
 
 
                     var enabled24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input => input.Attributes["name"].Value == "h_enable_ap")
+                                                  .Where(input => input.GetAttributeValue("name", "") == "h_enable_ap")
                                                   .Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var enabled5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input2 => input2.Attributes["name"].Value == "h_enable_ap_an")
+                                                  .Where(input2 => input2.GetAttributeValue("name", "") == "h_enable_ap_an")
                                                   .Select(input2 => input2.Attributes["value"].Value).FirstOrDefault();
 
                     var broadcast24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input3 => input3.Attributes["name"].Value == "h_ssid_bc")
+                                                  .Where(input3 => input3.GetAttributeValue("name", "") == "h_ssid_bc")
                                                   .Select(input3 => input3.Attributes["value"].Value).FirstOrDefault();
 
                     var broadcast5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input4 => input4.Attributes["name"].Value == "h_ssid_bc_an")
+                                                  .Where(input4 => input4.GetAttributeValue("name", "") == "h_ssid_bc_an")
                                                   .Select(input4 => input4.Attributes["value"].Value).FirstOrDefault();
 
                     var ssid24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input5 => input5.Attributes["name"].Value == "ssid")
+                                                  .Where(input5 => input5.GetAttributeValue("name", "") == "ssid")
                                                   .Select(input5 => input5.Attributes["value"].Value).FirstOrDefault();
 
                     var ssid5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input6 => input6.Attributes["name"].Value == "ssid_an")
+                                                  .Where(input6 => input6.GetAttributeValue("name", "") == "ssid_an")
                                                   .Select(input6 => input6.Attributes["value"].Value).FirstOrDefault();
 
                     var security24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input7 => input7.Attributes["name"].Value == "h_security_type")
+                                                  .Where(input7 => input7.GetAttributeValue("name", "") == "h_security_type")
                                                   .Select(input7 => input7.Attributes["value"].Value).FirstOrDefault();
 
                     var security5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input8 => input8.Attributes["name"].Value == "h_security_type_an")
+                                                  .Where(input8 => input8.GetAttributeValue("name", "") == "h_security_type_an")
                                                   .Select(input8 => input8.Attributes["value"].Value).FirstOrDefault();
 
                     var passphrase24 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input9 => input9.Attributes["name"].Value == "passphrase")
+                                                  .Where(input9 => input9.GetAttributeValue("name", "") == "passphrase")
                                                   .Select(input9 => input9.Attributes["value"].Value).FirstOrDefault();
 
                     var passphrase5 = healthDocument.DocumentNode.Descendants("input")
-                                                  .Where(input10 => input10.Attributes["name"].Value == "passphrase_an")
+                                                  .Where(input10 => input10.GetAttributeValue("name", "") == "passphrase_an")
                                                   .Select(input10 => input10.Attributes["value"].Value).FirstOrDefault();
 
 

@@ -828,12 +828,12 @@ namespace WiFiController.Router.RouterS
             var htmlSnippet = new HtmlDocument();
             htmlSnippet.LoadHtml(responseReservationCheck.Content);
             var iPv6Enabled = htmlSnippet.DocumentNode.Descendants("input")
-                                        .Where(input => input.Attributes["name"].Value == "lansideIPV6")
+                                        .Where(input => input.GetAttributeValue("name", "") == "lansideIPV6")
                                         .Select(input => input.Attributes["value"].Value).FirstOrDefault();
             IsV6Enabled = iPv6Enabled == "1";
 
             var ulaPrefix = htmlSnippet.DocumentNode.Descendants("input")
-                                       .Where(input => input.Attributes["name"].Value == "i_ipv6UlaPrefix")
+                                       .Where(input => input.GetAttributeValue("name", "") == "i_ipv6UlaPrefix")
                                        .Select(input => input.Attributes["value"].Value);
 
             _ulaPrefix = ulaPrefix.FirstOrDefault();
@@ -905,7 +905,7 @@ namespace WiFiController.Router.RouterS
             var htmlSnippet = new HtmlDocument();
             htmlSnippet.LoadHtml(response6.Content);
             var sessionKeyLinkCollection = htmlSnippet.DocumentNode.Descendants("input")
-                                        .Where(input => input.Attributes["name"].Value == "sessionKey")
+                                        .Where(input => input.GetAttributeValue("name", "") == "sessionKey")
                                         .Select(input => input.Attributes["value"].Value);
 
             sessionKey = sessionKeyLinkCollection.FirstOrDefault();
@@ -1120,31 +1120,31 @@ namespace WiFiController.Router.RouterS
                     var htmlSnippet = new HtmlDocument();
                     htmlSnippet.LoadHtml(response.Content);
                     var sessionKeyLinkCollection = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "sessionKey")
+                                                .Where(input => input.GetAttributeValue("name", "") == "sessionKey")
                                                 .Select(input => input.Attributes["value"].Value);
 
                     sessionKey = sessionKeyLinkCollection.FirstOrDefault();
 
                     var startHourLinkCollection = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "cfSchedule_StartHour")
+                                                .Where(input => input.GetAttributeValue("name", "") == "cfSchedule_StartHour")
                                                 .Select(input => input.Attributes["value"].Value);
 
                     var startHour = startHourLinkCollection.FirstOrDefault();
 
                     var startMinuteLinkCollection = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "cfSchedule_StartMinute")
+                                                .Where(input => input.GetAttributeValue("name", "") == "cfSchedule_StartMinute")
                                                 .Select(input => input.Attributes["value"].Value);
 
                     var startMinute = startMinuteLinkCollection.FirstOrDefault();
 
                     var endHourLinkCollection = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "cfSchedule_EndHour")
+                                                .Where(input => input.GetAttributeValue("name", "") == "cfSchedule_EndHour")
                                                 .Select(input => input.Attributes["value"].Value);
 
                     var endHour = endHourLinkCollection.FirstOrDefault();
 
                     var endMinuteLinkCollection = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "cfSchedule_EndMinute")
+                                                .Where(input => input.GetAttributeValue("name", "") == "cfSchedule_EndMinute")
                                                 .Select(input => input.Attributes["value"].Value);
 
                     var endMinute = endMinuteLinkCollection.FirstOrDefault();
@@ -1154,11 +1154,11 @@ namespace WiFiController.Router.RouterS
                     DaysOfWeek days = DaysOfWeek.None;
 
                     var checkboxNameAll = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "h_checkboxNameAll")
+                                                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameAll")
                                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var checkboxNameSun = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "h_checkboxNameSun")
+                                                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameSun")
                                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     if (checkboxNameSun == "enable")
                     {
@@ -1166,7 +1166,7 @@ namespace WiFiController.Router.RouterS
                     }
 
                     var checkboxNameMon = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "h_checkboxNameMon")
+                                                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameMon")
                                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     if (checkboxNameMon == "enable")
                     {
@@ -1174,7 +1174,7 @@ namespace WiFiController.Router.RouterS
                     }
 
                     var checkboxNameTue = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "h_checkboxNameTue")
+                                                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameTue")
                                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     if (checkboxNameTue == "enable")
                     {
@@ -1182,7 +1182,7 @@ namespace WiFiController.Router.RouterS
                     }
 
                     var checkboxNameWed = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "h_checkboxNameWed")
+                                                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameWed")
                                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     if (checkboxNameWed == "enable")
                     {
@@ -1190,7 +1190,7 @@ namespace WiFiController.Router.RouterS
                     }
 
                     var checkboxNameThu = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "h_checkboxNameThu")
+                                                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameThu")
                                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     if (checkboxNameThu == "enable")
                     {
@@ -1198,7 +1198,7 @@ namespace WiFiController.Router.RouterS
                     }
 
                     var checkboxNameFri = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "h_checkboxNameFri")
+                                                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameFri")
                                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     if (checkboxNameFri == "enable")
                     {
@@ -1206,7 +1206,7 @@ namespace WiFiController.Router.RouterS
                     }
 
                     var checkboxNameSat = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "h_checkboxNameSat")
+                                                .Where(input => input.GetAttributeValue("name", "") == "h_checkboxNameSat")
                                                 .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     if (checkboxNameSat == "enable")
                     {
@@ -1293,12 +1293,12 @@ namespace WiFiController.Router.RouterS
                     var htmlSnippet = new HtmlDocument();
                     htmlSnippet.LoadHtml(response.Content);
                     var sessionKeyLinkCollection = htmlSnippet.DocumentNode.Descendants("input")
-                                                .Where(input => input.Attributes["name"].Value == "sessionKey")
+                                                .Where(input => input.GetAttributeValue("name", "") == "sessionKey")
                                                 .Select(input => input.Attributes["value"].Value);
 
                     sessionKey = sessionKeyLinkCollection.FirstOrDefault();
                     var siteSettings = htmlSnippet.DocumentNode.Descendants("textarea")
-                                                .Where(input => input.Attributes["name"].Value == "url_setting")
+                                                .Where(input => input.GetAttributeValue("name", "") == "url_setting")
                                                 .Select(input => input.InnerText).FirstOrDefault();
 
                     var results = siteSettings.Split(new string[] { "<br>" }, StringSplitOptions.None);

@@ -347,11 +347,11 @@ namespace WiFiController.Router.RouterN3
                     //NB: There are possible 2 sessions ids, and which is used appears to depend on how many blocked devices are held on the router
                     var routerAccessUser =
                         doc.DocumentNode.Descendants("input")
-                            .Where(input => input.Attributes["name"].Value == "router_access_user").Select(input => input.Attributes["value"].Value);
+                            .Where(input => input.GetAttributeValue("name", "") == "router_access_user").Select(input => input.Attributes["value"].Value);
                     RouterAccessUser = routerAccessUser.FirstOrDefault();
 
                     var sessionList = doc.DocumentNode.Descendants("form")
-                            .Where(input => input.Attributes["name"].Value == "frmLan").Select(input => input.Attributes["action"].Value);
+                            .Where(input => input.GetAttributeValue("name", "") == "frmLan").Select(input => input.Attributes["action"].Value);
 
                     return sessionList.FirstOrDefault();
                 }
@@ -372,11 +372,11 @@ namespace WiFiController.Router.RouterN3
                 //NB: There are possible 2 sessions ids, and which is used appears to depend on how many blocked devices are held on the router
                 var routerAccessUser =
                     doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "router_access_user").Select(input => input.Attributes["value"].Value);
+                        .Where(input => input.GetAttributeValue("name", "") == "router_access_user").Select(input => input.Attributes["value"].Value);
                 RouterAccessUser = routerAccessUser.FirstOrDefault();
 
                 var sessionList = doc.DocumentNode.Descendants("form")
-                    .Where(input => input.Attributes["name"].Value == "frmLan").Select(input => input.Attributes["action"].Value);
+                    .Where(input => input.GetAttributeValue("name", "") == "frmLan").Select(input => input.Attributes["action"].Value);
 
                 return sessionList.FirstOrDefault();
             }
@@ -454,7 +454,7 @@ namespace WiFiController.Router.RouterN3
                     doc.LoadHtml(response.Content);
                     var accessControlEnabled =
                     doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "enable_access_control").Select(input => input.Attributes["value"].Value);
+                        .Where(input => input.GetAttributeValue("name", "") == "enable_access_control").Select(input => input.Attributes["value"].Value);
 
                     return accessControlEnabled.FirstOrDefault() == "1" ? true : false;
                 }
@@ -485,7 +485,7 @@ namespace WiFiController.Router.RouterN3
                     var doc = new HtmlDocument();
                     doc.LoadHtml(response.Content);
                     var sessionList = doc.DocumentNode.Descendants("form")
-                            .Where(input => input.Attributes["name"].Value == "accesscontrol").Select(input => input.Attributes["action"].Value);
+                            .Where(input => input.GetAttributeValue("name", "") == "accesscontrol").Select(input => input.Attributes["action"].Value);
 
                     SessionId = sessionList.FirstOrDefault();
 
@@ -813,24 +813,24 @@ namespace WiFiController.Router.RouterN3
 
                     var passphrase2dot4GHz =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "passphrase_2g")
+                        .Where(input => input.GetAttributeValue("name", "") == "passphrase_2g")
                         .Select(input => input.Attributes["value"].Value)
                         .Where(m => m.Length > 0)
                         .FirstOrDefault();
 
                     var ssid2dot4GHz =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "ssid_2g")
+                        .Where(input => input.GetAttributeValue("name", "") == "ssid_2g")
                         .Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     ssid2dot4GHz = WebUtility.HtmlDecode(ssid2dot4GHz);
 
                     var passphrase5GHz =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "passphrase_5g").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                        .Where(input => input.GetAttributeValue("name", "") == "passphrase_5g").Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var ssid5GHz =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "ssid_5g")
+                        .Where(input => input.GetAttributeValue("name", "") == "ssid_5g")
                         .Select(input => input.Attributes["value"].Value)
                         .Where(m => m.Length > 0)
                         .FirstOrDefault();
@@ -838,12 +838,12 @@ namespace WiFiController.Router.RouterN3
 
                     var ssid5GHz2 =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "ssid_5g_2").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                        .Where(input => input.GetAttributeValue("name", "") == "ssid_5g_2").Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     ssid5GHz2 = WebUtility.HtmlDecode(ssid5GHz2);
 
                     var passphrase5GHz2 =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "passphrase_5g_2")
+                        .Where(input => input.GetAttributeValue("name", "") == "passphrase_5g_2")
                         .Select(input => input.Attributes["value"].Value)
                         .Where(m => m.Length > 0)
                         .FirstOrDefault();
@@ -913,38 +913,38 @@ namespace WiFiController.Router.RouterN3
 
                     var hiddenBroadcastCtrl =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "h_ssid_bc").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                        .Where(input => input.GetAttributeValue("name", "") == "h_ssid_bc").Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     
                     var hiddenBroadcast5GHzCtrl =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "h_ssid_bc_an").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                        .Where(input => input.GetAttributeValue("name", "") == "h_ssid_bc_an").Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var ssidCtrl =
                     doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                        .Where(input => input.GetAttributeValue("name", "") == "ssid").Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var ssid5GHzCtrl =
                     doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "ssid_an").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                        .Where(input => input.GetAttributeValue("name", "") == "ssid_an").Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var hiddenSecurityCtrl =
                     doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "h_security_type").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                        .Where(input => input.GetAttributeValue("name", "") == "h_security_type").Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     
                     var hiddenSecurityType5GHzCtrl =
                     doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "h_security_type_an").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                        .Where(input => input.GetAttributeValue("name", "") == "h_security_type_an").Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
                     var guestWifiCtrl =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "passphrase")
+                        .Where(input => input.GetAttributeValue("name", "") == "passphrase")
                         .Select(input => input.Attributes["value"].Value)
                         .Where(m => m.Length > 0)
                         .FirstOrDefault();
                     
                     var guestWifi5GHzCtrl =
                         doc.DocumentNode.Descendants("input")
-                        .Where(input => input.Attributes["name"].Value == "passphrase_an")
+                        .Where(input => input.GetAttributeValue("name", "") == "passphrase_an")
                         .Select(input => input.Attributes["value"].Value)
                         .Where(m => m.Length > 0)
                         .FirstOrDefault();
@@ -1086,7 +1086,7 @@ namespace WiFiController.Router.RouterN3
             doc.LoadHtml(response.Content);
             var rebootTagetCgiCtrl =
                 doc.DocumentNode.Descendants("form")
-                    .Where(input => input.Attributes["action"].Value.Contains("newgui_adv_home"))
+                    .Where(input => input.GetAttributeValue("action", "").Contains("newgui_adv_home"))
                     .Select(input => input.Attributes["action"].Value).FirstOrDefault();
 
             restRequest = new RestRequest($"/{rebootTagetCgiCtrl}", Method.POST);
@@ -1232,7 +1232,7 @@ namespace WiFiController.Router.RouterN3
             doc.LoadHtml(response.Content);
             var logDetail =
                 doc.DocumentNode.Descendants("TEXTAREA")
-                    .Where(input => input.Attributes["NAME"].Value.Contains("log_detail"))
+                    .Where(input => input.GetAttributeValue("NAME", "").Contains("log_detail"))
                     .Select(input => input.InnerText).FirstOrDefault();
 
             return new List<List<string>>();

@@ -856,7 +856,7 @@ namespace WiFiController.Router.RouterS
             var doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(response.Content);
             IEnumerable<string> sessionId = from input in doc.DocumentNode
-                .Descendants("input") where input.Attributes["name"].Value == "sessionKey" select input.Attributes["value"].Value;
+                .Descendants("input") where input.GetAttributeValue("name", "") == "sessionKey" select input.Attributes["value"].Value;
             sessionKey = sessionId.FirstOrDefault();
             return true;
         }
@@ -1020,50 +1020,50 @@ namespace WiFiController.Router.RouterS
                     var schedules = new List<Models.RouterModels.Schedule>();
                     var doc = new HtmlAgilityPack.HtmlDocument();
                     doc.LoadHtml(response.Content);
-                    IEnumerable<string> sessionId = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "sessionKey" select input.Attributes["value"].Value;
+                    IEnumerable<string> sessionId = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "sessionKey" select input.Attributes["value"].Value;
                     sessionKey = sessionId.FirstOrDefault();
 
-                    var startHour = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "cfSchedule_StartHour" select input.Attributes["value"].Value;
+                    var startHour = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "cfSchedule_StartHour" select input.Attributes["value"].Value;
                     var hourStart = startHour.FirstOrDefault();
-                    var startMinute = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "cfSchedule_StartMinute" select input.Attributes["value"].Value;
+                    var startMinute = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "cfSchedule_StartMinute" select input.Attributes["value"].Value;
                     var minuteStart = startMinute.FirstOrDefault();
-                    var endHour = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "cfSchedule_EndHour" select input.Attributes["value"].Value;
+                    var endHour = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "cfSchedule_EndHour" select input.Attributes["value"].Value;
                     var hourEnd = endHour.FirstOrDefault();
-                    var endMinute = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "cfSchedule_EndMinute" select input.Attributes["value"].Value;
+                    var endMinute = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "cfSchedule_EndMinute" select input.Attributes["value"].Value;
                     var minuteEnd = endMinute.FirstOrDefault();
 
                     Models.RouterModels.DaysOfWeek day = Models.RouterModels.DaysOfWeek.None;
 
-                    var allDays = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "h_checkboxNameAll" select input.Attributes["value"].Value;
+                    var allDays = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "h_checkboxNameAll" select input.Attributes["value"].Value;
                     var allDaysValue = allDays.FirstOrDefault();
 
-                    var sundayValue = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "h_checkboxNameSun" select input.Attributes["value"].Value;
+                    var sundayValue = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "h_checkboxNameSun" select input.Attributes["value"].Value;
                     var sundayDay = sundayValue.FirstOrDefault();
 
                     if (sundayDay == "enable")
                         day |= Models.RouterModels.DaysOfWeek.Sunday;
 
-                    var mondayValue = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "h_checkboxNameMon" select input.Attributes["value"].Value;
+                    var mondayValue = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "h_checkboxNameMon" select input.Attributes["value"].Value;
                     var mondayDay = mondayValue.FirstOrDefault();
                     if (mondayDay == "enable")
                         day |= Models.RouterModels.DaysOfWeek.Monday;
-                    var tuesdayValue = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "h_checkboxNameTue" select input.Attributes["value"].Value;
+                    var tuesdayValue = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "h_checkboxNameTue" select input.Attributes["value"].Value;
                     var tuesdayDay = tuesdayValue.FirstOrDefault();
                     if (tuesdayDay == "enable")
                         day |= Models.RouterModels.DaysOfWeek.Tuesday;
-                    var wensdayValue = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "h_checkboxNameWed" select input.Attributes["value"].Value;
+                    var wensdayValue = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "h_checkboxNameWed" select input.Attributes["value"].Value;
                     var wednesdayDay = wensdayValue.FirstOrDefault();
                     if (wednesdayDay == "enable")
                         day |= Models.RouterModels.DaysOfWeek.Wednesday;
-                    var thursdayValue = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "h_checkboxNameThu" select input.Attributes["value"].Value;
+                    var thursdayValue = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "h_checkboxNameThu" select input.Attributes["value"].Value;
                     var thursdayDay = thursdayValue.FirstOrDefault();
                     if (thursdayDay == "enable")
                         day |= Models.RouterModels.DaysOfWeek.Thursday;
-                    var fridayValue = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "h_checkboxNameFri" select input.Attributes["value"].Value;
+                    var fridayValue = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "h_checkboxNameFri" select input.Attributes["value"].Value;
                     var fridayDay = fridayValue.FirstOrDefault();
                     if (fridayDay == "enable")
                         day |= Models.RouterModels.DaysOfWeek.Friday;
-                    var saturdayValue = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "h_checkboxNameSat" select input.Attributes["value"].Value;
+                    var saturdayValue = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "h_checkboxNameSat" select input.Attributes["value"].Value;
                     var saturdayDay = saturdayValue.FirstOrDefault();
                     if (saturdayDay == "enable")
                         day |= Models.RouterModels.DaysOfWeek.Saturday;
@@ -1151,10 +1151,10 @@ namespace WiFiController.Router.RouterS
                     var schedules = new List<string>();
                     var doc = new HtmlAgilityPack.HtmlDocument();
                     doc.LoadHtml(response.Content);
-                    IEnumerable<string> sessionId = from input in doc.DocumentNode.Descendants("input") where input.Attributes["name"].Value == "sessionKey" select input.Attributes["value"].Value;
+                    IEnumerable<string> sessionId = from input in doc.DocumentNode.Descendants("input") where input.GetAttributeValue("name", "") == "sessionKey" select input.Attributes["value"].Value;
                     sessionKey = sessionId.FirstOrDefault();
 
-                    var sites = from input in doc.DocumentNode.Descendants("textarea") where input.Attributes["name"].Value == "url_setting" select input.InnerText;
+                    var sites = from input in doc.DocumentNode.Descendants("textarea") where input.GetAttributeValue("name", "") == "url_setting" select input.InnerText;
                     var siteList = sites.FirstOrDefault();
                     foreach(var site in siteList.Split(new string[] { "<br>" },StringSplitOptions.None))
                     {

@@ -333,7 +333,7 @@ namespace WifiController
                 xurl.LoadHtml(response.Content);
                 for (int i = 1; i <= 25; i++)
                 {
-                    var mac = xurl.DocumentNode.Descendants("input").Where(input => input.Attributes["type"].Value == "text").Where(input => input.Attributes["id"].Value == "mac_" + i.ToString()).Select(input => input.Attributes["value"].Value).FirstOrDefault();
+                    var mac = xurl.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("type", "") == "text").Where(input => input.GetAttributeValue("id", "") == "mac_" + i.ToString()).Select(input => input.Attributes["value"].Value).FirstOrDefault();
                     var dd = new DeviceDetails()
                     {
                         MacAddress = mac,
@@ -458,7 +458,7 @@ namespace WifiController
                 }
                 var fwVersion = xurl.DocumentNode.Descendants("td").Where(input => input.InnerText.Contains("Firmware Version")).Select(input => input.InnerText).FirstOrDefault().Replace("Firmware Version", "").Replace("&nbsp;", "").Replace(":", "");
                 AppData.RouterDetails.FwVersion = fwVersion;
-                var model = xurl.DocumentNode.Descendants("a").Where(input => input.Attributes["href"].Value.Contains("http://support.dlink.com.tw")).Select(input => input.InnerText).FirstOrDefault();
+                var model = xurl.DocumentNode.Descendants("a").Where(input => input.GetAttributeValue("href", "").Contains("http://support.dlink.com.tw")).Select(input => input.InnerText).FirstOrDefault();
                 AppData.RouterDetails.Model = model;
 
 

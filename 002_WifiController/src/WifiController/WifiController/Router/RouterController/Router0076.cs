@@ -113,7 +113,7 @@ namespace WifiController.Ixmeria
 
                 var form = doc.DocumentNode
                     .Descendants("form")
-                    .Where(input => input.Attributes["name"].Value == "home");
+                    .Where(input => input.GetAttributeValue("name", "") == "home");
 
                 var hiddenInput = form
                     .Select(input => input.NextSibling.ChildNodes.FirstOrDefault().FirstChild)
@@ -462,7 +462,7 @@ namespace WifiController.Ixmeria
 
                 return doc.DocumentNode
                     .Descendants("option")
-                    .Where(input => input.Attributes["value"].Value == "wpawpa2")
+                    .Where(input => input.GetAttributeValue("value", "") == "wpawpa2")
                     .Select(input => input.Attributes["password"].Value)
                     .FirstOrDefault();
             }
@@ -492,7 +492,7 @@ namespace WifiController.Ixmeria
 
                 return doc.DocumentNode
                     .Descendants("option")
-                    .Where(input => input.Attributes["value"].Value == "wpawpa2")
+                    .Where(input => input.GetAttributeValue("value", "") == "wpawpa2")
                     .Select(input => input.Attributes["password"].Value)
                     .FirstOrDefault();
             }
@@ -543,7 +543,7 @@ namespace WifiController.Ixmeria
             try
             {
                 var filter2_4ghzResults = htmlDoc.DocumentNode.Descendants("select")
-                    .Where(input => input.Attributes["name"].Value == "ssid_filter")
+                    .Where(input => input.GetAttributeValue("name", "") == "ssid_filter")
                     .Select(input => input.Descendants("option"))
                     .FirstOrDefault();
                 

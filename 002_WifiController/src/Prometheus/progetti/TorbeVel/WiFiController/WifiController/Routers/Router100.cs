@@ -1003,7 +1003,7 @@ namespace WifiController
                 try
                 {
                     var eventLog = doc.DocumentNode.Descendants("textarea")
-                        .Where(m => m.Attributes["name"].Value == "sys_log").FirstOrDefault().InnerText;
+                        .Where(m => m.GetAttributeValue("name", "") == "sys_log").FirstOrDefault().InnerText;
                     foreach (var s in eventLog.Split('\n'))
                     {
                         var dev = s.Trim().Split(',').ToList();
