@@ -875,7 +875,6 @@ namespace WiFiController.Router.RouterF8
 
         public void FactoryReset()
         {
-            FactoryReset();
         }
 
         public void DisableApp(bool disableApp)
