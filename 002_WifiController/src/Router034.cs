@@ -417,7 +417,7 @@ namespace WifiController
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("Content-Type", " application/json;charset=UTF-8");
             request.AddHeader("Accept", "application/json,text/javascript,*/*; q=0.01");
-            request.AddHeader("Referer", "http://192.168.1.1/");
+            request.AddHeader("Referer", "http://" + AppData.RouterDetails.IpAddress + "/");
             request.AddBody(logoutRequestBody);
             var response = Client.Execute(request);
             if (response.StatusCode != HttpStatusCode.OK)
