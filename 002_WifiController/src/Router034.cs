@@ -569,22 +569,22 @@ namespace WifiController
                     DeviceDetails device = new DeviceDetails();
 
                     string name = "";
-                    if (d.HostName.Contains("-Wireless"))
+                    if (d.HostName?.Contains("-Wireless") == true)
                     {
                         device.WireType = WireType.Wireless;
                         name = d.HostName.Replace("-Wireless", "");
                     }
-                    else if (d.HostName.Contains("_Wireless"))
+                    else if (d.HostName?.Contains("_Wireless") == true)
                     {
                         device.WireType = WireType.Wireless;
                         name = d.HostName.Replace("_Wireless", "");
                     }
-                    else if (d.HostName.Contains("-Ethernet"))
+                    else if (d.HostName?.Contains("-Ethernet") == true)
                     {
                         device.WireType = WireType.Wired;
                         name = d.HostName.Replace("-Ethernet", "");
                     }
-                    else if (d.HostName.Contains("_Ethernet"))
+                    else if (d.HostName?.Contains("_Ethernet") == true)
                     {
                         device.WireType = WireType.Wired;
                         name = d.HostName.Replace("_Ethernet", "");
@@ -617,22 +617,22 @@ namespace WifiController
                 DeviceDetails device = new DeviceDetails();
 
                 string name = "";
-                if (d.HostName.Contains("-Wireless"))
+                if (d.HostName?.Contains("-Wireless") == true)
                 {
                     device.WireType = WireType.Wireless;
                     name = d.HostName.Replace("-Wireless", "");
                 }
-                else if (d.HostName.Contains("_Wireless"))
+                else if (d.HostName?.Contains("_Wireless") == true)
                 {
                     device.WireType = WireType.Wireless;
                     name = d.HostName.Replace("_Wireless", "");
                 }
-                else if (d.HostName.Contains("-Ethernet"))
+                else if (d.HostName?.Contains("-Ethernet") == true)
                 {
                     device.WireType = WireType.Wired;
                     name = d.HostName.Replace("-Ethernet", "");
                 }
-                else if (d.HostName.Contains("_Ethernet"))
+                else if (d.HostName?.Contains("_Ethernet") == true)
                 {
                     device.WireType = WireType.Wired;
                     name = d.HostName.Replace("_Ethernet", "");
