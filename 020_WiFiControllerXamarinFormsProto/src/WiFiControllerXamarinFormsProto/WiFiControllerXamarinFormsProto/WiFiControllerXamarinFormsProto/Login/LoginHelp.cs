@@ -225,7 +225,13 @@ namespace WiFiControllerXamarinFormsProto.Login
 
         private async void BrowserOpenAsync()
         {
-            await Browser.OpenAsync(App.AppData.RouterDetails.HttpType.ToString().ToLower() + "://" + App.AppData.RouterDetails.IpAddress, BrowserLaunchMode.SystemPreferred);
+            try
+            {
+                await Browser.OpenAsync(App.AppData.RouterDetails.HttpType.ToString().ToLower() + "://" + App.AppData.RouterDetails.IpAddress, BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception)
+            {
+            }
         }
 
     }
