@@ -7,7 +7,13 @@ namespace WiFiControllerXamarinFormsProto.Helpers
     {
         public static async void BrowserOpenAsync( string url)
         {
-            await Browser.OpenAsync(url, BrowserLaunchMode.SystemPreferred);
+            try
+            {
+                await Browser.OpenAsync(url, BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }
