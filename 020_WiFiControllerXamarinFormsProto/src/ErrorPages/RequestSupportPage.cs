@@ -133,9 +133,10 @@ namespace WiFiControllerXamarinFormsProto.ErrorPages
         {
             try
             {
+                FormattedString gatheredInfo = SystemInfoHelper.UserSystemInfoUpdateFormatted();
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    systemInfo = SystemInfoHelper.UserSystemInfoUpdateFormatted();
+                    systemInfo = gatheredInfo;
                     activityIndicator.IsRunning = false;
                 });
             }
