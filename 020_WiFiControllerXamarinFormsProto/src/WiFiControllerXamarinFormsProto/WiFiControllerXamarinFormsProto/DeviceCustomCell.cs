@@ -369,6 +369,8 @@ namespace WiFiControllerXamarinFormsProto
 
             if (this.BindingContext is null)
                 return;
+            this.image1.Effects.Clear();
+            this.image2.Effects.Clear();
 
             this.nameLabel.Text = this.DeviceNameDisplayOnly;
             this.nameLabel.TextColor = this.DeviceNameDisplayOnly.ToLower() == Common.UnknownDeviceName.ToLower()
