@@ -394,6 +394,10 @@ namespace WiFiControllerXamarinFormsProto
                     TintColor = this.Image1Color,
                 });
             }
+            else
+            {
+                this.image1.Source = "";
+            }
 
             this.image2.Source = this.WireTypeImageFile;
             this.image2.Effects.Add(new TintImageEffect
