@@ -83,6 +83,7 @@ namespace WiFiControllerXamarinFormsProto
 
 			if (BindingContext != null)
 			{
+				imageWiFiNetwork.Effects.Clear();
 				networkLabel.FormattedText = GridCellFormattedTextHelper.TitleDetail(Ssid ?? "", App.FontSizeLarge, Name ?? "", App.FontSizeMedium);
 				networkRightLabel.FormattedText = GridCellFormattedTextHelper.TitleDetail(WirelessNetworkType.ToString() ?? "", App.FontSizeLarge, "", App.FontSizeMedium);
 
