@@ -97,9 +97,11 @@ namespace WiFiControllerXamarinFormsProto {
 
 			Task t1 = new Task(() => {
 				bool rebootRequired = false;
+				bool succeeded = false;
 
 				WiFiControllerXamarinFormsProto.HelperPages.PopupOverlay popupConfiguringRouter = new WiFiControllerXamarinFormsProto.HelperPages.PopupOverlay("Configuring Router\nRemoving Device...", "Please Wait");
 				WiFiControllerXamarinFormsProto.HelperPages.PopupOverlay popupRebootingRouter = new WiFiControllerXamarinFormsProto.HelperPages.PopupOverlay("Configuring Router\nRebootng Router...", "Please Wait");
+				WiFiControllerXamarinFormsProto.HelperPages.PopupOverlay popupShown = popupConfiguringRouter;
 
 				try {
 					// process overlay
@@ -123,9 +125,11 @@ namespace WiFiControllerXamarinFormsProto {
 						MainThread.BeginInvokeOnMainThread(() => {
 							Navigation.ShowPopup(popupRebootingRouter);
 						});
+						popupShown = popupRebootingRouter;
 						App.Controller.Reboot ();
 						Task.Delay (120 * 1000).GetAwaiter ().GetResult ();
 					}
+					succeeded = true;
 				}
 				catch (Exception)
 				{
@@ -134,7 +138,11 @@ namespace WiFiControllerXamarinFormsProto {
 				finally
 				{
 					MainThread.BeginInvokeOnMainThread(() => {
-						if (rebootRequired) {
+						if (!succeeded) {
+							popupShown.PopupDismiss();
+							this.deleteDevicesToolbar.IsEnabled = true;
+							DisplayAlert("Error", "The devices could not be deleted. Please try again.", "OK");
+						} else if (rebootRequired) {
 							popupRebootingRouter.PopupDismiss();
 							Navigation.PopAsync();
 						} else {
