@@ -383,6 +383,10 @@ namespace WiFiControllerXamarinFormsProto
             {
                 manufacturerLabel.TextColor = (Color)Application.Current.Resources["AppRed"];
             }
+            else
+            {
+                manufacturerLabel.TextColor = (Color)Application.Current.Resources["TextSecondaryColor"];
+            }
 
             var image1File = Image1ImageFile;
 
