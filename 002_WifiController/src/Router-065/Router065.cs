@@ -286,7 +286,7 @@ namespace WifiController.Ixmeria
                 var divControll = an.DocumentNode.SelectNodes("//div[@class='controls']");
                 var divControlGroup = an.DocumentNode.SelectNodes("//div[@class='control-group']");
 
-                if (divControll.Count == 0)
+                if (divControll == null || divControll.Count == 0)
                 {
                     return;
                 }
@@ -519,14 +519,14 @@ namespace WifiController.Ixmeria
                             }
                             else
                             {
-                                device.Connected = list[statusIndex].InnerText.Contains("light off") ? false : true;
+                                device.Connected = list[statusIndex].InnerHtml.Contains("light off") ? false : true;
                                 device.Vm2Index = vm2Index;
                                 device.VmStorageSegment = list[tableTodIndex].OuterHtml;
                                 try
                                 {
                                     HtmlDocument todFragDoc = new HtmlDocument();
                                     todFragDoc.LoadHtml(device.VmStorageSegment);
-                                    IEnumerable<string> inputsList = todFragDoc.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "tod.enabled").Select(input => input.Attributes["value"].Value);
+                                    IEnumerable<string> inputsList = todFragDoc.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "tod.enabled").Select(input => input.Attributes["value"].Value);
                                     device.Killer = inputsList.FirstOrDefault() == "1" ? true : false;
 
                                 }
@@ -686,11 +686,11 @@ namespace WifiController.Ixmeria
                 HtmlDocument an = new HtmlDocument();
                 an.LoadHtml(response.Content);
 
-                var value = an.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "ssid").Select(
+                var value = an.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "ssid").Select(
                             input => input.Attributes["value"].Value);
                 wirelessNetwork.Ssid = value.FirstOrDefault();
 
-                var password = an.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "wpa_psk").Select(
+                var password = an.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "wpa_psk").Select(
                             input => input.Attributes["value"].Value);
                 wirelessNetwork.Passphrase = password.FirstOrDefault();
 
@@ -712,7 +712,7 @@ namespace WifiController.Ixmeria
                 HtmlDocument an = new HtmlDocument();
                 an.LoadHtml(response.Content);
 
-                var list = an.DocumentNode.Descendants("table").Where(input => input.Attributes["id"].Value == tableIdWithTod).Select(
+                var list = an.DocumentNode.Descendants("table").Where(input => input.GetAttributeValue("id", "") == tableIdWithTod).Select(
                             input => input.Attributes["data-stateid"].Value);
 
                 TodStateId = list.First();
@@ -781,8 +781,8 @@ namespace WifiController.Ixmeria
             HtmlDocument todFragment = new HtmlDocument();
             todFragment.LoadHtml(response.Content);
 
-            string startTime = todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "tod.start_time").Select(input => input.Attributes["value"].Value).FirstOrDefault();
-            string endTime = todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "tod.stop_time").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+            string startTime = todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "tod.start_time").Select(input => input.Attributes["value"].Value).FirstOrDefault();
+            string endTime = todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "tod.stop_time").Select(input => input.Attributes["value"].Value).FirstOrDefault();
 
             if (startTime == "03:00" && endTime == "03:15")
             {
@@ -800,37 +800,37 @@ namespace WifiController.Ixmeria
                 schedule.StartTime = Common.GetTimeTimespan(startTime);
                 schedule.EndTime = Common.GetTimeTimespan(endTime);
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Sun").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Sun").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Sunday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Mon").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Mon").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Monday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Tue").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Tue").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Tuesday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Wed").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Wed").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Wednesday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Thu").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Thu").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Thursday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Fri").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Fri").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Friday;
                 }
 
-                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Sat").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Sat").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                 {
                     schedule.Days |= DaysOfWeek.Saturday;
                 }
@@ -928,6 +928,7 @@ namespace WifiController.Ixmeria
                             device.MacAddress = GetMacAddressOfScheduledDevice(vm2Index);
                             if (string.IsNullOrEmpty(device.MacAddress))
                             {
+                                vm2Index++;
                                 continue;
                             }
 
@@ -949,37 +950,37 @@ namespace WifiController.Ixmeria
                                 HtmlDocument todFragment = new HtmlDocument();
                                 todFragment.LoadHtml(video);
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Sun").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Sun").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Sunday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Mon").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Mon").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Monday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Tue").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Tue").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Tuesday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Wed").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Wed").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Wednesday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Thu").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Thu").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Thursday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Fri").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Fri").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Friday;
                                 }
 
-                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["value"].Value == "Sat").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
+                                if (todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("value", "") == "Sat").Select(input => input.OuterHtml.Contains("checked")).FirstOrDefault() == true)
                                 {
                                     schedule.Days |= DaysOfWeek.Saturday;
                                 }
@@ -1030,7 +1031,7 @@ namespace WifiController.Ixmeria
             HtmlDocument todFragment = new HtmlDocument();
             todFragment.LoadHtml(response.Content);
 
-            var list = todFragment.DocumentNode.Descendants("input").Where(input => input.Attributes["name"].Value == "id").Select(
+            var list = todFragment.DocumentNode.Descendants("input").Where(input => input.GetAttributeValue("name", "") == "id").Select(
                         input => input.Attributes["value"].Value);
 
             request = new RestRequest { Resource = $"/modals/tod-modal.lp", Method = Method.POST, RequestFormat = DataFormat.Json };
@@ -1378,6 +1379,9 @@ namespace WifiController.Ixmeria
                 request2.AddParameter("id", device.MacAddress);
                 request2.AddParameter("mode", "allow");
 
+                request2.AddParameter("start_time", Common.GetTimeString(device.ScheduleAssigned.StartTime));
+                request2.AddParameter("stop_time", Common.GetTimeString(device.ScheduleAssigned.EndTime));
+
                 request2.AddParameter("weekdays", "");
 
                 if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday))
@@ -1620,7 +1624,7 @@ namespace WifiController.Ixmeria
             request.AddParameter("tableid", "tod");
             request.AddParameter("stateid", TodStateId);
             request.AddParameter("action", "TABLE-ADD");
-            request.AddParameter("index", "5");
+            request.AddParameter("index", index);
             request.AddParameter("CSRFtoken", CsrfValue);
             var response = Client.Execute(request);
 

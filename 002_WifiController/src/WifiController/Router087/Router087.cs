@@ -251,11 +251,11 @@ namespace WifiController
                     var tableNodes = htmlDoc.DocumentNode.Descendants("table").Select(input => input).FirstOrDefault().Descendants("tr").Select(input => input);
 
                     var fToken = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                                 where input.Attributes["name"].Value == "__formtok"
+                                 where input.GetAttributeValue("name", "") == "__formtok"
                                  select input.Attributes["value"].Value;
                     advancedLanEditKey = fToken.FirstOrDefault();
                     var form = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                               where input.Attributes["name"].Value == "__form"
+                               where input.GetAttributeValue("name", "") == "__form"
                                select input.Attributes["value"].Value;
                     advancedLanEditCommand = form.FirstOrDefault();
 
@@ -463,11 +463,11 @@ namespace WifiController
                     var tableNodes = htmlDoc.DocumentNode.Descendants("table").Select(input => input).FirstOrDefault().Descendants("table").Select(input => input).FirstOrDefault().Descendants("tr").Select(input => input);
 
                     var fToken = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                                 where input.Attributes["name"].Value == "__formtok"
+                                 where input.GetAttributeValue("name", "") == "__formtok"
                                  select input.Attributes["value"].Value;
                     macFilterEditKey = fToken.FirstOrDefault();
                     var form = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                               where input.Attributes["name"].Value == "__form"
+                               where input.GetAttributeValue("name", "") == "__form"
                                select input.Attributes["value"].Value;
                     macFilterEditCommand = form.FirstOrDefault();
 
@@ -699,17 +699,17 @@ namespace WifiController
                     {
                         request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                         request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", device.ScheduleAssigned.StartTime.Hours.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", existingDevice.ScheduleAssigned.StartTime.Hours.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", existingDevice.ScheduleAssigned.StartTime.Minutes.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", existingDevice.ScheduleAssigned.EndTime.Hours.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", existingDevice.ScheduleAssigned.EndTime.Minutes.ToString("00"));
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                         request.AddParameter(existingDevice.IndexFirewallRule + ".enable", "1");
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 ?? "", existingDevice.ScheduleAssigned.Custom2);
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_start", "");
@@ -817,17 +817,17 @@ namespace WifiController
                     {
                         request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                         request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", device.ScheduleAssigned.StartTime.Hours.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
-                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                        if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", existingDevice.ScheduleAssigned.StartTime.Hours.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", existingDevice.ScheduleAssigned.StartTime.Minutes.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", existingDevice.ScheduleAssigned.EndTime.Hours.ToString("00"));
+                        request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", existingDevice.ScheduleAssigned.EndTime.Minutes.ToString("00"));
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                        if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                         request.AddParameter(existingDevice.IndexFirewallRule + ".enable", "1");
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 ?? "", existingDevice.ScheduleAssigned.Custom2);
                         request.AddParameter(existingDevice.ScheduleAssigned.Custom1 + ".hour_start", "");
@@ -915,17 +915,17 @@ namespace WifiController
                 {
                     request.AddParameter(existingDevice.VmStorageSegment ?? "", "1");
                     request.AddParameter(existingDevice.IndexFirewallRule ?? "", existingDevice.ScheduleAssigned.NameInternal);
-                    request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", device.ScheduleAssigned.StartTime.Hours.ToString("00"));
-                    request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", device.ScheduleAssigned.StartTime.Minutes.ToString("00"));
-                    request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", device.ScheduleAssigned.EndTime.Hours.ToString("00"));
-                    request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", device.ScheduleAssigned.EndTime.Minutes.ToString("00"));
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
-                    if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
+                    request.AddParameter(existingDevice.IndexFirewallRule + ".hour_start", existingDevice.ScheduleAssigned.StartTime.Hours.ToString("00"));
+                    request.AddParameter(existingDevice.IndexFirewallRule + ".min_start", existingDevice.ScheduleAssigned.StartTime.Minutes.ToString("00"));
+                    request.AddParameter(existingDevice.IndexFirewallRule + ".hour_end", existingDevice.ScheduleAssigned.EndTime.Hours.ToString("00"));
+                    request.AddParameter(existingDevice.IndexFirewallRule + ".min_end", existingDevice.ScheduleAssigned.EndTime.Minutes.ToString("00"));
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.1", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Tuesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.2", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Wednesday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.3", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Thursday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.4", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Friday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.5", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Saturday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.6", "1"); }
+                    if (existingDevice.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Sunday)) { request.AddParameter(existingDevice.IndexFirewallRule + ".day.7", "1"); }
                     if (existingDevice.MacAddress.ToUpper() == device.MacAddress.ToUpper())
                     {
                         request.AddParameter(existingDevice.IndexFirewallRule + ".delete", "1");
@@ -1109,7 +1109,7 @@ namespace WifiController
                     HtmlDocument htmlDoc = new HtmlDocument();
                     htmlDoc.LoadHtml(switchPageResult.Content);
                     var fPassword = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                                    where input.Attributes["name"].Value == "name"
+                                    where input.GetAttributeValue("name", "") == "name"
                                     select input.Attributes["value"].Value;
                     wirelessNetwork.Ssid = fPassword.FirstOrDefault();
                 }
@@ -1141,7 +1141,7 @@ namespace WifiController
                     HtmlDocument htmlDoc = new HtmlDocument();
                     htmlDoc.LoadHtml(switchPageResult.Content);
                     var fPassword = from input in htmlDoc.DocumentNode.Descendants("INPUT")
-                                    where input.Attributes["name"].Value == "rsn_psk.passphrase"
+                                    where input.GetAttributeValue("name", "") == "rsn_psk.passphrase"
                                     select input.Attributes["value"].Value;
                     return fPassword.FirstOrDefault();
                 }

@@ -139,7 +139,7 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "request_id")
+                    .Where(input => input.GetAttributeValue("name", "") == "request_id")
                     .Select(input => input.Attributes["value"].Value);
                 request_id = values.FirstOrDefault();
 
@@ -154,23 +154,23 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["type"].Value == "PASSWORD")
+                    .Where(input => input.GetAttributeValue("type", "") == "PASSWORD")
                     .Select(input => input.Attributes["name"].Value);
                 passwordName = values.FirstOrDefault();
                 if (String.IsNullOrEmpty(passwordName)) return false;
 
                 values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "auth_key")
+                    .Where(input => input.GetAttributeValue("name", "") == "auth_key")
                     .Select(input => input.Attributes["value"].Value);
                 auth_key = values.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "post_token")
+                    .Where(input => input.GetAttributeValue("name", "") == "post_token")
                     .Select(input => input.Attributes["value"].Value);
                 post_token = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "post_id")
+                    .Where(input => input.GetAttributeValue("name", "") == "post_id")
                     .Select(input => input.Attributes["value"].Value);
                 post_id = values3.FirstOrDefault();
 
@@ -401,17 +401,17 @@ namespace WiFiController.Router.RouterB7
             htmlDoc.LoadHtml(response.Content);
             //refresh with new request id
             var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                .Where(input => input.Attributes["name"].Value == "request_id")
+                .Where(input => input.GetAttributeValue("name", "") == "request_id")
                 .Select(input => input.Attributes["value"].Value);
             request_id = values.FirstOrDefault();
 
             var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                .Where(input => input.Attributes["name"].Value == "post_token")
+                .Where(input => input.GetAttributeValue("name", "") == "post_token")
                 .Select(input => input.Attributes["value"].Value);
             post_token = values2.FirstOrDefault();
 
             var values3 = htmlDoc.DocumentNode.Descendants("INPUT")
-                .Where(input => input.Attributes["name"].Value == "post_id")
+                .Where(input => input.GetAttributeValue("name", "") == "post_id")
                 .Select(input => input.Attributes["value"].Value);
             post_id = values3.FirstOrDefault();
 
@@ -593,7 +593,9 @@ namespace WiFiController.Router.RouterB7
                     .Where(input => input.InnerText.Contains("Software version"))
                     .Select(input => input.InnerText);
                 var lastVal = values.LastOrDefault();
+                if (lastVal == null) return;
                 string[] info = lastVal.Split('|');
+                if (info.Length < 2) return;
 
                 AppData.RouterDetails.Model = info[0]?.Trim();
                 AppData.RouterDetails.FwVersion = info[1].Replace("Software version", "").Trim();
@@ -640,18 +642,18 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "wireless_ssid")
+                    .Where(input => input.GetAttributeValue("name", "") == "wireless_ssid")
                     .Select(input => input.Attributes["value"].Value);
                 var ssid = values.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "wpa_shared_key")
+                    .Where(input => input.GetAttributeValue("name", "") == "wpa_shared_key")
                     .Select(input => input.Attributes["value"].Value);
                 var password = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "wireless_enabled")
-                    .Where(input => input.Attributes["value"].Value == "1")
+                    .Where(input => input.GetAttributeValue("name", "") == "wireless_enabled")
+                    .Where(input => input.GetAttributeValue("value", "") == "1")
                     .Where(input => input.OuterHtml.Contains("checked")).Select(input => true);
                 var result = values3.FirstOrDefault();
 
@@ -695,18 +697,18 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "wireless_ssid")
+                    .Where(input => input.GetAttributeValue("name", "") == "wireless_ssid")
                     .Select(input => input.Attributes["value"].Value);
                 var ssid = values.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "wpa_shared_key")
+                    .Where(input => input.GetAttributeValue("name", "") == "wpa_shared_key")
                     .Select(input => input.Attributes["value"].Value);
                 var password = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("input")
-                    .Where(input => input.Attributes["name"].Value == "wireless_enabled")
-                    .Where(input => input.Attributes["value"].Value == "1")
+                    .Where(input => input.GetAttributeValue("name", "") == "wireless_enabled")
+                    .Where(input => input.GetAttributeValue("value", "") == "1")
                     .Where(input => input.OuterHtml.Contains("checked")).Select(input => true);
                 var result = values3.FirstOrDefault();
 
@@ -746,31 +748,31 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "access_control_enabled")
+                    .Where(input => input.GetAttributeValue("name", "") == "access_control_enabled")
                     .Where(input => input.OuterHtml.Contains("checked")).Any(m => m.Id == "access_control_enabled_1");
 
                 var values8 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "post_token")
+                    .Where(input => input.GetAttributeValue("name", "") == "post_token")
                     .Select(input => input.Attributes["value"].Value);
                 post_token = values8.FirstOrDefault();
 
                 var values0 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "_hours_start")
+                    .Where(input => input.GetAttributeValue("name", "") == "_hours_start")
                     .Select(input => input.Attributes["value"].Value);
                 _hours_start = values0.FirstOrDefault();
 
                 var values1 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "hours_start")
+                    .Where(input => input.GetAttributeValue("name", "") == "hours_start")
                     .Select(input => input.Attributes["value"].Value);
                 hours_start = values1.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "_hours_end")
+                    .Where(input => input.GetAttributeValue("name", "") == "_hours_end")
                     .Select(input => input.Attributes["value"].Value);
                 _hours_end = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "hours_end")
+                    .Where(input => input.GetAttributeValue("name", "") == "hours_end")
                     .Select(input => input.Attributes["value"].Value);
                 hours_end = values3.FirstOrDefault();
 
@@ -830,18 +832,18 @@ namespace WiFiController.Router.RouterB7
 
                         //this is used to find out which added device we are on, also the view has its own internal id system
                         var _hours_start_values = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value.Contains("_hours_start"))
+                            .Where(input => input.GetAttributeValue("name", "").Contains("_hours_start"))
                             .Select(input => input.Attributes["id"].Value);
                         int indexOfDevice = Int32.Parse(_hours_start_values.FirstOrDefault().Replace("_hours_start", "").Replace("_", ""));
                         
                         //hours start
                         var _hours_start = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value == "_hours_start" + indexOfDevice)
+                            .Where(input => input.GetAttributeValue("name", "") == "_hours_start" + indexOfDevice)
                             .Select(input => input.Attributes["value"].Value);
                         rule._hours_start = _hours_start.FirstOrDefault();
 
                         var hours_start = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value == "hours_start" + indexOfDevice)
+                            .Where(input => input.GetAttributeValue("name", "") == "hours_start" + indexOfDevice)
                             .Select(input => input.Attributes["value"].Value);
                         rule.hours_start = hours_start.FirstOrDefault();
 
@@ -852,12 +854,12 @@ namespace WiFiController.Router.RouterB7
 
                         //hours end
                         var _hours_end = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value == "_hours_end" + indexOfDevice)
+                            .Where(input => input.GetAttributeValue("name", "") == "_hours_end" + indexOfDevice)
                             .Select(input => input.Attributes["value"].Value);
                         rule._hours_end = _hours_end.FirstOrDefault();
 
                         var hours_end = htmlDoc.DocumentNode.Descendants("INPUT")
-                            .Where(input => input.Attributes["name"].Value == "hours_end" + indexOfDevice)
+                            .Where(input => input.GetAttributeValue("name", "") == "hours_end" + indexOfDevice)
                             .Select(input => input.Attributes["value"].Value);
                         rule.hours_end = hours_end.FirstOrDefault();
                         
@@ -942,31 +944,31 @@ namespace WiFiController.Router.RouterB7
                 htmlDoc.LoadHtml(response.Content);
 
                 var values = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "access_control_enabled")
+                    .Where(input => input.GetAttributeValue("name", "") == "access_control_enabled")
                     .Where(input => input.OuterHtml.Contains("checked")).Any(m => m.Id == "access_control_enabled_1");
 
                 var values8 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "post_token")
+                    .Where(input => input.GetAttributeValue("name", "") == "post_token")
                     .Select(input => input.Attributes["value"].Value);
                 post_token = values8.FirstOrDefault();
 
                 var values0 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "_hours_start")
+                    .Where(input => input.GetAttributeValue("name", "") == "_hours_start")
                     .Select(input => input.Attributes["value"].Value);
                 _hours_start = values0.FirstOrDefault();
 
                 var values1 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "hours_start")
+                    .Where(input => input.GetAttributeValue("name", "") == "hours_start")
                     .Select(input => input.Attributes["value"].Value);
                 hours_start = values1.FirstOrDefault();
 
                 var values2 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "_hours_end")
+                    .Where(input => input.GetAttributeValue("name", "") == "_hours_end")
                     .Select(input => input.Attributes["value"].Value);
                 _hours_end = values2.FirstOrDefault();
 
                 var values3 = htmlDoc.DocumentNode.Descendants("INPUT")
-                    .Where(input => input.Attributes["name"].Value == "hours_end")
+                    .Where(input => input.GetAttributeValue("name", "") == "hours_end")
                     .Select(input => input.Attributes["value"].Value);
                 hours_end = values3.FirstOrDefault();
 
@@ -1011,19 +1013,19 @@ namespace WiFiController.Router.RouterB7
 
                     //this is used to find out which added device we are on, also the view has its own internal id system
                     var _hours_start_values = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value.Contains("_hours_start"))
+                        .Where(input => input.GetAttributeValue("name", "").Contains("_hours_start"))
                         .Select(input => input.Attributes["id"].Value);
                 
                     int indexOfDevice = Int32.Parse(_hours_start_values.FirstOrDefault().Replace("_hours_start", "").Replace("_", ""));
                     
                     //hours start
                     var _hours_start = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value == "_hours_start" + indexOfDevice)
+                        .Where(input => input.GetAttributeValue("name", "") == "_hours_start" + indexOfDevice)
                         .Select(input => input.Attributes["value"].Value);
                     rule._hours_start = _hours_start.FirstOrDefault();
 
                     var hours_start = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value == "hours_start" + indexOfDevice)
+                        .Where(input => input.GetAttributeValue("name", "") == "hours_start" + indexOfDevice)
                         .Select(input => input.Attributes["value"].Value);
                     rule.hours_start = hours_start.FirstOrDefault();
 
@@ -1035,12 +1037,12 @@ namespace WiFiController.Router.RouterB7
                 
                     //hours end
                     var _hours_end = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value == "_hours_end" + indexOfDevice)
+                        .Where(input => input.GetAttributeValue("name", "") == "_hours_end" + indexOfDevice)
                         .Select(input => input.Attributes["value"].Value);
                     rule._hours_end = _hours_end.FirstOrDefault();
 
                     var hours_end = htmlDoc.DocumentNode.Descendants("INPUT")
-                        .Where(input => input.Attributes["name"].Value == "hours_end" + indexOfDevice)
+                        .Where(input => input.GetAttributeValue("name", "") == "hours_end" + indexOfDevice)
                         .Select(input => input.Attributes["value"].Value);
                     rule.hours_end = hours_end.FirstOrDefault();
                 
@@ -1207,11 +1209,11 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", "");
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             if (post_id != null)
             {
-                request.AddParameter("post_id", post_id);
+                request2.AddParameter("post_id", post_id);
             }
             request2.AddParameter("access_control_enabled_defval", "1");
             request2.AddParameter("access_control_enabled", "1");
@@ -1227,12 +1229,12 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("_devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown_defval", "str_select_dev");
-            request.AddParameter("_hours_start", _hours_start);
-            request.AddParameter("hours_start", hours_start);
-            request.AddParameter("hours_start_defval", hours_start);
-            request.AddParameter("_hours_end", _hours_end);
-            request.AddParameter("hours_end", hours_end);
-            request.AddParameter("hours_end_defval", hours_end);
+            request2.AddParameter("_hours_start", _hours_start);
+            request2.AddParameter("hours_start", hours_start);
+            request2.AddParameter("hours_start_defval", hours_start);
+            request2.AddParameter("_hours_end", _hours_end);
+            request2.AddParameter("hours_end", hours_end);
+            request2.AddParameter("hours_end_defval", hours_end);
 
 
             foreach (var row in AccessControlRules)
@@ -1352,7 +1354,7 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", addDevice.Vm2Index);
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             request2.AddParameter("access_control_enabled_defval", "1");
             request2.AddParameter("access_control_enabled", "1");
@@ -1368,12 +1370,12 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("_devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown_defval", "str_select_dev");
-            request.AddParameter("_hours_start", _hours_start);
-            request.AddParameter("hours_start", hours_start);
-            request.AddParameter("hours_start_defval", hours_start);
-            request.AddParameter("_hours_end", _hours_end);
-            request.AddParameter("hours_end", hours_end);
-            request.AddParameter("hours_end_defval", hours_end);
+            request2.AddParameter("_hours_start", _hours_start);
+            request2.AddParameter("hours_start", hours_start);
+            request2.AddParameter("hours_start_defval", hours_start);
+            request2.AddParameter("_hours_end", _hours_end);
+            request2.AddParameter("hours_end", hours_end);
+            request2.AddParameter("hours_end_defval", hours_end);
 
             foreach (var row in AccessControlRules)
             {
@@ -1501,7 +1503,7 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", addDevice.Vm2Index);
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             request2.AddParameter("access_control_enabled_defval", "1");
             request2.AddParameter("access_control_enabled", "1");
@@ -1517,12 +1519,12 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("_devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown", addDevice.DeviceName);
             request2.AddParameter("devices_dropdown_defval", "str_select_dev");
-            request.AddParameter("_hours_start", _hours_start);
-            request.AddParameter("hours_start", hours_start);
-            request.AddParameter("hours_start_defval", hours_start);
-            request.AddParameter("_hours_end", _hours_end);
-            request.AddParameter("hours_end", hours_end);
-            request.AddParameter("hours_end_defval", hours_end);
+            request2.AddParameter("_hours_start", _hours_start);
+            request2.AddParameter("hours_start", hours_start);
+            request2.AddParameter("hours_start_defval", hours_start);
+            request2.AddParameter("_hours_end", _hours_end);
+            request2.AddParameter("hours_end", hours_end);
+            request2.AddParameter("hours_end_defval", hours_end);
 
             foreach (var row in AccessControlRules)
             {
@@ -1645,11 +1647,11 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", blockDeviceIndex);
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             if (post_id != null)
             {
-                request.AddParameter("post_id", post_id);
+                request2.AddParameter("post_id", post_id);
             }
             request2.AddParameter("access_control_enabled_defval", 1);
             request2.AddParameter("access_control_enabled", 1);
@@ -1767,11 +1769,11 @@ namespace WiFiController.Router.RouterB7
             request2.AddParameter("button_value", blockDeviceIndex);
             if (post_token != null)
             {
-                request.AddParameter("post_token", post_token);
+                request2.AddParameter("post_token", post_token);
             }
             if (post_id != null)
             {
-                request.AddParameter("post_id", post_id);
+                request2.AddParameter("post_id", post_id);
             }
             request2.AddParameter("access_control_enabled_defval", 1);
             request2.AddParameter("access_control_enabled", 1);

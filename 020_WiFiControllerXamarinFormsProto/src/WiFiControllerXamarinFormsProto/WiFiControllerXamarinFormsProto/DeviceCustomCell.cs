@@ -369,6 +369,8 @@ namespace WiFiControllerXamarinFormsProto
 
             if (this.BindingContext is null)
                 return;
+            this.image1.Effects.Clear();
+            this.image2.Effects.Clear();
 
             this.nameLabel.Text = this.DeviceNameDisplayOnly;
             this.nameLabel.TextColor = this.DeviceNameDisplayOnly.ToLower() == Common.UnknownDeviceName.ToLower()
@@ -381,6 +383,10 @@ namespace WiFiControllerXamarinFormsProto
             {
                 manufacturerLabel.TextColor = (Color)Application.Current.Resources["AppRed"];
             }
+            else
+            {
+                manufacturerLabel.TextColor = (Color)Application.Current.Resources["TextSecondaryColor"];
+            }
 
             var image1File = Image1ImageFile;
 
@@ -391,6 +397,10 @@ namespace WiFiControllerXamarinFormsProto
                 {
                     TintColor = this.Image1Color,
                 });
+            }
+            else
+            {
+                this.image1.Source = "";
             }
 
             this.image2.Source = this.WireTypeImageFile;

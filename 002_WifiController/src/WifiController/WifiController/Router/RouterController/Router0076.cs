@@ -1,6 +1,7 @@
 using RestSharp;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using WiFiController.Models;
@@ -100,6 +101,11 @@ namespace WifiController.Ixmeria
                 return false;
             }
 
+            if (response.Content != null && response.Content.Contains("loginPassword"))
+            {
+                return false;
+            }
+
             try
             {
                 var doc = new HtmlAgilityPack.HtmlDocument();
@@ -107,7 +113,7 @@ namespace WifiController.Ixmeria
 
                 var form = doc.DocumentNode
                     .Descendants("form")
-                    .Where(input => input.Attributes["name"].Value == "home");
+                    .Where(input => input.GetAttributeValue("name", "") == "home");
 
                 var hiddenInput = form
                     .Select(input => input.NextSibling.ChildNodes.FirstOrDefault().FirstChild)
@@ -456,7 +462,7 @@ namespace WifiController.Ixmeria
 
                 return doc.DocumentNode
                     .Descendants("option")
-                    .Where(input => input.Attributes["value"].Value == "wpawpa2")
+                    .Where(input => input.GetAttributeValue("value", "") == "wpawpa2")
                     .Select(input => input.Attributes["password"].Value)
                     .FirstOrDefault();
             }
@@ -486,7 +492,7 @@ namespace WifiController.Ixmeria
 
                 return doc.DocumentNode
                     .Descendants("option")
-                    .Where(input => input.Attributes["value"].Value == "wpawpa2")
+                    .Where(input => input.GetAttributeValue("value", "") == "wpawpa2")
                     .Select(input => input.Attributes["password"].Value)
                     .FirstOrDefault();
             }
@@ -537,15 +543,15 @@ namespace WifiController.Ixmeria
             try
             {
                 var filter2_4ghzResults = htmlDoc.DocumentNode.Descendants("select")
-                    .Where(input => input.Attributes["name"].Value == "ssid_filter")
+                    .Where(input => input.GetAttributeValue("name", "") == "ssid_filter")
                     .Select(input => input.Descendants("option"))
                     .FirstOrDefault();
                 
                 var ssid24 = filter2_4ghzResults.ToList()[0].InnerText;
                 var ssid5g = filter2_4ghzResults.ToList()[1].InnerText;
 
-                wifiPrimary5g.Ssid = ssid24;
-                wifiPrimary24g.Ssid = ssid5g;                
+                wifiPrimary5g.Ssid = ssid5g;
+                wifiPrimary24g.Ssid = ssid24;                
             }
             catch (Exception e)
             {
@@ -596,9 +602,14 @@ namespace WifiController.Ixmeria
             var devices = new List<DeviceDetails>();
             var tables = htmlDoc.DocumentNode
                 .Descendants("div").Where(input => input.InnerText.Contains("Blocked Devices")).FirstOrDefault()
-                .Descendants("table").Where(input => !input.InnerText.Contains("Enable Managed Devices"))
+                ?.Descendants("table").Where(input => !input.InnerText.Contains("Enable Managed Devices"))
                 .Select(input => input.Descendants("tr"))
                 .FirstOrDefault();
+
+            if (tables == null)
+            {
+                return devices;
+            }
 
             foreach (var tr in tables)
             {
@@ -779,11 +790,11 @@ namespace WifiController.Ixmeria
 
             request.AddParameter("time_start_hour", startTime.ToString("hh"));
             request.AddParameter("time_start_minute", startTime.ToString("mm"));
-            request.AddParameter("time_start_ampm", startTime.ToString("tt").ToUpper());
+            request.AddParameter("time_start_ampm", startTime.ToString("tt", CultureInfo.InvariantCulture).ToUpper());
 
             request.AddParameter("time_end_hour", endTime.ToString("hh"));
             request.AddParameter("time_end_minute", endTime.ToString("mm"));
-            request.AddParameter("time_end_ampm", endTime.ToString("tt").ToUpper());
+            request.AddParameter("time_end_ampm", endTime.ToString("tt", CultureInfo.InvariantCulture).ToUpper());
 
             if (device.ScheduleAssigned.Days.HasFlag(DaysOfWeek.Monday))
                 request.AddParameter("weekday_monday", "Monday");
