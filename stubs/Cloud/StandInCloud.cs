@@ -1,8 +1,8 @@
-// Stand-in for the app's cloud backend (AppStatics.IxveVioCloud, called by 020 Helpers/MyAzureClientHelper.cs and the router
+// Stand-in for the app's cloud backend (AppStatics.IxveVioCloud, called by Helpers/MyAzureClientHelper.cs and the router
 // detection). It listens on http://127.0.0.1:PORT/ and takes JSON POSTs:
 //   api/RouterDetection          RouterDetectionRequestCloud -> RouterDetectionResponse; the router type is told from the
-//                                landing page by the markers the family detectors use (Controller_S 015, Controller_ConnectBox 017,
-//                                Controller_F8 011) and by Router097's login form; anything else is Unknown.
+//                                landing page by the markers the family detectors use (Controller_S, Controller_ConnectBox,
+//                                Controller_F8) and by Router097's login form; anything else is Unknown.
 //   api/SetupCompleteRegister, api/UnsupportedRouterReport, api/AppLaunchStatus   kept in memory, answered 200.
 // A GET on any of these paths returns the JSON bodies received there so far.
 using System;
@@ -84,7 +84,7 @@ namespace CloudStandIn
             return JsonSerializer.Serialize(response);
         }
 
-        // RouterTypeCode names (006 RouterTypeCode.cs); Newtonsoft reads an enum from its name
+        // RouterTypeCode names (Models/RouterDetection/RouterTypeCode.cs); Newtonsoft reads an enum from its name
         static string RouterTypeCode(string c)
         {
             if (c.Contains("Sky Hub") && c.Contains("var attachedDevColumnName = 'Connection Type';")) return "Router019";

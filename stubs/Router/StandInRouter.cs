@@ -1,5 +1,5 @@
 // Stand-in for a home WiFi router of the Router097 model: the LuCI web admin that
-// 002_WifiController/src/WifiController/Router097/Router097.cs drives (pages and forms as that controller reads and posts them).
+// src/WiFiController/Router097.cs drives (pages and forms as that controller reads and posts them).
 // It listens on http://127.0.0.1:PORT/ and keeps its state in memory: connected devices (its LAN is the loopback net it
 // listens on), blocked MACs per band (2.4G, 5G), main 2.4G and 5G networks, 3 guest network slots, an event log,
 // the admin sessions and the admin password (user "root").

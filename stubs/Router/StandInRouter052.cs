@@ -1,5 +1,5 @@
 // Stand-in for a home WiFi router of the Router052 model (AVM FRITZ!Box): the lua web admin that
-// 011_Controllers/src/WiFiControllerLibrary/WiFiController.Router.RouterDataGalrotro5G/Router052.cs (with Router052.EventLog.cs)
+// src/WiFiController/Router/RouterF8/Router052.cs (with Router052.EventLog.cs)
 // drives, pages and forms as that controller reads and posts them.
 // It listens on http://127.0.0.1:PORT/ and keeps its state in memory: the devices and each one's filter profile, the filter
 // profiles (the built-in filtprof1-4 and time profiles with their timer: per day, Monday first, the periods the profile is
