@@ -183,8 +183,7 @@ namespace Xamarin.Forms
 
         static string FileName(string path)
         {
-            var cut = path.Replace('\\', '/').Split('/').Last();
-            return cut;
+            return path.Replace('\\', '/').Split('/').Last();
         }
 
         /// <summary>The dictionary of a .xaml given by path ("/Styles/Global.xaml"), matched by file name.</summary>
