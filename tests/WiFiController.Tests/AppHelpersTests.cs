@@ -49,7 +49,7 @@ namespace WiFiController.Tests
             WiFiControl.Restrict(device, RestrictMode.Block);
             MainThread.Pump(TimeSpan.FromSeconds(1));
 
-            var call = ((RecordingRouter)(object)router).Calls.Find(m => m.Key == "Restrict");
+            var call = ((RecordingRouter)router).Calls.Find(m => m.Key == "Restrict");
             Assert.Same(device, call.Value[0]);
             Assert.Equal(RestrictMode.Block, call.Value[1]);
             Assert.Same(device, completed);
