@@ -271,7 +271,7 @@ namespace RouterStandIn
         {
             return Html("Home",
                 "<p>Welcome, root.</p>\n" +
-                "<a href=\"/cgi-bin/luci/;stok=" + stok + "/expert/top\">Expert mode</a>");
+                "<a href=\"" + StokPrefix + stok + "/expert/top\">Expert mode</a>");
         }
 
         string StatusPage()
