@@ -314,49 +314,49 @@ namespace WiFiController.Models.Helpers
         /// <returns></returns>
         public static DaysOfWeek GetDaysOfTheWeek(string days)
         {
-            DaysOfWeek arrrr = 0;
+            DaysOfWeek daysOfWeek = 0;
 
             if (days.Length != 7)
             {
-                return arrrr;
+                return daysOfWeek;
             }
 
             if (days[0] == '1')
             {
-                arrrr |= DaysOfWeek.Sunday;
+                daysOfWeek |= DaysOfWeek.Sunday;
             }
 
             if (days[1] == '1')
             {
-                arrrr |= DaysOfWeek.Monday;
+                daysOfWeek |= DaysOfWeek.Monday;
             }
 
             if (days[2] == '1')
             {
-                arrrr |= DaysOfWeek.Tuesday;
+                daysOfWeek |= DaysOfWeek.Tuesday;
             }
 
             if (days[3] == '1')
             {
-                arrrr |= DaysOfWeek.Wednesday;
+                daysOfWeek |= DaysOfWeek.Wednesday;
             }
 
             if (days[4] == '1')
             {
-                arrrr |= DaysOfWeek.Thursday;
+                daysOfWeek |= DaysOfWeek.Thursday;
             }
 
             if (days[5] == '1')
             {
-                arrrr |= DaysOfWeek.Friday;
+                daysOfWeek |= DaysOfWeek.Friday;
             }
 
             if (days[6] == '1')
             {
-                arrrr |= DaysOfWeek.Saturday;
+                daysOfWeek |= DaysOfWeek.Saturday;
             }
 
-            return arrrr;
+            return daysOfWeek;
         }
 
         /// <summary>
@@ -472,55 +472,55 @@ namespace WiFiController.Models.Helpers
         /// <returns></returns>
         public static DaysOfWeek GetDaysOfWeek(string days)
         {
-            DaysOfWeek arrrr = 0;
+            DaysOfWeek daysOfWeek = 0;
 
             if (days.ToLower().Contains("all"))
             {
-                arrrr |= DaysOfWeek.Sunday;
-                arrrr |= DaysOfWeek.Monday;
-                arrrr |= DaysOfWeek.Tuesday;
-                arrrr |= DaysOfWeek.Wednesday;
-                arrrr |= DaysOfWeek.Thursday;
-                arrrr |= DaysOfWeek.Friday;
-                arrrr |= DaysOfWeek.Saturday;
+                daysOfWeek |= DaysOfWeek.Sunday;
+                daysOfWeek |= DaysOfWeek.Monday;
+                daysOfWeek |= DaysOfWeek.Tuesday;
+                daysOfWeek |= DaysOfWeek.Wednesday;
+                daysOfWeek |= DaysOfWeek.Thursday;
+                daysOfWeek |= DaysOfWeek.Friday;
+                daysOfWeek |= DaysOfWeek.Saturday;
             }
 
             if (days.ToLower().Contains("sat"))
             {
-                arrrr |= DaysOfWeek.Saturday;
+                daysOfWeek |= DaysOfWeek.Saturday;
             }
 
             if (days.ToLower().Contains("sun"))
             {
-                arrrr |= DaysOfWeek.Sunday;
+                daysOfWeek |= DaysOfWeek.Sunday;
             }
 
             if (days.ToLower().Contains("mon"))
             {
-                arrrr |= DaysOfWeek.Monday;
+                daysOfWeek |= DaysOfWeek.Monday;
             }
 
             if (days.ToLower().Contains("tue"))
             {
-                arrrr |= DaysOfWeek.Tuesday;
+                daysOfWeek |= DaysOfWeek.Tuesday;
             }
 
             if (days.ToLower().Contains("wed"))
             {
-                arrrr |= DaysOfWeek.Wednesday;
+                daysOfWeek |= DaysOfWeek.Wednesday;
             }
 
             if (days.ToLower().Contains("thu"))
             {
-                arrrr |= DaysOfWeek.Thursday;
+                daysOfWeek |= DaysOfWeek.Thursday;
             }
 
             if (days.ToLower().Contains("fri"))
             {
-                arrrr |= DaysOfWeek.Friday;
+                daysOfWeek |= DaysOfWeek.Friday;
             }
 
-            return arrrr;
+            return daysOfWeek;
         }
 
         /// <summary>
@@ -530,44 +530,44 @@ namespace WiFiController.Models.Helpers
         /// <returns></returns>
         public static DaysOfWeek GetDaysOfWeekIntCommas0Sun(string days)
         {
-            DaysOfWeek arrrr = 0;
+            DaysOfWeek daysOfWeek = 0;
 
             if (days.ToLower().Contains("0"))
             {
-                arrrr |= DaysOfWeek.Sunday;
+                daysOfWeek |= DaysOfWeek.Sunday;
             }
 
             if (days.ToLower().Contains("1"))
             {
-                arrrr |= DaysOfWeek.Monday;
+                daysOfWeek |= DaysOfWeek.Monday;
             }
 
             if (days.ToLower().Contains("2"))
             {
-                arrrr |= DaysOfWeek.Tuesday;
+                daysOfWeek |= DaysOfWeek.Tuesday;
             }
 
             if (days.ToLower().Contains("3"))
             {
-                arrrr |= DaysOfWeek.Wednesday;
+                daysOfWeek |= DaysOfWeek.Wednesday;
             }
 
             if (days.ToLower().Contains("4"))
             {
-                arrrr |= DaysOfWeek.Thursday;
+                daysOfWeek |= DaysOfWeek.Thursday;
             }
 
             if (days.ToLower().Contains("5"))
             {
-                arrrr |= DaysOfWeek.Friday;
+                daysOfWeek |= DaysOfWeek.Friday;
             }
 
             if (days.ToLower().Contains("6"))
             {
-                arrrr |= DaysOfWeek.Saturday;
+                daysOfWeek |= DaysOfWeek.Saturday;
             }
 
-            return arrrr;
+            return daysOfWeek;
         }
 
         /// <summary>
@@ -629,58 +629,58 @@ namespace WiFiController.Models.Helpers
         /// <returns></returns>
         public static DaysOfWeek GetDaysOfWeekFromStringArray(List<string> items)
         {
-            DaysOfWeek arrrr = 0;
+            DaysOfWeek daysOfWeek = 0;
             foreach (var item in items)
             {
                 if (item.Trim() == "Everyday")
                 {
-                    arrrr |= DaysOfWeek.Sunday;
-                    arrrr |= DaysOfWeek.Monday;
-                    arrrr |= DaysOfWeek.Tuesday;
-                    arrrr |= DaysOfWeek.Wednesday;
-                    arrrr |= DaysOfWeek.Thursday;
-                    arrrr |= DaysOfWeek.Friday;
-                    arrrr |= DaysOfWeek.Saturday;
-                    return arrrr;
+                    daysOfWeek |= DaysOfWeek.Sunday;
+                    daysOfWeek |= DaysOfWeek.Monday;
+                    daysOfWeek |= DaysOfWeek.Tuesday;
+                    daysOfWeek |= DaysOfWeek.Wednesday;
+                    daysOfWeek |= DaysOfWeek.Thursday;
+                    daysOfWeek |= DaysOfWeek.Friday;
+                    daysOfWeek |= DaysOfWeek.Saturday;
+                    return daysOfWeek;
                 }
 
                 if (item.Trim() == "M")
                 {
-                    arrrr |= DaysOfWeek.Monday;
+                    daysOfWeek |= DaysOfWeek.Monday;
                 }
 
                 if (item.Trim() == "T")
                 {
-                    arrrr |= DaysOfWeek.Tuesday;
+                    daysOfWeek |= DaysOfWeek.Tuesday;
                 }
 
                 if (item.Trim() == "W")
                 {
-                    arrrr |= DaysOfWeek.Wednesday;
+                    daysOfWeek |= DaysOfWeek.Wednesday;
                 }
 
                 if (item.Trim() == "Th")
                 {
-                    arrrr |= DaysOfWeek.Thursday;
+                    daysOfWeek |= DaysOfWeek.Thursday;
                 }
 
                 if (item.Trim() == "F")
                 {
-                    arrrr |= DaysOfWeek.Friday;
+                    daysOfWeek |= DaysOfWeek.Friday;
                 }
 
                 if (item.Trim() == "Sa")
                 {
-                    arrrr |= DaysOfWeek.Saturday;
+                    daysOfWeek |= DaysOfWeek.Saturday;
                 }
 
                 if (item.Trim() == "Su")
                 {
-                    arrrr |= DaysOfWeek.Sunday;
+                    daysOfWeek |= DaysOfWeek.Sunday;
                 }
             }
 
-            return arrrr;
+            return daysOfWeek;
         }
 
         /// <summary>
@@ -702,44 +702,44 @@ namespace WiFiController.Models.Helpers
             int[] digits = Convert.ToString(days, 2).PadLeft(8, '0')
                 .Select(c => int.Parse(c.ToString())).ToArray();
 
-            DaysOfWeek arrrr = 0;
+            DaysOfWeek daysOfWeek = 0;
 
             if (digits[7] == 1)
             {
-                arrrr |= DaysOfWeek.Sunday;
+                daysOfWeek |= DaysOfWeek.Sunday;
             }
 
             if (digits[6] == 1)
             {
-                arrrr |= DaysOfWeek.Monday;
+                daysOfWeek |= DaysOfWeek.Monday;
             }
 
             if (digits[5] == 1)
             {
-                arrrr |= DaysOfWeek.Tuesday;
+                daysOfWeek |= DaysOfWeek.Tuesday;
             }
 
             if (digits[4] == 1)
             {
-                arrrr |= DaysOfWeek.Wednesday;
+                daysOfWeek |= DaysOfWeek.Wednesday;
             }
 
             if (digits[3] == 1)
             {
-                arrrr |= DaysOfWeek.Thursday;
+                daysOfWeek |= DaysOfWeek.Thursday;
             }
 
             if (digits[2] == 1)
             {
-                arrrr |= DaysOfWeek.Friday;
+                daysOfWeek |= DaysOfWeek.Friday;
             }
 
             if (digits[1] == 1)
             {
-                arrrr |= DaysOfWeek.Saturday;
+                daysOfWeek |= DaysOfWeek.Saturday;
             }
 
-            return arrrr;
+            return daysOfWeek;
         }
 
         /// <summary>
@@ -752,44 +752,44 @@ namespace WiFiController.Models.Helpers
             int[] digits = Convert.ToString(days, 2).PadLeft(8, '0')
                 .Select(c => int.Parse(c.ToString())).ToArray();
 
-            DaysOfWeek arrrr = 0;
+            DaysOfWeek daysOfWeek = 0;
 
             if (digits[7] == 1)
             {
-                arrrr |= DaysOfWeek.Monday;
+                daysOfWeek |= DaysOfWeek.Monday;
             }
 
             if (digits[6] == 1)
             {
-                arrrr |= DaysOfWeek.Tuesday;
+                daysOfWeek |= DaysOfWeek.Tuesday;
             }
 
             if (digits[5] == 1)
             {
-                arrrr |= DaysOfWeek.Wednesday;
+                daysOfWeek |= DaysOfWeek.Wednesday;
             }
 
             if (digits[4] == 1)
             {
-                arrrr |= DaysOfWeek.Thursday;
+                daysOfWeek |= DaysOfWeek.Thursday;
             }
 
             if (digits[3] == 1)
             {
-                arrrr |= DaysOfWeek.Friday;
+                daysOfWeek |= DaysOfWeek.Friday;
             }
 
             if (digits[2] == 1)
             {
-                arrrr |= DaysOfWeek.Saturday;
+                daysOfWeek |= DaysOfWeek.Saturday;
             }
 
             if (digits[1] == 1)
             {
-                arrrr |= DaysOfWeek.Sunday;
+                daysOfWeek |= DaysOfWeek.Sunday;
             }
 
-            return arrrr;
+            return daysOfWeek;
         }
 
         /// <summary>
@@ -980,44 +980,44 @@ namespace WiFiController.Models.Helpers
         /// <returns></returns>
         public static int GetDaysOfWeek(DaysOfWeek days)
         {
-            int arrrr = 0;
+            int daysOfWeek = 0;
 
             if (days.HasFlag(DaysOfWeek.Sunday))
             {
-                arrrr += 1;
+                daysOfWeek += 1;
             }
 
             if (days.HasFlag(DaysOfWeek.Monday))
             {
-                arrrr += 2;
+                daysOfWeek += 2;
             }
 
             if (days.HasFlag(DaysOfWeek.Tuesday))
             {
-                arrrr += 4;
+                daysOfWeek += 4;
             }
 
             if (days.HasFlag(DaysOfWeek.Wednesday))
             {
-                arrrr += 8;
+                daysOfWeek += 8;
             }
 
             if (days.HasFlag(DaysOfWeek.Thursday))
             {
-                arrrr += 16;
+                daysOfWeek += 16;
             }
 
             if (days.HasFlag(DaysOfWeek.Friday))
             {
-                arrrr += 32;
+                daysOfWeek += 32;
             }
 
             if (days.HasFlag(DaysOfWeek.Saturday))
             {
-                arrrr += 64;
+                daysOfWeek += 64;
             }
 
-            return arrrr;
+            return daysOfWeek;
         }
 
         /// <summary>
@@ -1099,44 +1099,44 @@ namespace WiFiController.Models.Helpers
         /// <returns></returns>
         public static int GetDaysOfWeekFromMonday(DaysOfWeek days)
         {
-            int arrrr = 0;
+            int daysOfWeek = 0;
 
             if (days.HasFlag(DaysOfWeek.Monday))
             {
-                arrrr += 1;
+                daysOfWeek += 1;
             }
 
             if (days.HasFlag(DaysOfWeek.Tuesday))
             {
-                arrrr += 2;
+                daysOfWeek += 2;
             }
 
             if (days.HasFlag(DaysOfWeek.Wednesday))
             {
-                arrrr += 4;
+                daysOfWeek += 4;
             }
 
             if (days.HasFlag(DaysOfWeek.Thursday))
             {
-                arrrr += 8;
+                daysOfWeek += 8;
             }
 
             if (days.HasFlag(DaysOfWeek.Friday))
             {
-                arrrr += 16;
+                daysOfWeek += 16;
             }
 
             if (days.HasFlag(DaysOfWeek.Saturday))
             {
-                arrrr += 32;
+                daysOfWeek += 32;
             }
 
             if (days.HasFlag(DaysOfWeek.Sunday))
             {
-                arrrr += 64;
+                daysOfWeek += 64;
             }
 
-            return arrrr;
+            return daysOfWeek;
         }
 
         /// <summary>
