@@ -554,7 +554,7 @@ namespace WiFiController.Router.RouterB7
 
         private List<DeviceDetails> getMacFilteringList_RulesPage()
         {
-            Pi = GetSomePie();
+            Pi = GetPi();
 
             RestRequest request = new RestRequest("/cgi/cgi_btAccessControl.js", Method.GET, DataFormat.Xml);
             request.AddHeader("Accept", "*/*");
@@ -724,7 +724,7 @@ namespace WiFiController.Router.RouterB7
             return devices;
         }
 
-        private string GetSomePie()
+        private string GetPi()
         {
             var request = new RestRequest("/btAccessControl.htm", Method.GET, DataFormat.Xml);
             request.AddHeader("Accept", "*/*");

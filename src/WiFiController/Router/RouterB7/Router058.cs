@@ -595,7 +595,7 @@ namespace WiFiController.Router.RouterB7
             return networks;
         }
 
-        private string GetSomePie()
+        private string GetPi()
         {
             var request = new RestRequest("/cgi/renewPi.js", Method.GET, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);
@@ -1025,7 +1025,7 @@ namespace WiFiController.Router.RouterB7
 
         private List<DeviceDetails> DoCurrentRestrictions()
         {
-            Pi = GetSomePie();
+            Pi = GetPi();
 
             var request = new RestRequest("/cgi/cgi_btAccessControl.js", Method.GET, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);
@@ -1285,7 +1285,7 @@ namespace WiFiController.Router.RouterB7
 
         private List<DeviceDetails> getMacFilteringList_RulesPage()
         {
-            Pi = GetSomePie();
+            Pi = GetPi();
 
             var request = new RestRequest("/cgi/cgi_btAccessControl.js", Method.GET, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);

@@ -626,7 +626,7 @@ namespace WiFiController.Router.RouterB7
         /// Always call this before doing anything with the 'Access Control' / blocking
         /// </summary>
         /// <returns></returns>
-        private string GetSomePie()
+        private string GetPi()
         {
             RestRequest request = new RestRequest("/cgi/renewPi.js", Method.GET, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);
@@ -1087,7 +1087,7 @@ namespace WiFiController.Router.RouterB7
 
         private List<DeviceDetails> DoCurrentRestrictions()
         {
-            Pi = GetSomePie();
+            Pi = GetPi();
             RestRequest request = new RestRequest("/cgi/cgi_btAccessControl.js", Method.GET, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);
             request.AddHeader("Accept", "*/*");
@@ -1435,7 +1435,7 @@ namespace WiFiController.Router.RouterB7
 
         private List<DeviceDetails> getMacFilteringList_RulesPage()
         {
-            Pi = GetSomePie();
+            Pi = GetPi();
             RestRequest request = new RestRequest("/cgi/cgi_btAccessControl.js", Method.GET, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);
             request.AddHeader("Accept", "*/*");
