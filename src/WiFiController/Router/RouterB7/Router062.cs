@@ -635,17 +635,17 @@ namespace WiFiController.Router.RouterB7
             request.AddHeader("Accept-Encoding", "gzip, deflate");
             request.AddHeader("Accept-Language", "en-GB,en-US;q=0.9,en;q=0.8");
             request = AddCookies(request);
-            var piotts = Client.Execute(request);
-            if (piotts.StatusCode == HttpStatusCode.Unauthorized)
+            var response = Client.Execute(request);
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
                 request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 request = AddCookies(request);
-                piotts = Client.Execute(request);
+                response = Client.Execute(request);
             }
-            if(piotts.StatusCode == HttpStatusCode.OK)
+            if(response.StatusCode == HttpStatusCode.OK)
             {
-                return piotts.Content;
+                return response.Content;
             }
             return "";
         }
