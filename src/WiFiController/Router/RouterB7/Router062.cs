@@ -663,8 +663,8 @@ namespace WiFiController.Router.RouterB7
                 AccessControlCfg.First(m => m.id == "acEnable").item + "=" + enableString);
             request.AddParameter("pi", Pi);
             request = AddCookies(request);
-            var piplp = Client.Execute(request);
-            if (piplp.StatusCode == HttpStatusCode.OK && piplp.Content.Contains("top.G_err=1"))
+            var response = Client.Execute(request);
+            if (response.StatusCode == HttpStatusCode.OK && response.Content.Contains("top.G_err=1"))
             {
                  // Success!
 
