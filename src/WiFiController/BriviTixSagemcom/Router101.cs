@@ -497,8 +497,8 @@ namespace WifiController.BriviTixSagemcom
 
                     foreach (var timeRuleDevice in timeRule.Devices)
                     {
-                        int ooorVmIndex = int.Parse(timeRuleDevice.Ref.Replace("Device.Hosts.Host.", "").Replace(".", ""));
-                        var index = currentDevices.FindIndex(m => m.Vm2Index == ooorVmIndex);
+                        int hostIndex = int.Parse(timeRuleDevice.Ref.Replace("Device.Hosts.Host.", "").Replace(".", ""));
+                        var index = currentDevices.FindIndex(m => m.Vm2Index == hostIndex);
                         if (index >= 0 && !toListReturn.Any(m => m.MacAddress == currentDevices[index].MacAddress))
                         {
                             var blockedDevice = new DeviceDetails(currentDevices[index])
@@ -507,7 +507,7 @@ namespace WifiController.BriviTixSagemcom
                                 ScheduleAssigned = schedule,
                                 //Unique to this controller;
                                 VmStorageSegment = timeRuleDevice.Ref,
-                                Vm2Index = ooorVmIndex,
+                                Vm2Index = hostIndex,
                                 RuleId = timeRule.uid,
                                 TimeslotId = timeRuleDevice.uid
                             };
