@@ -107,15 +107,8 @@ namespace WiFiController.Router.RouterA
     public class LanUserTableWIFI_ASUS
     {
 
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public LanUserTableClientinfo_ASUS clientinfo
-        {
-            get { return clientinfoList != null && clientinfoList.Length > 0 ? clientinfoList[0] : null; }
-            set { clientinfoList = value == null ? null : new LanUserTableClientinfo_ASUS[] { value }; }
-        }
-
         [System.Xml.Serialization.XmlElementAttribute("clientinfo")]
-        public LanUserTableClientinfo_ASUS[] clientinfoList { get; set; }
+        public LanUserTableClientinfo_ASUS[] clientinfo { get; set; }
 
         [System.Xml.Serialization.XmlTextAttribute()]
         public string[] Text { get; set; }
