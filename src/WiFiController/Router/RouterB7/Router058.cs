@@ -136,6 +136,7 @@ namespace WiFiController.Router.RouterB7
 
         private RestRequest AddCookies(RestRequest request)
         {
+            request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
             request.AddParameter("logout", "not", ParameterType.Cookie);
             request.AddParameter("urn", _urn, ParameterType.Cookie);
             return request;
@@ -468,7 +469,6 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
-                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 request = AddCookies(request);
                 response = Client.Execute(request);
             }
@@ -608,7 +608,6 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
-                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 request = AddCookies(request);
                 response = Client.Execute(request);
             }
@@ -1559,7 +1558,6 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
-                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 request = AddCookies(request);
                 response = Client.Execute(request);
             }
@@ -1799,7 +1797,6 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
-                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 request = AddCookies(request);
                 response = Client.Execute(request);
             }

@@ -152,6 +152,7 @@ namespace WiFiController.Router.RouterB7
 
         private RestRequest AddCookies(RestRequest request)
         {
+            request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
             request.AddParameter("logout", "not", ParameterType.Cookie);
             request.AddParameter("urn", _urn, ParameterType.Cookie);
             return request;
@@ -515,7 +516,6 @@ namespace WiFiController.Router.RouterB7
             if (wifiScreen.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
-                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 request = AddCookies(request);
                 wifiScreen = Client.Execute(request);
             }
@@ -639,7 +639,6 @@ namespace WiFiController.Router.RouterB7
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
-                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 request = AddCookies(request);
                 response = Client.Execute(request);
             }
@@ -1767,7 +1766,6 @@ namespace WiFiController.Router.RouterB7
             if (restartHtml.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
-                requestForCSRF.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 requestForCSRF = AddCookies(requestForCSRF);
                 restartHtml = Client.Execute(requestForCSRF);
             }
@@ -2021,7 +2019,6 @@ namespace WiFiController.Router.RouterB7
             if (cgi_helpdesk.StatusCode == HttpStatusCode.Unauthorized)
             {
                 Login();
-                request.Parameters.RemoveAll(p => p.Type == ParameterType.Cookie);
                 request = AddCookies(request);
                 cgi_helpdesk = Client.Execute(request);
             }
