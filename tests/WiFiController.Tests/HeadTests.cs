@@ -1,10 +1,13 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
 using WifiController;
 using WiFiController.Models.RouterDetection;
 using WiFiControllerXamarinFormsProto;
+using WiFiControllerXamarinFormsProto.Helpers;
+using Xamarin.Essentials;
 using Xunit;
 
 // the app keeps its state in statics and runs posted work on one main-thread queue: one test at a time
@@ -85,6 +88,22 @@ namespace WiFiController.Tests
                 Assert.Equal(RouterTypeCode.Unknown, App.RouterResponse.RouterDetectionResponse.RouterTypeCode);
                 Assert.Null(App.Controller);
             }
+        }
+
+        [Fact]
+        public void RouterLostAfterSetupOffersItsWebPageOverHttpOrHttps()
+        {
+            phone.LogIn();
+            phone.Router.Stop();
+            SecureStorage.Remove(AppPreferencies.ROUTER_RESPONSE);
+            phone.Start(keepData: true);
+            phone.See("==== " + WiFiController.Localization.Resources.AppResource.TextRouterDetectionFailed);
+            phone.Tap("(This is my WIFI I setup");
+            string router = $"127.0.0.1:{phone.Router.Port}/";
+            phone.Tap("(My Router Web Interface (HTTP))");
+            phone.Until(() => Browser.Opened.Last().ToString() == "http://" + router);
+            phone.Tap("(My Router Web Interface (HTTPS))");
+            phone.Until(() => Browser.Opened.Last().ToString() == "https://" + router);
         }
 
         [Fact]

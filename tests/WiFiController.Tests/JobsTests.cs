@@ -51,11 +51,11 @@ namespace WiFiController.Tests
             FritzBox.Start(0, "admin");
         }
 
-        public void Start(string gateway = null, bool eulaAccepted = false, bool storeBuild = false)
+        public void Start(string gateway = null, bool eulaAccepted = false, bool storeBuild = false, bool keepData = false)
         {
             App.Controller = null;
             FileSystem.AppDataDirectory = DataFolder;
-            foreach (string file in Directory.GetFiles(FileSystem.AppDataDirectory))
+            foreach (string file in keepData ? new string[0] : Directory.GetFiles(FileSystem.AppDataDirectory))
             {
                 File.Delete(file);
             }

@@ -78,20 +78,20 @@ namespace WiFiControllerXamarinFormsProto.ErrorPages
 		{
 			try
 			{
-				Helpers.BrowserHelper.BrowserOpenAsync("https://" + App.AppData.RouterDetails.IpAddress);
+				Helpers.BrowserHelper.BrowserOpenAsync("http://" + App.AppData.RouterDetails.IpAddress);
 
 			}
 			catch (Exception)
 			{
 				string strRouteFull = Helpers.GatewayIpAddress.GetGatewayIpAddress();
-				Helpers.BrowserHelper.BrowserOpenAsync("https://" + strRouteFull);
+				Helpers.BrowserHelper.BrowserOpenAsync("http://" + strRouteFull);
 			}
 		}
 		private void RouterWebHttpsButton_Clicked(object sender, EventArgs e)
 		{
 			try
 			{
-				Helpers.BrowserHelper.BrowserOpenAsync("http://" + App.AppData.RouterDetails.IpAddress);
+				Helpers.BrowserHelper.BrowserOpenAsync("https://" + App.AppData.RouterDetails.IpAddress);
 			}
 
 			catch (Exception)
