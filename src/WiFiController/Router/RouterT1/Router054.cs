@@ -605,6 +605,7 @@ namespace WiFiController.Router.RouterT1
                 {
                     Ssid = r.ssid,
                     Passphrase = r.psk_key,
+                    Security = r.encryption,
                     Name = "2.4 GHz Guest",
                     WirelessNetworkType = WirelessNetworkType.Guest,
                     Enabled = r.enable == "on" ? true : false,
@@ -645,6 +646,7 @@ namespace WiFiController.Router.RouterT1
                 {
                     Ssid = r.ssid,
                     Passphrase = r.psk_key,
+                    Security = r.encryption,
                     Name = "5 GHz Guest",
                     WirelessNetworkType = WirelessNetworkType.Guest,
                     Enabled = r.enable == "on" ? true : false,
@@ -1425,8 +1427,10 @@ namespace WiFiController.Router.RouterT1
              */
             var onOff = enable ? "on" : "off";
             var networks = getGuestWirelessNetwork();
-            var ssid_2 = networks.Find(m => m.Name.Contains("2"))?.Ssid;
-            var ssid_5 = networks.Find(m => m.Name.Contains("5"))?.Ssid;
+            var guest_2 = networks.Find(m => m.Name.Contains("2"));
+            var guest_5 = networks.Find(m => m.Name.Contains("5"));
+            var ssid_2 = guest_2?.Ssid;
+            var ssid_5 = guest_5?.Ssid;
             if (ssid_2 == null || ssid_5 == null)
             {
                 return false;
@@ -1445,7 +1449,8 @@ namespace WiFiController.Router.RouterT1
             restRequest.AddParameter("enable", onOff);
             restRequest.AddParameter("ssid", ssid_2);
             restRequest.AddParameter("hidden", "off");
-            restRequest.AddParameter("encryption", "none");
+            restRequest.AddParameter("encryption", guest_2.Security);
+            restRequest.AddParameter("psk_key", guest_2.Passphrase);
             var response = Client.Execute(restRequest);
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -1466,7 +1471,8 @@ namespace WiFiController.Router.RouterT1
             restRequest.AddParameter("enable", onOff);
             restRequest.AddParameter("ssid", ssid_5);
             restRequest.AddParameter("hidden", "off");
-            restRequest.AddParameter("encryption", "none");
+            restRequest.AddParameter("encryption", guest_5.Security);
+            restRequest.AddParameter("psk_key", guest_5.Passphrase);
 
             response = Client.Execute(restRequest);
             if (response.StatusCode != HttpStatusCode.OK)
