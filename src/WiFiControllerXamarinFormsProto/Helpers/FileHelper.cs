@@ -120,7 +120,15 @@ namespace WiFiControllerXamarinFormsProto.Helpers
 
             //Save router details in file
             String tempPassword = null;
-            try { tempPassword = SecureStorage.GetAsync(AppPreferencies.ROUTER_PASSWORD).Result; } catch (Exception) { }
+            try
+            {
+                //place the credentials in secured storage first: on a first save or a migration nothing is there yet
+                SecureStorage.SetAsync(AppPreferencies.ROUTER_USERNAME, App.AppData.RouterDetails.AdminUsername ?? "").Wait();
+                SecureStorage.SetAsync(AppPreferencies.ROUTER_PASSWORD, App.AppData.RouterDetails.AdminPassword ?? "").Wait();
+                SecureStorage.SetAsync(AppPreferencies.ROUTER_WPSPIN, App.AppData.RouterDetails.AdminWpsPin ?? "").Wait();
+                tempPassword = SecureStorage.GetAsync(AppPreferencies.ROUTER_PASSWORD).Result;
+            }
+            catch (Exception) { }
             String password = "";
             String username = "";
             String wpsPin = "";
