@@ -214,7 +214,7 @@ namespace WiFiController.Router.RouterN3
                                 var device = new DeviceDetails()
                                 {
                                     MacAddress = mac,
-                                    DeviceIpAddress = cols[4].InnerText, 
+                                    DeviceIpAddress = cols[2].InnerText, 
                                     DeviceName = cols[3].InnerText,
                                     Vm2Index = 0,
                                     WireType = wireType
