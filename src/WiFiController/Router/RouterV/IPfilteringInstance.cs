@@ -10,10 +10,10 @@ namespace WiFiController.Router.RouterV
         private string src_addr_endField;
         private string dst_addr_startField;
         private string dst_addr_endField;
-        private byte src_sportField;
-        private byte src_eportField;
-        private byte dst_sportField;
-        private byte dst_eportField;
+        private ushort src_sportField;
+        private ushort src_eportField;
+        private ushort dst_sportField;
+        private ushort dst_eportField;
         private byte protocolField;
         private byte enableField;
 
@@ -77,7 +77,7 @@ namespace WiFiController.Router.RouterV
             }
         }
 
-        public byte src_sport
+        public ushort src_sport
         {
             get
             {
@@ -89,7 +89,7 @@ namespace WiFiController.Router.RouterV
             }
         }
 
-        public byte src_eport
+        public ushort src_eport
         {
             get
             {
@@ -101,7 +101,7 @@ namespace WiFiController.Router.RouterV
             }
         }
 
-        public byte dst_sport
+        public ushort dst_sport
         {
             get
             {
@@ -113,7 +113,7 @@ namespace WiFiController.Router.RouterV
             }
         }
 
-        public byte dst_eport
+        public ushort dst_eport
         {
             get
             {
