@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using RestSharp;
 
@@ -482,7 +483,7 @@ namespace WifiController
                                 var deviceDetails = new DeviceDetails
                                 {
                                     MacAddress = listInfos[1].Replace("\"", ""),
-                                    Vm2Index = int.Parse(listInfos[0].Replace("\"", "").Split('.')[3]),
+                                    Vm2Index = int.Parse(Regex.Match(listInfos[0].Replace("\"", ""), @"\d+$").Value),
                                     VmStorageSegment = listInfos[0].Replace("\"", ""),
                                     Blocked = true,
                                     RestrictMode = RestrictMode.Block
