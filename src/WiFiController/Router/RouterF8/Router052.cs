@@ -1461,7 +1461,8 @@ namespace WiFiController.Router.RouterF8
             foreach (FritzPeriod period in periods)
             {
                 int start = period.Start.hour;
-                int length = period.End.hour - start;
+                int end = period.End.hour == 0 ? 24 : period.End.hour + (period.End.minute > 0 ? 1 : 0);
+                int length = end - start;
                 weekAllDayAllowed = weekAllDayAllowed.Remove(start, length).Insert(start, new string('0', length));
             }
 
@@ -1558,6 +1559,7 @@ namespace WiFiController.Router.RouterF8
 
         public bool ScheduleEnable(Schedule schedule, bool enable)
         {
+            schedule.Enabled = enable;
             DoRestrictions();
             List<DeviceDetails> scheduleDevices = RestrictionsAppliedDeviceList
                 .FindAll(m => m.RestrictMode == RestrictMode.Schedule)
