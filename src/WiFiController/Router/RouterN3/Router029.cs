@@ -1442,12 +1442,12 @@ namespace WiFiController.Router.RouterN3
                     var wa2 = new WirelessNetwork
                     {
                         Enabled = (enabled24 == "enable"),
-                        Name = "Primary 2.4GHz",
+                        Name = "Guest 2.4GHz",
                         Passphrase = passphrase24,
                         Security = security24,
                         Ssid = ssid24,
                         SsidBroadcast = (broadcast24 == "enable"),
-                        WirelessNetworkType = WirelessNetworkType.Primary
+                        WirelessNetworkType = WirelessNetworkType.Guest
 
                     };
 
@@ -1457,12 +1457,12 @@ namespace WiFiController.Router.RouterN3
                     var wa5 = new WirelessNetwork
                     {
                         Enabled = (enabled5 == "enable"),
-                        Name = "Primary 5GHz",
+                        Name = "Guest 5GHz",
                         Passphrase = passphrase5,
                         Security = security5,
                         Ssid = ssid5,
                         SsidBroadcast = (broadcast5 == "enable"),
-                        WirelessNetworkType = WirelessNetworkType.Primary
+                        WirelessNetworkType = WirelessNetworkType.Guest
 
                     };
                     wirelessNetworkList.Add(wa5);
@@ -1544,12 +1544,12 @@ namespace WiFiController.Router.RouterN3
                     var wa2 = new WirelessNetwork
                     {
                         Enabled = (enabled24 == "enable"),
-                        Name = "Primary 2.4GHz",
+                        Name = "Guest 2.4GHz",
                         Passphrase = passphrase24,
                         Security = security24,
                         Ssid = ssid24,
                         SsidBroadcast = (broadcast24 == "enable"),
-                        WirelessNetworkType = WirelessNetworkType.Primary
+                        WirelessNetworkType = WirelessNetworkType.Guest
 
                     };
 
@@ -1559,12 +1559,12 @@ namespace WiFiController.Router.RouterN3
                     var wa5 = new WirelessNetwork
                     {
                         Enabled = (enabled5 == "enable"),
-                        Name = "Primary 5GHz",
+                        Name = "Guest 5GHz",
                         Passphrase = passphrase5,
                         Security = security5,
                         Ssid = ssid5,
                         SsidBroadcast = (broadcast5 == "enable"),
-                        WirelessNetworkType = WirelessNetworkType.Primary
+                        WirelessNetworkType = WirelessNetworkType.Guest
 
                     };
                     wirelessNetworkList.Add(wa5);

@@ -869,7 +869,7 @@ namespace WiFiController.Router.RouterN3
                         Security = security1,
                         Ssid = ssid1,
                         SsidBroadcast = broadcast1 == "enable",
-                        WirelessNetworkType = WirelessNetworkType.Primary
+                        WirelessNetworkType = WirelessNetworkType.Guest
                     };
                     networks.Add(guest1);
 
@@ -881,7 +881,7 @@ namespace WiFiController.Router.RouterN3
                         Security = security2,
                         Ssid = ssid2,
                         SsidBroadcast = broadcast2 == "enable",
-                        WirelessNetworkType = WirelessNetworkType.Primary
+                        WirelessNetworkType = WirelessNetworkType.Guest
                     };
                     networks.Add(guest2);
 
