@@ -691,7 +691,7 @@ namespace WiFiController.Router.RouterB7
             string pi = GetPiFromPage("/firewall_a_add.htm?entry=");
             if (string.IsNullOrWhiteSpace(pi)) throw new Exception("No Pi!");
             FirewallAddInfo();
-            if (FirewallFreeSlot < 1 || FirewallFreeSlot > 10) return;
+            if (FirewallFreeSlot < 1 || FirewallFreeSlot > 10) throw new Exception("Unable to block device");
             RestRequest request = new RestRequest("/apply.cgi", Method.POST, DataFormat.Xml);
             request.AddHeader("Host", AppData.RouterDetails.IpAddress);
             request.AddHeader("Origin", "http://" + AppData.RouterDetails.IpAddress);
