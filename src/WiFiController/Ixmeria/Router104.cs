@@ -698,6 +698,7 @@ namespace WifiController.Ixmeria
                                     device1.MacAddress = device.mac;
                                     device1.IndexFirewallRule = device.rule_name;
                                     device1.VmStorageSegment = device.index;
+                                    device1.Vm2Index = int.Parse(device.index);
                                     device1.Blocked = true;
                                     device1.RestrictMode = RestrictMode.Block;
                                     deviceDetails.Add(device1);
